@@ -1,0 +1,21 @@
+namespace EvreRex.TransparentControls
+{
+	/// <summary>
+	/// Выравнивание
+	/// </summary>
+	public enum Alignment
+	{
+		/// <summary>
+		/// The numeric values must not be changed if they are serialized.
+		/// </summary>
+		TopLeft = 0,
+		TopCenter = 1,
+		TopRight = 2,
+		MiddleLeft = 3,
+		MiddleCenter = 4,
+		MiddleRight = 5,
+		BottomLeft = 6,
+		BottomCenter = 7,
+		BottomRight = 8,
+	}
+}

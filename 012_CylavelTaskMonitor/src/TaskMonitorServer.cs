@@ -1,0 +1,122 @@
+using System;
+using Cylavel.Common;
+using Cylavel.Common.Messaging;
+
+namespace Cylavel.TaskMonitor
+{
+    /// <summary>
+    /// Monitor side of the protocol. Sends phase commands to one task by id or to all by broadcast,
+    /// and relays state reports as events.
+    /// </summary>
+    public class TaskMonitorServer : DisposableBase
+    {
+        /// <summary>
+        /// Clients connect using this name, so both sides must agree on it.
+        /// </summary>
+        public static readonly string Name = "Platform";
+
+        public class TaskStateEventArgs : EventArgs
+        {
+            public readonly CylavelTaskInfo.RuntimeState State;
+            public readonly byte TaskId;
+            public TaskStateEventArgs(byte taskId, CylavelTaskInfo.RuntimeState state)
+            {
+                TaskId = taskId;
+                State = state;
+            }
+        }
+
+        private ICylavelService service;
+        private ILogger log;
+        private BiDirectionalMessageServer server;
+
+        #region Events
+        public event EventHandler<TaskStateEventArgs> OnTaskStateChanged = null;
+        #endregion
+
+        public TaskMonitorServer(ICylavelService service) : base()
+        {
+            this.service = service;
+            log = service.Logger;
+            server = new BiDirectionalMessageServer(service, Name);
+            registerSupportedClientMessages(server.Dispatcher);
+        }
+
+        public void SendStartLoading(byte id)
+        {
+            server.Send(id, new StateLoadMessage());
+        }
+
+        public void SendStartInitialization()
+        {
+            server.Broadcast(new StateInitMessage());
+        }
+
+        public void SendStartInitialization(byte id)
+        {
+            server.Send(id, new StateInitMessage());
+        }
+
+        public void SendStartRunning()
+        {
+            server.Broadcast(new StateRunningMessage());
+        }
+
+        public void SendStartRunning(byte id)
+        {
+            server.Send(id, new StateRunningMessage());
+        }
+
+        public void SendStartShutdown()
+        {
+            server.Broadcast(new StateClosingMessage());
+        }
+
+        public void SendStartShutdown(byte id)
+        {
+            server.Send(id, new StateClosingMessage());
+        }
+
+        protected override void CleanUp()
+        {
+            try
+            {
+                // Unlike the client, no null check; disposing twice relies on DisposableBase to
+                // run CleanUp once.
+                server.Dispose();
+                server = null;
+            }
+            finally
+            {
+                base.CleanUp();
+            }
+        }
+
+        private void registerSupportedClientMessages(MessageDispatcher d)
+        {
+            var msg1 = new TaskStateMessage();
+            msg1.OnNewMessage += state_OnNewMessage;
+            d.AddSupportedMessage(msg1);
+
+            var msg2 = new TaskIsAliveMessage();
+            msg2.OnNewMessage += alive_OnNewMessage;
+            d.AddSupportedMessage(msg2);
+        }
+
+        /// <summary>
+        /// Alive messages are accepted but ignored.
+        /// </summary>
+        private void alive_OnNewMessage(TaskIsAliveMessage msg)
+        {
+        }
+
+        private void state_OnNewMessage(TaskStateMessage msg)
+        {
+            // The message source is the sender's task id, which the controller uses as its
+            // dictionary key.
+            EventsHelper.FireEvent(OnTaskStateChanged, this,
+                new TaskStateEventArgs(msg.Source, msg.State));
+        }
+    }
+
+}
