@@ -37,6 +37,8 @@ namespace Win.RemoteHMI
 
         private TagClient(string IP, int controlPort, int updatePort)
         {
+            // The configuration is the cylavel.xml that Program fetched from the instrument.
+            Configuration.FilePath = System.IO.Path.Combine(MelsaRa.Utility.GetApplicationDataFilesPath(), "cylavel.xml");
             Configuration config = Configuration.Instance;
 
             CylavelServiceLocator.Instance.Platform = new Win32();

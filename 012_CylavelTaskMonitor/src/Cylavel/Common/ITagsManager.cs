@@ -1,0 +1,10 @@
+using Cylavel.Tags;
+
+namespace Cylavel.Common
+{
+    public interface ITagsManager
+    {
+        Tag[] Tags { get; }
+        Tag FindByName(string name);
+    }
+}
