@@ -507,6 +507,16 @@ namespace MelsaRa
                 instrumentList = x.Deserialize(textReader) as List<CylavelInstrument>;
             }
 
+            // nextID is first raised past every loaded ID, so an unnumbered entry cannot take the ID
+            // of a later entry.
+            foreach (CylavelInstrument instrument in instrumentList)
+            {
+                if (instrument.ID >= CylavelInstrument.nextID)
+                {
+                    CylavelInstrument.nextID = instrument.ID + 1;
+                }
+            }
+
             bool updateFields = false;
             foreach (CylavelInstrument instrument in instrumentList)
             {
