@@ -29,7 +29,7 @@ namespace RemoteHMI.Tests
             CylavelInstrument.DeSerialize(ref again, file);
             Assert.Equal(new[] { 1000001, 1000000 }, again.ConvertAll(i => i.ID));
             Assert.Equal("N/A", again[0].Version);
-            Assert.Equal(new CylavelInstrument("C", false, "127.0.0.1", "", "", "", 1, 2, 3, "en").ID, 1000002);
+            Assert.Equal(1000002, new CylavelInstrument("C", false, "127.0.0.1", "", "", "", 1, 2, 3, "en").ID);
             File.Delete(file);
         }
 
