@@ -3,6 +3,7 @@ namespace com.ixnerel.rtgraphnetcf
 	using System;
 	using System.Collections;
 	using System.Drawing;
+	using System.Drawing.Drawing2D;
 
 	using com.ixnerel.chart2dnetcf; 
 
