@@ -90,10 +90,12 @@ namespace com.ixnerel.chart2dnetcf
         public virtual bool CalcNearestPoint(Point2D testpoint, int nmode, NearestPointData np) => CheckIntersection(testpoint, np);
 
         /// <summary>
-        /// Tests a device point against BoundingBox.
+        /// Tests a device point against BoundingBox, whose figures count as a union (a figure
+        /// recorded twice must not cancel itself out).
         /// </summary>
         public bool DefaultCheckIntersection(Point2D testpoint, NearestPointData np)
         {
+            BoundingBox.FillMode = FillMode.Winding;
             bool hit = BoundingBox.IsVisible((float)testpoint.X, (float)testpoint.Y);
             if (hit && np != null)
             {
@@ -161,11 +163,11 @@ namespace com.ixnerel.chart2dnetcf
 
         /// <summary>
         /// Draws text justified about the device point (x, y), on a box filled in boxColor when
-        /// TextBgMode is set, and returns the box.
+        /// TextBgMode is set, and returns the box, which leaves 3 pixels around the text.
         /// </summary>
         public RectangleF DrawText(Graphics g, string text, double x, double y, int xjust, int yjust, Color textColor, Color boxColor)
         {
-            SizeF size = g.MeasureString(text, TextFont);
+            SizeF size = g.MeasureString(text, TextFont) + new SizeF(6, 6);
             RectangleF box = new RectangleF((float)x - size.Width * xjust / 2, (float)y - size.Height * (2 - yjust) / 2, size.Width, size.Height);
             if (TextBgMode)
             {
@@ -175,7 +177,7 @@ namespace com.ixnerel.chart2dnetcf
                     g.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
             }
             using (Brush brush = new SolidBrush(textColor))
-                g.DrawString(text, TextFont, brush, box.Location);
+                g.DrawString(text, TextFont, brush, box.X + 3, box.Y + 3);
             return box;
         }
     }

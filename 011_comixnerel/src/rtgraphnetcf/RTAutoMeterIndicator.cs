@@ -138,8 +138,6 @@ public class RTAutoMeterIndicator : RTAutoIndicator
         // receives it in its constructor.
         InitRTProcessVar();
 
-        defaultDataValueFont = new Font(defaultFontString, 10, FontStyle.Bold);
-
         alarmPanelMeter = new RTAlarmPanelMeter(meterFrame, processVariable, panelMeterAttribute);
         alarmPanelMeter.PanelMeterPosition = 12;
         alarmPanelMeter.AlarmTemplate.TextBgMode = true;
@@ -553,7 +551,7 @@ public class RTAutoMeterIndicator : RTAutoIndicator
         meterIndicator.AddPanelMeter(numericPanelMeter);
         meterIndicator.AddPanelMeter(tagPanelMeter);
         meterIndicator.AddPanelMeter(unitsPanelMeter);
-        AddChartObject(meterIndicator);
+        chartVu.AddChartObject(meterIndicator);
 
         // Needle length uses the unscaled arcRadius field; the aspect-ratio scaling in Draw is
         // applied only to meterFrame.

@@ -350,8 +350,6 @@ namespace com.ixnerel.rtgraphnetcf
 									ChartObjScale.DrawFillPath(g2, path);
 							}
 							ycurr = ycurr + increment;
-							if (this.GetChartObjEnable() == RTConstants.ENABLE)
-								ChartObjScale.DrawFillPath(g2, path);
 							path.Reset();
 						}
 					}
@@ -518,8 +516,7 @@ namespace com.ixnerel.rtgraphnetcf
 			NearestPointData nearestpoint)
 		{
 			bool pdata = false;
-			NearestPointData npd = new NearestPointData();
-			if(CheckIntersection(testpoint, npd) == true)
+			if(CheckIntersection(testpoint, nearestpoint) == true)
 				pdata = true;
 			return pdata;
 

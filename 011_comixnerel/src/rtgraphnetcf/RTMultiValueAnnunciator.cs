@@ -45,6 +45,9 @@ namespace com.ixnerel.rtgraphnetcf
 				numberColumns = source.numberColumns;
 				cellRowMargin= source.cellRowMargin;
 				cellColumnMargin= source.cellColumnMargin;
+				frame3DEnable = source.frame3DEnable;
+				// The cells are rebuilt for the copied channels and grid.
+				CreateMultiValueAnnunciator();
 			}
 		}
 
@@ -170,8 +173,7 @@ namespace com.ixnerel.rtgraphnetcf
 			int nmode, NearestPointData nearestpoint)
 		{
 			bool retval = false;
-			NearestPointData pointdata = new NearestPointData();
-			if (CheckIntersection(testpoint, pointdata))
+			if (CheckIntersection(testpoint, nearestpoint))
 			{
 				retval = true;
 			}

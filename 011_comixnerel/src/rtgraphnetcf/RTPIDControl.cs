@@ -220,8 +220,7 @@ namespace com.ixnerel.rtgraphnetcf
         }
 
         /// <summary>
-        /// Gains follow the pidtype at the time of this call; the PIDType setter does not recompute
-        /// them.
+        /// Gains follow the pidtype at the time of this call; the PIDType setter calls this again.
         /// </summary>
         public void UpdatePIDIntermediateParameters(double prop, double integ, double deriv, double sampleper)
         {
@@ -657,6 +656,7 @@ namespace com.ixnerel.rtgraphnetcf
             set
             {
                 pidtype = value;
+                UpdatePIDIntermediateParameters(proportionalConstant, integralConstant, derivativeConstant, samplePeriod);
             }
         }
     }
