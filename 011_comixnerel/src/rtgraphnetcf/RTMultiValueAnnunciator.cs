@@ -3,6 +3,7 @@ namespace com.ixnerel.rtgraphnetcf
 	using System;
 	using System.Collections;
 	using System.Drawing;
+	using System.Drawing.Drawing2D;
 
 	using com.ixnerel.chart2dnetcf; 
 
@@ -44,6 +45,9 @@ namespace com.ixnerel.rtgraphnetcf
 				numberColumns = source.numberColumns;
 				cellRowMargin= source.cellRowMargin;
 				cellColumnMargin= source.cellColumnMargin;
+				frame3DEnable = source.frame3DEnable;
+				// The cells are rebuilt for the copied channels and grid.
+				CreateMultiValueAnnunciator();
 			}
 		}
 
@@ -169,8 +173,7 @@ namespace com.ixnerel.rtgraphnetcf
 			int nmode, NearestPointData nearestpoint)
 		{
 			bool retval = false;
-			NearestPointData pointdata = new NearestPointData();
-			if (CheckIntersection(testpoint, pointdata))
+			if (CheckIntersection(testpoint, nearestpoint))
 			{
 				retval = true;
 			}
