@@ -27,7 +27,7 @@ namespace RemoteHMI.Tests
                 File.Copy(Path.Combine(here, "HardDisk", "cylavel.xml"), Path.Combine(HardDisk, "cylavel.xml"));
             process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" 127.0.0.1 {1} {2} {3} \"{4}\"",
                 Path.Combine(here, "Instrument.exe"), HttpPort, ControlPort, UpdatePort, HardDisk)) { UseShellExecute = false });
-            for (int i = 0; i < 100 && !Listening(UpdatePort); i++)
+            for (int i = 0; i < 100 && !Listening(HttpPort); i++)
                 Thread.Sleep(100);
         }
 
