@@ -3,10 +3,12 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
+namespace EvreRex.Common.Drawing;
+
 /// <summary>
-/// Brush color cache support to prevent activate GC
+/// Brush and pen color cache support to prevent activate GC
 /// </summary>
-internal sealed class BrushCache
+public sealed class PenBrushUtils
 {
     #region Fields (1)
 
@@ -16,13 +18,19 @@ internal sealed class BrushCache
     /// </summary>
     private static Hashtable cachedBrushes;
 
+    /// <summary>
+    /// Pens are keyed by Color in the same way; callers may set the pen width before each use.
+    /// </summary>
+    private static Hashtable cachedPens;
+
     #endregion Fields 
 
     #region Constructors (1)
 
-    static BrushCache()
+    static PenBrushUtils()
     {
         cachedBrushes = new Hashtable();
+        cachedPens = new Hashtable();
     }
 
     #endregion Constructors 
@@ -34,7 +42,7 @@ internal sealed class BrushCache
     /// </summary>
     /// <param name="cl">Color</param>
     /// <returns>Solid brush color to use</returns>
-    public static SolidBrush GetBrush(Color cl)
+    public static SolidBrush GetSolidBrush(Color cl)
     {
         if (cachedBrushes[cl] != null)
             return (SolidBrush)cachedBrushes[cl];
@@ -43,6 +51,22 @@ internal sealed class BrushCache
         cachedBrushes[cl] = brush;
         return brush;
 
+    }
+
+    /// <summary>
+    /// Configurate the color to use the cached pen color
+    /// </summary>
+    /// <param name="cl">Color</param>
+    /// <returns>Pen to use</returns>
+    public static Pen GetPen(Color cl)
+    {
+        Pen pen = (Pen)cachedPens[cl];
+        if (pen == null)
+        {
+            pen = new Pen(cl);
+            cachedPens[cl] = pen;
+        }
+        return pen;
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Drawing;
-using EvreRex.ProgressBar;
+using EvreRex.Common.Drawing;
 
 /// <summary>
 /// This holds the two inks and the border colour that make up one colour theme.

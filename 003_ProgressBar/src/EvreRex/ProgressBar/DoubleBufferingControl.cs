@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 
-namespace EvreRex.ProgressBar
+namespace EvreRex.Common.Drawing
 {
     /// <summary>
     /// Abstract class that adds DoubleBuffering and Transparent support to WinForms
@@ -39,6 +39,13 @@ namespace EvreRex.ProgressBar
         protected Bitmap m_BmpOffscreen;
         private System.ComponentModel.IContainer components;
         bool m_bInPaint = true;
+        /// <summary>
+        /// Layers a derived control may compose itself; the base class leaves them to it
+        /// </summary>
+        protected Bitmap m_BmpForeground;
+        protected Bitmap m_BmpControlBitmap;
+        protected Graphics gfxControl;
+        private byte m_OpacityPercent = 100;
 
         #endregion Fields 
 
@@ -144,7 +151,7 @@ namespace EvreRex.ProgressBar
                     {
                         // The background bitmap is rebuilt only when it is marked dirty, so a
                         // foreground-only change reuses the cached parent image.
-                        DrawBackground(gxOff);
+                        DrawBackGround(gxOff);
                         DirtyBackground = false;
                     }
                 }
@@ -182,14 +189,23 @@ namespace EvreRex.ProgressBar
 
                 // This is the single blit to the screen; flicker is avoided because every layer
                 // was composed offscreen first.
-                e.Graphics.DrawImage(m_BmpOffscreen, 0, 0);
+                if (Opacity == 255)
+                {
+                    e.Graphics.DrawImage(m_BmpOffscreen, 0, 0);
+                }
+                else
+                {
+                    // The foreground is blended over the background at Opacity.
+                    e.Graphics.DrawImage(m_BmpBackground, 0, 0);
+                    BmGraphics.DrawAlpha(e.Graphics, m_BmpOffscreen, Opacity, 0, 0);
+                }
             }
             else
             {
                 // Without buffers nothing is cached, so the background is marked dirty to keep the
                 // flag consistent if buffering is switched back on.
                 DirtyBackground = true;
-                DrawBackground(e.Graphics);
+                DrawBackGround(e.Graphics);
                 Draw(e.Graphics);
             }
 
@@ -198,6 +214,15 @@ namespace EvreRex.ProgressBar
             // Resetting the flag here allows the next ReDraw call to invalidate again; between an
             // Invalidate and this point further ReDraw calls only set dirty flags.
             m_bInPaint = true;
+        }
+
+        /// <summary>
+        /// Paints the background layer; by default it calls DrawBackground.
+        /// </summary>
+        /// <param name="gxOff">Graphics object that represents the background</param>
+        protected virtual void DrawBackGround(Graphics gxOff)
+        {
+            DrawBackground(gxOff);
         }
 
         /// <summary>
@@ -289,6 +314,72 @@ namespace EvreRex.ProgressBar
                 Invalidate();
                 m_bInPaint = false;
             }
+        }
+
+        /// <summary>
+        /// Same as ReDrawBackground
+        /// </summary>
+        protected void RedrawBackground()
+        {
+            ReDrawBackground();
+        }
+
+        /// <summary>
+        /// Same as ReDrawForeground
+        /// </summary>
+        protected void RedrawForeground()
+        {
+            ReDrawForeground();
+        }
+
+        /// <summary>
+        /// Opacity of the foreground over the background, in percent (0 to 100)
+        /// </summary>
+        public byte OpacityPercent
+        {
+            get { return m_OpacityPercent; }
+            set
+            {
+                m_OpacityPercent = Math.Min(value, (byte)100);
+                ReDrawForeground();
+            }
+        }
+
+        /// <summary>
+        /// Opacity of the foreground, from 0 (transparent) to 255 (opaque)
+        /// </summary>
+        public byte Opacity
+        {
+            get { return (byte)(m_OpacityPercent * 255 / 100); }
+        }
+
+        /// <summary>
+        /// Raised when the control's image has changed
+        /// </summary>
+        public event GraphicsChangedEventHandler GraphicsChanged;
+
+        /// <summary>
+        /// Raises GraphicsChanged
+        /// </summary>
+        protected virtual void OnGraphicsChanged(EventArgs e)
+        {
+            if (GraphicsChanged != null)
+            {
+                GraphicsChanged(this, e);
+            }
+        }
+
+        /// <summary>
+        /// Draws the part of the control's image inside area at the origin of gfx
+        /// </summary>
+        public void GetMyBackground(Graphics gfx, Rectangle area)
+        {
+            if (m_BmpOffscreen != null)
+            {
+                gfx.DrawImage(m_BmpOffscreen, 0, 0, area, GraphicsUnit.Pixel);
+                return;
+            }
+            gfx.Clear(BackColor);
         }
 
         /// <summary>

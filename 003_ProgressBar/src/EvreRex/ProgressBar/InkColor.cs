@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 
-namespace EvreRex.ProgressBar
+namespace EvreRex.Common.Drawing
 {
     /// <summary>
     /// Represents an ink color using 4 gradients colors
@@ -30,6 +30,46 @@ namespace EvreRex.ProgressBar
         /// Constructor
         /// </summary>
         public InkColor() { }
+
+        /// <summary>
+        /// Constructor with the four colors
+        /// </summary>
+        public InkColor(Color color1, Color color2, Color color3, Color color4)
+        {
+            _color1 = color1;
+            _color2 = color2;
+            _color3 = color3;
+            _color4 = color4;
+        }
+
+        /// <summary>
+        /// Sets the four colors and raises one change event
+        /// </summary>
+        public void SetColor(Color color1, Color color2, Color color3, Color color4)
+        {
+            _color1 = color1;
+            _color2 = color2;
+            _color3 = color3;
+            _color4 = color4;
+            OnPropertyChanged(new PropertyChangedEventArgs("GradientColors"));
+        }
+
+        /// <summary>
+        /// Same as SetColor
+        /// </summary>
+        public void SetColorScheme(Color color1, Color color2, Color color3, Color color4)
+        {
+            SetColor(color1, color2, color3, color4);
+        }
+
+        /// <summary>
+        /// Sets the four colors and keeps them as the defaults for ShouldSerialize and Reset
+        /// </summary>
+        public void SetDefaultValues(Color color1, Color color2, Color color3, Color color4)
+        {
+            defaults = new InkColor(color1, color2, color3, color4);
+            SetColor(color1, color2, color3, color4);
+        }
 
         #endregion
         #region INotifyPropertyChanged Members

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using EvreRex.Common.Drawing;
 
 namespace EvreRex.ProgressBar
 {
@@ -119,7 +120,7 @@ namespace EvreRex.ProgressBar
         /// <summary>
         /// Progress bar opacity
         /// </summary>
-        public byte Opacity
+        public new byte Opacity
         {
             get
             {
@@ -506,7 +507,7 @@ namespace EvreRex.ProgressBar
 
                 // Opacity is scaled from percent to alpha, for example 50 * 2.55 = 127.5, which
                 // becomes 127.
-                Blend.BitBlt(gx, frame, (byte)(Opacity * 2.55f), 0, 0);
+                BmGraphics.DrawAlpha(gx, frame, (byte)(Opacity * 2.55f), 0, 0);
             }
         }
 
@@ -637,7 +638,7 @@ namespace EvreRex.ProgressBar
             {
                 // The shine is blended at the raw Opacity value (0 to 100), not at the scaled 0 to
                 // 255 range used in DrawBackground, so it is always at most about 40% strong.
-                Blend.BitBlt(gx, _tickBitmap, Opacity, 1, 1);
+                BmGraphics.DrawAlpha(gx, _tickBitmap, Opacity, 1, 1);
             }
         }
 
@@ -680,7 +681,7 @@ namespace EvreRex.ProgressBar
 
             // The text is laid out in the whole client rectangle, so both clipped passes line up
             // to form a single string.
-            gx.DrawString(Text, Font, BrushCache.GetBrush(c), ClientRectangle, sFormat);
+            gx.DrawString(Text, Font, PenBrushUtils.GetSolidBrush(c), ClientRectangle, sFormat);
 
             gx.ResetClip();
             rgFilled.Dispose();
@@ -714,7 +715,7 @@ namespace EvreRex.ProgressBar
             if (disposing)
             {
                 ReleaseManagedObjects();
-                BrushCache.ClearBrushes();
+                PenBrushUtils.ClearBrushes();
             }
             base.Dispose(disposing);
         }

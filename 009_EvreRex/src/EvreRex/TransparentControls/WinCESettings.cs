@@ -5,7 +5,7 @@ using EvreRex.Common.WinCE;
 using EvreRex;
 using EvreRex.Common.Tools;
 
-namespace EvreRex.TransparentControls
+namespace EvreRex.Common.Environment
 {
 	/// <summary>
 	/// Класс настроек закрашивания примитивов.
