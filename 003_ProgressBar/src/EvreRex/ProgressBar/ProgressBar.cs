@@ -275,6 +275,25 @@ namespace EvreRex.ProgressBar
             ReleaseManagedObjects();
         }
 
+        // The title is drawn with ForeColor, Font and Text into the cached foreground.
+        protected override void OnForeColorChanged(EventArgs e)
+        {
+            base.OnForeColorChanged(e);
+            ReDrawForeground();
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            ReDrawForeground();
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            ReDrawForeground();
+        }
+
         #endregion
 
 
@@ -404,7 +423,8 @@ namespace EvreRex.ProgressBar
             set
             {
                 _progressBarBorderColor = value;
-                ReDrawForeground();
+                // The border is painted in the background layer.
+                ReDrawBackground();
 
             }
 
