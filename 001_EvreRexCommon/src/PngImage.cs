@@ -324,9 +324,7 @@ namespace EvreRex.Common {
     /// </summary>
     protected bool IsDesignMode {
       get {
-        // Design mode here means "not running on Windows CE", so any desktop run is treated as the
-        // designer as well.
-        return System.Environment.OSVersion.Platform != PlatformID.WinCE;
+        return this.DesignMode;
       }
     }
 
