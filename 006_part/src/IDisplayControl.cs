@@ -2,47 +2,31 @@ using System;
 using System.Drawing;
 
 /// <summary>
-/// Display surface of a part, using paired getter and setter methods instead of properties; each
-/// setter takes the value its getter returns.
+/// Display surface of a part, a drawable that is not a control.
 /// </summary>
 internal
 interface IDisplayControl
 {
-    Color       BackColor();
-    void        BackColor(Color      value);
-    int         Left();
-    void        Left(int        value);
+    Color       BackColor { get; set; }
+    int         Left { get; set; }
 
-    Point       Location();
-    void        Location(Point      value);
-    Size        Size();
-    void        Size(Size       value);
+    Point       Location { get; set; }
+    Size        Size { get; set; }
 
-    bool        Visible();
-    void        Visible(bool       value);
+    bool        Visible { get; set; }
 
     /// <summary>
     /// Paints the part onto the given graphics surface rather than through its own paint cycle.
     /// </summary>
     void        DrawTo(Graphics   g);
-    int         Top();
-    void        Top(int        value);
-    int         Width();
-    void        Width(int        value);
-    int         Height();
-    void        Height(int        value);
-    int         TabIndex();
-    void        TabIndex(int        value);
+    int         Top { get; set; }
+    int         Width { get; set; }
+    int         Height { get; set; }
+    int         TabIndex { get; set; }
     /// <summary>
     /// Tag is an int here, unlike the object-typed Tag of a Windows Forms control.
     /// </summary>
-    int         Tag();
-    void        Tag(int        value);
+    int         Tag { get; set; }
 
-    /// <summary>
-    /// Click handlers are attached and detached through these two methods, so each added handler
-    /// needs a matching remove.
-    /// </summary>
-    void        AddClick(EventHandler value);
-    void        RemoveClick(EventHandler value);
+    event EventHandler Click;
 }

@@ -130,7 +130,7 @@ internal sealed class ScrollBar : IDisplayControl
         {
             Rectangle rect = ThumbRect;
             InkColor inkColor = new InkColor(
-                BackColor, Color.Empty, Color.Empty, BackColor);
+                ThumbColor, Color.Empty, Color.Empty, ThumbColor);
             float borderWidth = 1.0F;
             drawingHelper.SetSmoothingMode(SmoothingMode.AntiAlias);
             drawingHelper.FillRoundedRect(

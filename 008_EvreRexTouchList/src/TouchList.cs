@@ -447,13 +447,17 @@ namespace EvreRex.TouchList
             // index at or beyond AllRowsCount.
             m_AllRowsCount = DataManager.Count;
 
-            // GatheringRow fills the row's items from the manager's list at the new index. Null
+            // A loaded row at the position moves down behind a new row, which GatheringRow fills
+            // from the manager's list; rows past the loaded ones are added by GatheringRow. Null
             // means no row could be produced, as in design mode without ShowDataInDesigner.
+            if (insertionPosition < this.Rows.Count)
+            {
+                this.Rows.Insert(insertionPosition, new Row());
+            }
             Row row = this.GatheringRow(insertionPosition);
             if (row != null)
             {
                 row.IsEmpty = false;
-                this.Rows.Insert(insertionPosition, row);
 
                 m_AllRowsCount = DataManager.Count;
 
@@ -485,7 +489,11 @@ namespace EvreRex.TouchList
             // whole Rows collection.
             m_AllRowsCount -= 1;
 
-            this.Rows.RemoveAt(position);
+            // A row that is not loaded yet has nothing to remove.
+            if (position < this.Rows.Count)
+            {
+                this.Rows.RemoveAt(position);
+            }
 
             ForceRefresh();
         }
@@ -1251,7 +1259,7 @@ namespace EvreRex.TouchList
 
         protected bool ShouldSerializeUseGradientBackground()
         {
-            return (this.UseGradientBackground == true);
+            return (this.UseGradientBackground == false);
         }
         #endregion
 
@@ -1381,7 +1389,7 @@ namespace EvreRex.TouchList
         }
         protected bool ShouldSerializeUseGradientCursor()
         {
-            return (this.UseGradientCursor == true);
+            return (this.UseGradientCursor == false);
         }
         #endregion
 
@@ -3287,7 +3295,8 @@ namespace EvreRex.TouchList
                 }
 
                 
-                if (indexRow >= 0 && displayMember != string.Empty)
+                // Without a bound list the new value stays in the item.
+                if (indexRow >= 0 && DataManager != null && displayMember != string.Empty)
                 {
                     object list = DataManager.List[indexRow];
                     PropertyDescriptorCollection pds = DataManager.GetItemProperties();
@@ -3295,7 +3304,7 @@ namespace EvreRex.TouchList
                     PropertyDescriptor innerPropertyDescriptor = pds.Find(displayMember, false);
                     innerPropertyDescriptor.SetValue(list, rowItem.Data);
                 }
-                else if (indexRow >= 0)
+                else if (indexRow >= 0 && DataManager != null)
                 {
                     // Without a DisplayMember the item Data is the whole list element, so the
                     // element itself is replaced.
@@ -3383,12 +3392,14 @@ namespace EvreRex.TouchList
         {
             get
             {
-                // Decided by platform alone: anything other than Windows CE counts as design mode.
-                // On another platform the list therefore gets no touch handler and draws style
-                // previews.
-                if (Environment.OSVersion.Platform != PlatformID.WinCE)
+                // True only under the designer: for the list itself or for a control holding it,
+                // such as a TouchListLite.
+                for (Control control = this; control != null; control = control.Parent)
                 {
-                    return true;
+                    if (control.Site != null && control.Site.DesignMode)
+                    {
+                        return true;
+                    }
                 }
                 return false;
             }
@@ -3841,9 +3852,8 @@ namespace EvreRex.TouchList
                                 }
                             }
                         }
-                        // The OnMouseUp result replaces the OnClick result in deciding the
-                        // repaint.
-                        invalidate = releasedItemStyle.OnMouseUp();
+                        // Either the OnClick or the OnMouseUp result asks for the repaint.
+                        invalidate |= releasedItemStyle.OnMouseUp();
                     }
                     m_PressedItemStyle = null;
                     m_iPressedRowIndex = -1;
@@ -4089,7 +4099,7 @@ namespace EvreRex.TouchList
                 Point location = GetPtLeftTopOfOnViewRow(SelectedIndex);
                 editableStyle.EditControl.Bounds = new Rectangle(
                     editableStyle.ScaledBounds.X + location.X,
-                    editableStyle.ScaledBounds.Y + location.Y,
+                    editableStyle.ScaledBounds.Y + location.Y - OffsetY,
                     editableStyle.ScaledBounds.Width,
                     editableStyle.ScaledBounds.Height);
                 OnEditingBegun(new EditingBegunEventArgs(editableStyle, rowItem));

@@ -639,9 +639,15 @@ namespace EvreRex.TouchList
             get { return m_Items; }
             set
             {
-                // The selection is adjusted before the rows are rebuilt: a non-empty list with no
-                // selection starts at row 0, and an empty list always ends with -1.
                 this.m_Items = value;
+                // Clearing the rows and handing the new array to the gatherer makes every row be
+                // gathered again from this array, which is why ReloadItems can simply reassign the
+                // same array.
+                this.m_TouchList.Rows.Clear();
+                this.m_GatheringManager.SetGathererData(this.m_Items);
+                this.m_TouchList.AllRowsCount = this.m_Items.Length;
+                // The selection is adjusted once the list has its new rows: a non-empty list with
+                // no selection starts at row 0, and an empty list always ends with -1.
                 if (this.m_Items.Length > 0)
                 {
                     if (this.m_TouchList.SelectedIndex == -1)
@@ -653,12 +659,6 @@ namespace EvreRex.TouchList
                 {
                     this.m_TouchList.SelectedIndex = -1;
                 }
-                // Clearing the rows and handing the new array to the gatherer makes every row be
-                // gathered again from this array, which is why ReloadItems can simply reassign the
-                // same array.
-                this.m_TouchList.Rows.Clear();
-                this.m_GatheringManager.SetGathererData(this.m_Items);
-                this.m_TouchList.AllRowsCount = this.m_Items.Length;
                 // This runs after AllRowsCount is set, so a selection left over from a longer list
                 // is dropped. For example, 3 items with SelectedIndex 5 give -1.
                 if (this.m_Items.Length <= this.m_TouchList.SelectedIndex)

@@ -1,0 +1,60 @@
+/// <summary>
+/// Caret steps over an ItemLayout for ScrollInputHandler. VScrollbar and HScrollbar are the two
+/// drag handles (start and end of the selection); each step moves the selection's value and the
+/// handle standing on it. MoveDown and MoveLeft step one character back and forward, MoveUp and
+/// MoveRight one paragraph up and down, MoveEnd to the end of the paragraph.
+/// </summary>
+internal sealed class ScrollActions
+{
+    private readonly ItemLayout doc;
+    private readonly SelectionModel selection;
+
+    public ScrollActions(ItemLayout doc, SelectionModel selection, ItemPosition start, ItemPosition end)
+    {
+        this.doc = doc;
+        this.selection = selection;
+        VScrollbar = start;
+        HScrollbar = end;
+    }
+
+    public ItemPosition VScrollbar { get; private set; }
+
+    public ItemPosition HScrollbar { get; private set; }
+
+    public void MoveDown()
+    {
+        MoveTo(selection.Value.Row, selection.Value.Column - 1);
+    }
+
+    public void MoveLeft()
+    {
+        MoveTo(selection.Value.Row, selection.Value.Column + 1);
+    }
+
+    public void MoveUp()
+    {
+        MoveTo(selection.Value.Row - 1, selection.Value.Column);
+    }
+
+    public void MoveRight()
+    {
+        MoveTo(selection.Value.Row + 1, selection.Value.Column);
+    }
+
+    public void MoveEnd()
+    {
+        MoveTo(selection.Value.Row, int.MaxValue);
+    }
+
+    private void MoveTo(int row, int column)
+    {
+        row = System.Math.Max(0, System.Math.Min(doc.Paragraphs.Count - 1, row));
+        column = System.Math.Max(0, System.Math.Min(doc.Paragraphs[row].Text.Length, column));
+        ItemPosition old = selection.Value;
+        selection.Value = new ItemPosition(row, column);
+        if (VScrollbar.Equals(old))
+            VScrollbar = selection.Value;
+        else if (HScrollbar.Equals(old))
+            HScrollbar = selection.Value;
+    }
+}
