@@ -2339,6 +2339,14 @@ namespace EvreRex.TouchList
         #endregion
 
         #region klavesnice
+        /// <summary>
+        /// Up and Down move the selection, so they come to OnKeyDown instead of moving the focus.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             // While the repeat timer runs, further KeyDown events are swallowed and the timer
@@ -4105,8 +4113,9 @@ namespace EvreRex.TouchList
                 OnEditingBegun(new EditingBegunEventArgs(editableStyle, rowItem));
                 base.Controls.Add(editableStyle.EditControl);
                 editableStyle.EditControl.BringToFront();
-                editableStyle.EditControl.Focus();
+                // Shown first: a control hidden by the previous edit cannot take the focus.
                 editableStyle.EditControl.Show();
+                editableStyle.EditControl.Focus();
                 return;
             }
 
@@ -4134,8 +4143,9 @@ namespace EvreRex.TouchList
                 autoEditableStyle.EditingFinished += new EditingEventHandler(AutoEditableItemStyle_EditingFinished);
                 base.Controls.Add(autoEditableStyle.EditControl);
                 autoEditableStyle.EditControl.BringToFront();
-                autoEditableStyle.EditControl.Focus();
+                // Shown first: a control hidden by the previous edit cannot take the focus.
                 autoEditableStyle.EditControl.Show();
+                autoEditableStyle.EditControl.Focus();
             }
         }
 
