@@ -3860,8 +3860,9 @@ namespace EvreRex.TouchList
                                 }
                             }
                         }
-                        // Either the OnClick or the OnMouseUp result asks for the repaint.
-                        invalidate |= releasedItemStyle.OnMouseUp();
+                        // The OnMouseUp result replaces the OnClick result in deciding the
+                        // repaint.
+                        invalidate = releasedItemStyle.OnMouseUp();
                     }
                     m_PressedItemStyle = null;
                     m_iPressedRowIndex = -1;
