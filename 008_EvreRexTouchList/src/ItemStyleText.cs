@@ -50,7 +50,7 @@ namespace EvreRex.TouchList
                     Region clip = gfx.Clip;
                     gfx.IntersectClip(rect);
                     gfx.DrawString(GetText(item), m_Font, PenBrushUtils.GetSolidBrush(m_ForeColor),
-                        new RectangleF(rect.X, rect.Y - item.Offset.Y, rect.Width, int.MaxValue / 2), format);
+                        new RectangleF(rect.X, rect.Y - item.Offset.Y, rect.Width, rect.Height + item.Offset.Y), format);
                     gfx.Clip = clip;
                 }
                 else
