@@ -54,6 +54,14 @@ namespace EvreRex.Common
             }
         }
 
+        /// <summary>
+        /// The decoded image
+        /// </summary>
+        public Image GetImage()
+        {
+            return m_Bitmap;
+        }
+
         public Size GetSize()
         {
             return m_Bitmap.Size;

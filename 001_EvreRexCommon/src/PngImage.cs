@@ -203,7 +203,7 @@ namespace EvreRex.Common {
     /// <summary>
     /// Compares the input string to the resource names and returns the real resx name (which is prefixed with application, dll or assembly name) if found
     /// </summary>
-    private static string GetRealResourceName(Assembly assembly, string strPartialImageName) {
+    internal static string GetRealResourceName(Assembly assembly, string strPartialImageName) {
       // Names are checked in the order GetManifestResourceNames returns them. An exact match wins
       // only if no earlier name contains the input. For example, "Images.Logo.png" resolves to
       // "App.Images.Logo.png". The comparison is case-sensitive, and an unmatched name is returned

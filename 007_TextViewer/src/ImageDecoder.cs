@@ -2,6 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
 using EvreRex.TextViewer;
+using EvreRex;
+using HResult = ImagingStatus;
+using FrameInfo = BitmapInfoData;
 
 internal sealed class ImageDecoder : IDisposable
 {
@@ -38,11 +41,11 @@ internal sealed class ImageDecoder : IDisposable
 
    public void Dispose()
    {
-      if (handle != IntPtr.Zero)
+      if (!handle.Equals(default(ImageHandle)))
       {
          ImagingNative.ReleaseDecoder(handle);
          // Cleared after release so this object stops referring to the freed decoder.
-         handle = null;
+         handle = default(ImageHandle);
       }
    }
    public static ImageDecoder Create(IStream iStream, bool capacryFile)

@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using EvreRex.TextViewer;
+using EvreRex.Common.Drawing;
 
 #endregion
 

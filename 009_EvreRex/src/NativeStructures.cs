@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using PixelFormatId = System.Drawing.Imaging.PixelFormat;
 
 internal struct NativeHandleHolder
 {

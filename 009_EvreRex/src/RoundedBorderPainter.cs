@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using EvreRex.TransparentControls;
+using EvreRex.Common.Drawing;
 
 internal static partial class RoundedBorderPainter
 {

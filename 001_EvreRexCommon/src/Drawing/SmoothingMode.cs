@@ -7,6 +7,8 @@ namespace EvreRex.Common.Drawing
     {
         Default = 0,
         HighQuality = 2,
-        AntiAlias = 4
+        AntiAlias = 4,
+        // The name the GDI+ flat API gives Default (007's ShapeRenderer).
+        SmoothingModeDefault = Default
     }
 }

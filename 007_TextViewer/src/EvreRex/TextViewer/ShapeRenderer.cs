@@ -1,6 +1,7 @@
 namespace EvreRex.TextViewer {
     using System;
     using System.Drawing;
+    using EvreRex.Common.Drawing;
 
     /// <summary>
     /// Renders each shape through the native engine unless bypassNative is set or NativeGraphics.vh

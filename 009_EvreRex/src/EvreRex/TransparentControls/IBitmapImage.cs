@@ -1,3 +1,4 @@
+using PixelFormatId = System.Drawing.Imaging.PixelFormat;
 using System.Drawing;
 using System.Runtime.InteropServices;
 

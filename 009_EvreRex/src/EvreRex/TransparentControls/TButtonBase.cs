@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using EvreRex.Common.Environment;
 
 namespace EvreRex.TransparentControls
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using EvreRex.Common;
+using EvreRex.Common.Environment;
 
 namespace EvreRex.TransparentControls
 {

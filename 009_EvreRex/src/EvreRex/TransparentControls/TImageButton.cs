@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using EvreRex.Common.Environment;
 namespace EvreRex.TransparentControls
 {
     public class TImageButton:TButtonBase

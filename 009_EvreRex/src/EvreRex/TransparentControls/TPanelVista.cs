@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using EvreRex.Common;
+using EvreRex.Common.Drawing;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using EvreRex.TransparentControls;

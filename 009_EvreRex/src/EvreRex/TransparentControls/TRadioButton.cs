@@ -8,7 +8,7 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
-using EvreRex.Common.CF35;
+using EvreRex.Common.Environment;
 
 #pragma warning disable 1591
 namespace EvreRex.TransparentControls

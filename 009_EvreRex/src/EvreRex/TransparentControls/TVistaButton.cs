@@ -7,10 +7,9 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Threading;
 using EvreRex.Common;
-using EvreRex.Common.Components;
+using EvreRex.Common.Drawing;
 using EvreRex.Common.Tools;
-using EvreRex.Common.WinCE.Native;
-using EvreRex.Common.WinCE.Tools;
+using EvreRex.Common.Environment;
 
 
 namespace EvreRex.TransparentControls

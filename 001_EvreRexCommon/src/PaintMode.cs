@@ -1,0 +1,11 @@
+namespace EvreRex.Common
+{
+    /// <summary>
+    /// How a BackgroundPainter reaches the screen on Windows CE
+    /// </summary>
+    public enum PaintMode
+    {
+        WindowsCE,
+        OnPaintEvent
+    }
+}

@@ -1,0 +1,14 @@
+namespace EvreRex.TransparentControls
+{
+	/// <summary>
+	/// Resolver of the hidden strings. Their table is not part of these files, so it decodes
+	/// nothing: every id gives an empty string.
+	/// </summary>
+	internal static class StringLookup
+	{
+		public static string GetString(int id)
+		{
+			return string.Empty;
+		}
+	}
+}
