@@ -101,10 +101,10 @@ namespace EvreRex.Common {
     }
 
     /// <summary>
-    /// Runs after a clear operation, fires a property changed so that the outside world knows the
-    /// list is empty
+    /// Runs before a clear operation: the collection owns its images, so each is unhooked and
+    /// disposed while the list still holds it
     /// </summary>
-    protected override void OnClearComplete() {
+    protected override void OnClear() {
       base.OnClear();
       foreach (object obj in List) {
         PngImage item = obj as PngImage;
@@ -114,6 +114,13 @@ namespace EvreRex.Common {
           item = null;
         }
       }
+    }
+
+    /// <summary>
+    /// Runs after a clear operation, fires a property changed so that the outside world knows the
+    /// list is empty
+    /// </summary>
+    protected override void OnClearComplete() {
       {
         // Raised on every Clear call, even when the collection was already empty.
         PropertyChangedEventArgs e = new PropertyChangedEventArgs("PropChangedCollection.Empty");

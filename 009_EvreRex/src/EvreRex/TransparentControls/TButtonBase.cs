@@ -268,9 +268,7 @@ namespace EvreRex.TransparentControls
         {
             get
             {
-                // Any platform other than Windows CE counts as design mode, including a desktop
-                // run of the application.
-                return System.Environment.OSVersion.Platform != PlatformID.WinCE;
+                return DesignMode;
             }
         }
         public int TextMarginLeft
@@ -822,9 +820,9 @@ namespace EvreRex.TransparentControls
             // PropertyChanged events the parent raises during this pass. Without it a parent
             // change during painting would start another refresh.
             isPaintingBackground = true;
-            // On Windows CE the whole button is composed once into mTempImage and then only
+            // At run time the whole button is composed once into mTempImage and then only
             // blitted. The cached image is rebuilt only after InvalidateImageCache has dropped it.
-            if (PlatformID.WinCE == System.Environment.OSVersion.Platform)
+            if (!IsDesignMode)
             {
                 // Set by EnabledChanged and by parent theme changes. It forces a rebuild because
                 // the cached picture holds the old state or the old parent background.
@@ -1539,8 +1537,8 @@ namespace EvreRex.TransparentControls
         }
         /// <summary>
         /// Any existing icon is disposed first, so an empty name or null assembly leaves the slot
-        /// cleared. Loading happens only on CE, and failures are reported with err instead of
-        /// thrown.
+        /// cleared. Nothing is loaded in the designer, and failures are reported with err instead
+        /// of thrown.
         /// </summary>
         internal static void LoadIconLayer(ref DrawableImage cxRef, Assembly resource, string pngName, string err)
         {
@@ -1553,7 +1551,7 @@ namespace EvreRex.TransparentControls
             {
                 return;
             }
-            if (PlatformID.WinCE == System.Environment.OSVersion.Platform)
+            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
             {
                 try
                 {
@@ -1573,9 +1571,9 @@ namespace EvreRex.TransparentControls
         public static string GetAppPath()
         {
             Assembly lAssembly = Assembly.GetExecutingAssembly();
-            // CodeBase is used so the folder of the assembly's own location is returned; image
-            // file names are relative to it.
-            return Path.GetDirectoryName(lAssembly.GetName().CodeBase);
+            // CodeBase is a file URI; its local path gives the folder of the assembly's own
+            // location. Image file names are relative to it.
+            return Path.GetDirectoryName(new Uri(lAssembly.GetName().CodeBase).LocalPath);
         }
         /// <summary>
         /// Tries the path as given, then relative to the application folder. Returns Size.Empty

@@ -334,9 +334,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				soundResourceName = value;
-				// The resource stream is opened only on WinCE. On other platforms only the name is
-				// kept.
-				if( Environment.OSVersion.Platform == PlatformID.WinCE )
+				// The resource stream is opened at run time. In the designer only the name is kept.
+				if( IsDesignMode == false )
 				{
 					// The previous stream is disposed before a new one is opened, so at most one
 					// stream is held per control.
@@ -526,7 +525,7 @@ namespace EvreRex.TransparentControls
 
 					#region Determine file location
 
-					string exeLocation = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase );
+					string exeLocation = GetAppPath();
 					// Relative to the directory of the executing assembly. For example,
 					// "img\off.png" becomes "<dir>\img\off.png". The value should not start with a
 					// backslash.
@@ -643,7 +642,7 @@ namespace EvreRex.TransparentControls
 
 					#region Determine file location
 
-					string exeLocation = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase );
+					string exeLocation = GetAppPath();
 					// Resolved against the directory of the executing assembly, the same way as
 					// ImageFileUnchecked.
 					string fileLocation = exeLocation + @"\" + value;
@@ -744,7 +743,7 @@ namespace EvreRex.TransparentControls
 
 					#region Determine file location
 
-					string exeLocation = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase );
+					string exeLocation = GetAppPath();
 					string fileLocation = exeLocation + @"\" + value;
 
 					#endregion
@@ -839,7 +838,7 @@ namespace EvreRex.TransparentControls
 
 					#region Determine file location
 
-					string exeLocation = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase );
+					string exeLocation = GetAppPath();
 
 					string fileLocation = exeLocation + @"\" + value;
 
@@ -937,7 +936,7 @@ namespace EvreRex.TransparentControls
 
 					#region Determine file location
 
-					string exeLocation = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase );
+					string exeLocation = GetAppPath();
 
 					string fileLocation = exeLocation + @"\" + value;
 
@@ -1032,7 +1031,7 @@ namespace EvreRex.TransparentControls
 
 					#region Determine file location
 
-					string exeLocation = System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase );
+					string exeLocation = GetAppPath();
 
 					string fileLocation = exeLocation + @"\" + value;
 

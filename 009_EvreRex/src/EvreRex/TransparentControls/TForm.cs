@@ -31,6 +31,8 @@ namespace EvreRex.TransparentControls
 
 		public TForm()
 		{
+			// A form that is never resized still stretches its background over its client area.
+			this.originalBounds = new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height);
 		}
 
 		/// <summary>
@@ -228,7 +230,7 @@ namespace EvreRex.TransparentControls
 		private Graphics offscreenGraphics;
 
 		/// <summary>
-		/// Bounds of the form, used as the destination when stretching the background.
+		/// Client area of the form, used as the destination when stretching the background.
 		/// </summary>
 		private Rectangle originalBounds;
 
@@ -299,6 +301,9 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public void ChangeBackground(Bitmap aBitmap, AnimationType anAnimationType, int aDuration, bool aMoveOldBitmap)
 		{
+			// A form without a background has no old picture to move; only the new one slides in.
+			aMoveOldBitmap = aMoveOldBitmap && this.OffscreenImage != null;
+
 			// The slide draws straight to the screen, outside the paint cycle. This Graphics is
 			// released before the new image is assigned.
 			Graphics g = this.CreateGraphics();
@@ -624,7 +629,7 @@ namespace EvreRex.TransparentControls
 
 			// Create a new offscreen buffer.
 			// Get a width and height equal to the current form.
-			offscreen = new Bitmap(this.OffscreenImage.Width, this.OffscreenImage.Height);
+			offscreen = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
 
 			// Create a graphics from this so we can draw a texture onscreen.
 			using (Graphics g = Graphics.FromImage(offscreen))
@@ -753,7 +758,7 @@ namespace EvreRex.TransparentControls
 			// a change of image, color or stretching.
 			if (this.offscreenBitmap == null && this.backgroundImage != null)
 			{
-				this.offscreenBitmap = new Bitmap(this.Width, this.Height);
+				this.offscreenBitmap = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
 
 				if (this.offscreenGraphics != null)
 				{
@@ -774,7 +779,7 @@ namespace EvreRex.TransparentControls
 			{
 				// Without its own image, the form refreshes the shared rendering instead. That
 				// rendering is recreated only when missing or sized for a different form.
-				if (TForm.bitmap != null)
+				if (this.backgroundImage == null && TForm.bitmap != null)
 				{
 					this.CreateBackgroundBitmap();
 				}
@@ -785,7 +790,7 @@ namespace EvreRex.TransparentControls
 		{
 			// Only one shared rendering exists. A form of a different size discards it and renders
 			// its own size.
-			if (TForm.bkbitmap != null && (TForm.bkbitmap.Width != this.Width || TForm.bkbitmap.Height != this.Height))
+			if (TForm.bkbitmap != null && (TForm.bkbitmap.Width != this.ClientSize.Width || TForm.bkbitmap.Height != this.ClientSize.Height))
 			{
 				TForm.bkbitmap.Dispose();
 				TForm.bkbitmap = null;
@@ -793,7 +798,7 @@ namespace EvreRex.TransparentControls
 
 			if (TForm.bkbitmap == null)
 			{
-				TForm.bkbitmap = new Bitmap(this.Width, this.Height);
+				TForm.bkbitmap = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
 
 				if (this.offscreenGraphics != null)
 				{
@@ -880,8 +885,9 @@ namespace EvreRex.TransparentControls
 			this.Clear();
 
 			// Size has changed - set the originalBounds rectangle to reflect the
-			// change in size.
-			this.originalBounds = new Rectangle(0, 0, this.Width, this.Height);
+			// change in size. Children copy the buffers in client coordinates, so they cover the
+			// client area, not the window with its border.
+			this.originalBounds = new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height);
 
 			base.OnResize(e);
 		}

@@ -81,7 +81,7 @@ namespace EvreRex.TransparentControls
         }
 
         /// <summary>
-        /// On Windows CE this reopens the sound stream from the calling assembly, disposing the
+        /// At run time this reopens the sound stream from the calling assembly, disposing the
         /// previous stream first. An empty string only releases the stream. A null value calls
         /// Equals with null and then goes on to look up the resource.
         /// </summary>
@@ -91,7 +91,7 @@ namespace EvreRex.TransparentControls
             set
             {
                 soundResourceName = value;
-                if (Environment.OSVersion.Platform == PlatformID.WinCE)
+                if (!IsDesignMode)
                 {
                     if (soundStream != null)
                     {
@@ -258,7 +258,7 @@ namespace EvreRex.TransparentControls
                     {
                         // CodeBase is used because the Compact Framework has no current directory.
                         // The file name is appended with a backslash, Windows CE style.
-                        String wDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        String wDirectory = GetAppPath();
                         String wFullPath = wDirectory + "\\" + value;
                         if (!System.IO.File.Exists(wFullPath))
                         {
@@ -327,7 +327,7 @@ namespace EvreRex.TransparentControls
                         return;
                     if (!IsDesignMode)
                     {
-                        String wDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        String wDirectory = GetAppPath();
                         String wFullPath = wDirectory + "\\" + value;
                         if (!System.IO.File.Exists(wFullPath))
                         {
@@ -392,7 +392,7 @@ namespace EvreRex.TransparentControls
                         return;
                     if (!IsDesignMode)
                     {
-                        String wDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        String wDirectory = GetAppPath();
                         String wFullPath = wDirectory + "\\" + value;
                         if (!System.IO.File.Exists(wFullPath))
                         {
@@ -548,7 +548,7 @@ namespace EvreRex.TransparentControls
                         return;
                     if (!IsDesignMode)
                     {
-                        String wDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        String wDirectory = GetAppPath();
                         String wFullPath = wDirectory + "\\" + value;
                         if (!System.IO.File.Exists(wFullPath))
                         {
@@ -613,7 +613,7 @@ namespace EvreRex.TransparentControls
                         return;
                     if (!IsDesignMode)
                     {
-                        String wDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        String wDirectory = GetAppPath();
                         String wFullPath = wDirectory + "\\" + value;
                         if (!System.IO.File.Exists(wFullPath))
                         {
@@ -967,13 +967,12 @@ namespace EvreRex.TransparentControls
         }
 
         /// <summary>
-        /// The getter returns the cached composed image and not the stored bitmap. Setting null is
-        /// ignored, so this property can never clear the designer image. It is never serialized;
-        /// ImageDesignerOnlyNormal carries the value.
+        /// Setting null is ignored, so this property can never clear the designer image. It is
+        /// never serialized; ImageDesignerOnlyNormal carries the value.
         /// </summary>
         public virtual System.Drawing.Bitmap ImageDesignerNormal
         {
-            get { return GetCachedImage(); }
+            get { return normalImage; }
             set
             {
                 if (value != null)
@@ -1319,7 +1318,7 @@ namespace EvreRex.TransparentControls
         /// Replaces one shared image used by every TImageButton. Returns false and does nothing
         /// when the name is unchanged. On any change the old surface is disposed first, so buttons
         /// drawing it must not keep a reference. A null or empty name only clears it. The file is
-        /// loaded only on Windows CE, resolved against the folder of the executing assembly.
+        /// not loaded in the designer; it is resolved against the folder of the executing assembly.
         /// </summary>
         internal static Boolean SetStaticImageFile(ref DrawableImage aStaticSurface, ref String aStaticFile, String aNewStaticFile)
         {
@@ -1333,9 +1332,9 @@ namespace EvreRex.TransparentControls
                 }
                 if (aNewStaticFile == null || aNewStaticFile.Length == 0)
                     return true;
-                if (Environment.OSVersion.Platform == PlatformID.WinCE)
+                if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
                 {
-                    String wDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                    String wDirectory = GetAppPath();
                     String wFullPath = wDirectory + "\\" + aNewStaticFile;
                     // A missing file is reported but loading is still attempted, so the catch
                     // below reports a second error for the same file.
@@ -1386,7 +1385,7 @@ namespace EvreRex.TransparentControls
                 }
                 if (aNewStaticResx == null || aNewStaticResx.Length == 0)
                     return true;
-                if (Environment.OSVersion.Platform == PlatformID.WinCE)
+                if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
                 {
                     if (anAssemblyForLoad == null)
                     {

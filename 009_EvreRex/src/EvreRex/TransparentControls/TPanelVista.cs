@@ -338,7 +338,14 @@ namespace EvreRex.TransparentControls
 			}
 			set
 			{
+				// The panel follows changes of the ink it is given, and no longer of the one before.
+				if (_gradientBackground != null)
+					_gradientBackground.PropertyChanged -= new PropertyChangedEventHandler(_HandleGBChange);
+
 				_gradientBackground = value;
+
+				if (_gradientBackground != null)
+					_gradientBackground.PropertyChanged += new PropertyChangedEventHandler(_HandleGBChange);
 
 				_ClearBitmap();
 

@@ -95,7 +95,7 @@ namespace EvreRex.TransparentControls
 				if ((normalPath != null) && (!IsDesignMode))
 				{
 
-					String strPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					String strPath = GetAppPath();
 
 					// Example: assembly in \Program Files\App and value "img\a.png" give \Program
 					// Files\App\img\a.png.

@@ -271,10 +271,10 @@ namespace EvreRex.TransparentControls
 			get { return soundResourceName; }
 			set
 			{
-				// The name is stored on every platform, but the stream is opened only on WinCE. On
-				// other platforms the property has no effect on playback data.
+				// The name is always stored, but the stream is opened only at run time. In the
+				// designer the property has no effect on playback data.
 				soundResourceName = value;
-				if (Environment.OSVersion.Platform == PlatformID.WinCE)
+				if (!IsDesignMode)
 				{
 					// The control owns the previous stream and disposes it before replacing it.
 					// Assigning the same name twice therefore reopens the resource.
@@ -467,7 +467,7 @@ namespace EvreRex.TransparentControls
 					// File names are relative to the directory of the executing assembly. For
 					// example, "img\\on.png" next to an app in "\\Program Files\\App" resolves to
 					// "\\Program Files\\App\\img\\on.png".
-					string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string s = GetAppPath();
 					string fullpathname = s + "\\" + value;
 					// A missing file is reported and the previous icon stays in place. The stored
 					// name still changes.
@@ -634,7 +634,7 @@ namespace EvreRex.TransparentControls
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
-					string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string s = GetAppPath();
 					string fullpathname = s + "\\" + value;
 					if (!File.Exists(fullpathname))
 					{
@@ -785,7 +785,7 @@ namespace EvreRex.TransparentControls
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
-					string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string s = GetAppPath();
 					string fullpathname = s + "\\" + value;
 					if (!File.Exists(fullpathname))
 					{
@@ -936,7 +936,7 @@ namespace EvreRex.TransparentControls
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
-					string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string s = GetAppPath();
 					string fullpathname = s + "\\" + value;
 					if (!File.Exists(fullpathname))
 					{
@@ -1088,7 +1088,7 @@ namespace EvreRex.TransparentControls
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
-					string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string s = GetAppPath();
 					string fullpathname = s + "\\" + value;
 					if (!File.Exists(fullpathname))
 					{
@@ -1241,7 +1241,7 @@ namespace EvreRex.TransparentControls
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
-					string s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string s = GetAppPath();
 					string fullpathname = s + "\\" + value;
 					if (!File.Exists(fullpathname))
 					{

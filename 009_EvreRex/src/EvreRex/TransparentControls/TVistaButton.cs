@@ -191,10 +191,10 @@ namespace EvreRex.TransparentControls
 			{
 				soundResourceName = value;
 
-				// The sound stream is loaded only on WinCE. An empty name only releases the
+				// The sound stream is loaded only at run time. An empty name only releases the
 				// previous stream. GetCallingAssembly resolves resources in the assembly that set
 				// the property.
-				if (Environment.OSVersion.Platform == PlatformID.WinCE)
+				if (!IsDesignMode)
 				{
 					if (soundStream != null)
 					{
@@ -504,7 +504,11 @@ namespace EvreRex.TransparentControls
 			get {return _gradientBackground;}
 			set
 			{
+				if (_gradientBackground != null)
+					_gradientBackground.PropertyChanged -= new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 				_gradientBackground = value;
+				if (_gradientBackground != null)
+					_gradientBackground.PropertyChanged += new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 
 				if (_btnNormalStateImage != null)
 				{
@@ -531,7 +535,11 @@ namespace EvreRex.TransparentControls
 			get {return _gradientBackgroundPressed;}
 			set
 			{
+				if (_gradientBackgroundPressed != null)
+					_gradientBackgroundPressed.PropertyChanged -= new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 				_gradientBackgroundPressed = value;
+				if (_gradientBackgroundPressed != null)
+					_gradientBackgroundPressed.PropertyChanged += new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 
 				if (_btnPressedStateImage != null)
 				{
@@ -556,7 +564,11 @@ namespace EvreRex.TransparentControls
 			get {return _gradientBackgroundDisabled;}
 			set 
 			{
+				if (_gradientBackgroundDisabled != null)
+					_gradientBackgroundDisabled.PropertyChanged -= new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 				_gradientBackgroundDisabled = value;
+				if (_gradientBackgroundDisabled != null)
+					_gradientBackgroundDisabled.PropertyChanged += new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 
 				if (_btnDisabledStateImage != null)
 				{
@@ -586,7 +598,11 @@ namespace EvreRex.TransparentControls
 			get {return _gradientBackgroundFocused;}
 			set 
 			{
+				if (_gradientBackgroundFocused != null)
+					_gradientBackgroundFocused.PropertyChanged -= new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 				_gradientBackgroundFocused = value;
+				if (_gradientBackgroundFocused != null)
+					_gradientBackgroundFocused.PropertyChanged += new PropertyChangedEventHandler(gradientColor_PropertyChanged);
 
 				if (_btnFocusedStateImage != null)
 				{
@@ -639,7 +655,7 @@ namespace EvreRex.TransparentControls
 				if ((iconFileName != null) &&
 					(!IsDesignMode))
 				{
-					string appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string appDir = GetAppPath();
 					string fullpathToIcon = appDir + @"\" + value;
 					if (!File.Exists(fullpathToIcon))
 					{
