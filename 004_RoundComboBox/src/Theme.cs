@@ -1,6 +1,6 @@
 using System.Drawing;
 using EvreRex.Common.Drawing;
-using EvreRex.Common.Drawing.GradientFill;
+using static EvreRex.Common.Drawing.GradientFill;
 
 internal sealed class Theme
 {
