@@ -41,6 +41,7 @@ namespace Cylavel.TaskMonitor
         CylavelTaskInfo.RuntimeState systemState = CylavelTaskInfo.RuntimeState.Unknown;
         DateTime startState;
         bool isShutdown = false;
+        Socket _mcastSocket;
 
         // Start/Stop related UDP enums and members
         enum COMMAND
@@ -209,9 +210,9 @@ namespace Cylavel.TaskMonitor
 
             log.Info("ALL tasks loaded/initialized!!!");
 
-            // Set before any run command, so EvaluateTasks measures the run timeout from
-            // startState, which is only set when it is reset.
+            // Set before any run command; EvaluateTasks measures the run timeout from startState.
             SystemState = CylavelTaskInfo.RuntimeState.Initialized;
+            startState = DateTime.Now;
 
             log.Info("Running MASTER task...");
             // Execution Engine (MASTER) must start processing before running the other tasks
@@ -222,6 +223,7 @@ namespace Cylavel.TaskMonitor
 
             log.Info("Running ALL tasks!!!");
             server.SendStartRunning();
+            InitializeUDPStartStop();
         }
 
         /// <summary>
@@ -279,16 +281,14 @@ namespace Cylavel.TaskMonitor
                         }
                         else
                         {
-                            // Any task not Running, disabled ones included, moves the system to
-                            // Closing without sending a shutdown command.
+                            // Any enabled task not Running moves the system to Closing without
+                            // sending a shutdown command.
                             foreach (var task in tasks.Values)
                             {
-                                if (task.State != CylavelTaskInfo.RuntimeState.Running)
+                                if (task.Enabled && task.State != CylavelTaskInfo.RuntimeState.Running)
                                 {
                                     log.Error(string.Format("Task[{0}] is not RUNning!", task.Id));
-                                    // Writes the field directly, so OnSystemStateChange does not
-                                    // fire for this transition.
-                                    systemState = CylavelTaskInfo.RuntimeState.Closing;
+                                    SystemState = CylavelTaskInfo.RuntimeState.Closing;
                                     startState = DateTime.Now;
                                 }
                             }
@@ -328,6 +328,10 @@ namespace Cylavel.TaskMonitor
             {
                 if (server != null)
                     server.Dispose();
+                Socket udp = _mcastSocket;
+                _mcastSocket = null;
+                if (udp != null)
+                    udp.Close();
             }
             finally
             {
@@ -373,7 +377,7 @@ namespace Cylavel.TaskMonitor
                 {
                     // Disabled tasks are skipped, since they may never have had a process.
                     if (task.Enabled)
-                        task.Process.Close();
+                        task.Process.Kill();
                 }
                 catch { }
             }
@@ -401,7 +405,7 @@ namespace Cylavel.TaskMonitor
         private void InitializeUDPStartStop()
         {
             // ReuseAddress lets other listeners bind the same command port on this host.
-            Socket _mcastSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            _mcastSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             _mcastSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             IPEndPoint _localEndPoint = new IPEndPoint(IPAddress.Any, Configuration.Instance.StartStopConfig.CommandPort);
 
@@ -409,9 +413,9 @@ namespace Cylavel.TaskMonitor
             MulticastOption mcastOption = new MulticastOption(IPAddress.Parse(Configuration.Instance.StartStopConfig.CommandGroup), _localEndPoint.Address);
             _mcastSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOption);
 
-            // The listener thread loops forever and is not a background thread, so it can keep the
-            // process alive.
+            // The listener thread runs until CleanUp closes the socket.
             Thread serverThread = new Thread(() => ProcessUDPStartStopCommand(ref _localEndPoint, ref _mcastSocket));
+            serverThread.IsBackground = true;
             serverThread.Start();
         }
         private void ProcessUDPStartStopCommand(ref IPEndPoint _localEndPoint, ref Socket _mcastSocket)
@@ -442,6 +446,9 @@ namespace Cylavel.TaskMonitor
                 }
                 catch (Exception ex)
                 {
+                    // Ends once CleanUp has closed the socket.
+                    if (_mcastSocket == null)
+                        break;
                     // Errors are written to the console only, so a bad command is dropped and
                     // listening continues.
                     Console.WriteLine(ex.StackTrace);
@@ -527,10 +534,10 @@ namespace Cylavel.TaskMonitor
                     // Cleared before shutdown so terminateAllTasks skips this task.
                     task.Enabled = false;
                     server.SendStartShutdown(taskID);
-                    // Gives the worker two seconds to shut down before its process handle is
-                    // closed.
+                    // Gives the worker two seconds to shut down before its process is ended.
                     Thread.Sleep(2000);
-                    task.Process.Close();
+                    if (!task.Process.HasExited)
+                        task.Process.Kill();
                 }
             }
         }

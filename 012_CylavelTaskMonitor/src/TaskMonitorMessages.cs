@@ -72,10 +72,7 @@ namespace Cylavel.TaskMonitor
     {
         public static byte MessageId = 6;
 
-        /// <summary>
-        /// Unlike the others, the parameterless form passes no message id and uses UnknownId.
-        /// </summary>
-        public TaskIsAliveMessage() { }
+        public TaskIsAliveMessage() : base(MessageId) { }
         public TaskIsAliveMessage(TaskMonitorServer server) : base(MessageId, server) { }
         public TaskIsAliveMessage(TaskMonitorClient client) : base(MessageId, client) { }
     }

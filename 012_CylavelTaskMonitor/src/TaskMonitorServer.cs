@@ -44,37 +44,37 @@ namespace Cylavel.TaskMonitor
 
         public void SendStartLoading(byte id)
         {
-            server.Send(id, new StateLoadMessage());
+            server.Send(id, new StateLoadMessage(this));
         }
 
         public void SendStartInitialization()
         {
-            server.Broadcast(new StateInitMessage());
+            server.Broadcast(new StateInitMessage(this));
         }
 
         public void SendStartInitialization(byte id)
         {
-            server.Send(id, new StateInitMessage());
+            server.Send(id, new StateInitMessage(this));
         }
 
         public void SendStartRunning()
         {
-            server.Broadcast(new StateRunningMessage());
+            server.Broadcast(new StateRunningMessage(this));
         }
 
         public void SendStartRunning(byte id)
         {
-            server.Send(id, new StateRunningMessage());
+            server.Send(id, new StateRunningMessage(this));
         }
 
         public void SendStartShutdown()
         {
-            server.Broadcast(new StateClosingMessage());
+            server.Broadcast(new StateClosingMessage(this));
         }
 
         public void SendStartShutdown(byte id)
         {
-            server.Send(id, new StateClosingMessage());
+            server.Send(id, new StateClosingMessage(this));
         }
 
         protected override void CleanUp()
