@@ -523,8 +523,9 @@ namespace Cylavel.TaskMonitor
                         }
                         log.Info(string.Format("Running task: {0}", task.Name));
                         server.SendStartRunning(task.Id);
-                        // Enabled is set only after the run command is sent, so a failed start
-                        // leaves it as it was.
+                        // Enabled is set only once the task runs, so a failed start leaves it as
+                        // it was and EvaluateTasks skips the task until then.
+                        waitForTaskState(task, CylavelTaskInfo.RuntimeState.Running, TaskRunTimeoutSec);
                         task.Enabled = true;
                     }
                 }

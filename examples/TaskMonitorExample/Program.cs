@@ -42,20 +42,27 @@ namespace TaskMonitorExample
             {
                 monitor.OnSystemStateChange += (s, e) => Console.WriteLine("System is {0}", monitor.SystemState);
                 monitor.StartCylavelTasks(tasksFile, 0);
-                if (!poll(monitor, list, CylavelTaskInfo.RuntimeState.Running))
+                if (!poll(monitor, list, () => monitor.SystemState == CylavelTaskInfo.RuntimeState.Running))
+                    return false;
+
+                // Tasks can be stopped and started by UDP until Enter (or the end of input).
+                Console.WriteLine("Press Enter to close the system");
+                var enter = new ManualResetEvent(false);
+                new Thread(() => { Console.ReadLine(); enter.Set(); }) { IsBackground = true }.Start();
+                if (!poll(monitor, list, () => enter.WaitOne(0)))
                     return false;
                 monitor.CloseSystem();
-                return poll(monitor, list, CylavelTaskInfo.RuntimeState.Closed);
+                return poll(monitor, list, () => monitor.SystemState == CylavelTaskInfo.RuntimeState.Closed);
             }
         }
 
         /// <summary>
-        /// Polls EvaluateTasks every 100 ms, printing each task's state changes, until the system
-        /// reaches the state; false if the monitor reports a failure.
+        /// Polls EvaluateTasks every 100 ms, printing each task's state changes, until done; false if
+        /// the monitor reports a failure.
         /// </summary>
-        static bool poll(TaskMonitorController monitor, List<CylavelTaskInfo> list, CylavelTaskInfo.RuntimeState state)
+        static bool poll(TaskMonitorController monitor, List<CylavelTaskInfo> list, Func<bool> done)
         {
-            while (monitor.SystemState != state)
+            while (!done())
             {
                 if (!monitor.EvaluateTasks())
                     return false;
