@@ -327,8 +327,8 @@ namespace EvreRex.DataGrid
 
                 using (Pen lPen = new Pen(mGridLineColor))
                 {
-                    DrawColumnLines(g, lPen, r, ptCur, ref l1stColumnAndRowOfSelectedCellToBeDrawn, ptSelectedCellShift);
-                    DrawRowLines(g, lPen, r, ref l1stColumnAndRowOfSelectedCellToBeDrawn, ptCur, ptSelectedCellShift, sizeForLastColumnAndLastRow, offset);
+                    DrawColumnLines(g, lPen, r, ptCur, ref l1stColumnAndRowOfSelectedCellToBeDrawn, ref ptSelectedCellShift);
+                    DrawRowLines(g, lPen, r, ref l1stColumnAndRowOfSelectedCellToBeDrawn, ptCur, ref ptSelectedCellShift, sizeForLastColumnAndLastRow, offset);
                 }
 
                 if (!PreserveSelectionBorder)
@@ -352,7 +352,7 @@ namespace EvreRex.DataGrid
             g.Clip = oldRegion;
         }
         //DrawingColumnLines
-        private void DrawColumnLines(Graphics g, Pen pen, Rectangle r, Point ptCur, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Point ptSelectedCellShift)
+        private void DrawColumnLines(Graphics g, Pen pen, Rectangle r, Point ptCur, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, ref Point ptSelectedCellShift)
         {
             DataGridColumn lColumn;
 
@@ -366,17 +366,16 @@ namespace EvreRex.DataGrid
                 ptCur.X += lColumn.Width;
 
                 // Only lines inside the visible band are drawn. The first visible column records
-                // its index, width and left edge. Once a line passes the right edge, the loop
-                // stops.
+                // its index, width and left edge, even when it spans the whole view. Once a line
+                // passes the right edge, the loop stops.
+                if (ptCur.X > r.X && l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetColumnIndex() == -1)
+                {
+                    l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().SetColumnIndex(i);
+                    l1stColumnAndRowOfSelectedCellToBeDrawn.SetColumnWidth(lColumn.Width);
+                    l1stColumnAndRowOfSelectedCellToBeDrawn.SetColumnLeft(ptCur.X - lColumn.Width);
+                }
                 if (ptCur.X > r.X && ptCur.X <= r.X + r.Width)
                 {
-                    if (l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetColumnIndex() == -1)
-                    {
-                        l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().SetColumnIndex(i);
-                        l1stColumnAndRowOfSelectedCellToBeDrawn.SetColumnWidth(lColumn.Width);
-                        l1stColumnAndRowOfSelectedCellToBeDrawn.SetColumnLeft(ptCur.X - lColumn.Width);
-                    }
-
 
                     g.DrawLine(pen, ptCur.X, ptCur.Y, ptCur.X, ptCur.Y + r.Height);
 
@@ -391,7 +390,7 @@ namespace EvreRex.DataGrid
             }
         }
         //DrawingRowLines
-        private void DrawRowLines(Graphics g, Pen pen, Rectangle r, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Point ptCur, Point ptSelectedCellShift, Point sizeForLastColumnAndLastRow, Point offset)
+        private void DrawRowLines(Graphics g, Pen pen, Rectangle r, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Point ptCur, ref Point ptSelectedCellShift, Point sizeForLastColumnAndLastRow, Point offset)
         {
             ptCur.X = r.X + sizeForLastColumnAndLastRow.X; 
             ptCur.Y = r.Y - offset.Y + sizeForLastColumnAndLastRow.Y;
@@ -410,16 +409,14 @@ namespace EvreRex.DataGrid
 
                 // Same scheme as the columns, moving down row by row. Only visible row lines are
                 // drawn, and the loop stops past the bottom edge.
+                if (ptCur.Y > r.Y && l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex() == -1)
+                {
+                    l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().SetRowIndex(i);
+                    l1stColumnAndRowOfSelectedCellToBeDrawn.SetRowHeight(lRow.Height);
+                    l1stColumnAndRowOfSelectedCellToBeDrawn.SetRowTop(ptCur.Y - lRow.Height);
+                }
                 if (ptCur.Y > r.Y && ptCur.Y <= r.Y + r.Height)
                 {
-                    if (l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex() == -1)
-                    {
-                        l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().SetRowIndex(i);
-                        l1stColumnAndRowOfSelectedCellToBeDrawn.SetRowHeight(lRow.Height);
-                        l1stColumnAndRowOfSelectedCellToBeDrawn.SetRowTop(ptCur.Y - lRow.Height);
-
-                    }
-
                     g.DrawLine(pen, ptCur.X, ptCur.Y, ptCur.X + r.Width, ptCur.Y);
 
                     ptSelectedCellShift.Y = ptCur.Y + 1;
@@ -467,7 +464,7 @@ namespace EvreRex.DataGrid
 
                 Color lForeColor = Color.Transparent;
                 Color lBackColor = Color.Transparent;
-                mPainter.GetRowColors(rowIndex, ref lForeColor, ref lBackColor);
+                mPainter.GetRowColors(rowIndex, ref lBackColor, ref lForeColor);
 
                 for (int columnIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetColumnIndex(); columnIndex < mDataGrid.CurrentTableStyle.GridColumnStyles.Count; columnIndex++)
                 {
@@ -850,7 +847,7 @@ namespace EvreRex.DataGrid
         /// <summary>
         /// Builds the on-screen rectangle for row iRow and column iCol after scrolling by offset. A
         /// column of -1 means the whole row across all columns. A row of -1 means the whole column
-        /// down all rows. When both are -1, or the current position is out of range, it returns
+        /// down all rows. When both are -1, or the given position is out of range, it returns
         /// Rectangle.Empty.
         /// </summary>
         private Rectangle SelectedRect(int iRow, int iCol, Point offset)
@@ -860,10 +857,10 @@ namespace EvreRex.DataGrid
                 || mDataGrid.CurrentTableStyle.GridColumnStyles.Count == 0)
                 return Rectangle.Empty;
 
-            if (mCurrentCellColumn < -1
-                || mCurrentCellColumn >= mDataGrid.CurrentTableStyle.GridColumnStyles.Count
-                || mCurrentRow < -1
-                || mCurrentRow >= mOwner.RowsCount()
+            if (iCol < -1
+                || iCol >= mDataGrid.CurrentTableStyle.GridColumnStyles.Count
+                || iRow < -1
+                || iRow >= mOwner.RowsCount()
                 || //Column and row are out of view
                     iCol == -1 && iRow == -1)
                 return Rectangle.Empty;
