@@ -19,6 +19,7 @@ namespace EvreRexExample
             Controls.Add(m_Tabs);
 
             AddPage("ProgressBar", ProgressBarPage.Fill);
+            AddPage("DataGrid", DataGridPage.Fill);
         }
 
         private void AddPage(string title, Action<TabPage> fill)
