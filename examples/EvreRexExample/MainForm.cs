@@ -19,6 +19,8 @@ namespace EvreRexExample
             Controls.Add(m_Tabs);
 
             AddPage("ProgressBar", ProgressBarPage.Fill);
+            AddPage("DataGrid", DataGridPage.Fill);
+            AddPage("TransparentControls", TransparentControlsPage.Fill);
             AddPage("TouchList", TouchListPage.Fill);
         }
 

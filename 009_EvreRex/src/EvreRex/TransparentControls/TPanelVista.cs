@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using EvreRex.Common;
+using EvreRex.Common.Drawing;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using EvreRex.TransparentControls;
@@ -337,7 +338,14 @@ namespace EvreRex.TransparentControls
 			}
 			set
 			{
+				// The panel follows changes of the ink it is given, and no longer of the one before.
+				if (_gradientBackground != null)
+					_gradientBackground.PropertyChanged -= new PropertyChangedEventHandler(_HandleGBChange);
+
 				_gradientBackground = value;
+
+				if (_gradientBackground != null)
+					_gradientBackground.PropertyChanged += new PropertyChangedEventHandler(_HandleGBChange);
 
 				_ClearBitmap();
 
