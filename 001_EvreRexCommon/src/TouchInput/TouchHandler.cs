@@ -39,13 +39,14 @@ namespace EvreRex.Common.TouchInput
         private int m_LastTicks;
         private int m_ElasticStartTicks;
 
-        private float m_BrakingSpeed = 1500f;
-        private int m_AnimationInterval = 20;
-        private int m_DragTreshold = 8;
-        private int m_ElasticBoundReturnTime = 300;
-        private bool m_KineticDragEnabled = true;
-        private int m_MaxOverdragDistance = 20;
-        private int m_MaxKineticVelocity = 3000;
+        // Set by the creator from a TouchHandlerConfiguration, which holds the defaults.
+        private float m_BrakingSpeed;
+        private int m_AnimationInterval;
+        private int m_DragTreshold;
+        private int m_ElasticBoundReturnTime;
+        private bool m_KineticDragEnabled;
+        private int m_MaxOverdragDistance;
+        private int m_MaxKineticVelocity;
 
         public TouchHandler(ITouchable parent, Control control, int avgFilterLength, int dragHistoryLength, int movingHistoryLength)
         {
