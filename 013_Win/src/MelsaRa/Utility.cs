@@ -35,6 +35,16 @@ namespace MelsaRa
         }
 
         /// <summary>
+        /// Asks the instrument's web server for a page, giving up after the idle timeout.
+        /// </summary>
+        private static WebResponse Get(Uri uri)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
+            request.Timeout = request.ReadWriteTimeout = Constants.CONNECTION_IDLE_TIMEOUT_SEC * 1000;
+            return request.GetResponse();
+        }
+
+        /// <summary>
         /// One file in an instrument folder and the local folder it is copied to.
         /// </summary>
         public class InstrumentFile
@@ -63,11 +73,8 @@ namespace MelsaRa
 
                 Uri uri = new UriBuilder(Uri.UriSchemeHttp, HostOf(IPorURL), httpPort,
                     (file.InstrumentFolder + "\\" + file.FileName).Replace('\\', '/')).Uri;
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
-                request.Timeout = request.ReadWriteTimeout = Constants.CONNECTION_IDLE_TIMEOUT_SEC * 1000;
-
                 Directory.CreateDirectory(file.LocalFolder);
-                using (WebResponse response = request.GetResponse())
+                using (WebResponse response = Get(uri))
                 using (Stream input = response.GetResponseStream())
                 using (Stream output = File.Create(localPath))
                 {
@@ -101,9 +108,7 @@ namespace MelsaRa
                 webPage = "";
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new UriBuilder(Uri.UriSchemeHttp, HostOf(IPorURL), httpPort).Uri);
-                    request.Timeout = request.ReadWriteTimeout = Constants.CONNECTION_IDLE_TIMEOUT_SEC * 1000;
-                    using (WebResponse response = request.GetResponse())
+                    using (WebResponse response = Get(new UriBuilder(Uri.UriSchemeHttp, HostOf(IPorURL), httpPort).Uri))
                     using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                         webPage = reader.ReadToEnd();
                     return true;
