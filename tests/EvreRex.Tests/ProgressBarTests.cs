@@ -141,7 +141,13 @@ public class ProgressBarTests
             ProgressBar bar = ShowBar(form);
             bar.Height = 3;
             bar.Value = 50;
-            Render(bar).Dispose();
+            // Inside the border only one row is left: its bottom half gets the fill colours.
+            using (Bitmap bmp = Render(bar))
+            {
+                Color filled = bmp.GetPixel(20, 1), empty = bmp.GetPixel(180, 1);
+                Assert.True(filled.R > 150 && filled.B < 100, "filled " + filled);
+                Assert.True(empty.B > 150 && empty.R < 100, "empty " + empty);
+            }
         }
     }
 }

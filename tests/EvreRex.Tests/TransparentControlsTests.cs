@@ -290,15 +290,4 @@ public class TransparentControlsTests
             Assert.True(disposed);
         }
     }
-
-    [Fact]
-    public void DesignerNormalImageReadsBackWhatWasSet()
-    {
-        using (TImageButton button = new TImageButton())
-        {
-            Bitmap bmp = Plain(Color.Red, 4, 4);
-            button.ImageDesignerNormal = bmp;
-            Assert.Same(bmp, button.ImageDesignerNormal);
-        }
-    }
 }

@@ -1,3 +1,5 @@
+// Stand-in for the hidden string table of EvreRex.DataGrid, which is not part of this source: it
+// decodes nothing and gives an empty string for every id.
 namespace EvreRex.DataGrid
 {
 	/// <summary>

@@ -1,3 +1,5 @@
+// Stand-in for the hidden string table of EvreRex.TransparentControls, which is not part of these
+// files: it decodes nothing and gives an empty string for every id.
 namespace EvreRex.TransparentControls
 {
 	/// <summary>
