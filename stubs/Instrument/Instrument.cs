@@ -1,9 +1,10 @@
 // Stand-in for the instrument (a device that cannot be had here). It serves a folder that stands
-// for the instrument's "\Hard Disk" over HTTP and runs the tag servers on the control and update
-// ports in the protocol of Cylavel.Tags.Remoting.RemoteTagClient: a greeting line (OK, or REFUSED
-// past MaxClients, or MaxClientsPerIp from one address), "TAGS [VALUES]" answered on the control
-// channel, and value changes pushed on the update channel. INSTRUMENT_TIME is set from the clock
-// every second; the other tags come from a file of "name=value" lines.
+// for the instrument's "\Hard Disk" over HTTP, by any host name that reaches its port, and runs
+// the tag servers on the control and update ports in the protocol of
+// Cylavel.Tags.Remoting.RemoteTagClient: a greeting line (OK, or REFUSED past MaxClients, or
+// MaxClientsPerIp from one address), "TAGS [VALUES]" answered on the control channel, and value
+// changes pushed on the update channel. INSTRUMENT_TIME is set from the clock every second; the
+// other tags come from a file of "name=value" lines.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +40,7 @@ namespace Instrument
 
             Serve(address, int.Parse(args[2]), Control);
             Serve(address, int.Parse(args[3]), Update);
-            new Thread(() => Http(args[0], int.Parse(args[1]), folder)) { IsBackground = true }.Start();
+            new Thread(() => Http(int.Parse(args[1]), folder)) { IsBackground = true }.Start();
             Console.WriteLine("Instrument on {0}: http {1}, control {2}, update {3}", args[0], args[1], args[2], args[3]);
 
             while (true)
@@ -121,10 +122,14 @@ namespace Instrument
                 subscribers.Add(writer);
         }
 
-        static void Http(string address, int port, string folder)
+        /// <summary>
+        /// Serves the folder on the port by whatever host name a request is addressed to, as the
+        /// instrument does; the tag servers keep the given address.
+        /// </summary>
+        static void Http(int port, string folder)
         {
             HttpListener listener = new HttpListener();
-            listener.Prefixes.Add(string.Format("http://{0}:{1}/", address, port));
+            listener.Prefixes.Add(string.Format("http://*:{0}/", port));
             listener.Start();
             while (true)
             {

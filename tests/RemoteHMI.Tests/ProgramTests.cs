@@ -6,8 +6,10 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Cylavel.HMI;
 using Cylavel.Tags;
 using Cylavel.Tags.Remoting;
+using EvreRex.TouchList;
 using MelsaRa;
 using Win.RemoteHMI;
 using Xunit;
@@ -73,6 +75,21 @@ namespace RemoteHMI.Tests
         }
 
         [Fact]
+        public void StartWithAUrlFetchesByHostNameAndShowsTheInstrumentsTags()
+        {
+            using (StandInInstrument instrument = new StandInInstrument())
+            {
+                File.WriteAllLines(Path.Combine(Utility.GetApplicationDataFilesPath(), "init.txt"), new[] { "Remote HMI", "Bench", "",
+                    instrument.ControlPort.ToString(), instrument.UpdatePort.ToString(), instrument.HttpPort.ToString(), "1", "true", "http://localhost" });
+                // A new session: not the tag client an earlier test connected.
+                typeof(TagClient).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                List<string> shown = RunStart();
+                File.Delete("InstRunning.txt");
+                Assert.Equal(new[] { "HMI: INSTRUMENT_TIME,TANK_LEVEL,PUMP_STATE" }, shown);
+            }
+        }
+
+        [Fact]
         public void RemoteTagClientThrowsWhenNoTagServerAnswersAndStillCloses()
         {
             RemoteTagClient client = new RemoteTagClient(IPAddress.Loopback, StandInInstrument.FreePort(), StandInInstrument.FreePort());
@@ -87,7 +104,8 @@ namespace RemoteHMI.Tests
         }
 
         /// <summary>
-        /// Runs Program.Start, closing each message box it shows; returns their texts.
+        /// Runs Program.Start, closing each message box it shows, and the HMI form without its
+        /// FormClosed handler (which ends the process); returns their texts and the listed tags.
         /// </summary>
         private static List<string> RunStart()
         {
@@ -102,6 +120,15 @@ namespace RemoteHMI.Tests
                         if (text != null && form.Visible)
                         {
                             messages.Add((string)text.GetValue(form));
+                            form.Close();
+                        }
+                        else if (form is HmiForm && form.Visible)
+                        {
+                            TouchList list = form.Controls.OfType<TouchList>().Single();
+                            list.Refresh();
+                            messages.Add("HMI: " + string.Join(",", list.Rows.Take(list.AllRowsCount).Select(r => r.Items["Name"].Data)));
+                            form.FormClosed -= (FormClosedEventHandler)Delegate.CreateDelegate(typeof(FormClosedEventHandler), Program.GetInstance(),
+                                typeof(Program).GetMethod("OnHmiFormClosed", BindingFlags.NonPublic | BindingFlags.Instance));
                             form.Close();
                         }
                     }
