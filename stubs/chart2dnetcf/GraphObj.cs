@@ -70,7 +70,9 @@ namespace com.ixnerel.chart2dnetcf
         }
 
         /// <summary>
-        /// Starts a draw: an empty ThePath (made again if it was set to null) and BoundingBox.
+        /// Starts a draw: an empty ThePath (made again if it was set to null) and BoundingBox,
+        /// and the clip to the plot area that ChartObjClipping asks for (3 asks it only for a
+        /// physical position type).
         /// </summary>
         public void PrePlot(Graphics g)
         {
@@ -80,6 +82,8 @@ namespace com.ixnerel.chart2dnetcf
             BoundingBox.Reset();
             if (ChartObjScale != null)
                 ChartObjScale.drawingObject = this;
+            if (ChartObjScale != null && ChartObjClipping != 0 && (ChartObjClipping != 3 || PositionType == 1))
+                g.SetClip(ChartObjScale.PlotArea);
         }
 
         public virtual void Draw(Graphics g)
@@ -326,7 +330,7 @@ namespace com.ixnerel.chart2dnetcf
 
         /// <summary>
         /// Fits each object's coordinate system to the client area and draws the enabled
-        /// objects, lowest ZOrder first (in the order added where equal).
+        /// objects, lowest ZOrder first (in the order added where equal), each with its own clip.
         /// </summary>
         public virtual void Draw(Graphics g)
         {
@@ -336,7 +340,11 @@ namespace com.ixnerel.chart2dnetcf
                 if (obj.ChartObjScale != null)
                     obj.ChartObjScale.graphArea = ClientRectangle;
                 if (obj.ChartObjEnable == 1)
+                {
+                    GraphicsState state = g.Save();
                     obj.Draw(g);
+                    g.Restore(state);
+                }
             }
         }
     }

@@ -171,6 +171,28 @@ namespace RTGraph.Tests
         }
 
         [Fact]
+        public void BarPastItsScaleDrawsNothingOutsideItsPlotArea()
+        {
+            // The plot area is y 40..160 of the 200-pixel-high view.
+            CartesianCoordinates scale = new CartesianCoordinates(0, 0, 1, 100) { GraphBorderFrame = new Rectangle2D(0, 0.2, 1, 0.6) };
+            ChartView view = new ChartView { Size = new Size(100, 200) };
+            RTProcessVar pv = new RTProcessVar("PV", null);
+            view.AddChartObject(new RTMultiBarIndicator(scale, new[] { pv }, 0.5, 1, 0,
+                new[] { new ChartAttribute(Green, 0, DashStyle.Solid, Green) }, 1, 1));
+            foreach (double value in new[] { 150.0, -20.0 })
+            {
+                pv.SetCurrentValue(value);
+                using (Bitmap bitmap = Render(view))
+                {
+                    if (value > 100)
+                        AssertColor(Green, bitmap.GetPixel(50, 45));
+                    Assert.Equal(0, bitmap.GetPixel(50, 20).A);
+                    Assert.Equal(0, bitmap.GetPixel(50, 180).A);
+                }
+            }
+        }
+
+        [Fact]
         public void LedBarPaintsEachSegmentOnce()
         {
             ChartView view = View(200, 50, out CartesianCoordinates scale, 100, 1);
