@@ -251,8 +251,10 @@ namespace EvreRex.TouchList
             m_PositionChangedHandler = delegate(object sender, EventArgs e) {
                 // SelectedIndex pushes itself back into Position through
                 // CheckCorrectCurrentRowItemValue. This guard keeps the two updates from feeding
-                // each other, because a second pass finds them equal.
-                if (this.SelectedIndex != this.DataManager.Position)
+                // each other, because a second pass finds them equal. While the manager counts
+                // rows that ListChanged has not brought in yet, DataManager_ListChanged follows
+                // the position afterwards.
+                if (this.SelectedIndex != this.DataManager.Position && this.DataManager.Count == this.AllRowsCount)
                 {
                     this.SelectedIndex = this.DataManager.Position;
                     // SelectedIndexChanged is raised here even when a SelectedIndexChanging
@@ -485,6 +487,9 @@ namespace EvreRex.TouchList
             if (position < 0 || position >= AllRowsCount) 
                 return;
 
+            // An open edit box would stay over whichever row moves under it.
+            EndRowItemEditing();
+
             // The field is decremented directly because the AllRowsCount setter would replace the
             // whole Rows collection.
             m_AllRowsCount -= 1;
@@ -566,8 +571,13 @@ namespace EvreRex.TouchList
                         break;
                     }
             }
-            // Heights are summed again after every kind of list change.
+            // Heights are summed again after every kind of list change; the view keeps no blank
+            // strip below the last row, and the selection follows the manager's position, which
+            // it may have moved without PositionChanged.
             RecalculateDocumentHeight();
+            if (OffsetY > DocumentDimensions.Height - ViewDimensions.Height)
+                OffsetY = DocumentDimensions.Height - ViewDimensions.Height;
+            m_PositionChangedHandler(this, EventArgs.Empty);
         }
 
         #endregion
@@ -2613,22 +2623,26 @@ namespace EvreRex.TouchList
                 // copied to area.Y, which moves the content up by 20.
                 int scrolled = m_iLastOffsetY - OffsetY;
                 int width = area.Width - (ParseUsingOpacityScrollBar() ? ScrollBarWidth : 0);
+                // The image is shifted from a copy: GDI+ does not copy overlapping areas of one
+                // bitmap onto itself in place.
+                Bitmap shifted = (Bitmap)m_BmpOffScreenExpected.Clone();
                 // A strip at the bottom means the content moved up, and a strip at the top means
                 // it moved down.
                 if (m_ScrollInvalidArea.Bottom >= area.Bottom)
                 {
-                    m_GfxOffScreen.DrawImage(m_BmpOffScreenExpected,
+                    m_GfxOffScreen.DrawImage(shifted,
                         new Rectangle(area.X, area.Y, width, area.Height + scrolled),
                         new Rectangle(area.X, area.Y - scrolled, width, area.Height + scrolled),
                         GraphicsUnit.Pixel);
                 }
                 else if (m_ScrollInvalidArea.Top <= area.Top)
                 {
-                    m_GfxOffScreen.DrawImage(m_BmpOffScreenExpected,
+                    m_GfxOffScreen.DrawImage(shifted,
                         new Rectangle(area.X, area.Y + scrolled, width, area.Height - scrolled),
                         new Rectangle(area.X, area.Y, width, area.Height - scrolled),
                         GraphicsUnit.Pixel);
                 }
+                shifted.Dispose();
                 if (m_GfxOffScreen != null)
                 {
                     // The background is restored only inside the strip before the rows are drawn

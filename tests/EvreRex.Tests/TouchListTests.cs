@@ -278,6 +278,48 @@ public class TouchListTests
     }
 
     [Fact]
+    public void AddingToAnEmptiedBoundListSelectsTheNewRow()
+    {
+        using (Form form = new Form())
+        {
+            BindingList<Fruit> fruit = new BindingList<Fruit>();
+            TouchList list = Show(form, fruit);
+            while (fruit.Count > 0)
+                fruit.RemoveAt(0);
+            Assert.Equal(-1, list.SelectedIndex);
+            fruit.Add(new Fruit { Name = "New" });
+            list.Refresh();
+            Assert.Equal(1, list.AllRowsCount);
+            Assert.Equal(0, list.SelectedIndex);
+            Assert.Equal("New", Shown(list, 0, "Name"));
+        }
+    }
+
+    [Fact]
+    public void DeletingTheSelectedLastRowSelectsTheNewLastRowAndEndsItsEdit()
+    {
+        using (Form form = new Form())
+        {
+            BindingList<Fruit> fruit = new BindingList<Fruit>();
+            TouchList list = Show(form, fruit);
+            TextBox box = new TextBox();
+            ((AutoEditableItemStyle)list.RowStyles[1].ItemStyles[0]).EditControl = box;
+            list.EnsureVisible(29);
+            list.SelectedIndex = 29;
+            Tap(list, 10, 29 * 20 - list.OffsetY + 5);
+            Assert.True(list.Controls.Contains(box));
+
+            fruit.RemoveAt(list.SelectedIndex);
+            Assert.False(list.Controls.Contains(box));
+            Assert.Equal(28, list.SelectedIndex);
+            // The 29 rows left end at the bottom of the view, with no blank strip under them.
+            Assert.Equal(29 * 20 - 200, list.OffsetY);
+            fruit.RemoveAt(list.SelectedIndex);
+            Assert.Equal(27, list.SelectedIndex);
+        }
+    }
+
+    [Fact]
     public void UnboundItemsCanBeToggled()
     {
         using (Form form = new Form())
