@@ -81,9 +81,11 @@ namespace com.ixnerel.chart2dnetcf
             ThePath.Reset();
             BoundingBox.Reset();
             if (ChartObjScale != null)
+            {
                 ChartObjScale.drawingObject = this;
-            if (ChartObjScale != null && ChartObjClipping != 0 && (ChartObjClipping != 3 || PositionType == 1))
-                g.SetClip(ChartObjScale.PlotArea);
+                if (ChartObjClipping != 0 && (ChartObjClipping != 3 || PositionType == 1))
+                    g.SetClip(ChartObjScale.PlotArea);
+            }
         }
 
         public virtual void Draw(Graphics g)
