@@ -126,6 +126,33 @@ namespace RTGraph.Tests
         }
 
         [Fact]
+        public void MeterAlarmPanelFollowsTheNumericReadout()
+        {
+            RTAutoMeterIndicator meter = new RTAutoMeterIndicator { Size = new Size(200, 200) };
+            meter.NumericPanelMeter.PanelMeterPosition = 100;
+            meter.NumericPanelMeter.SetLocation(0.05, 0.1, 3);
+            meter.AlarmPanelMeter.PanelMeterPosition = 35;
+            meter.UpdateMeter(50, false);
+            Render(meter).Dispose();
+            // The alarm box hangs below the readout, whose box ends at y 20.
+            Bitmap bitmap = Render(meter);
+            Assert.NotEqual(Color.LightBlue.ToArgb(), bitmap.GetPixel(17, 28).ToArgb());
+        }
+
+        [Fact]
+        public void MeterNeedleFollowsAReversedScale()
+        {
+            RTAutoMeterIndicator meter = new RTAutoMeterIndicator { Size = new Size(200, 200) };
+            meter.SetMeterFrame(215, 250, 100, 0, false, 0, -0.25, 0.8);
+            meter.UpdateMeter(30, false);
+            Bitmap bitmap = Render(meter);
+            RTMeterCoordinates frame = meter.MeterFrame;
+            Func<double, Color> needleAt = v => Pixel(bitmap, frame.ConvertCoord(0, new Point2D(0.45 * frame.ArcRadius, ChartSupport.ToRadians(frame.ValueToDegrees(v))), 2).ToPointF());
+            AssertColor(Color.Black, needleAt(30));
+            AssertColor(Color.LightBlue, needleAt(80));
+        }
+
+        [Fact]
         public void MeterArcRunsEitherWay()
         {
             RTMeterCoordinates clockwise = new RTMeterCoordinates(180, 180, 0, 100, false, 0, 0, 1);

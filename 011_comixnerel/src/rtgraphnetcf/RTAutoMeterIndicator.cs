@@ -143,7 +143,6 @@ public class RTAutoMeterIndicator : RTAutoIndicator
         alarmPanelMeter.AlarmTemplate.TextBgMode = true;
         alarmPanelMeter.AlarmTemplate.LineColor = Color.SpringGreen;
         alarmPanelMeter.AlarmTemplate.TextFont = defaultAlarmFont;
-        alarmPanelMeter.SetPositionReference(numericPanelMeter);
         // The nudge is one background line width, so the alarm panel clears the faceplate border;
         // tagPanelMeter uses the opposite sign.
         alarmPanelMeter.PanelMeterNudge = new chart2d.Point2D(0.0, -(lwidth));
@@ -153,6 +152,7 @@ public class RTAutoMeterIndicator : RTAutoIndicator
         numericPanelMeter = new RTNumericPanelMeter(meterFrame, processVariable, panelMeterAttribute);
         numericPanelMeter.PanelMeterPosition = 36;
         numericPanelMeter.SetPositionReference(alarmPanelMeter);
+        alarmPanelMeter.SetPositionReference(numericPanelMeter);
         numericPanelMeter.NumericTemplate.TextBgMode = true;
         numericPanelMeter.NumericTemplate.LineColor = Color.SpringGreen;
         numericPanelMeter.NumericTemplate.TextFont = defaultDataValueFont;

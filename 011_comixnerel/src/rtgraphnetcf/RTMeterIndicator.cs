@@ -52,9 +52,8 @@ namespace com.ixnerel.rtgraphnetcf
 				overRangeNormalizedValue = source.overRangeNormalizedValue;
 				meterAxis = source.meterAxis;
 				indicatorSubtype = source.indicatorSubtype;
-				// The clone is taken from the source's background, so a null source background
-				// would throw here even though only this object's field is tested.
-				if (indicatorBackground != null)
+				// A null source background leaves this object's own background in place.
+				if (source.indicatorBackground != null)
 							indicatorBackground = (ChartAttribute) source.indicatorBackground.Clone();
 			   indicatorBackgroundEnable = source.indicatorBackgroundEnable;
 
@@ -85,11 +84,17 @@ namespace com.ixnerel.rtgraphnetcf
 			double arc_extent;
 
 			meterframe = (RTMeterCoordinates)ChartObjScale;
-			// The extent may be negative for a reversed scale, and the under and over range
-			// widening then shrinks the span.
+			// The extent is negative for a reversed scale, which turns the limits round; they are
+			// swapped back so the value is still held between them.
 			arc_extent = meterframe.endArcScale - meterframe.StartArcScale;
 			minvalue = meterframe.StartArcScale + arc_extent * underRangeNormalizedValue;
 			maxvalue = meterframe.EndArcScale + arc_extent * overRangeNormalizedValue;
+			if (minvalue > maxvalue)
+			{
+				double swap = minvalue;
+				minvalue = maxvalue;
+				maxvalue = swap;
+			}
 
 			if (mvalue < minvalue)
 				mvalue = minvalue;

@@ -60,9 +60,9 @@ namespace com.ixnerel.rtgraphnetcf
 				symbolSize = source.symbolSize;
 				symbolNum = source.symbolNum;
 				symbolSpacing = source.symbolSpacing;
-				// Shares the background attribute object with the source instead of cloning it, so
-				// later edits to one affect both.
-				indicatorBackground = source.indicatorBackground;
+				// The background attribute is cloned, so later edits to one leave the other as it is.
+				if (source.indicatorBackground != null)
+					indicatorBackground = (ChartAttribute)source.indicatorBackground.Clone();
 				indicatorBackgroundEnable = source.indicatorBackgroundEnable;
 				segmentValueRoundMode = source.segmentValueRoundMode;
 				indicatorSubtype = source.indicatorSubtype;
