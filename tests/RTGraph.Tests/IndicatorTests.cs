@@ -240,6 +240,25 @@ namespace RTGraph.Tests
         }
 
         [Fact]
+        public void LedBarSegmentsKeepToTheOffsetSlot()
+        {
+            // Slot 0 is moved up by the offset of 1: its bar spans y 1.25 to 1.75, pixel rows 12 to 37.
+            ChartView view = View(200, 100, out CartesianCoordinates scale, 100, 2);
+            RTProcessVar pv = new RTProcessVar("PV", null);
+            view.AddChartObject(new RTMultiBarIndicator(scale, new[] { pv }, 0.5, 1, 0,
+                new[] { new ChartAttribute(Green, 0, DashStyle.Solid, Green) }, 1, 0)
+            {
+                IndicatorSubType = RTMultiValueIndicator.MULTI_IND_SEGMENT_ACCUMULATE,
+                IndicatorBackgroundEnable = false,
+                BarOffset = 1,
+            });
+            pv.SetCurrentValue(30);
+            Bitmap bitmap = Render(view);
+            AssertColor(Green, bitmap.GetPixel(30, 25));
+            Assert.Equal(0, bitmap.GetPixel(30, 75).A);
+        }
+
+        [Fact]
         public void AnnunciatorCellsLightInAlarmColour()
         {
             ChartView view = View(200, 100, out CartesianCoordinates scale, 1, 1);

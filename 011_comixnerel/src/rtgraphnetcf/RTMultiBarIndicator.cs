@@ -53,15 +53,15 @@ namespace com.ixnerel.rtgraphnetcf
 				this.barOffset = source.barOffset;
 				this.segmentWidth = source.segmentWidth;
 				this.segmentSpacing = source.segmentSpacing;
-				// indicatorBackground is assigned by reference, so both objects share one
-				// attribute object. The bulb symbol is cloned.
-				this.indicatorBackground = source.indicatorBackground;
+				// indicatorBackground and the bulb symbol are cloned, so the copies do not share them.
+				this.indicatorBackground = (ChartAttribute)source.indicatorBackground.Clone();
 				this.indicatorBackgroundEnable = source.indicatorBackgroundEnable;
 				this.segmentValueRoundMode = source.segmentValueRoundMode;
 				this.pointerSymbolNum = source.pointerSymbolNum;
 				this.barEndBulb = source.barEndBulb;
 				this.barEndBulbScaleFactor = source.barEndBulbScaleFactor;
 				this.barEndBulbOffset = source.barEndBulbOffset;
+				this.segmentCornerRadius = source.segmentCornerRadius;
 				if (source.barBulbSymbol != null)
 					this.barBulbSymbol = (ChartSymbol)source.barBulbSymbol.Clone();
 			}
@@ -444,9 +444,8 @@ namespace com.ixnerel.rtgraphnetcf
 						numSegmentsToPlot = GetNumSegments(FillBaseValue, valueData, segmentSpacing, segmentValueRoundMode);
 						xOffset = segrect.GetX();
 						ycurr = FillBaseValue;
-						// In this orientation the segment cap is counted from FillBaseValue to
-						// ScaleStopY.
-						limspan = ChartObjScale.ScaleStopY - FillBaseValue;
+						// As in the other orientation, the segment cap is counted over the whole scale.
+						limspan = ChartObjScale.ScaleStopY - ChartObjScale.ScaleStartY;
 						numsegs = (int)Math.Round(Math.Abs(limspan / segmentSpacing));
 
 						increment = segmentSpacing;
@@ -574,12 +573,13 @@ namespace com.ixnerel.rtgraphnetcf
 			return pdata;
 		}
 		/// <summary>
-		/// Gets a custom bar offset for bar implementation controls that support it
+		/// Gets a custom bar offset for bar implementation controls that support it; BarOffset is
+		/// already in the segment rectangle it is added to, so none here
 		/// </summary>
 		/// <param name="v">process variable value</param>
 		public virtual double GetCustomBarOffset(double v)
 		{
-			return BarOffset;
+			return 0;
 		}
 		/// <summary>
 		/// Gets a custom bar width for bar implementation controls that support it
