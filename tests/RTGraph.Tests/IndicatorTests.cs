@@ -326,6 +326,52 @@ namespace RTGraph.Tests
             Assert.True(marker.CheckIntersection(new Point2D(50, 20), new NearestPointData()));
         }
 
+        [Fact]
+        public void RoundedShapesRoundTheirCornersInsideThePlotArea()
+        {
+            ChartView view = View(100, 100, out CartesianCoordinates scale, 100, 100);
+            RTGenShape shape = new RTGenShape(scale, 0, 0, 1, 1, 0, 1, 1) { ChartObjAttributes = new ChartAttribute(Green, 0, DashStyle.Solid, Green) };
+            shape.SetRoundedRect(10, 10, 80, 80, 30, 1);
+            view.AddChartObject(shape);
+            Bitmap bitmap = Render(view);
+            Assert.Equal(0, bitmap.GetPixel(12, 12).A);
+            AssertColor(Green, bitmap.GetPixel(50, 50));
+
+            // The plot area is y 20..80 of the view.
+            CartesianCoordinates inner = new CartesianCoordinates(0, 0, 100, 100) { GraphBorderFrame = new Rectangle2D(0, 0.2, 1, 0.6) };
+            view.ResetChartObjectList();
+            view.AddChartObject(new RTRoundedRectangle2D(inner, 10, -50, 80, 200, 5, 1) { ChartObjAttributes = new ChartAttribute(Color.Red, 0, DashStyle.Solid, Color.Red) });
+            bitmap = Render(view);
+            AssertColor(Color.Red, bitmap.GetPixel(50, 50));
+            Assert.Equal(0, bitmap.GetPixel(50, 10).A);
+        }
+
+        [Fact]
+        public void ClonedShapesDrawLikeTheirOriginals()
+        {
+            ChartView view = View(100, 100, out CartesianCoordinates scale, 100, 100);
+            RTGenShape ellipse = new RTGenShape(scale, 10, 10, 80, 30, 0, 3, 1)
+            {
+                ChartObjAttributes = new ChartAttribute(Green, 0, DashStyle.Solid, Green),
+                AspectRatioCorrection = 0,
+            };
+            // A custom marker: the square from (-1, -1) to (-0.2, -0.2), 10 pixels a unit.
+            GraphicsPath square = new GraphicsPath();
+            square.AddRectangle(new RectangleF(-1, -1, 0.8f, 0.8f));
+            RTSymbol marker = new RTSymbol(scale, square, new ChartAttribute(Color.Blue, 0, DashStyle.Solid, Color.Blue) { SymbolSize = 10 });
+            marker.SetLocation(50, 30);
+            foreach (bool cloned in new[] { false, true })
+            {
+                view.ResetChartObjectList();
+                view.AddChartObject(cloned ? (RTGenShape)ellipse.Clone() : ellipse);
+                view.AddChartObject(cloned ? (RTSymbol)marker.Clone() : marker);
+                Bitmap bitmap = Render(view);
+                // The ellipse keeps its full width, x 10..90 over y 60..90.
+                AssertColor(Green, bitmap.GetPixel(20, 75));
+                AssertColor(Color.Blue, bitmap.GetPixel(44, 64));
+            }
+        }
+
         class PressableButton : RTControlButton
         {
             public PressableButton(int subtype) : base(subtype)

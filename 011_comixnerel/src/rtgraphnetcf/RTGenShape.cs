@@ -55,6 +55,7 @@ namespace com.ixnerel.rtgraphnetcf
 
 				cornerRadius = source.cornerRadius;
 				genShape = source.genShape;
+				aspectRatioCorrection = source.aspectRatioCorrection;
 			}
 		}
 
@@ -67,10 +68,11 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override object Clone()
 		{
-			// Builds the copy from the current geometry only; attributes copied by Copy, such as
-			// the aspect correction, are not carried over.
+			// Builds the copy from the current geometry, then Copy carries over the attributes and
+			// the aspect correction.
 			RTGenShape newobj = new RTGenShape(GetChartObjScale(),
 				shapeRect.X, shapeRect.Y, shapeRect.Width, shapeRect.Height, CornerRadius, GenShape, GetPositionType());
+			newobj.Copy(this);
 
 			return newobj;
 
@@ -83,6 +85,7 @@ namespace com.ixnerel.rtgraphnetcf
 			shapeRect.Width = ww;
 			shapeRect.Height = hh;
 			CornerRadius = corner;
+			genShape = GS_ROUNDRECT;
 			SetPositionType(postype);
 		}
 
@@ -91,6 +94,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public RTGenShape()
 		{
+			InitDefaults();
 		}
 		public void SetShape(double xx, double yy, double ww, double hh, double corner, int shape, int postype)
 		{
@@ -111,6 +115,7 @@ namespace com.ixnerel.rtgraphnetcf
 			double ww, double hh,
 			double corner, int shape, int postype)
 		{
+		   InitDefaults();
 		   SetChartObjScale(transform);
 		   SetShape(xx, yy, ww, hh, corner, shape, postype);
 		   
@@ -121,6 +126,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public RTGenShape(PhysicalCoordinates transform, Rectangle2D rect, double corner, int shape, int postype)
 		{
+			InitDefaults();
 			SetChartObjScale(transform);
 			SetShape(rect.X, rect.Y, rect.Width, rect.Height, corner, shape, postype);
 		} 
@@ -143,11 +149,16 @@ namespace com.ixnerel.rtgraphnetcf
 			hh = (float)size_tf.Height;
 		  
 			// A negative converted height, which can come from a device y axis that points down,
-			// is turned into a positive height on the same rectangle.
+			// or width, from a reversed x scale, is turned positive on the same rectangle.
 			if (hh < 0)
 			{
 				yy += hh;
 				hh = -hh;
+			}
+			if (ww < 0)
+			{
+				xx += ww;
+				ww = -ww;
 			}
 
 			// Mode 1 sets the height to the width and recenters vertically. For a 40 by 60 box,
@@ -333,6 +344,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// The shape is added to the shared path, which is cleared again after the fill so the
 			// next draw starts empty.
 			ThePath.AddPath(path, false);
+			path.Dispose();
 			ChartObjScale.SetCurrentAttributes(ChartObjAttributes);
 			if (GetChartObjEnable() == 1)
 			{

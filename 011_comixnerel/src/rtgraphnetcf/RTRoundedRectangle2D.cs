@@ -60,29 +60,35 @@ namespace com.ixnerel.rtgraphnetcf
 		{
 			RTRoundedRectangle2D t = new RTRoundedRectangle2D(GetChartObjScale(),
 				rect.X, rect.Y, rect.Width, rect.Height, this.CornerRadius, GetPositionType());
+			t.Copy(this);
 			return t;
 		}
 		public RTRoundedRectangle2D()
 		{
+			InitDefaults();
 		}
 		public RTRoundedRectangle2D(PhysicalCoordinates transform,
 			 double xx, double yy, double ww, double hh, double corner, int postype)
 		{
+			InitDefaults();
 			SetChartObjScale(transform);
 			SetRoundedRect(xx, yy, ww, hh, corner, postype);
 		}
 		public RTRoundedRectangle2D(PhysicalCoordinates transform, RTRoundedRectangle2D r, int postype)
 		{
+			InitDefaults();
 			SetChartObjScale(transform);
 			SetRoundedRect(r.X, r.Y, r.Width, r.Height, r.CornerRadius, postype);
 		}
 		public RTRoundedRectangle2D(PhysicalCoordinates transform, Rectangle2D r, double corner, int postype)
 		{
+			InitDefaults();
 			SetChartObjScale(transform);
 			SetRoundedRect(r.X, r.Y, r.Width, r.Height, corner, postype);
 		}
 		public RTRoundedRectangle2D(PhysicalCoordinates transform, RectangleF r, double corner, int postype)
 		{
+			InitDefaults();
 			SetChartObjScale(transform);
 			SetRoundedRect(r.X, r.Y, r.Width, r.Height, corner, postype);
 		}
@@ -207,6 +213,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// The shape goes into the shared ThePath, which is reset afterwards so the next draw
 			// starts from an empty path.
 			ThePath.AddPath(path, false);
+			path.Dispose();
 			ChartObjScale.SetCurrentAttributes(ChartObjAttributes);
 			ChartObjScale.DrawFillPath(g2, ThePath);
 			ThePath.Reset();

@@ -60,9 +60,8 @@ namespace com.ixnerel.rtgraphnetcf
 
                 symbolNumber = source.symbolNumber;
                 maxSymbolNum = source.maxSymbolNum;
-                // The shape is rebuilt from symbolNumber rather than taken from the source, so the
-                // copy always holds the standard shape for that number.
-                symbolShape = CalcSymbolShape(symbolNumber);
+                // The shape is taken from the source, so a copy of a custom shape keeps it.
+                symbolShape = source.symbolShape == null ? null : (GraphicsPath)source.symbolShape.Clone();
             }
         }
 
@@ -111,8 +110,9 @@ namespace com.ixnerel.rtgraphnetcf
         /// </summary>
         public RTSymbol(PhysicalCoordinates transform, GraphicsPath symbolshape, ChartAttribute attrib)
         {
+            InitDefaults();
             SetChartObjScale(transform);
-            symbolShape = symbolshape;
+            SetSymbolShape(symbolshape);
             ChartObjAttributes = attrib;
         }
 
@@ -124,6 +124,7 @@ namespace com.ixnerel.rtgraphnetcf
         public RTSymbol(PhysicalCoordinates transform)
         {
             // symbolNumber stays 0 here, so Draw renders nothing until a symbol number is set.
+            InitDefaults();
             SetChartObjScale(transform);
         }
 
@@ -237,8 +238,8 @@ namespace com.ixnerel.rtgraphnetcf
         {
             symbolShape = shape;
             // 12 marks a custom shape so that Draw's nonzero check passes. 12 is also the standard
-            // bottom-high number, so Copy or a later SetSymbolNumber(12) replaces this shape with
-            // the standard one.
+            // bottom-high number, so a later SetSymbolNumber(12) replaces this shape with the
+            // standard one.
             symbolNumber = 12;
         }
 
