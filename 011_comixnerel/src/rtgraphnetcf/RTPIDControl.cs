@@ -129,6 +129,7 @@ namespace com.ixnerel.rtgraphnetcf
         public RTPIDControl(double setpnt, double steadstat, double prop, double integ, double deriv, double lowclmp, double highclmp, double rateclmp, double sampleper, double filterconst)
         {
             // Both parameter constructors select positional mode (pidtype 0).
+            InitDefaults();
             SetPIDParameters(0, setpnt, steadstat, prop, integ, deriv, lowclmp, highclmp, rateclmp, sampleper, filterconst);
         }
 
@@ -140,6 +141,7 @@ namespace com.ixnerel.rtgraphnetcf
         {
             // The current default clamp fields are passed back in, so the clamps keep their wide
             // defaults.
+            InitDefaults();
             SetPIDParameters(0, setpnt, steadstat, prop, integ, deriv, lowclamp, highclamp, rateclamp, sampleper, filterconst); 
         }
 
