@@ -17,12 +17,12 @@ internal sealed class ImageDecoder : IDisposable
 
    ~ImageDecoder()
    {
-
+      Dispose();
    }
 
    private ImageDecoder (ImageDecoder that)
    {
-      ImagingNative.CloneDecoder(that.handle, out handle);
+      CheckResult(ImagingNative.CloneDecoder(that.handle, out handle));
    }
 
    internal ImageDecoder(ImageHandle that, HResult operationSuccessStatus)
@@ -32,7 +32,7 @@ internal sealed class ImageDecoder : IDisposable
 
    public ImageDecoder(IStream iStream, bool capacryFile)
    {
-      ImagingNative.CreateDecoderFromStream(iStream, out handle);
+      CheckResult(ImagingNative.CreateDecoderFromStream(iStream, out handle));
    }
 
    public ImageDecoder(string waFile, bool capacryFile)

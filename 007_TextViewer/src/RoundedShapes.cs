@@ -125,8 +125,8 @@ internal static partial class RoundedShapes
     int textureHeight = (direction == GradientFillDirection.LeftToRight) ?
       1 : area.Height;
 
-    // Clamp the corner radius so two corners fit across the area. If the area is narrower than it
-    // is tall, the width check runs last and decides the result.
+    // Clamp the corner radius so two corners fit across the area. The width check tests the size
+    // left by the height check, so the smaller side decides the result.
     int diameter = 2 * radius;
     int cornerSize = radius;
 
@@ -135,7 +135,7 @@ internal static partial class RoundedShapes
     {
       cornerSize = area.Height / 2;
     }
-    if (diameter > area.Width)
+    if (2 * cornerSize > area.Width)
     {
       cornerSize = area.Width / 2;
     }
@@ -375,9 +375,12 @@ internal static partial class RoundedShapes
         }
       }
     }
-    // The brush holds a GDI+ object and is released explicitly once all drawing is done.
+    // The brush and its texture hold GDI+ objects and are released explicitly once all drawing is
+    // done.
     brush.Dispose();
     brush = null;
+    textureGraphics.Dispose();
+    texture.Dispose();
   }
 
   // Draws a rounded rectangle filled with a gradient brush in the given
@@ -481,6 +484,8 @@ internal static partial class RoundedShapes
 
     brush.Dispose();
     brush = null;
+    textureGraphics.Dispose();
+    texture.Dispose();
   }
 
   /// <summary>
@@ -752,6 +757,8 @@ internal static partial class RoundedShapes
 
     brush.Dispose();
     brush = null;
+    textureGraphics.Dispose();
+    texture.Dispose();
   }
 
   /// <summary>

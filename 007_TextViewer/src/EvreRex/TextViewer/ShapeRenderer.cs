@@ -6,7 +6,8 @@ namespace EvreRex.TextViewer {
     /// <summary>
     /// Renders each shape through the native engine unless bypassNative is set or NativeGraphics.vh
     /// is true, in which case the managed System.Drawing calls are used. nativeToken and
-    /// startupInfo are static, so every instance shares one native session.
+    /// startupInfo are static, so every instance shares one native session, which Dispose shuts
+    /// down only when the last live instance goes.
     /// </summary>
     internal sealed class ShapeRenderer : IDisposable {
         private static StartupInfo startupInfo = null;
@@ -23,6 +24,10 @@ namespace EvreRex.TextViewer {
         /// bypassNative says otherwise.
         /// </summary>
         private static IntPtr nativeToken = IntPtr.Zero;
+        /// <summary>
+        /// The instances not yet disposed, which share the session
+        /// </summary>
+        private static int instanceCount = 0;
 
         /// <summary>
         /// Releases the shared token and resets it to zero, so a later constructor call starts a
@@ -49,6 +54,7 @@ namespace EvreRex.TextViewer {
         /// reuse the same static token.
         /// </summary>
         public ShapeRenderer() {
+            instanceCount++;
             if (bypassNative)
                 return;
             if (nativeToken == IntPtr.Zero)
@@ -502,11 +508,12 @@ namespace EvreRex.TextViewer {
                 this.DrawGradientOvalNative( graphics,  new Rectangle(bounds.X, bounds.Y, bounds.Width, bounds.Width), bounds.Width / 2,  fill, borderColor, borderWidth, direction);
         }
         /// <summary>
-        /// The disposed flag is set even when nothing was released, so a second call, or a call
-        /// after ReleaseNativeHandle, releases nothing.
+        /// The shared session is released only by the last instance disposed, so other instances
+        /// keep drawing on it. The disposed flag is set even when nothing was released, so a second
+        /// call, or a call after ReleaseNativeHandle, releases nothing.
         /// </summary>
         protected void Dispose(bool disposing) {
-            if(!disposed && !bypassNative && nativeToken != IntPtr.Zero)
+            if(!disposed && --instanceCount == 0 && !bypassNative && nativeToken != IntPtr.Zero)
             {
                 NativeGraphics.vl(nativeToken);
                 nativeToken = IntPtr.Zero;
