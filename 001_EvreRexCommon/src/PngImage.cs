@@ -194,6 +194,9 @@ namespace EvreRex.Common {
                   "PngImage", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
               return;
             }
+            if (this.m_PngTexture != null) {
+              this.m_PngTexture.Dispose();
+            }
             this.m_PngTexture = new MemoryTexture((byte[])m_stream.GetBuffer());
           }
         }
@@ -456,11 +459,15 @@ namespace EvreRex.Common {
           DrawPngFromFilePath(aGr, strFilePath, aDestRect);
           return;
         }
-        if (this.ImageFromResx != null && this.ImageFromResx != string.Empty) {
-          // The HDC locks the Graphics until ReleaseHdc is called.
+        // A resource name whose stream could not be loaded has no texture, so nothing is drawn.
+        if (this.ImageFromResx != null && this.ImageFromResx != string.Empty && this.m_PngTexture != null) {
+          // The HDC locks the Graphics until ReleaseHdc is called, so it is released in finally.
           IntPtr hDc = aGr.GetHdc();
-          NativeDrawPngFromBuffer(this.m_PngTexture.GetBuffer(), this.m_PngTexture.GetBufferSize(), hDc, aDestRect.X, aDestRect.Y);
-          aGr.ReleaseHdc(hDc);
+          try {
+            NativeDrawPngFromBuffer(this.m_PngTexture.GetBuffer(), this.m_PngTexture.GetBufferSize(), hDc, aDestRect.X, aDestRect.Y);
+          } finally {
+            aGr.ReleaseHdc(hDc);
+          }
           return;
         }
       } else {

@@ -167,6 +167,27 @@ namespace EvreRex.Common {
     }
 
     /// <summary>
+    /// Upon a replace through the indexer, the old image is unhooked and disposed as on a remove,
+    /// the new one is hooked as on an insert, and a property changed event is fired
+    /// </summary>
+    /// <param name="index">The index of the object in the collection that is being replaced</param>
+    /// <param name="oldValue">The image being replaced, if it is a PngImage</param>
+    /// <param name="newValue">The image put in its place, if it is a PngImage</param>
+    protected override void OnSetComplete(int index, object oldValue, object newValue) {
+      PngImage oldItem = oldValue as PngImage;
+      if (oldItem != null && !object.ReferenceEquals(oldItem, newValue)) {
+        oldItem.PropertyChanged -= new PropertyChangedEventHandler(OnImageChanged);
+        oldItem.Dispose();
+      }
+      PngImage item = newValue as PngImage;
+      if (item != null && !object.ReferenceEquals(oldItem, item)) {
+        item.PropertyChanged += new PropertyChangedEventHandler(OnImageChanged);
+      }
+      OnPropertyChanged(new PropertyChangedEventArgs("PropChangedCollection.Set"));
+      base.OnSetComplete(index, oldValue, newValue);
+    }
+
+    /// <summary>
     /// Handles the IDisposable interface. Performs cleanup code in Dispose(bool) off the finaliser
     /// thread (for deterministic finalisation)
     /// </summary>

@@ -1,10 +1,34 @@
+using System.ComponentModel;
 using System.Drawing;
+using EvreRex.Common;
 using EvreRex.Common.Drawing;
 using EvreRex.TextViewer;
 using Xunit;
 
 public class CommonTests
 {
+    [Fact]
+    public void ReplacingAnImageInTheListHooksTheNewOneAndDisposesTheOld()
+    {
+        using (PngImageList list = new PngImageList())
+        {
+            PngImage oldImage = new PngImage(), newImage = new PngImage();
+            bool disposed = false;
+            oldImage.Disposed += delegate { disposed = true; };
+            list.Images.Add(oldImage);
+            string changed = null;
+            list.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e) { changed = e.PropertyName; };
+
+            list.Images[0] = newImage;
+            Assert.True(disposed);
+            Assert.NotNull(changed);
+
+            changed = null;
+            newImage.UseColorKey = true;
+            Assert.Equal("PropChangedCollection.Image.UseColorKey", changed);
+        }
+    }
+
     [Fact]
     public void RoundedShapeWiderThanTallStaysInsideItsBounds()
     {
