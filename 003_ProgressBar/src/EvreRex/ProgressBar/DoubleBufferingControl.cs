@@ -46,6 +46,11 @@ namespace EvreRex.Common.Drawing
         protected Bitmap m_BmpControlBitmap;
         protected Graphics gfxControl;
         private byte m_OpacityPercent = 100;
+        /// <summary>
+        /// The parent whose PropertyChanged is hooked and its handler, unhooked on the next parent change
+        /// </summary>
+        private INotifyPropertyChanged m_NotifyingParent;
+        private PropertyChangedEventHandler m_ParentChangedHandler;
 
         #endregion Fields 
 
@@ -259,6 +264,14 @@ namespace EvreRex.Common.Drawing
         {
             base.OnParentChanged(e);
 
+            // The former parent is unhooked, so it neither keeps this control alive nor redraws it
+            // after a move to another parent or a dispose (which clears Parent).
+            if (m_NotifyingParent != null)
+            {
+                m_NotifyingParent.PropertyChanged -= m_ParentChangedHandler;
+                m_NotifyingParent = null;
+            }
+
             // Only parents that raise PropertyChanged can tell the control that their background
             // image has changed.
             if (Parent is INotifyPropertyChanged)
@@ -266,15 +279,17 @@ namespace EvreRex.Common.Drawing
                 INotifyPropertyChanged c = Parent as INotifyPropertyChanged;
 
                 // delegate to redraw background
-                c.PropertyChanged += delegate(object o, PropertyChangedEventArgs args)
+                m_ParentChangedHandler = delegate(object o, PropertyChangedEventArgs args)
                 {
-                    // Only a BackgroundImage change forces a background rebuild; every other
-                    // property name is ignored.
-                    if (args.PropertyName.Equals("BackgroundImage"))
+                    // Only a BackgroundImage change, or a null or empty name (every property
+                    // changed), forces a background rebuild; every other property name is ignored.
+                    if (string.IsNullOrEmpty(args.PropertyName) || args.PropertyName.Equals("BackgroundImage"))
                     {
                         ReDrawBackground();
                     }
                 };
+                c.PropertyChanged += m_ParentChangedHandler;
+                m_NotifyingParent = c;
             }
         }
 

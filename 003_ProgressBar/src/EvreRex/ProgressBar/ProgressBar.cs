@@ -528,6 +528,7 @@ namespace EvreRex.ProgressBar
                 // Opacity is scaled from percent to alpha, for example 50 * 2.55 = 127.5, which
                 // becomes 127.
                 BmGraphics.DrawAlpha(gx, frame, (byte)(Opacity * 2.55f), 0, 0);
+                frame.Dispose();
             }
         }
 
@@ -702,6 +703,7 @@ namespace EvreRex.ProgressBar
             // The text is laid out in the whole client rectangle, so both clipped passes line up
             // to form a single string.
             gx.DrawString(Text, Font, PenBrushUtils.GetSolidBrush(c), ClientRectangle, sFormat);
+            sFormat.Dispose();
 
             gx.ResetClip();
             rgFilled.Dispose();
