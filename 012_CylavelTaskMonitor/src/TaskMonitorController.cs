@@ -115,18 +115,20 @@ namespace Cylavel.TaskMonitor
             // Sorting by id fixes launch order, so lower-numbered tasks such as ExecutionEngine
             // start and load first.
             list.Sort(CylavelTaskInfo.SortByAscendingTaskId);
-            tasks = new Dictionary<byte, CylavelTaskInfo>(list.Count);
+            var loaded = new Dictionary<byte, CylavelTaskInfo>(list.Count);
 
             foreach (var task in list)
             {
                 // A duplicate id in the list makes Add throw and aborts the whole startup.
-                tasks.Add(task.Id, task);
+                loaded.Add(task.Id, task);
 
                 if (!task.Enabled)
                 {
                     log.Debug(string.Format("Skipping task: {0}", task.Name));
                 }
             }
+            // Published only once filled, so state events never read it while it is written.
+            tasks = loaded;
             foreach (var task in tasks.Values)
             {
                 if (task.Enabled)
@@ -281,13 +283,14 @@ namespace Cylavel.TaskMonitor
                         }
                         else
                         {
-                            // Any enabled task not Running moves the system to Closing without
-                            // sending a shutdown command.
+                            // Any enabled task not Running moves the system to Closing and
+                            // sends the shutdown command to all tasks.
                             foreach (var task in tasks.Values)
                             {
                                 if (task.Enabled && task.State != CylavelTaskInfo.RuntimeState.Running)
                                 {
                                     log.Error(string.Format("Task[{0}] is not RUNning!", task.Id));
+                                    server.SendStartShutdown();
                                     SystemState = CylavelTaskInfo.RuntimeState.Closing;
                                     startState = DateTime.Now;
                                 }

@@ -96,6 +96,28 @@ namespace TaskMonitor.Tests
         }
 
         [Fact]
+        public void ATaskLeavingRunningShutsTheOtherTasksDown()
+        {
+            list[1].Debug = true;
+            using (var client = new TaskMonitorClient(new ConsoleService("debug worker"), DefaultTaskId.DataLogger))
+            {
+                client.OnTaskStartLoading += (s, e) => client.ReportTaskIsLoaded();
+                client.OnTaskStartInitialization += (s, e) => client.ReportTaskIsInitialized();
+                client.OnTaskStartRunning += (s, e) => client.ReportTaskIsRunning();
+                client.OnTaskStartShutdown += (s, e) => client.ReportTaskIsShutDown();
+                client.ReportTaskIsStarted();
+                start();
+                pollUntil(State.Running);
+
+                client.ReportTaskFailed();
+                waitFor(() => monitor[DefaultTaskId.DataLogger].State == State.Failed);
+                pollUntil(State.Closing);
+                Assert.True(monitor[DefaultTaskId.ExecutionEngine].Process.WaitForExit(5000));
+                pollUntil(State.Closed);
+            }
+        }
+
+        [Fact]
         public void UdpCommandsStopAndStartATaskAndDropMalformedText()
         {
             start();
