@@ -98,6 +98,25 @@ namespace RemoteHMI.Tests
             Assert.Null(client.Tags);
         }
 
+        [Fact]
+        public void TagClientConnectThrowsWhenNoTagServerAnswers()
+        {
+            // As Program does after fetching cylavel.xml; a new session with nothing on its ports.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HardDisk", "cylavel.xml"),
+                Path.Combine(Utility.GetApplicationDataFilesPath(), "cylavel.xml"));
+            FieldInfo instance = typeof(TagClient).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            instance.SetValue(null, null);
+            try
+            {
+                TagClient client = TagClient.GetInstance("127.0.0.1", StandInInstrument.FreePort(), StandInInstrument.FreePort());
+                Assert.ThrowsAny<Exception>(() => client.Connect(true));
+            }
+            finally
+            {
+                instance.SetValue(null, null);
+            }
+        }
+
         private static object Field(string name)
         {
             return typeof(Program).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Program.GetInstance());

@@ -71,6 +71,7 @@ namespace Win.RemoteHMI
                 catch
                 {
                     Console.WriteLine(">> FAILED to connect!!!");
+                    throw;
                 }
             }
         }
