@@ -877,6 +877,10 @@ namespace EvreRex.TouchList
             this.m_TouchList.KeyDown-=new KeyEventHandler(this.m_TouchList_KeyDown);
             this.m_TouchList.KeyPress-=new KeyPressEventHandler(this.m_TouchList_KeyPress);
             this.m_TouchList.KeyUp-=new KeyEventHandler(this.m_TouchList_KeyUp);
+            if (this.m_ImageList != null)
+            {
+                this.m_ImageList.PropertyChanged -= new PropertyChangedEventHandler(imageList_PropertyChanged);
+            }
             
         }
         /// <summary>
@@ -1026,10 +1030,10 @@ namespace EvreRex.TouchList
             get { return GetItemStyleT2Normal().Font; }
             set
             {
-                // Each style receives its own clone before the passed font is disposed.
+                // Each style receives its own clone, so the normal and selected rows never share
+                // one Font instance with each other or with the caller.
                 this.GetItemStyleT2Normal().Font = (Font)value.Clone();
                 this.GetItemStyleT2Selected().Font = (Font)value.Clone();
-                value.Dispose();
                 this.UpdateControl();
             }
         }
@@ -1420,6 +1424,7 @@ namespace EvreRex.TouchList
             }
             // The parent is remembered so the next parent change can detach from it.
             this.m_Parent = this.Parent;
+            base.OnParentChanged(e);
         }
 
         /// <summary>

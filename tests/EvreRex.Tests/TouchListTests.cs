@@ -396,4 +396,18 @@ public class TouchListTests
             Assert.Equal(1, changed);
         }
     }
+
+    [Fact]
+    public void TouchListLiteLeavesAFontItIsGivenToItsOwner()
+    {
+        using (Font font = new Font("Tahoma", 10f))
+        using (Label label = new Label())
+        using (TouchListLite lite = new TouchListLite())
+        {
+            label.Font = font;
+            label.Text = "Fig";
+            lite.Text2Font = label.Font;
+            Assert.True(label.PreferredSize.Width > 0);
+        }
+    }
 }
