@@ -169,7 +169,7 @@ internal sealed class ScrollBar : IDisplayControl
             if (thump_height > maxheight) thump_height = maxheight;
             if (thump_height < minheight) thump_height = minheight;
 
-            float ypos = this.Tag;
+            float ypos = this.Tag - Height;
             int thump_y = (int)(Size.Height * (ypos / valueSpan));
             // The thumb is clamped so it never runs past the bottom edge, even when Tag reaches
             // Width.
