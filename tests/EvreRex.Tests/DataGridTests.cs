@@ -249,5 +249,12 @@ namespace EvreRex.DataGrid.Tests
             cell.SetValue("True");
             Assert.True(cell.Value);
         }
+
+        [Fact]
+        public void AComboCellWithNoValueSetHasNoSelection()
+        {
+            DataGridComboBoxColumn column = new DataGridComboBoxColumn { Items = new string[] { "Off", "Auto" } };
+            Assert.Equal(string.Empty, new DataGridComboBoxCell(column).SelectedText);
+        }
     }
 }

@@ -21,9 +21,9 @@ namespace EvreRex.DataGrid
 		{
 			get
 			{
-				// Unboxing fails while no value has been set; the parameterless constructor leaves
-				// m_Value null. CloneCell reads Value as well.
-				return (bool)m_Value;
+				// A cell with no value set (the parameterless constructor leaves m_Value null) is
+				// unchecked. CloneCell reads Value as well.
+				return m_Value != null && (bool)m_Value;
 			}
 			set
 			{
@@ -669,7 +669,8 @@ namespace EvreRex.DataGrid
 		{
 			get
 			{
-				return (int)m_Value;
+				// A cell with no value set has no selection.
+				return m_Value == null ? -1 : (int)m_Value;
 			}
 			set
 			{
@@ -845,7 +846,8 @@ namespace EvreRex.DataGrid
 		{
 			get
 			{
-				return (int)m_Value;
+				// A cell with no value set shows no image, like the column default of -1.
+				return m_Value == null ? -1 : (int)m_Value;
 			}
 		}
 		internal void SetImageIndex(int imageIndex)
