@@ -250,6 +250,30 @@ public class TransparentControlsTests
     }
 
     [Fact]
+    public void ClearingAnImageNameThatWasNeverLoadedReportsNoError()
+    {
+        TextWriter error = Console.Error;
+        StringWriter report = new StringWriter();
+        Console.SetError(report);
+        try
+        {
+            using (TCheckBox check = new TCheckBox())
+            using (TPictureBox picture = new TPictureBox())
+            {
+                check.ImageFileUnchecked = "";
+                check.ImageResxChecked = "";
+                picture.ImageFile = "";
+                picture.ImageResx = "";
+            }
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.Equal("", report.ToString());
+    }
+
+    [Fact]
     public void AGivenInkRepaintsOnItsChanges()
     {
         using (TForm form = new TForm())

@@ -513,8 +513,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetBaseIcon().Dispose();
 						SetBaseIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
@@ -630,8 +630,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedIcon().Dispose();
 						SetFocusedIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
@@ -731,8 +731,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetPressedIcon().Dispose();
 						SetPressedIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkiptu se izriba za prethodne resurse.
@@ -826,8 +826,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedPressedIcon().Dispose();
 						SetFocusedPressedIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
@@ -924,8 +924,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetAltIcon().Dispose();
 						SetAltIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
@@ -1020,8 +1020,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetDisabledIcon().Dispose();
 						SetDisabledIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
@@ -1116,8 +1116,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetBaseIcon().Dispose();
 						SetBaseIcon( null );
-						return;
 					}
+					return;
 				}
 
 
@@ -1208,8 +1208,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedIcon().Dispose();
 						SetFocusedIcon( null );
-						return;
 					}
+					return;
 				}
 
 
@@ -1303,8 +1303,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetPressedIcon().Dispose();
 						SetPressedIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkiptu se izriba za prethodne resurse.
@@ -1394,8 +1394,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedPressedIcon().Dispose();
 						SetFocusedPressedIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkiptu se izriba za prethodne resurse.
@@ -1484,8 +1484,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetAltIcon().Dispose();
 						SetAltIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
@@ -1576,8 +1576,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetDisabledIcon().Dispose();
 						SetDisabledIcon( null );
-						return;
 					}
+					return;
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.

@@ -656,8 +656,7 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Setting a resource name clears the file name for this state. The resource is read from
-        /// the calling assembly. When the value is empty and no surface is loaded, the code falls
-        /// through, calls GetExtension on the empty name and reports it as not being a PNG.
+        /// the calling assembly. An empty value only releases the loaded surface, if any.
         /// </summary>
         public virtual System.String ImageResxNormal
         {
@@ -674,8 +673,8 @@ namespace EvreRex.TransparentControls
                         SetBaseIcon(null);
                         InvalidateImageCache();
                         Invalidate();
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -740,8 +739,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetPressedIcon().Dispose();
                         SetPressedIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -801,8 +800,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetDisabledIcon().Dispose();
                         SetDisabledIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -861,8 +860,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetFocusedIcon().Dispose();
                         SetFocusedIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -922,8 +921,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetOverlayIcon().Dispose();
                         SetOverlayIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {

@@ -80,16 +80,15 @@ namespace EvreRex.TransparentControls
 
 				normalPath = value;
 
-				// An empty or null path disposes the current image and returns; if no image is
-				// loaded, execution goes on with the empty path.
+				// An empty or null path disposes the current image, if one is loaded, and returns.
 				if (value == null || value.Length == 0)
 				{
 					if (GetBaseIcon() != null)
 					{
 						GetBaseIcon().Dispose();
 						SetBaseIcon(null);
-						return;
 					}
+					return;
 				}
 
 				if ((normalPath != null) && (!IsDesignMode))
@@ -271,8 +270,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetBaseIcon().Dispose();
 						SetBaseIcon(null);
-						return;
 					}
+					return;
 
 				}
 

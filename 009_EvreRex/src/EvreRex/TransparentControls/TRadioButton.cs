@@ -450,16 +450,15 @@ namespace EvreRex.TransparentControls
 				// name is dropped when a file name is set.
 				hoverPath = string.Empty;
 				normalPath = value;
-				// An empty name releases the current icon and stops. If no icon was loaded,
-				// execution continues to the load path below.
+				// An empty name releases the current icon, if one was loaded, and stops.
 				if (value == null || value.Length == 0)
 				{
 					if (GetBaseIcon() != null)
 					{
 						GetBaseIcon().Dispose();
 						SetBaseIcon(null);
-						return;
 					}
+					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
                 if (normalPath != null && IsDesignMode == false)
@@ -541,8 +540,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetBaseIcon().Dispose();
 						SetBaseIcon(null);
-						return;
 					}
+					return;
 				}
 				// It must be during serialization - following line will return ...
 				if (!IsDesignMode && value != null)
@@ -626,8 +625,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedIcon().Dispose();
 						SetFocusedIcon(null);
-						return;
 					}
+					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
                 if (focusedPath != null && IsDesignMode == false)
@@ -701,8 +700,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedIcon().Dispose();
 						SetFocusedIcon(null);
-						return;
 					}
+					return;
 				}
 				// It must be during serialization - following line will return ...
 				if (!IsDesignMode && value != null)
@@ -777,8 +776,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetPressedIcon().Dispose();
 						SetPressedIcon(null);
-						return;
 					}
+					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
                 if (pressedPath != null && IsDesignMode == false)
@@ -854,8 +853,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetPressedIcon().Dispose();
 						SetPressedIcon(null);
-						return;
 					}
+					return;
 				}
 				// It must be during serialization - following line will return ...
 				if (!IsDesignMode && value != null)
@@ -928,8 +927,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedPressedIcon().Dispose();
 						SetFocusedPressedIcon(null);
-						return;
 					}
+					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
                 if (focusedPressedPath != null && IsDesignMode == false)
@@ -1004,8 +1003,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetFocusedPressedIcon().Dispose();
 						SetFocusedPressedIcon(null);
-						return;
 					}
+					return;
 				}
 				// It must be during serialization - following line will return ...
 				if (!IsDesignMode && value != null)
@@ -1080,8 +1079,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetAltIcon().Dispose();
 						SetAltIcon(null);
-						return;
 					}
+					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
                 if (disabledPressedAltPath != null && IsDesignMode == false)
@@ -1157,8 +1156,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetAltIcon().Dispose();
 						SetAltIcon(null);
-						return;
 					}
+					return;
 				}
 				// It must be during serialization - following line will return ...
 				if (!IsDesignMode && value != null)
@@ -1233,8 +1232,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetDisabledIcon().Dispose();
 						SetDisabledIcon(null);
-						return;
 					}
+					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
                 if (disabledPressedPath != null && IsDesignMode == false)
@@ -1310,8 +1309,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetDisabledIcon().Dispose();
 						SetDisabledIcon(null);
-						return;
 					}
+					return;
 				}
 				// It must be during serialization - following line will return ...
 				if (!IsDesignMode && value != null)

@@ -642,14 +642,13 @@ namespace EvreRex.TransparentControls
 
 				if (String.IsNullOrEmpty(value)) 
 				{
-					// When the name is cleared and no icon is loaded, execution continues. The
-					// null or empty name then fails the next check.
+					// A cleared name releases the loaded icon, if any, and stops.
 					if (GetOverlayIcon() != null)
 					{
 						GetOverlayIcon().Dispose();
 						SetOverlayIcon(null);
-						return;
 					}
+					return;
 				}
 
 				if ((iconFileName != null) &&
@@ -719,8 +718,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetOverlayIcon().Dispose();
 						SetOverlayIcon(null);
-						return;
 					}
+					return;
 				}
 
 				if ((!IsDesignMode) &&
