@@ -250,6 +250,29 @@ public class TransparentControlsTests
     }
 
     [Fact]
+    public void StretchBackgroundChangeShowsOnAFormUsingTheStaticImage()
+    {
+        TForm.StaticBackgroundImage = Plain(Color.Blue, 50, 50);
+        try
+        {
+            using (TForm form = new TForm())
+            {
+                form.ClientSize = new Size(100, 100);
+                form.Show();
+                AssertColor(Color.Blue, form.OffscreenImage.GetPixel(75, 75));
+
+                form.StretchBackground = false;
+                AssertColor(form.BackColor, form.OffscreenImage.GetPixel(75, 75));
+                AssertColor(Color.Blue, form.OffscreenImage.GetPixel(25, 25));
+            }
+        }
+        finally
+        {
+            TForm.StaticBackgroundImage = null;
+        }
+    }
+
+    [Fact]
     public void ClearingAnImageNameThatWasNeverLoadedReportsNoError()
     {
         TextWriter error = Console.Error;

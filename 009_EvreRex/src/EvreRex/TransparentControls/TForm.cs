@@ -123,7 +123,10 @@ namespace EvreRex.TransparentControls
                     this.stretchBackground = value;
 
                     // The buffer holds the old stretch mode, so it is discarded before repainting.
+                    // A form without its own image shows the shared rendering, which is dropped too.
                     this.Clear();
+                    if (this.backgroundImage == null)
+                        TForm.UpdateStatics();
 
                     this.Invalidate();
                     OnPropertyChanged(new PropertyChangedEventArgs("stretchbackground"));
@@ -151,6 +154,8 @@ namespace EvreRex.TransparentControls
 					base.BackColor = value;
 
 					this.Clear();
+					if (this.backgroundImage == null)
+						TForm.UpdateStatics();
 
 					base.Invalidate();
 					OnPropertyChanged(new PropertyChangedEventArgs("backgroundcolor"));
