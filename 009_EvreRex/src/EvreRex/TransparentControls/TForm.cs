@@ -306,8 +306,9 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public void ChangeBackground(Bitmap aBitmap, AnimationType anAnimationType, int aDuration, bool aMoveOldBitmap)
 		{
-			// A form without a background has no old picture to move; only the new one slides in.
-			aMoveOldBitmap = aMoveOldBitmap && this.OffscreenImage != null;
+			// A form without a background has no old picture to move, and without a new picture
+			// there is nothing to merge with it; only the new one (or nothing) slides in.
+			aMoveOldBitmap = aMoveOldBitmap && this.OffscreenImage != null && aBitmap != null;
 
 			// The slide draws straight to the screen, outside the paint cycle. This Graphics is
 			// released before the new image is assigned.
@@ -635,6 +636,10 @@ namespace EvreRex.TransparentControls
 			// Create a new offscreen buffer.
 			// Get a width and height equal to the current form.
 			offscreen = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
+
+			// Without a new picture the buffer stays empty.
+			if (aBitmap == null)
+				return;
 
 			// Create a graphics from this so we can draw a texture onscreen.
 			using (Graphics g = Graphics.FromImage(offscreen))
