@@ -297,6 +297,24 @@ public class TransparentControlsTests
     }
 
     [Fact]
+    public void DisposingAPanelDisposesItAndItsControls()
+    {
+        using (TForm form = new TForm())
+        {
+            TPanelVista panel = new TPanelVista();
+            TVistaButton vista = new TVistaButton();
+            panel.Controls.Add(vista);
+            form.Controls.Add(panel);
+            form.Show();
+
+            panel.Dispose();
+            Assert.True(panel.IsDisposed);
+            Assert.True(vista.IsDisposed);
+            Assert.Empty(form.Controls);
+        }
+    }
+
+    [Fact]
     public void AGivenInkRepaintsOnItsChanges()
     {
         using (TForm form = new TForm())

@@ -551,15 +551,25 @@ namespace EvreRex.TransparentControls
 		// The true parameter indicates that user code initiated the disposing
 		public void Dispose()
 		{
-			_Dispose(true);
+			Dispose(true);
 
 			GC.SuppressFinalize(this);
 		}
 
+		/// <summary>
+		/// A parent disposes its controls through Control.Dispose, which comes here; the panel's
+		/// own resources go first, then the base panel and its children.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			_Dispose(disposing);
+			base.Dispose(disposing);
+		}
+
 
 		/// <summary>
-		/// Runs at most once; managed resources are released only on an explicit Dispose, not from
-		/// the finalizer.
+		/// Runs at most once; managed resources are released only on disposal, not from the
+		/// finalizer.
 		/// </summary>
 		private void _Dispose(bool bDisposing)
 		{

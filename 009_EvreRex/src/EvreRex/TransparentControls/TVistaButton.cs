@@ -1079,13 +1079,25 @@ namespace EvreRex.TransparentControls
 			GC.SuppressFinalize(this);
 		}
 
+		/// <summary>
+		/// A parent disposes its controls through Control.Dispose, which comes here. The finalizer
+		/// path goes on to the base as before.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_Dispose(true);
+			else
+				base.Dispose(false);
+		}
+
 		void _Dispose(Boolean aDisposing)
 		{
 			if (_isDisposed)
 				return;
 
 			// Managed members, including the event subscriptions to the four gradients, are
-			// released only on an explicit Dispose and never from the finalizer.
+			// released only on disposal and never from the finalizer.
 			if (aDisposing)  // if I'm Being Called from Dispose, then release the managed and unmanaged resources
 			{
 				if (_gp != null)
