@@ -225,6 +225,11 @@ namespace EvreRex.TransparentControls
 
 		private GraphicsChangedEventHandler _gChanged;
 
+		/// <summary>
+		/// The parent whose property changes the panel follows.
+		/// </summary>
+		private INotifyPropertyChanged _notifyingParent;
+
 		public TPanelVista()
 		{
 
@@ -233,11 +238,14 @@ namespace EvreRex.TransparentControls
 			_painter = new BackgroundPainter();
 
 			// Subscribes to each new parent that reports property changes, so the panel redraws
-			// when what lies beneath it changes.
+			// when what lies beneath it changes. The former parent is left first.
 			this.ParentChanged += new EventHandler(
 
 					delegate(object o, EventArgs ea)
 					{
+						if (_notifyingParent != null)
+							_notifyingParent.PropertyChanged -= new PropertyChangedEventHandler(_HandleParentChanged);
+						_notifyingParent = this.Parent as INotifyPropertyChanged;
 
 						if (this.Parent != null)
 						{
