@@ -681,11 +681,12 @@ namespace EvreRex.TransparentControls
 						{
 							string message = "Заданный файл " + fullpathToIcon + " имеет не верный формат изображения!";
 							ErrorReporter.Handle(new ArgumentException(message));
+							return;
 						}
 					}
 
 					// The icon size is read from the file even when the PNG library setting skips
-					// loading the icon here.
+					// loading the icon here. A file that could not be read stops above.
 					using (Bitmap bm = new Bitmap(fullpathToIcon))
 					{
 						_imageIconSize = new Size(bm.Width, bm.Height);
