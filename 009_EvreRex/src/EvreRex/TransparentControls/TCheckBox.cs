@@ -1837,7 +1837,7 @@ namespace EvreRex.TransparentControls
 			{
 				// The previous cached bitmap is disposed before it is replaced. A bitmap passed in
 				// here is owned by the control from then on.
-				if(GetCachedImage()!= null)
+				if(GetCachedImage()!= null && GetCachedImage() != value)
 				{
 					GetCachedImage().Dispose();
 					SetCachedImage(null);
@@ -1911,7 +1911,7 @@ namespace EvreRex.TransparentControls
 			{
                 // The previous fallback bitmap is disposed. The control owns the bitmap assigned
                 // here.
-                if(pressedFallbackImage != null)
+                if(pressedFallbackImage != null && pressedFallbackImage != value)
                 {
                     (pressedFallbackImage ).Dispose();
                     pressedFallbackImage  = null;

@@ -983,15 +983,15 @@ namespace EvreRex.TransparentControls
             return false;
         }
         /// <summary>
-        /// Takes ownership of the bitmap and disposes the previous one, even when the same instance
-        /// is assigned again. It repaints only in design mode.
+        /// Takes ownership of the bitmap and disposes the previous one, unless the same instance is
+        /// assigned again. It repaints only in design mode.
         /// </summary>
         public virtual System.Drawing.Bitmap ImageDesignerOnlyNormal
         {
             get { return normalImage; }
             set
             {
-                if (normalImage != null)
+                if (normalImage != null && normalImage != value)
                 {
                     normalImage.Dispose();
                     normalImage = null;
@@ -1013,7 +1013,7 @@ namespace EvreRex.TransparentControls
         }
         internal virtual void SetDesignerPressed(Bitmap e)
         {
-            if (pressedImage != null)
+            if (pressedImage != null && pressedImage != e)
             {
                 pressedImage.Dispose();
                 pressedImage = null;
@@ -1046,7 +1046,7 @@ namespace EvreRex.TransparentControls
             get { return focusedFallbackImage; }
             set
             {
-                if (focusedFallbackImage != null)
+                if (focusedFallbackImage != null && focusedFallbackImage != value)
                 {
                     focusedFallbackImage.Dispose();
                     focusedFallbackImage = null;
@@ -1068,7 +1068,7 @@ namespace EvreRex.TransparentControls
         }
         internal virtual void SetDesignerDisabled(Bitmap e)
         {
-            if (disabledImage != null)
+            if (disabledImage != null && disabledImage != e)
             {
                 disabledImage.Dispose();
                 disabledImage = null;

@@ -1551,7 +1551,7 @@ namespace EvreRex.TransparentControls
             {
                 // The control owns the cached bitmap. The old one is disposed before the new one
                 // is stored, so callers must not keep using a bitmap they assigned earlier.
-                if (GetCachedImage() != null)
+                if (GetCachedImage() != null && GetCachedImage() != value)
                 {
                     GetCachedImage().Dispose();
 					SetCachedImage(null);
@@ -1617,9 +1617,9 @@ namespace EvreRex.TransparentControls
 			get { return pressedFallbackImage; }
 			set
             {
-                // The control owns pressedFallbackImage. The previous bitmap is disposed, even if
+                // The control owns pressedFallbackImage. The previous bitmap is disposed, unless
                 // it is the same object as the new value.
-                if (pressedFallbackImage != null)
+                if (pressedFallbackImage != null && pressedFallbackImage != value)
                 {
                     pressedFallbackImage.Dispose();
 					pressedFallbackImage = null;

@@ -834,7 +834,7 @@ namespace EvreRex.TransparentControls
 			get { return focusedFallbackImage; }
 			set
 			{
-				if (focusedFallbackImage != null)
+				if (focusedFallbackImage != null && focusedFallbackImage != value)
 				{
 					focusedFallbackImage.Dispose();
 					focusedFallbackImage = null;
