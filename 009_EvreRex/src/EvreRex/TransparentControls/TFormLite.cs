@@ -146,8 +146,8 @@ namespace EvreRex.TransparentControls
 		public void GetMyBackground(Graphics gfx, Rectangle area)
 		{
 			if (this.OffscreenImage != null) {
-				// Areas outside the image yield nothing from the image, whereas the form shows its
-				// back color there.
+				// Areas outside the image get the back color, as the form shows there.
+				gfx.Clear(this.BackColor);
 				gfx.DrawImage(this.OffscreenImage, 0, 0, area, GraphicsUnit.Pixel);
 			}
 			else {
