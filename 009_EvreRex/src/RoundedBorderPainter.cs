@@ -108,8 +108,7 @@ internal static partial class RoundedBorderPainter
         int diameter = 2 * radius;
         int cornerSize = radius;
         // The corner size is limited to half of the smaller side, so that opposite corners never
-        // overlap. The width test runs second, so it overrides the height test when both apply.
-        // For example, radius 20 on a 100x30 box gives a corner size of 15.
+        // overlap. For example, radius 20 on a 100x30 box gives a corner size of 15.
         if (diameter > bounds.Height)
         {
             cornerSize = bounds.Height / 2;
@@ -117,7 +116,7 @@ internal static partial class RoundedBorderPainter
 
         if (diameter > bounds.Width)
         {
-            cornerSize = bounds.Width / 2;
+            cornerSize = Math.Min(cornerSize, bounds.Width / 2);
         }
 
         Bitmap texture = new Bitmap(textureWidth, textureHeight);
@@ -312,7 +311,8 @@ internal static partial class RoundedBorderPainter
                 }
                 else
                 {
-                    polygon.Add(new Point(bounds.X + bounds.Width, bounds.Y + bounds.Height - innerOffset));
+                    // The right edge runs down to the bottom, the bottom edge starts at the right.
+                    polygon.Add(new Point(bounds.X + bounds.Width - innerOffset, bounds.Y + bounds.Height));
                     polygon.Add(new Point(bounds.X + bounds.Width, bounds.Y + bounds.Height - innerOffset));
                 }
 
@@ -327,7 +327,8 @@ internal static partial class RoundedBorderPainter
                 }
                 else
                 {
-                    polygon.Add(new Point(bounds.X + halfWidth, bounds.Y + bounds.Height));
+                    // The bottom edge runs to the left, the left edge starts at the bottom.
+                    polygon.Add(new Point(bounds.X, bounds.Y + bounds.Height - innerOffset));
                     polygon.Add(new Point(bounds.X + halfWidth, bounds.Y + bounds.Height));
                 }
 
@@ -356,6 +357,8 @@ internal static partial class RoundedBorderPainter
         // The brush must stay alive until the last corner call above has finished.
         brush.Dispose();
         brush = null;
+        textureGraphics.Dispose();
+        texture.Dispose();
     }
 
     private static void FillTwoColorGradient(Graphics graphics, Rectangle bounds, InkColor ink, Gradients.GradientDirection direction)
@@ -921,7 +924,7 @@ internal static partial class RoundedBorderPainter
                     points.Add(point);
                 }
 
-                points[points.Count - 1].Offset(1, 0);
+                points[points.Count - 1] = new Point(point.X + 1, point.Y);
                 // Two closing points step back toward the start of the outer arc, squaring off the
                 // end of the ring.
                 point.Offset(0, -1);
