@@ -1591,9 +1591,9 @@ namespace EvreRex.TransparentControls
             {
                 int wX = aLocation.X + (int)(iconOffset.X * scaleFactor.Width);
                 int wY = aLocation.Y + (int)(iconOffset.Y * scaleFactor.Height);
-                // Rectangle takes a width and height, but the offset is added into them, so at
-                // offset (2, 2), scale 1 and a 16x16 icon the target is 18x18 at (2, 2). The
-                // offset is scaled by scaleFactor so it follows the display DPI.
+                // Draw takes the right and bottom edges in Width and Height, so the position is
+                // added to them: at offset (2, 2), scale 1 and a 16x16 icon the target runs from
+                // (2, 2) to (18, 18). The offset is scaled by scaleFactor so it follows the DPI.
                 Rectangle wTargetRectangle = new Rectangle(wX, wY, (int)(staticImageIcon.GetSize().Width * scaleFactor.Width) + wX, (int)(staticImageIcon.GetSize().Height * scaleFactor.Height) + wY);
                 staticImageIcon.Draw(gr, wTargetRectangle);
             }
