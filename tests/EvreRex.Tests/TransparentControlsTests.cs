@@ -250,6 +250,71 @@ public class TransparentControlsTests
     }
 
     [Fact]
+    public void StretchBackgroundChangeShowsOnAFormUsingTheStaticImage()
+    {
+        TForm.StaticBackgroundImage = Plain(Color.Blue, 50, 50);
+        try
+        {
+            using (TForm form = new TForm())
+            {
+                form.ClientSize = new Size(100, 100);
+                form.Show();
+                AssertColor(Color.Blue, form.OffscreenImage.GetPixel(75, 75));
+
+                form.StretchBackground = false;
+                AssertColor(form.BackColor, form.OffscreenImage.GetPixel(75, 75));
+                AssertColor(Color.Blue, form.OffscreenImage.GetPixel(25, 25));
+            }
+        }
+        finally
+        {
+            TForm.StaticBackgroundImage = null;
+        }
+    }
+
+    [Fact]
+    public void ClearingAnImageNameThatWasNeverLoadedReportsNoError()
+    {
+        TextWriter error = Console.Error;
+        StringWriter report = new StringWriter();
+        Console.SetError(report);
+        try
+        {
+            using (TCheckBox check = new TCheckBox())
+            using (TPictureBox picture = new TPictureBox())
+            {
+                check.ImageFileUnchecked = "";
+                check.ImageResxChecked = "";
+                picture.ImageFile = "";
+                picture.ImageResx = "";
+            }
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.Equal("", report.ToString());
+    }
+
+    [Fact]
+    public void DisposingAPanelDisposesItAndItsControls()
+    {
+        using (TForm form = new TForm())
+        {
+            TPanelVista panel = new TPanelVista();
+            TVistaButton vista = new TVistaButton();
+            panel.Controls.Add(vista);
+            form.Controls.Add(panel);
+            form.Show();
+
+            panel.Dispose();
+            Assert.True(panel.IsDisposed);
+            Assert.True(vista.IsDisposed);
+            Assert.Empty(form.Controls);
+        }
+    }
+
+    [Fact]
     public void AGivenInkRepaintsOnItsChanges()
     {
         using (TForm form = new TForm())

@@ -656,8 +656,7 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Setting a resource name clears the file name for this state. The resource is read from
-        /// the calling assembly. When the value is empty and no surface is loaded, the code falls
-        /// through, calls GetExtension on the empty name and reports it as not being a PNG.
+        /// the calling assembly. An empty value only releases the loaded surface, if any.
         /// </summary>
         public virtual System.String ImageResxNormal
         {
@@ -674,8 +673,8 @@ namespace EvreRex.TransparentControls
                         SetBaseIcon(null);
                         InvalidateImageCache();
                         Invalidate();
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -740,8 +739,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetPressedIcon().Dispose();
                         SetPressedIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -801,8 +800,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetDisabledIcon().Dispose();
                         SetDisabledIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -861,8 +860,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetFocusedIcon().Dispose();
                         SetFocusedIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -922,8 +921,8 @@ namespace EvreRex.TransparentControls
                     {
                         GetOverlayIcon().Dispose();
                         SetOverlayIcon(null);
-                        return;
                     }
+                    return;
                 }
                 if (!IsDesignMode && value != null)
                 {
@@ -984,15 +983,15 @@ namespace EvreRex.TransparentControls
             return false;
         }
         /// <summary>
-        /// Takes ownership of the bitmap and disposes the previous one, even when the same instance
-        /// is assigned again. It repaints only in design mode.
+        /// Takes ownership of the bitmap and disposes the previous one, unless the same instance is
+        /// assigned again. It repaints only in design mode.
         /// </summary>
         public virtual System.Drawing.Bitmap ImageDesignerOnlyNormal
         {
             get { return normalImage; }
             set
             {
-                if (normalImage != null)
+                if (normalImage != null && normalImage != value)
                 {
                     normalImage.Dispose();
                     normalImage = null;
@@ -1014,7 +1013,7 @@ namespace EvreRex.TransparentControls
         }
         internal virtual void SetDesignerPressed(Bitmap e)
         {
-            if (pressedImage != null)
+            if (pressedImage != null && pressedImage != e)
             {
                 pressedImage.Dispose();
                 pressedImage = null;
@@ -1047,7 +1046,7 @@ namespace EvreRex.TransparentControls
             get { return focusedFallbackImage; }
             set
             {
-                if (focusedFallbackImage != null)
+                if (focusedFallbackImage != null && focusedFallbackImage != value)
                 {
                     focusedFallbackImage.Dispose();
                     focusedFallbackImage = null;
@@ -1069,7 +1068,7 @@ namespace EvreRex.TransparentControls
         }
         internal virtual void SetDesignerDisabled(Bitmap e)
         {
-            if (disabledImage != null)
+            if (disabledImage != null && disabledImage != e)
             {
                 disabledImage.Dispose();
                 disabledImage = null;
@@ -1592,9 +1591,9 @@ namespace EvreRex.TransparentControls
             {
                 int wX = aLocation.X + (int)(iconOffset.X * scaleFactor.Width);
                 int wY = aLocation.Y + (int)(iconOffset.Y * scaleFactor.Height);
-                // Rectangle takes a width and height, but the offset is added into them, so at
-                // offset (2, 2), scale 1 and a 16x16 icon the target is 18x18 at (2, 2). The
-                // offset is scaled by scaleFactor so it follows the display DPI.
+                // Draw takes the right and bottom edges in Width and Height, so the position is
+                // added to them: at offset (2, 2), scale 1 and a 16x16 icon the target runs from
+                // (2, 2) to (18, 18). The offset is scaled by scaleFactor so it follows the DPI.
                 Rectangle wTargetRectangle = new Rectangle(wX, wY, (int)(staticImageIcon.GetSize().Width * scaleFactor.Width) + wX, (int)(staticImageIcon.GetSize().Height * scaleFactor.Height) + wY);
                 staticImageIcon.Draw(gr, wTargetRectangle);
             }

@@ -225,6 +225,11 @@ namespace EvreRex.TransparentControls
 
 		private GraphicsChangedEventHandler _gChanged;
 
+		/// <summary>
+		/// The parent whose property changes the panel follows.
+		/// </summary>
+		private INotifyPropertyChanged _notifyingParent;
+
 		public TPanelVista()
 		{
 
@@ -233,11 +238,14 @@ namespace EvreRex.TransparentControls
 			_painter = new BackgroundPainter();
 
 			// Subscribes to each new parent that reports property changes, so the panel redraws
-			// when what lies beneath it changes.
+			// when what lies beneath it changes. The former parent is left first.
 			this.ParentChanged += new EventHandler(
 
 					delegate(object o, EventArgs ea)
 					{
+						if (_notifyingParent != null)
+							_notifyingParent.PropertyChanged -= new PropertyChangedEventHandler(_HandleParentChanged);
+						_notifyingParent = this.Parent as INotifyPropertyChanged;
 
 						if (this.Parent != null)
 						{
@@ -551,15 +559,25 @@ namespace EvreRex.TransparentControls
 		// The true parameter indicates that user code initiated the disposing
 		public void Dispose()
 		{
-			_Dispose(true);
+			Dispose(true);
 
 			GC.SuppressFinalize(this);
 		}
 
+		/// <summary>
+		/// A parent disposes its controls through Control.Dispose, which comes here; the panel's
+		/// own resources go first, then the base panel and its children.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			_Dispose(disposing);
+			base.Dispose(disposing);
+		}
+
 
 		/// <summary>
-		/// Runs at most once; managed resources are released only on an explicit Dispose, not from
-		/// the finalizer.
+		/// Runs at most once; managed resources are released only on disposal, not from the
+		/// finalizer.
 		/// </summary>
 		private void _Dispose(bool bDisposing)
 		{

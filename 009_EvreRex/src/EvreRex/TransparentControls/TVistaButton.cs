@@ -642,14 +642,13 @@ namespace EvreRex.TransparentControls
 
 				if (String.IsNullOrEmpty(value)) 
 				{
-					// When the name is cleared and no icon is loaded, execution continues. The
-					// null or empty name then fails the next check.
+					// A cleared name releases the loaded icon, if any, and stops.
 					if (GetOverlayIcon() != null)
 					{
 						GetOverlayIcon().Dispose();
 						SetOverlayIcon(null);
-						return;
 					}
+					return;
 				}
 
 				if ((iconFileName != null) &&
@@ -682,11 +681,12 @@ namespace EvreRex.TransparentControls
 						{
 							string message = "Заданный файл " + fullpathToIcon + " имеет не верный формат изображения!";
 							ErrorReporter.Handle(new ArgumentException(message));
+							return;
 						}
 					}
 
 					// The icon size is read from the file even when the PNG library setting skips
-					// loading the icon here.
+					// loading the icon here. A file that could not be read stops above.
 					using (Bitmap bm = new Bitmap(fullpathToIcon))
 					{
 						_imageIconSize = new Size(bm.Width, bm.Height);
@@ -719,8 +719,8 @@ namespace EvreRex.TransparentControls
 					{
 						GetOverlayIcon().Dispose();
 						SetOverlayIcon(null);
-						return;
 					}
+					return;
 				}
 
 				if ((!IsDesignMode) &&
@@ -834,7 +834,7 @@ namespace EvreRex.TransparentControls
 			get { return focusedFallbackImage; }
 			set
 			{
-				if (focusedFallbackImage != null)
+				if (focusedFallbackImage != null && focusedFallbackImage != value)
 				{
 					focusedFallbackImage.Dispose();
 					focusedFallbackImage = null;
@@ -1080,13 +1080,25 @@ namespace EvreRex.TransparentControls
 			GC.SuppressFinalize(this);
 		}
 
+		/// <summary>
+		/// A parent disposes its controls through Control.Dispose, which comes here. The finalizer
+		/// path goes on to the base as before.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_Dispose(true);
+			else
+				base.Dispose(false);
+		}
+
 		void _Dispose(Boolean aDisposing)
 		{
 			if (_isDisposed)
 				return;
 
 			// Managed members, including the event subscriptions to the four gradients, are
-			// released only on an explicit Dispose and never from the finalizer.
+			// released only on disposal and never from the finalizer.
 			if (aDisposing)  // if I'm Being Called from Dispose, then release the managed and unmanaged resources
 			{
 				if (_gp != null)
