@@ -12,4 +12,4 @@ printf 'Remote HMI\nDemo Instrument\n127.0.0.1\n4000\n5000\n8180\n1\n%s\n%s\n' \
 mono stubs/Instrument/bin/Release/net48/Instrument.exe 127.0.0.1 8180 4000 5000 &
 trap 'kill $!' EXIT
 sleep 1
-mono 013_Win/bin/Release/net48/Win.RemoteHMI.exe
+mono Win.RemoteHMI/bin/Release/net48/Win.RemoteHMI.exe
