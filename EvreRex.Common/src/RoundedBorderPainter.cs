@@ -381,7 +381,7 @@ internal static partial class RoundedBorderPainter
             area = new Rectangle(-bounds.Width + offsetX, 0, bounds.Width, bounds.Height);
         }
 
-        Gradients.fo(graphics, area, ink.Color1, ink.Color4, direction);
+        Gradients.Fill(graphics, area, ink.Color1, ink.Color4, direction);
         if (direction == Gradients.GradientDirection.Vertical)
         {
             area.Offset(0, bounds.Height);
@@ -391,7 +391,7 @@ internal static partial class RoundedBorderPainter
             area.Offset(bounds.Width, 0);
         }
 
-        Gradients.fo(graphics, area, ink.Color1, ink.Color4, direction);
+        Gradients.Fill(graphics, area, ink.Color1, ink.Color4, direction);
     }
 
     private static void FillFourColorGradient(Graphics graphics, Rectangle bounds, InkColor ink, Gradients.GradientDirection direction)
@@ -414,16 +414,16 @@ internal static partial class RoundedBorderPainter
         int firstHalf = bounds.Width / 2;
         int secondHalf = bounds.Width - firstHalf;
         Rectangle area = new Rectangle(-bounds.Width + offsetX, 0, firstHalf, bounds.Height);
-        Gradients.fo(graphics, area, ink.Color1, ink.Color2, direction);
+        Gradients.Fill(graphics, area, ink.Color1, ink.Color2, direction);
         area.Offset(firstHalf, 0);
         area.Width = secondHalf;
-        Gradients.fo(graphics, area, ink.Color3, ink.Color4, direction);
+        Gradients.Fill(graphics, area, ink.Color3, ink.Color4, direction);
         area.Offset(secondHalf, 0);
         area.Width = firstHalf;
-        Gradients.fo(graphics, area, ink.Color1, ink.Color2, direction);
+        Gradients.Fill(graphics, area, ink.Color1, ink.Color2, direction);
         area.Offset(firstHalf, 0);
         area.Width = secondHalf;
-        Gradients.fo(graphics, area, ink.Color3, ink.Color4, direction);
+        Gradients.Fill(graphics, area, ink.Color3, ink.Color4, direction);
     }
 
     private static void FillFourColorVertical(Graphics graphics, Rectangle bounds, InkColor ink, Gradients.GradientDirection direction)
@@ -434,16 +434,16 @@ internal static partial class RoundedBorderPainter
         int firstHalf = bounds.Height / 2;
         int secondHalf = bounds.Height - firstHalf;
         Rectangle area = new Rectangle(0, -bounds.Height + offsetY, bounds.Width, firstHalf);
-        Gradients.fo(graphics, area, ink.Color1, ink.Color2, direction);
+        Gradients.Fill(graphics, area, ink.Color1, ink.Color2, direction);
         area.Offset(0, firstHalf);
         area.Height = secondHalf;
-        Gradients.fo(graphics, area, ink.Color3, ink.Color4, direction);
+        Gradients.Fill(graphics, area, ink.Color3, ink.Color4, direction);
         area.Offset(0, secondHalf);
         area.Height = firstHalf;
-        Gradients.fo(graphics, area, ink.Color1, ink.Color2, direction);
+        Gradients.Fill(graphics, area, ink.Color1, ink.Color2, direction);
         area.Offset(0, firstHalf);
         area.Height = secondHalf;
-        Gradients.fo(graphics, area, ink.Color3, ink.Color4, direction);
+        Gradients.Fill(graphics, area, ink.Color3, ink.Color4, direction);
     }
 
     private static List<Point> GetTopRightArc(Point origin, int radius)

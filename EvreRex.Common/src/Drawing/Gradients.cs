@@ -15,7 +15,7 @@ internal static class Gradients
     /// <summary>
     /// Fills the rectangle from one colour to the other, top to bottom or left to right.
     /// </summary>
-    internal static void fo(Graphics graphics, Rectangle area, Color from, Color to, GradientDirection direction)
+    internal static void Fill(Graphics graphics, Rectangle area, Color from, Color to, GradientDirection direction)
     {
         GradientFill.Fill(graphics, area, from, to, direction == GradientDirection.Vertical ? GradientFill.FillDirection.TopToBottom : GradientFill.FillDirection.LeftToRight);
     }
