@@ -172,9 +172,9 @@ namespace EvreRex.Common {
 
               // The resource is looked up in the assembly whose code called this setter, so the
               // image must be embedded there rather than in this library.
-              Assembly executingAssembly = Assembly.GetCallingAssembly();
-              string strResxName = GetRealResourceName(executingAssembly, m_ImageFromResx);
-              DrawableBitmap bmpTemp = new DrawableBitmap(executingAssembly, strResxName);
+              Assembly callingAssembly = Assembly.GetCallingAssembly();
+              string strResxName = GetRealResourceName(callingAssembly, m_ImageFromResx);
+              DrawableBitmap bmpTemp = new DrawableBitmap(callingAssembly, strResxName);
               this.Bitmap = bmpTemp;
             } 
             catch (System.Exception) {
@@ -183,13 +183,13 @@ namespace EvreRex.Common {
             }
           } else {
             //Using PNG library
-            Assembly executingAssembly = Assembly.GetCallingAssembly();
-            string strResxName = GetRealResourceName(executingAssembly, ImageFromResx);
+            Assembly callingAssembly = Assembly.GetCallingAssembly();
+            string strResxName = GetRealResourceName(callingAssembly, ImageFromResx);
                         
             // A missing resource and a stream that is not a MemoryStream both give null here and
             // show the same warning.
-            System.IO.MemoryStream m_stream = executingAssembly.GetManifestResourceStream(strResxName) as System.IO.MemoryStream;
-            if (m_stream == null) {
+            System.IO.MemoryStream stream = callingAssembly.GetManifestResourceStream(strResxName) as System.IO.MemoryStream;
+            if (stream == null) {
               MessageBox.Show("In method PngImage(), image stream is not in expected .png format. File: " + this.m_ImageFromResx + " is not a valid .png",
                   "PngImage", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
               return;
@@ -197,7 +197,7 @@ namespace EvreRex.Common {
             if (this.m_PngTexture != null) {
               this.m_PngTexture.Dispose();
             }
-            this.m_PngTexture = new MemoryTexture((byte[])m_stream.GetBuffer());
+            this.m_PngTexture = new MemoryTexture(stream.GetBuffer());
           }
         }
       }
