@@ -134,9 +134,8 @@ namespace EvreRex.Common {
                 return;
               }
 
-              DrawableBitmap bmpTemp = new DrawableBitmap(strFileName);
               // The Bitmap setter disposes the bitmap being replaced.
-              this.Bitmap = bmpTemp;
+              this.Bitmap = new DrawableBitmap(strFileName);
             } catch (System.Exception) {
               MessageBox.Show("File could not be read: " + this.m_ImageFromFile + " because file is not in a valid format", "PngImage", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
             }
@@ -173,9 +172,7 @@ namespace EvreRex.Common {
               // The resource is looked up in the assembly whose code called this setter, so the
               // image must be embedded there rather than in this library.
               Assembly callingAssembly = Assembly.GetCallingAssembly();
-              string strResxName = GetRealResourceName(callingAssembly, m_ImageFromResx);
-              DrawableBitmap bmpTemp = new DrawableBitmap(callingAssembly, strResxName);
-              this.Bitmap = bmpTemp;
+              this.Bitmap = new DrawableBitmap(callingAssembly, GetRealResourceName(callingAssembly, m_ImageFromResx));
             } 
             catch (System.Exception) {
               MessageBox.Show("In method PngImage(), image stream is not in expected .png format. File: " + this.m_ImageFromResx + " is not a valid .png", 
@@ -184,11 +181,10 @@ namespace EvreRex.Common {
           } else {
             //Using PNG library
             Assembly callingAssembly = Assembly.GetCallingAssembly();
-            string strResxName = GetRealResourceName(callingAssembly, ImageFromResx);
                         
             // A missing resource and a stream that is not a MemoryStream both give null here and
             // show the same warning.
-            System.IO.MemoryStream stream = callingAssembly.GetManifestResourceStream(strResxName) as System.IO.MemoryStream;
+            System.IO.MemoryStream stream = callingAssembly.GetManifestResourceStream(GetRealResourceName(callingAssembly, ImageFromResx)) as System.IO.MemoryStream;
             if (stream == null) {
               MessageBox.Show("In method PngImage(), image stream is not in expected .png format. File: " + this.m_ImageFromResx + " is not a valid .png",
                   "PngImage", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
@@ -375,8 +371,7 @@ namespace EvreRex.Common {
 
       if (IsDesignMode == false) {
         try {
-          DrawableBitmap bmpTemp = new DrawableBitmap(aStream);
-          this.Bitmap = bmpTemp;
+          this.Bitmap = new DrawableBitmap(aStream);
         } 
         catch (System.Exception e) {
           throw new System.Exception("Image stream passed in is not a valid .png file: " + e.Message);
@@ -398,8 +393,7 @@ namespace EvreRex.Common {
 
       if (IsDesignMode == false) {
         try {
-          DrawableBitmap bmpTemp = new DrawableBitmap(anAssembly, aResourceName);
-          this.Bitmap = bmpTemp;
+          this.Bitmap = new DrawableBitmap(anAssembly, aResourceName);
         } 
         catch (System.Exception) {
           throw new System.Exception("Loaded resx (" + aResourceName + ") is not a valid image resource");
@@ -420,8 +414,7 @@ namespace EvreRex.Common {
 
       if (IsDesignMode == false) {
         try {
-          DrawableBitmap bmpTemp = new DrawableBitmap(aData);
-          this.Bitmap = bmpTemp;
+          this.Bitmap = new DrawableBitmap(aData);
         } 
         catch (System.Exception e) {
           throw new System.Exception("Array does not contain a valid .png source: " + e.Message);
@@ -445,8 +438,7 @@ namespace EvreRex.Common {
           return;
         }
 
-        System.Drawing.Rectangle sourceRect = new System.Drawing.Rectangle(0, 0, this.ImageInDesignerOnly.Width, this.ImageInDesignerOnly.Height);
-        aGr.DrawImage(this.ImageInDesignerOnly, aDestRect, sourceRect, GraphicsUnit.Pixel);
+        aGr.DrawImage(this.ImageInDesignerOnly, aDestRect, new System.Drawing.Rectangle(0, 0, this.ImageInDesignerOnly.Width, this.ImageInDesignerOnly.Height), GraphicsUnit.Pixel);
         return;
       }
 
@@ -455,8 +447,7 @@ namespace EvreRex.Common {
       // it, so nothing is drawn.
       if (WinCESettings.UsePngLibrary) {        
         if (this.ImageFromFile != null && this.ImageFromFile != string.Empty && File.Exists(EnvironmentInformation.GetAppPath() + @"\" + this.m_ImageFromFile)) {
-          string strFilePath = EnvironmentInformation.GetAppPath() + @"\" + this.m_ImageFromFile;
-          DrawPngFromFilePath(aGr, strFilePath, aDestRect);
+          DrawPngFromFilePath(aGr, EnvironmentInformation.GetAppPath() + @"\" + this.m_ImageFromFile, aDestRect);
           return;
         }
         // A resource name whose stream could not be loaded has no texture, so nothing is drawn.
@@ -476,8 +467,7 @@ namespace EvreRex.Common {
         }
         // The Width and Height fields carry the right and bottom edges. For example, a destination
         // at (10, 20) sized 30 x 40 gives (10, 20, 40, 60).
-        System.Drawing.Rectangle sourceRect = new System.Drawing.Rectangle(aDestRect.X, aDestRect.Y, aDestRect.Width + aDestRect.X, aDestRect.Height + aDestRect.Y);
-        this.Bitmap.Draw(aGr, sourceRect);
+        this.Bitmap.Draw(aGr, new System.Drawing.Rectangle(aDestRect.X, aDestRect.Y, aDestRect.Width + aDestRect.X, aDestRect.Height + aDestRect.Y));
       }
     }
 
