@@ -123,8 +123,7 @@ namespace EvreRex.Common {
     protected override void OnClearComplete() {
       {
         // Raised on every Clear call, even when the collection was already empty.
-        PropertyChangedEventArgs e = new PropertyChangedEventArgs("PropChangedCollection.Empty");
-        OnPropertyChanged(e);
+        OnPropertyChanged(new PropertyChangedEventArgs("PropChangedCollection.Empty"));
       }
     }
 
@@ -140,8 +139,7 @@ namespace EvreRex.Common {
       PngImage item = value as PngImage;
       if (item != null) {
         item.PropertyChanged += new PropertyChangedEventHandler(OnImageChanged);
-        PropertyChangedEventArgs e = new PropertyChangedEventArgs("PropChangedCollection.Insert");
-        OnPropertyChanged(e);
+        OnPropertyChanged(new PropertyChangedEventArgs("PropChangedCollection.Insert"));
       }
       base.OnInsertComplete(index, value);
     }
@@ -160,8 +158,7 @@ namespace EvreRex.Common {
         // removed image.
         item.Dispose();
         item = null;
-        PropertyChangedEventArgs e = new PropertyChangedEventArgs("PropChangedCollection.Remove");
-        OnPropertyChanged(e);
+        OnPropertyChanged(new PropertyChangedEventArgs("PropChangedCollection.Remove"));
       }
       base.OnRemoveComplete(index, value);
     }
