@@ -8,7 +8,7 @@ namespace EvreRex.Common.Drawing
         Default = 0,
         HighQuality = 2,
         AntiAlias = 4,
-        // The name the GDI+ flat API gives Default (007's ShapeRenderer).
+        // The name the GDI+ flat API gives Default, as ShapeRenderer writes it.
         SmoothingModeDefault = Default
     }
 }

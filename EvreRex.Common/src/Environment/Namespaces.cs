@@ -1,4 +1,5 @@
-// Namespaces that WinCESettings.cs imports; the parts place their types in them.
+// Namespaces that WinCESettings.cs imports. The two WinCE ones hold no types; EvreRex.Common.Tools
+// holds AssemblyHelper.
 namespace EvreRex.Common.WinCE.Native
 {
 }
