@@ -612,7 +612,7 @@ namespace EvreRex.TouchList
         private const int DEFAULT_ROW_MARGIN = 2;
         private const int LEFT_MARGIN = 2;
         private const int DEFAULT_SCROLL_BAR_WIDTH = 5;
-        private static readonly Color COLOR_ITEMSTYLESCROLLBARWIDTH = Color.Silver;
+        private static readonly Color COLOR_ITEMSTYLESCROLLBARTRACKLINE = Color.Silver;
 
         private Color m_colorItemStyleScrollBarTrackLine;
         /// <summary>
@@ -1868,12 +1868,12 @@ namespace EvreRex.TouchList
         }
         protected virtual bool ShouldSerializeItemStyleScrollBarTrackLineColor()
         {
-            return (this.ItemStyleScrollBarTrackLineColor != COLOR_ITEMSTYLESCROLLBARWIDTH);
+            return (this.ItemStyleScrollBarTrackLineColor != COLOR_ITEMSTYLESCROLLBARTRACKLINE);
         }
 
         protected virtual void ResetItemStyleScrollBarTrackLineColor()
         {
-            this.ItemStyleScrollBarTrackLineColor = COLOR_ITEMSTYLESCROLLBARWIDTH;
+            this.ItemStyleScrollBarTrackLineColor = COLOR_ITEMSTYLESCROLLBARTRACKLINE;
         }
 
 
@@ -1997,7 +1997,7 @@ namespace EvreRex.TouchList
             m_Rows = new Rows(this);
 
             m_BorderColor = Color.Black;
-            m_colorItemStyleScrollBarTrackLine = COLOR_ITEMSTYLESCROLLBARWIDTH;
+            m_colorItemStyleScrollBarTrackLine = COLOR_ITEMSTYLESCROLLBARTRACKLINE;
 
             vScrollBar = new VerticalIndicatorScrollBar(this, this);
             vScrollBar.MaxOpacity = ScrollBarMaxOpacity;
