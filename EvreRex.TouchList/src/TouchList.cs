@@ -669,7 +669,7 @@ namespace EvreRex.TouchList
         /// </summary>
         private float fCursorRadius;
 
-        private int iScrollBarWidth = 5;
+        private int iScrollBarWidth = DEFAULT_SCROLL_BAR_WIDTH;
         private int m_iSelectedIndex;
         private Point m_ScrollableItemLocation = Point.Empty;
         private VerticalIndicatorScrollBar vScrollBar;
