@@ -1572,7 +1572,7 @@ namespace EvreRex.TouchList
         /// zda je ScrollBar stale viditelny a dokument se nevejde do vertikalniho rozmeru zobrazeni
         /// </summary>
         /// <returns></returns>
-        bool ParseUsingOpacityScrollBar()
+        bool IsScrollBarShownPermanently()
         {
             // True only when the bar stays visible and the document is taller than the view. The
             // cursor, the separators and the optimized pixel copy then leave the bar strip at the
@@ -2622,7 +2622,7 @@ namespace EvreRex.TouchList
                 // Negative when scrolling down. With -20, the image from area.Y + 20 down is
                 // copied to area.Y, which moves the content up by 20.
                 int scrolled = m_iLastOffsetY - OffsetY;
-                int width = area.Width - (ParseUsingOpacityScrollBar() ? ScrollBarWidth : 0);
+                int width = area.Width - (IsScrollBarShownPermanently() ? ScrollBarWidth : 0);
                 // The image is shifted from a copy: GDI+ does not copy overlapping areas of one
                 // bitmap onto itself in place.
                 Bitmap shifted = (Bitmap)m_BmpOffScreenExpected.Clone();
@@ -3024,7 +3024,7 @@ namespace EvreRex.TouchList
         private void DrawCursor(Graphics gfx, Point location, int height)
         {
             // The cursor spans the drawing area, minus the bar strip while the bar stays visible.
-            Rectangle rect = new Rectangle(location.X, location.Y, GetDrawingArea().Width - (ParseUsingOpacityScrollBar() ? ScrollBarWidth : 0), height);
+            Rectangle rect = new Rectangle(location.X, location.Y, GetDrawingArea().Width - (IsScrollBarShownPermanently() ? ScrollBarWidth : 0), height);
             if (UseGradientCursor)
             {
                 DrawGradientCursor(gfx, rect, CursorGradientBackground, CursorGradientBackground.Color4);
@@ -3077,7 +3077,7 @@ namespace EvreRex.TouchList
             pen.Width = SeparatorWidth;
             // The line lies one pixel above y, on the last pixel row of the row above. It stops
             // ScrollBarWidth + 1 short of the right edge while the bar stays visible.
-            gfx.DrawLine(pen, GetDrawingArea().X, y - 1, GetDrawingArea().Right - (ParseUsingOpacityScrollBar() ? ScrollBarWidth + 1 : 0), y - 1);
+            gfx.DrawLine(pen, GetDrawingArea().X, y - 1, GetDrawingArea().Right - (IsScrollBarShownPermanently() ? ScrollBarWidth + 1 : 0), y - 1);
         }
 
         private void DrawNoDataText(Graphics gfx, int y)
