@@ -1915,11 +1915,11 @@ namespace EvreRex.TouchList
 
                 // GetRow loads the row on demand, so selecting a row far beyond the loaded ones
                 // gathers its data here and fills Rows up to it.
-                Row _r = this.GetRow(value);
+                Row row = this.GetRow(value);
 
-                if (_r != null)
+                if (row != null)
                 {
-                    if (_r.IsSelectable)
+                    if (row.IsSelectable)
                     {
                         IndexEventArgs _args = new IndexEventArgs(m_iSelectedIndex, value);
                         OnSelectedIndexChanging(_args);
@@ -2073,16 +2073,16 @@ namespace EvreRex.TouchList
                     foreach (PropertyDescriptor col in pdc)
                     {
                         ItemStyle style;
-                        ItemStyle boldStyle;
+                        ItemStyle selectedStyle;
                         if (col.PropertyType == typeof(bool))
                         {
                             style = new ItemStyleCheckBox();
-                            boldStyle = new ItemStyleCheckBox();
+                            selectedStyle = new ItemStyleCheckBox();
                         }
                         else
                         {
                             style = new ItemStyleText();
-                            boldStyle = new ItemStyleText();
+                            selectedStyle = new ItemStyleText();
                         }
 
                         int x = LEFT_MARGIN;
@@ -2101,13 +2101,13 @@ namespace EvreRex.TouchList
                         style.Anchor = AnchorStyles.Left | AnchorStyles.Right;
                         rowStyleNormal.ItemStyles.Add(style);
 
-                        boldStyle.Name = col.Name;
-                        boldStyle.Alignment = Alignment.MiddleLeft;
-                        boldStyle.DisplayMember = col.Name;
+                        selectedStyle.Name = col.Name;
+                        selectedStyle.Alignment = Alignment.MiddleLeft;
+                        selectedStyle.DisplayMember = col.Name;
                         bounds = new Rectangle(x, y, this.Width - 2 * x, DEFAULT_HEIGHT_PER_ITEM);
-                        boldStyle.Bounds = bounds;
-                        boldStyle.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-                        rowStyleSelected.ItemStyles.Add(boldStyle);
+                        selectedStyle.Bounds = bounds;
+                        selectedStyle.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+                        rowStyleSelected.ItemStyles.Add(selectedStyle);
 
                         i++;
                     }
@@ -3168,9 +3168,9 @@ namespace EvreRex.TouchList
                 if (selectedRowStyleIndex >= RowStyles.Count)
                     selectedRowStyleIndex = 0;
 
-                int cSRSItemStyles = this.RowStyles[selectedRowStyleIndex].ItemStyles.Count;
+                int itemStyleCount = this.RowStyles[selectedRowStyleIndex].ItemStyles.Count;
 
-                for (int j = 0; j < cSRSItemStyles; j++)
+                for (int j = 0; j < itemStyleCount; j++)
                 {
                     RowItem rowItem;
 
@@ -3215,9 +3215,9 @@ namespace EvreRex.TouchList
                 int normalRowStyleIndex = row.NormalRowStyle;
                 if (normalRowStyleIndex >= this.RowStyles.Count) return null;
 
-                int cSRSItemStyles = this.RowStyles[normalRowStyleIndex].ItemStyles.Count;
+                int itemStyleCount = this.RowStyles[normalRowStyleIndex].ItemStyles.Count;
 
-                for (int j = 0; j < cSRSItemStyles; j++)
+                for (int j = 0; j < itemStyleCount; j++)
                 {
                     RowItem rowItem;
 
@@ -4393,8 +4393,8 @@ namespace EvreRex.TouchList
             Control parentControl = this.Parent;
             if (parentControl != null && parentControl is INotifyPropertyChanged)
             {
-                INotifyPropertyChanged bi = parentControl as INotifyPropertyChanged;
-                bi.PropertyChanged += new PropertyChangedEventHandler(parentColorChangedHandler);
+                INotifyPropertyChanged notifier = parentControl as INotifyPropertyChanged;
+                notifier.PropertyChanged += new PropertyChangedEventHandler(parentColorChangedHandler);
             }
         }
 
@@ -4403,8 +4403,8 @@ namespace EvreRex.TouchList
             Control parentControl = this.Parent;
             if (parentControl != null && parentControl is INotifyPropertyChanged)
             {
-                INotifyPropertyChanged bi = parentControl as INotifyPropertyChanged;
-                bi.PropertyChanged -= new PropertyChangedEventHandler(parentColorChangedHandler);
+                INotifyPropertyChanged notifier = parentControl as INotifyPropertyChanged;
+                notifier.PropertyChanged -= new PropertyChangedEventHandler(parentColorChangedHandler);
             }
         }
 
