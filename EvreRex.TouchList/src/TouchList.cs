@@ -507,19 +507,18 @@ namespace EvreRex.TouchList
         /// Reads one property of list item rowIndex into a new RowItem. Find is case-sensitive
         /// here, and an unknown property name gives an item with null Data instead of an error.
         /// </summary>
-        private void SetProperty(out RowItem row, int rowIndex, string propertyName)
+        private void GetPropertyItem(out RowItem item, int rowIndex, string propertyName)
         {
-            row = new RowItem();
-            object list = DataManager.List[rowIndex];
+            item = new RowItem();
+            object listItem = DataManager.List[rowIndex];
 
-            PropertyDescriptorCollection pds = DataManager.GetItemProperties();
-            PropertyDescriptor innerProp = pds.Find(propertyName, false);
+            PropertyDescriptor innerProp = DataManager.GetItemProperties().Find(propertyName, false);
             if (innerProp == null)
             {
-                row.Data = null;
+                item.Data = null;
                 return;
             }
-            row.Data = innerProp.GetValue(list);
+            item.Data = innerProp.GetValue(listItem);
         }
 
         /// <summary>
@@ -3320,11 +3319,10 @@ namespace EvreRex.TouchList
                 // Without a bound list the new value stays in the item.
                 if (indexRow >= 0 && DataManager != null && displayMember != string.Empty)
                 {
-                    object list = DataManager.List[indexRow];
-                    PropertyDescriptorCollection pds = DataManager.GetItemProperties();
+                    object listItem = DataManager.List[indexRow];
                     // Case-sensitive lookup of the style's DisplayMember on the bound item.
-                    PropertyDescriptor innerPropertyDescriptor = pds.Find(displayMember, false);
-                    innerPropertyDescriptor.SetValue(list, rowItem.Data);
+                    PropertyDescriptor innerPropertyDescriptor = DataManager.GetItemProperties().Find(displayMember, false);
+                    innerPropertyDescriptor.SetValue(listItem, rowItem.Data);
                 }
                 else if (indexRow >= 0 && DataManager != null)
                 {
@@ -3365,19 +3363,18 @@ namespace EvreRex.TouchList
 
             if (DataSource != null)
             {
-                RowItem row;
+                RowItem item;
                 if (itemStyle.DisplayMember != null && itemStyle.DisplayMember.Length > 0)
                 {
-                    SetProperty(out row, i, itemStyle.DisplayMember);
-                    rowItem = row;
+                    GetPropertyItem(out item, i, itemStyle.DisplayMember);
+                    rowItem = item;
                 }
                 else
                 {
                     // An item style without DisplayMember receives the whole list element as Data.
-                    row = new RowItem();
-                    object list = DataManager.List[i];
-                    row.Data = list;
-                    rowItem = row;
+                    item = new RowItem();
+                    item.Data = DataManager.List[i];
+                    rowItem = item;
                 }
             }
             else if (GatheringItemEvent != null)
