@@ -877,8 +877,7 @@ namespace EvreRex.TouchList
             // SelectedIndex alone never raises it.
             if (SelectedIndexChanged != null)
             {
-                SelectedIndexChangedEventArgs args = new SelectedIndexChangedEventArgs(selType);
-                SelectedIndexChanged(this, args);
+                SelectedIndexChanged(this, new SelectedIndexChangedEventArgs(selType));
             }
         }
 
@@ -1148,8 +1147,7 @@ namespace EvreRex.TouchList
                 // matches.
                 if (DataManager != null && ValueMember != null && ValueMember != string.Empty)
                 {
-                    PropertyDescriptorCollection _pdc = DataManager.GetItemProperties();
-                    PropertyDescriptor _pd = _pdc.Find(ValueMember, true);
+                    PropertyDescriptor _pd = DataManager.GetItemProperties().Find(ValueMember, true);
 
                     for (int i = 0; i < DataManager.List.Count; i++)
                     {
@@ -1638,7 +1636,7 @@ namespace EvreRex.TouchList
         protected virtual bool ShouldSerializeSeparatorEnabled()
         {
             // Serialized only when separators are turned off.
-            return ((bool)(!SeparatorEnabled));
+            return (!SeparatorEnabled);
         }
 
         protected virtual void ResetSeparatorEnabled()
@@ -3261,9 +3259,7 @@ namespace EvreRex.TouchList
         { 
             // Detaches the write-back handler from every item of the row; the new delegate
             // instances match by target and method.
-            Dictionary<string, RowItem>.ValueCollection items = row.Items.Values;
-
-            foreach (RowItem rowItem in items)
+            foreach (RowItem rowItem in row.Items.Values)
             {
                 if (rowItem != null)
                 {
@@ -3603,8 +3599,7 @@ namespace EvreRex.TouchList
             int sumH = 0;
             do
             {
-                int h = GetHeightOfRow(index);
-                sumH += h;
+                sumH += GetHeightOfRow(index);
                 if (sumH > Height)
                 {
                     m_iOffsetYMaxTopRow = sumH - Height;
@@ -3940,8 +3935,7 @@ namespace EvreRex.TouchList
             }
             else
             {
-                Size sizeNow = this.Size;
-                int widthDelta = sizeNow.Width - m_PrevWidth;
+                int widthDelta = this.Size.Width - m_PrevWidth;
 
                 m_PrevWidth = this.Size.Width;
 
