@@ -1328,7 +1328,7 @@ namespace EvreRex.TouchList
             ItemStyleText itemStyleText1 = new ItemStyleText();
             itemStyleText1.Alignment = Alignment.Near;
             itemStyleText1.Bounds = text1Bounds;
-            itemStyleText1.Anchor = (AnchorStyles)(AnchorStyles.Left | AnchorStyles.Right);
+            itemStyleText1.Anchor = AnchorStyles.Left | AnchorStyles.Right;
             itemStyleText1.Font = new Font("Tahoma", 8f, FontStyle.Regular);
             itemStyleText1.ForeColor = Color.DimGray;
             itemStyleText1.Name = "Text1";
@@ -1341,7 +1341,7 @@ namespace EvreRex.TouchList
             ItemStyleText itemStyleT2 = new ItemStyleText();
             itemStyleT2.Alignment = Alignment.Near;
             itemStyleT2.Bounds = text2Bounds;
-            itemStyleT2.Anchor = (AnchorStyles)(AnchorStyles.Left | AnchorStyles.Right);
+            itemStyleT2.Anchor = AnchorStyles.Left | AnchorStyles.Right;
             itemStyleT2.Font = new Font("Tahoma", 8f, FontStyle.Regular);
             itemStyleT2.ForeColor = Color.DimGray;
             itemStyleT2.Name = "Text2";
