@@ -6,7 +6,7 @@ using EvreRex.Common.TouchInput;
 namespace EvreRex.TouchList
 {
     /// <summary>
-    /// The scroll indicator of the list or of a scrolled item: the part's ScrollBar thumb drawn
+    /// The scroll indicator of the list or of a scrolled item: a ScrollBar thumb drawn
     /// in the source's scroll bar area at the source's OffsetY, over an optional track line. It
     /// is hidden while the document fits the view, and fades between 0 and MaxOpacity.
     /// </summary>
