@@ -507,19 +507,18 @@ namespace EvreRex.TouchList
         /// Reads one property of list item rowIndex into a new RowItem. Find is case-sensitive
         /// here, and an unknown property name gives an item with null Data instead of an error.
         /// </summary>
-        private void SetProperty(out RowItem row, int rowIndex, string propertyName)
+        private void GetPropertyItem(out RowItem item, int rowIndex, string propertyName)
         {
-            row = new RowItem();
-            object list = DataManager.List[rowIndex];
+            item = new RowItem();
+            object listItem = DataManager.List[rowIndex];
 
-            PropertyDescriptorCollection pds = DataManager.GetItemProperties();
-            PropertyDescriptor innerProp = pds.Find(propertyName, false);
+            PropertyDescriptor innerProp = DataManager.GetItemProperties().Find(propertyName, false);
             if (innerProp == null)
             {
-                row.Data = null;
+                item.Data = null;
                 return;
             }
-            row.Data = innerProp.GetValue(list);
+            item.Data = innerProp.GetValue(listItem);
         }
 
         /// <summary>
@@ -612,7 +611,7 @@ namespace EvreRex.TouchList
         private const int DEFAULT_ROW_MARGIN = 2;
         private const int LEFT_MARGIN = 2;
         private const int DEFAULT_SCROLL_BAR_WIDTH = 5;
-        private static readonly Color COLOR_ITEMSTYLESCROLLBARWIDTH = Color.Silver;
+        private static readonly Color COLOR_ITEMSTYLESCROLLBARTRACKLINE = Color.Silver;
 
         private Color m_colorItemStyleScrollBarTrackLine;
         /// <summary>
@@ -669,7 +668,7 @@ namespace EvreRex.TouchList
         /// </summary>
         private float fCursorRadius;
 
-        private int iScrollBarWidth = 5;
+        private int iScrollBarWidth = DEFAULT_SCROLL_BAR_WIDTH;
         private int m_iSelectedIndex;
         private Point m_ScrollableItemLocation = Point.Empty;
         private VerticalIndicatorScrollBar vScrollBar;
@@ -878,8 +877,7 @@ namespace EvreRex.TouchList
             // SelectedIndex alone never raises it.
             if (SelectedIndexChanged != null)
             {
-                SelectedIndexChangedEventArgs args = new SelectedIndexChangedEventArgs(selType);
-                SelectedIndexChanged(this, args);
+                SelectedIndexChanged(this, new SelectedIndexChangedEventArgs(selType));
             }
         }
 
@@ -1149,8 +1147,7 @@ namespace EvreRex.TouchList
                 // matches.
                 if (DataManager != null && ValueMember != null && ValueMember != string.Empty)
                 {
-                    PropertyDescriptorCollection _pdc = DataManager.GetItemProperties();
-                    PropertyDescriptor _pd = _pdc.Find(ValueMember, true);
+                    PropertyDescriptor _pd = DataManager.GetItemProperties().Find(ValueMember, true);
 
                     for (int i = 0; i < DataManager.List.Count; i++)
                     {
@@ -1572,7 +1569,7 @@ namespace EvreRex.TouchList
         /// zda je ScrollBar stale viditelny a dokument se nevejde do vertikalniho rozmeru zobrazeni
         /// </summary>
         /// <returns></returns>
-        bool ParseUsingOpacityScrollBar()
+        bool IsScrollBarShownPermanently()
         {
             // True only when the bar stays visible and the document is taller than the view. The
             // cursor, the separators and the optimized pixel copy then leave the bar strip at the
@@ -1639,7 +1636,7 @@ namespace EvreRex.TouchList
         protected virtual bool ShouldSerializeSeparatorEnabled()
         {
             // Serialized only when separators are turned off.
-            return ((bool)(!SeparatorEnabled));
+            return (!SeparatorEnabled);
         }
 
         protected virtual void ResetSeparatorEnabled()
@@ -1868,12 +1865,12 @@ namespace EvreRex.TouchList
         }
         protected virtual bool ShouldSerializeItemStyleScrollBarTrackLineColor()
         {
-            return (this.ItemStyleScrollBarTrackLineColor != COLOR_ITEMSTYLESCROLLBARWIDTH);
+            return (this.ItemStyleScrollBarTrackLineColor != COLOR_ITEMSTYLESCROLLBARTRACKLINE);
         }
 
         protected virtual void ResetItemStyleScrollBarTrackLineColor()
         {
-            this.ItemStyleScrollBarTrackLineColor = COLOR_ITEMSTYLESCROLLBARWIDTH;
+            this.ItemStyleScrollBarTrackLineColor = COLOR_ITEMSTYLESCROLLBARTRACKLINE;
         }
 
 
@@ -1915,11 +1912,11 @@ namespace EvreRex.TouchList
 
                 // GetRow loads the row on demand, so selecting a row far beyond the loaded ones
                 // gathers its data here and fills Rows up to it.
-                Row _r = this.GetRow(value);
+                Row row = this.GetRow(value);
 
-                if (_r != null)
+                if (row != null)
                 {
-                    if (_r.IsSelectable)
+                    if (row.IsSelectable)
                     {
                         IndexEventArgs _args = new IndexEventArgs(m_iSelectedIndex, value);
                         OnSelectedIndexChanging(_args);
@@ -1997,7 +1994,7 @@ namespace EvreRex.TouchList
             m_Rows = new Rows(this);
 
             m_BorderColor = Color.Black;
-            m_colorItemStyleScrollBarTrackLine = COLOR_ITEMSTYLESCROLLBARWIDTH;
+            m_colorItemStyleScrollBarTrackLine = COLOR_ITEMSTYLESCROLLBARTRACKLINE;
 
             vScrollBar = new VerticalIndicatorScrollBar(this, this);
             vScrollBar.MaxOpacity = ScrollBarMaxOpacity;
@@ -2073,16 +2070,16 @@ namespace EvreRex.TouchList
                     foreach (PropertyDescriptor col in pdc)
                     {
                         ItemStyle style;
-                        ItemStyle boldStyle;
+                        ItemStyle selectedStyle;
                         if (col.PropertyType == typeof(bool))
                         {
                             style = new ItemStyleCheckBox();
-                            boldStyle = new ItemStyleCheckBox();
+                            selectedStyle = new ItemStyleCheckBox();
                         }
                         else
                         {
                             style = new ItemStyleText();
-                            boldStyle = new ItemStyleText();
+                            selectedStyle = new ItemStyleText();
                         }
 
                         int x = LEFT_MARGIN;
@@ -2101,13 +2098,13 @@ namespace EvreRex.TouchList
                         style.Anchor = AnchorStyles.Left | AnchorStyles.Right;
                         rowStyleNormal.ItemStyles.Add(style);
 
-                        boldStyle.Name = col.Name;
-                        boldStyle.Alignment = Alignment.MiddleLeft;
-                        boldStyle.DisplayMember = col.Name;
+                        selectedStyle.Name = col.Name;
+                        selectedStyle.Alignment = Alignment.MiddleLeft;
+                        selectedStyle.DisplayMember = col.Name;
                         bounds = new Rectangle(x, y, this.Width - 2 * x, DEFAULT_HEIGHT_PER_ITEM);
-                        boldStyle.Bounds = bounds;
-                        boldStyle.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-                        rowStyleSelected.ItemStyles.Add(boldStyle);
+                        selectedStyle.Bounds = bounds;
+                        selectedStyle.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+                        rowStyleSelected.ItemStyles.Add(selectedStyle);
 
                         i++;
                     }
@@ -2622,7 +2619,7 @@ namespace EvreRex.TouchList
                 // Negative when scrolling down. With -20, the image from area.Y + 20 down is
                 // copied to area.Y, which moves the content up by 20.
                 int scrolled = m_iLastOffsetY - OffsetY;
-                int width = area.Width - (ParseUsingOpacityScrollBar() ? ScrollBarWidth : 0);
+                int width = area.Width - (IsScrollBarShownPermanently() ? ScrollBarWidth : 0);
                 // The image is shifted from a copy: GDI+ does not copy overlapping areas of one
                 // bitmap onto itself in place.
                 Bitmap shifted = (Bitmap)m_BmpOffScreenExpected.Clone();
@@ -3024,7 +3021,7 @@ namespace EvreRex.TouchList
         private void DrawCursor(Graphics gfx, Point location, int height)
         {
             // The cursor spans the drawing area, minus the bar strip while the bar stays visible.
-            Rectangle rect = new Rectangle(location.X, location.Y, GetDrawingArea().Width - (ParseUsingOpacityScrollBar() ? ScrollBarWidth : 0), height);
+            Rectangle rect = new Rectangle(location.X, location.Y, GetDrawingArea().Width - (IsScrollBarShownPermanently() ? ScrollBarWidth : 0), height);
             if (UseGradientCursor)
             {
                 DrawGradientCursor(gfx, rect, CursorGradientBackground, CursorGradientBackground.Color4);
@@ -3077,7 +3074,7 @@ namespace EvreRex.TouchList
             pen.Width = SeparatorWidth;
             // The line lies one pixel above y, on the last pixel row of the row above. It stops
             // ScrollBarWidth + 1 short of the right edge while the bar stays visible.
-            gfx.DrawLine(pen, GetDrawingArea().X, y - 1, GetDrawingArea().Right - (ParseUsingOpacityScrollBar() ? ScrollBarWidth + 1 : 0), y - 1);
+            gfx.DrawLine(pen, GetDrawingArea().X, y - 1, GetDrawingArea().Right - (IsScrollBarShownPermanently() ? ScrollBarWidth + 1 : 0), y - 1);
         }
 
         private void DrawNoDataText(Graphics gfx, int y)
@@ -3168,9 +3165,9 @@ namespace EvreRex.TouchList
                 if (selectedRowStyleIndex >= RowStyles.Count)
                     selectedRowStyleIndex = 0;
 
-                int cSRSItemStyles = this.RowStyles[selectedRowStyleIndex].ItemStyles.Count;
+                int itemStyleCount = this.RowStyles[selectedRowStyleIndex].ItemStyles.Count;
 
-                for (int j = 0; j < cSRSItemStyles; j++)
+                for (int j = 0; j < itemStyleCount; j++)
                 {
                     RowItem rowItem;
 
@@ -3215,9 +3212,9 @@ namespace EvreRex.TouchList
                 int normalRowStyleIndex = row.NormalRowStyle;
                 if (normalRowStyleIndex >= this.RowStyles.Count) return null;
 
-                int cSRSItemStyles = this.RowStyles[normalRowStyleIndex].ItemStyles.Count;
+                int itemStyleCount = this.RowStyles[normalRowStyleIndex].ItemStyles.Count;
 
-                for (int j = 0; j < cSRSItemStyles; j++)
+                for (int j = 0; j < itemStyleCount; j++)
                 {
                     RowItem rowItem;
 
@@ -3262,9 +3259,7 @@ namespace EvreRex.TouchList
         { 
             // Detaches the write-back handler from every item of the row; the new delegate
             // instances match by target and method.
-            Dictionary<string, RowItem>.ValueCollection items = row.Items.Values;
-
-            foreach (RowItem rowItem in items)
+            foreach (RowItem rowItem in row.Items.Values)
             {
                 if (rowItem != null)
                 {
@@ -3320,11 +3315,10 @@ namespace EvreRex.TouchList
                 // Without a bound list the new value stays in the item.
                 if (indexRow >= 0 && DataManager != null && displayMember != string.Empty)
                 {
-                    object list = DataManager.List[indexRow];
-                    PropertyDescriptorCollection pds = DataManager.GetItemProperties();
+                    object listItem = DataManager.List[indexRow];
                     // Case-sensitive lookup of the style's DisplayMember on the bound item.
-                    PropertyDescriptor innerPropertyDescriptor = pds.Find(displayMember, false);
-                    innerPropertyDescriptor.SetValue(list, rowItem.Data);
+                    PropertyDescriptor innerPropertyDescriptor = DataManager.GetItemProperties().Find(displayMember, false);
+                    innerPropertyDescriptor.SetValue(listItem, rowItem.Data);
                 }
                 else if (indexRow >= 0 && DataManager != null)
                 {
@@ -3365,19 +3359,18 @@ namespace EvreRex.TouchList
 
             if (DataSource != null)
             {
-                RowItem row;
+                RowItem item;
                 if (itemStyle.DisplayMember != null && itemStyle.DisplayMember.Length > 0)
                 {
-                    SetProperty(out row, i, itemStyle.DisplayMember);
-                    rowItem = row;
+                    GetPropertyItem(out item, i, itemStyle.DisplayMember);
+                    rowItem = item;
                 }
                 else
                 {
                     // An item style without DisplayMember receives the whole list element as Data.
-                    row = new RowItem();
-                    object list = DataManager.List[i];
-                    row.Data = list;
-                    rowItem = row;
+                    item = new RowItem();
+                    item.Data = DataManager.List[i];
+                    rowItem = item;
                 }
             }
             else if (GatheringItemEvent != null)
@@ -3606,8 +3599,7 @@ namespace EvreRex.TouchList
             int sumH = 0;
             do
             {
-                int h = GetHeightOfRow(index);
-                sumH += h;
+                sumH += GetHeightOfRow(index);
                 if (sumH > Height)
                 {
                     m_iOffsetYMaxTopRow = sumH - Height;
@@ -3943,8 +3935,7 @@ namespace EvreRex.TouchList
             }
             else
             {
-                Size sizeNow = this.Size;
-                int widthDelta = sizeNow.Width - m_PrevWidth;
+                int widthDelta = this.Size.Width - m_PrevWidth;
 
                 m_PrevWidth = this.Size.Width;
 
@@ -4393,8 +4384,8 @@ namespace EvreRex.TouchList
             Control parentControl = this.Parent;
             if (parentControl != null && parentControl is INotifyPropertyChanged)
             {
-                INotifyPropertyChanged bi = parentControl as INotifyPropertyChanged;
-                bi.PropertyChanged += new PropertyChangedEventHandler(parentColorChangedHandler);
+                INotifyPropertyChanged notifier = parentControl as INotifyPropertyChanged;
+                notifier.PropertyChanged += new PropertyChangedEventHandler(parentColorChangedHandler);
             }
         }
 
@@ -4403,8 +4394,8 @@ namespace EvreRex.TouchList
             Control parentControl = this.Parent;
             if (parentControl != null && parentControl is INotifyPropertyChanged)
             {
-                INotifyPropertyChanged bi = parentControl as INotifyPropertyChanged;
-                bi.PropertyChanged -= new PropertyChangedEventHandler(parentColorChangedHandler);
+                INotifyPropertyChanged notifier = parentControl as INotifyPropertyChanged;
+                notifier.PropertyChanged -= new PropertyChangedEventHandler(parentColorChangedHandler);
             }
         }
 
