@@ -103,25 +103,25 @@ namespace Cylavel.TaskMonitor
 
         private void registerSupportedServerMessages(MessageDispatcher d)
         {
-            var msg1 = new GetStateMessage();
-            msg1.OnNewMessage += state_OnNewMessage;
-            d.AddSupportedMessage(msg1);
+            var getState = new GetStateMessage();
+            getState.OnNewMessage += state_OnNewMessage;
+            d.AddSupportedMessage(getState);
 
-            var msg2 = new StateLoadMessage();
-            msg2.OnNewMessage += load_OnNewMessage;
-            d.AddSupportedMessage(msg2);
+            var load = new StateLoadMessage();
+            load.OnNewMessage += load_OnNewMessage;
+            d.AddSupportedMessage(load);
 
-            var msg3 = new StateInitMessage();
-            msg3.OnNewMessage += init_OnNewMessage;
-            d.AddSupportedMessage(msg3);
+            var init = new StateInitMessage();
+            init.OnNewMessage += init_OnNewMessage;
+            d.AddSupportedMessage(init);
 
-            var msg4 = new StateRunningMessage();
-            msg4.OnNewMessage += running_OnNewMessage;
-            d.AddSupportedMessage(msg4);
+            var running = new StateRunningMessage();
+            running.OnNewMessage += running_OnNewMessage;
+            d.AddSupportedMessage(running);
 
-            var msg5 = new StateClosingMessage();
-            msg5.OnNewMessage += closing_OnNewMessage;
-            d.AddSupportedMessage(msg5);
+            var closing = new StateClosingMessage();
+            closing.OnNewMessage += closing_OnNewMessage;
+            d.AddSupportedMessage(closing);
         }
 
         /// <summary>

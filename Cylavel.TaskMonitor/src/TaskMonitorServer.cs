@@ -94,13 +94,13 @@ namespace Cylavel.TaskMonitor
 
         private void registerSupportedClientMessages(MessageDispatcher d)
         {
-            var msg1 = new TaskStateMessage();
-            msg1.OnNewMessage += state_OnNewMessage;
-            d.AddSupportedMessage(msg1);
+            var state = new TaskStateMessage();
+            state.OnNewMessage += state_OnNewMessage;
+            d.AddSupportedMessage(state);
 
-            var msg2 = new TaskIsAliveMessage();
-            msg2.OnNewMessage += alive_OnNewMessage;
-            d.AddSupportedMessage(msg2);
+            var alive = new TaskIsAliveMessage();
+            alive.OnNewMessage += alive_OnNewMessage;
+            d.AddSupportedMessage(alive);
         }
 
         /// <summary>
