@@ -457,9 +457,9 @@ namespace MelsaRa
             this._selectedLanguage = NOT_ASSIGNED;
             this._prevSelectedLanguage = NOT_ASSIGNED;
             // Defaults: web 8180, control 4000, update 5000.
-            this.HTTPPort = 8180;
-            this.ControlPort = 4000;
-            this.UpdatePort = 5000;
+            this.HTTPPort = Constants.INSTRUMENT_HTTP_PORT;
+            this.ControlPort = Constants.PROXY_CONTROL_CHANNEL_PORTNUMBER;
+            this.UpdatePort = Constants.PROXY_UPDATE_CHANNEL_PORTNUMBER;
 
             this._connectionStatus = new ConnectionStatus();
             this._communicationLock = new Mutex(false);

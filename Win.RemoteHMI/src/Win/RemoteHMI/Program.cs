@@ -91,9 +91,9 @@ namespace Win.RemoteHMI
                         // Each numeric or flag line falls back to its default when the line is
                         // missing or does not parse, because the Trim on a null line throws inside
                         // its own try.
-                        try { controlPort = int.Parse(initTxtFile.ReadLine().Trim()); } catch { controlPort = 4000; }
-                        try { updatePort = int.Parse(initTxtFile.ReadLine().Trim()); } catch { updatePort = 5000; }
-                        try { httpPort = int.Parse(initTxtFile.ReadLine().Trim()); } catch { httpPort = 8180; }
+                        try { controlPort = int.Parse(initTxtFile.ReadLine().Trim()); } catch { controlPort = Constants.PROXY_CONTROL_CHANNEL_PORTNUMBER; }
+                        try { updatePort = int.Parse(initTxtFile.ReadLine().Trim()); } catch { updatePort = Constants.PROXY_UPDATE_CHANNEL_PORTNUMBER; }
+                        try { httpPort = int.Parse(initTxtFile.ReadLine().Trim()); } catch { httpPort = Constants.INSTRUMENT_HTTP_PORT; }
                         try { id = int.Parse(initTxtFile.ReadLine().Trim()); }
                         catch { id = -1; }
                         try { instrumentUseURL = bool.Parse(initTxtFile.ReadLine().Trim()); } catch { instrumentUseURL = false; }
