@@ -127,11 +127,11 @@ namespace com.ixnerel.rtgraphnetcf
             // object itself is added.
             if (faceplateBackground)
                 {
-                Rectangle2D temp1 = new Rectangle2D(0, 0, 1, 1);
+                Rectangle2D faceplateRect = new Rectangle2D(0, 0, 1, 1);
                 // Copying the attributes keeps the frame's attribute object separate from the
                 // background's.
                 ChartAttribute tempAttrib = new ChartAttribute(graphBackground.ChartObjAttributes);
-                RT3DFrame tframe = new RT3DFrame(coordinateSystem, temp1, tempAttrib, 3);
+                RT3DFrame tframe = new RT3DFrame(coordinateSystem, faceplateRect, tempAttrib, 3);
                 chartVu.AddChartObject(tframe);
                 }
 

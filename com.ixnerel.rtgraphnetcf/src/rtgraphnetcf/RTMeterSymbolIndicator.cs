@@ -233,18 +233,18 @@ namespace com.ixnerel.rtgraphnetcf
 		{
 			RTMeterCoordinates meterframe;
 			double currentvalue;
-			Rectangle2D r1;
+			Rectangle2D meterrect;
 
 			meterframe = (RTMeterCoordinates)ChartObjScale;
 			// Square bounding the full meter circle, used to place the indicator strings.
-			r1 = new Rectangle2D(-meterframe.ArcRadius, -meterframe.ArcRadius, 2 * meterframe.ArcRadius, 2 * meterframe.ArcRadius);
+			meterrect = new Rectangle2D(-meterframe.ArcRadius, -meterframe.ArcRadius, 2 * meterframe.ArcRadius, 2 * meterframe.ArcRadius);
 
 			currentvalue = GetCurrentProcessValue(primaryChannel);
 			ChartObjScale.SetCurrentAttributes(ChartObjAttributes);
 
 			DrawSymbolIndicator(g2, path, currentvalue);
 			path.Reset();
-		   DrawRTIndicatorStrings(g2, primaryChannel, r1);
+		   DrawRTIndicatorStrings(g2, primaryChannel, meterrect);
 		}
 
 		/// <summary>

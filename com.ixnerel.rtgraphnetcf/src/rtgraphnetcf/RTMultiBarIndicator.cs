@@ -72,9 +72,9 @@ namespace com.ixnerel.rtgraphnetcf
 		/// <returns>a copy of the object</returns>
 		public override object Clone()
 		{
-			RTMultiBarIndicator msvi1 = new RTMultiBarIndicator();
-			msvi1.Copy(this);
-			return msvi1;
+			RTMultiBarIndicator newobj = new RTMultiBarIndicator();
+			newobj.Copy(this);
+			return newobj;
 		}
 		public RTMultiBarIndicator(PhysicalCoordinates transform)
 		{
@@ -156,16 +156,16 @@ namespace com.ixnerel.rtgraphnetcf
 			else offset = BarWidth / 2;
 			double pixelwdth = 8;
 			// calculate symbol size in device space
-			Dimension dim1 = ChartObjScale.ConvertDimension(0, new Dimension(BarWidth, BarWidth), 1);
+			Dimension pixdim = ChartObjScale.ConvertDimension(0, new Dimension(BarWidth, BarWidth), 1);
 			// The bulb size comes from the bar thickness in pixels across the bar. For example, a
 			// 12-pixel bar with scale factor 1.3 gives a 15.6-pixel symbol.
 			if (BarOrient == 0)
-				pixelwdth = dim1.Height;
+				pixelwdth = pixdim.Height;
 			else
-				pixelwdth = dim1.Width;
+				pixelwdth = pixdim.Width;
 			// set square area for symbol		
-			dim1.SetSize(pixelwdth, pixelwdth);
-			Dimension sqdim = ChartObjScale.ConvertDimension(1, dim1, 0);
+			pixdim.SetSize(pixelwdth, pixelwdth);
+			Dimension sqdim = ChartObjScale.ConvertDimension(1, pixdim, 0);
 			double symbolpixwidth = 8;
 			if (BarOrient == 0)
 			{
@@ -273,7 +273,7 @@ namespace com.ixnerel.rtgraphnetcf
 						int numsegs = (int)Math.Round(Math.Abs(limspan / segmentSpacing));
 
 						double increment = segmentSpacing;
-						double increment2 = segmentWidth;
+						double segwidth = segmentWidth;
 						double ycurr = ChartObjScale.ScaleStartX;
 						double xOffset = segrect.GetY();
 						// Background segments start at FillBaseValue and step outward in both
@@ -289,7 +289,7 @@ namespace com.ixnerel.rtgraphnetcf
 							for (j = 0; j < numSegmentsToPlot; j++)
 							{
 								ChartObjScale.WRoundedRectangle(path, ycurr, xOffset +
-									GetCustomBarOffset(ycurr), increment2,
+									GetCustomBarOffset(ycurr), segwidth,
 									GetCustomBarWidth(ycurr), segmentCornerRadius);
 								if (this.GetChartObjEnable() == RTConstants.ENABLE)
 									ChartObjScale.DrawFillPath(g2, path);
@@ -300,11 +300,11 @@ namespace com.ixnerel.rtgraphnetcf
 							ycurr = FillBaseValue;
 							// A negative width makes each lower segment extend downward from its
 							// start value.
-							increment2 = -increment2;
+							segwidth = -segwidth;
 							for (j = 0; j < numSegmentsToPlot; j++)
 							{
 								ChartObjScale.WRoundedRectangle(path, ycurr, xOffset +
-									GetCustomBarOffset(ycurr), increment2,
+									GetCustomBarOffset(ycurr), segwidth,
 									GetCustomBarWidth(ycurr), segmentCornerRadius);
 								if (this.GetChartObjEnable() == RTConstants.ENABLE)
 									ChartObjScale.DrawFillPath(g2, path);
@@ -317,7 +317,7 @@ namespace com.ixnerel.rtgraphnetcf
 						limspan = ChartObjScale.ScaleStopX - ChartObjScale.ScaleStartX;
 						numsegs = (int)Math.Round(Math.Abs(limspan / segmentSpacing));
 						increment = segmentSpacing;
-						increment2 = segmentWidth;
+						segwidth = segmentWidth;
 						ycurr = FillBaseValue;
 						xOffset = segrect.GetY();
 						// For a value below the base, the step and the width are both negated so
@@ -325,7 +325,7 @@ namespace com.ixnerel.rtgraphnetcf
 						if (valueData < FillBaseValue)
 						{
 							increment = -increment;
-							increment2 = -increment2;
+							segwidth = -segwidth;
 						}
 
 						ChartObjScale.SetCurrentAttributes(drawatt);
@@ -344,7 +344,7 @@ namespace com.ixnerel.rtgraphnetcf
 							if (inrange)
 							{
 								ChartObjScale.WRoundedRectangle(path, ycurr, xOffset +
-									GetCustomBarOffset(ycurr), increment2,
+									GetCustomBarOffset(ycurr), segwidth,
 									GetCustomBarWidth(ycurr), segmentCornerRadius);
 								if (this.GetChartObjEnable() == RTConstants.ENABLE)
 									ChartObjScale.DrawFillPath(g2, path);
@@ -410,7 +410,7 @@ namespace com.ixnerel.rtgraphnetcf
 						double limspan = ChartObjScale.ScaleStopY - ChartObjScale.ScaleStartY;
 						int numsegs = (int)Math.Round(Math.Abs(limspan / segmentSpacing));
 						double increment = segmentSpacing;
-						double increment2 = segmentWidth;
+						double segwidth = segmentWidth;
 						if (indicatorBackgroundEnable)
 						{
 							ChartObjScale.SetCurrentAttributes(indicatorBackground);
@@ -419,7 +419,7 @@ namespace com.ixnerel.rtgraphnetcf
 							for (j = 0; j < numSegmentsToPlot; j++)
 							{
 								ChartObjScale.WRoundedRectangle(path, xOffset + GetCustomBarOffset(ycurr), ycurr, GetCustomBarWidth(ycurr),
-									increment2, segmentCornerRadius);
+									segwidth, segmentCornerRadius);
 								if (this.GetChartObjEnable() == RTConstants.ENABLE)
 									ChartObjScale.DrawFillPath(g2, path);
 								ycurr = ycurr + increment;
@@ -429,11 +429,11 @@ namespace com.ixnerel.rtgraphnetcf
 							ycurr = FillBaseValue;
 							// Lower segments get a negative height so they extend downward from
 							// their start value.
-							increment2 = -segmentWidth;
+							segwidth = -segmentWidth;
 							for (j = 0; j < numSegmentsToPlot; j++)
 							{
 								ChartObjScale.WRoundedRectangle(path, xOffset + GetCustomBarOffset(ycurr), ycurr, GetCustomBarWidth(ycurr),
-									increment2, segmentCornerRadius);
+									segwidth, segmentCornerRadius);
 								if (this.GetChartObjEnable() == RTConstants.ENABLE)
 									ChartObjScale.DrawFillPath(g2, path);
 								ycurr = ycurr - increment;
@@ -449,11 +449,11 @@ namespace com.ixnerel.rtgraphnetcf
 						numsegs = (int)Math.Round(Math.Abs(limspan / segmentSpacing));
 
 						increment = segmentSpacing;
-						increment2 = segmentWidth;
+						segwidth = segmentWidth;
 						if (valueData < FillBaseValue)
 						{
 							increment = -increment;
-							increment2 = -increment2;
+							segwidth = -segwidth;
 						}
 
 						for (j = 0; j < numsegs; j++)
@@ -467,7 +467,7 @@ namespace com.ixnerel.rtgraphnetcf
 							if (inrange)
 							{
 								ChartObjScale.WRoundedRectangle(path, xOffset + GetCustomBarOffset(ycurr), ycurr, GetCustomBarWidth(ycurr),
-									increment2, segmentCornerRadius);
+									segwidth, segmentCornerRadius);
 								if (this.GetChartObjEnable() == RTConstants.ENABLE)
 									ChartObjScale.DrawFillPath(g2, path);
 							}
@@ -533,9 +533,9 @@ namespace com.ixnerel.rtgraphnetcf
 			double xValue = 0;
 			double yValue = 0;
 			Rectangle2D segrect = new Rectangle2D();
-			// usttest is the test point in the other coordinate space and is reported as the
+			// phystest is the test point in the other coordinate space and is reported as the
 			// actual point.
-			Point2D usttest = ChartObjScale.ConvertCoord(1, testpoint, 0);
+			Point2D phystest = ChartObjScale.ConvertCoord(1, testpoint, 0);
 
 			for (int j = 0; j < NumChannels; j++)
 			{
@@ -557,13 +557,12 @@ namespace com.ixnerel.rtgraphnetcf
 				// containment test. The first channel that contains the point wins, and its index
 				// is reported as the group index.
 				ChartObjScale.ConvertRect(segrect, 0, segrect, 1);
-				Rectangle2D rect1 = new Rectangle2D(segrect);
-				if (rect1.Contains((int)testpoint.X, (int)testpoint.Y) == true)
+				if (segrect.Contains((int)testpoint.X, (int)testpoint.Y) == true)
 				{
 					pdata = true;
 					np.NearestPointValid = true;
 					np.NearestPoint.SetLocation(xValue, yValue);
-					np.ActualPoint.SetLocation(usttest);
+					np.ActualPoint.SetLocation(phystest);
 					np.NearestPointMinDistance = 0;
 					np.NearestGroupIndex = j;
 					np.NearestPointIndex = 0;

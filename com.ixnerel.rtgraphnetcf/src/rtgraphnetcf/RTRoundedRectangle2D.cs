@@ -117,15 +117,15 @@ namespace com.ixnerel.rtgraphnetcf
 			Dimension dim = new Dimension(width, height);
 			Dimension dimrad = new Dimension(CornerRadius, CornerRadius);
 
-			Point2D pt1 = ChartObjScale.ConvertCoord(0, pt, GetPositionType());
-			Dimension dim1 = ChartObjScale.ConvertDimension(0, dim, GetPositionType());
-			Dimension dimrad1 = ChartObjScale.ConvertDimension(0, dimrad, GetPositionType());
+			Point2D devpt = ChartObjScale.ConvertCoord(0, pt, GetPositionType());
+			Dimension devdim = ChartObjScale.ConvertDimension(0, dim, GetPositionType());
+			Dimension devrad = ChartObjScale.ConvertDimension(0, dimrad, GetPositionType());
 
-			x = (float)pt1.X;
-			y = (float)pt1.Y;
-			width = (float)dim1.Width;
-			height = (float)dim1.Height;
-			radius = (float)dimrad1.Width;
+			x = (float)devpt.X;
+			y = (float)devpt.Y;
+			width = (float)devdim.Width;
+			height = (float)devdim.Height;
+			radius = (float)devrad.Width;
 
 			// The radius is capped at half the shorter side so opposite corner arcs never overlap.
 			// For example, width 40, height 10 and radius 8 give radius 5. Abs is used because the
