@@ -59,8 +59,6 @@ namespace com.ixnerel.rtgraphnetcf
 
         public override int ErrorCheck(int nerror)
         {
-            int localReturnCode = 0;
-
             // The missing-process-variable code 2000 is only set when no earlier error came in; an
             // incoming nonzero code passes to the base check unchanged.
             if (nerror == 0)
@@ -68,9 +66,7 @@ namespace com.ixnerel.rtgraphnetcf
                 if (this.processVar == null) nerror = 2000;
             }
 
-            localReturnCode = base.ErrorCheck(nerror);
-
-            return (localReturnCode);
+            return base.ErrorCheck(nerror);
         }
 
         private void InitDefaults()

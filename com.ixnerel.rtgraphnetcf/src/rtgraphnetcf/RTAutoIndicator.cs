@@ -603,8 +603,7 @@ namespace com.ixnerel.rtgraphnetcf
             {
             // Each of R, G and B is bitwise complemented, so a channel value v becomes 255 - v;
             // for example (10, 200, 255) becomes (245, 55, 0). Alpha is kept.
-            Color aColor = CFSupportClasses.DefColor(c.A, (byte)~c.R, (byte)~c.G, (byte)~c.B);
-            return aColor;
+            return CFSupportClasses.DefColor(c.A, (byte)~c.R, (byte)~c.G, (byte)~c.B);
             }
 
         /// <summary>

@@ -48,8 +48,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public int ErrorCheck(int nerror)
 		{
-			int errorcode = 0;
-			return errorcode;
+			return 0;
 		}
 		private  void InitDefaults()
 		{
@@ -383,8 +382,7 @@ namespace com.ixnerel.rtgraphnetcf
 		{
 			get
 			{
-				Font f = buttonFont;
-				return f;
+				return buttonFont;
 			}
 			set
 			{

@@ -33,11 +33,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override int ErrorCheck(int nerror)
 		{
-			int errorcode = 0;
-
-			errorcode = base.ErrorCheck(nerror);
-
-			return errorcode;
+			return base.ErrorCheck(nerror);
 		}
 		/// <summary>
 		/// Copies the properties of the source object to this object.

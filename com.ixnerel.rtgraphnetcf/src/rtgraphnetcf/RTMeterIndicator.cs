@@ -29,9 +29,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override int ErrorCheck(int nerror)
 		{
-			int errorcode = 0;
-			errorcode = base.ErrorCheck(nerror);
-			return errorcode;
+			return base.ErrorCheck(nerror);
 		}
 		private void InitDefaults()
 		{

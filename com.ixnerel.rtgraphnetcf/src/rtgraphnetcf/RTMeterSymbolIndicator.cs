@@ -25,9 +25,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override  int ErrorCheck(int nerror)
 		{
-			int errorcode = 0;
-			errorcode = base.ErrorCheck(nerror);
-			return errorcode;
+			return base.ErrorCheck(nerror);
 		}
 		private void InitDefaults()
 		{
@@ -303,8 +301,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </returns>
 		public override bool CheckIntersection(Point2D testpoint, NearestPointData np)
 		{
-			bool status = false;
-			return status;
+			return false;
 		}
 		#endregion Check/Calc Intersection functions
 

@@ -28,9 +28,7 @@ namespace com.ixnerel.rtgraphnetcf
 		internal ChartSymbol barBulbSymbol = new ChartSymbol();
 		public override int ErrorCheck(int nerror)
 		{
-			int icode = 0;
-			icode = base.ErrorCheck(nerror);
-			return icode;
+			return base.ErrorCheck(nerror);
 		}
 		private void InitDefaults()
 		{
@@ -495,8 +493,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// PrePlot runs only after the enable and error checks have passed.
 			if (GetChartObjEnable() != RTConstants.ENABLE)return;
 
-			int ecode = ErrorCheck(0);
-			if (ecode != 0)
+			if (ErrorCheck(0) != 0)
 			{
 				return;
 			}

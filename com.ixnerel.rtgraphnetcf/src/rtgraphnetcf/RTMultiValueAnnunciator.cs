@@ -23,9 +23,7 @@ namespace com.ixnerel.rtgraphnetcf
 
 		public override int ErrorCheck(int nerror)
 		{
-			int nerr = 0;
-			nerr = base.ErrorCheck(nerror);
-			return nerr;
+			return base.ErrorCheck(nerror);
 		}
 
 
@@ -64,7 +62,6 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		Rectangle2D CalcAnnunciatorRect(int i, double cellwidth, double cellheight)
 		{
-			Rectangle2D retval;
 			double xpos=0.0, ypos=0.0;
 			int tempnrow =0, tempncol=0;
 
@@ -83,8 +80,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// Calculate the y-position relative to the bottom (0.0) of the panel.
 			ypos = 1.0-ypos-cellheight;
 			// Return the rectangle.
-			retval = new Rectangle2D(xpos,ypos,cellwidth,cellheight);
-			return retval;
+			return new Rectangle2D(xpos,ypos,cellwidth,cellheight);
 		}
 
 		/// <summary>

@@ -68,11 +68,7 @@ namespace com.ixnerel.rtgraphnetcf
 
         public override int ErrorCheck(int nerror)
         {
-            int localReturnCode = 0;
-           
-            localReturnCode = base.ErrorCheck(nerror);
-
-            return (localReturnCode);
+            return base.ErrorCheck(nerror);
         }
 
         private void InitDefaults()

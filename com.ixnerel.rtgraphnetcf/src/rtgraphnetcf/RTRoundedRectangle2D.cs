@@ -25,8 +25,6 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override int ErrorCheck(int nerror)
 		{
-			int icode = 0;
-
 			if(nerror == RTConstants.NOERROR)
 			{
 				if(rect == null)
@@ -34,8 +32,7 @@ namespace com.ixnerel.rtgraphnetcf
 				else if(cornerRadius < 0)
 					nerror = 2030;
 			}
-			icode = base.ErrorCheck(nerror);
-			return icode;
+			return base.ErrorCheck(nerror);
 		}
 
 		/// <summary>
@@ -160,8 +157,7 @@ namespace com.ixnerel.rtgraphnetcf
 			}
 			else
 			{
-				RectangleF r = new RectangleF(x, y, width, height);
-				path.AddRectangle(r);
+				path.AddRectangle(new RectangleF(x, y, width, height));
 			}
 			return path;
 		}
@@ -203,8 +199,7 @@ namespace com.ixnerel.rtgraphnetcf
 		{
 
 			// Nothing is drawn when the error check fails or the object is disabled.
-			int ecode = ErrorCheck(RTConstants.NOERROR);
-			if(ecode != RTConstants.NOERROR)return;
+			if(ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)return;
 
 			if(GetChartObjEnable() != RTConstants.ENABLE)return;
 

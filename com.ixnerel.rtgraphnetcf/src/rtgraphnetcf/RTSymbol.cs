@@ -41,11 +41,7 @@ namespace com.ixnerel.rtgraphnetcf
 
         public override int ErrorCheck(int nerror)
         {
-            int localReturnCode = 0;
-
-            localReturnCode = base.ErrorCheck(nerror);
-
-            return (localReturnCode);
+            return base.ErrorCheck(nerror);
         }
 
         /// <summary>
