@@ -82,7 +82,7 @@ namespace com.ixnerel.rtgraphnetcf
             // and x spans 0 to 1. Later changes to MinIndicatorValue or MaxIndicatorValue do not
             // touch this coordinate system; SetScale is the call that changes its bounds.
             coordinateSystem = new CartesianCoordinates(0, minIndicatorValue, 1, maxIndicatorValue);
-            ((WorkingCoordinates)coordinateSystem).GraphBorderFrame = (Rectangle2D)graphBorder.Clone();
+            coordinateSystem.GraphBorderFrame = (Rectangle2D)graphBorder.Clone();
             InitDefaults();
             }
 

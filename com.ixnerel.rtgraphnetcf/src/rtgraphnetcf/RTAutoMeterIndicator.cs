@@ -656,7 +656,7 @@ public class RTAutoMeterIndicator : RTAutoIndicator
     {
         get
         {
-            return (Color)meterNeedleIndicator.ChartObjAttributes.GetLineColor();
+            return meterNeedleIndicator.ChartObjAttributes.GetLineColor();
         }
         set
         {
@@ -668,7 +668,7 @@ public class RTAutoMeterIndicator : RTAutoIndicator
     {
         get
         {
-            return (Color)meterNeedleIndicator.ChartObjAttributes.GetFillColor();
+            return meterNeedleIndicator.ChartObjAttributes.GetFillColor();
         }
         set
         {

@@ -233,7 +233,7 @@ namespace com.ixnerel.rtgraphnetcf
 			arcRadius = (float)corn_tf.Width;
 			// Caps the corner radius at half of the smaller side so the opposite arcs cannot
 			// overlap. For a 30 by 10 box with a radius of 8, the radius becomes 5.
-			arcRadius = (float)System.Math.Min((float)arcRadius, System.Math.Min((System.Math.Abs(ww) / 2.0f), (System.Math.Abs(hh) / 2.0f)));
+			arcRadius = System.Math.Min(arcRadius, System.Math.Min((System.Math.Abs(ww) / 2.0f), (System.Math.Abs(hh) / 2.0f)));
 			arcDiameter = 2.0f * arcRadius;
 
 			if (hh < 0)

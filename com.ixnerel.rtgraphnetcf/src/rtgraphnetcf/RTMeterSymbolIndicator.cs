@@ -160,7 +160,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// unclamped current value.
 			if (AlarmIndicatorColorMode == 1)
 			{
-				cattrib.FillColor = GetAlarmFillColor(primaryChannel, (double)currentvalue);
+				cattrib.FillColor = GetAlarmFillColor(primaryChannel, currentvalue);
 				cattrib.PrimaryColor = cattrib.FillColor;
 			}
 			// The bound is inclusive, so an arc of 100 degrees with 10-degree spacing draws 11

@@ -127,7 +127,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// The radius is capped at half the shorter side so opposite corner arcs never overlap.
 			// For example, width 40, height 10 and radius 8 give radius 5. Abs is used because the
 			// converted sizes may be negative.
-			radius = (float)Math.Min(radius, Math.Min(Math.Abs(width) / 2, Math.Abs(height) / 2));
+			radius = Math.Min(radius, Math.Min(Math.Abs(width) / 2, Math.Abs(height) / 2));
 			diameter = 2 * radius;
 
 			// A negative converted height is normalized so the edges and arcs below are laid out
