@@ -61,7 +61,7 @@ namespace com.ixnerel.rtgraphnetcf
         {
             // The missing-process-variable code 2000 is only set when no earlier error came in; an
             // incoming nonzero code passes to the base check unchanged.
-            if (nerror == 0)
+            if (nerror == RTConstants.NOERROR)
             {
                 if (this.processVar == null) nerror = 2000;
             }

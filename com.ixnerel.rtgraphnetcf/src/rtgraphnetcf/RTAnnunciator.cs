@@ -31,7 +31,7 @@ namespace com.ixnerel.rtgraphnetcf
 
         public override void Draw(Graphics g2)
         {
-            if (GetChartObjEnable() != 1 || ErrorCheck(0) != 0)
+            if (GetChartObjEnable() != RTConstants.ENABLE || ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
                 return;
             PrePlot(g2);
             ChartAttribute attrib = GetAlarmAttributes(primaryChannel, ChartObjAttributes, GetCurrentProcessValue(primaryChannel));

@@ -215,7 +215,7 @@ namespace com.ixnerel.rtgraphnetcf
         internal bool ObjEnabled(GraphObj obj)
             {
             // Only a ChartObjEnable value of exactly 1 counts as enabled.
-            if (obj.ChartObjEnable == 1)
+            if (obj.ChartObjEnable == RTConstants.ENABLE)
                 return true;
             else
                 return false;

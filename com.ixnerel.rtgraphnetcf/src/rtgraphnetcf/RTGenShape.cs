@@ -328,9 +328,9 @@ namespace com.ixnerel.rtgraphnetcf
 		public override void Draw(Graphics g2)
 		{
 			// perform error checking; if there is an error, draw nothing
-			if (ErrorCheck(0) != 0)
+			if (ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
 				return;
-			if (GetChartObjEnable() != 1)
+			if (GetChartObjEnable() != RTConstants.ENABLE)
 				return;
 			PrePlot(g2);   // Make any initializations
 
@@ -342,7 +342,7 @@ namespace com.ixnerel.rtgraphnetcf
 			ThePath.AddPath(path, false);
 			path.Dispose();
 			ChartObjScale.SetCurrentAttributes(ChartObjAttributes);
-			if (GetChartObjEnable() == 1)
+			if (GetChartObjEnable() == RTConstants.ENABLE)
 			{
 				ChartObjScale.DrawFillPath(g2,ThePath);
 			}

@@ -25,7 +25,7 @@ namespace com.ixnerel.rtgraphnetcf
 
         public override void Draw(Graphics g2)
         {
-            if (GetChartObjEnable() != 1 || ErrorCheck(0) != 0)
+            if (GetChartObjEnable() != RTConstants.ENABLE || ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
                 return;
             PrePlot(g2);
             RTMeterCoordinates frame = (RTMeterCoordinates)ChartObjScale;
@@ -85,7 +85,7 @@ namespace com.ixnerel.rtgraphnetcf
 
         public override void Draw(Graphics g2)
         {
-            if (GetChartObjEnable() != 1 || ErrorCheck(0) != 0)
+            if (GetChartObjEnable() != RTConstants.ENABLE || ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
                 return;
             PrePlot(g2);
             RTMeterCoordinates frame = (RTMeterCoordinates)ChartObjScale;

@@ -252,9 +252,9 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override void Draw(Graphics g2)
 		{
-			if (GetChartObjEnable() != 1)
+			if (GetChartObjEnable() != RTConstants.ENABLE)
 				return;
-			if (ErrorCheck(0) != 0)
+			if (ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
 				return;
 
 			PrePlot(g2);   // Make any initializations        

@@ -493,7 +493,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// PrePlot runs only after the enable and error checks have passed.
 			if (GetChartObjEnable() != RTConstants.ENABLE)return;
 
-			if (ErrorCheck(0) != 0)
+			if (ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
 			{
 				return;
 			}

@@ -157,9 +157,9 @@ namespace com.ixnerel.rtgraphnetcf
 
 		public override void Draw(Graphics g2)
 		{
-			if (GetChartObjEnable() != 1)
+			if (GetChartObjEnable() != RTConstants.ENABLE)
 				return;
-			if(ErrorCheck(0)!=0)
+			if(ErrorCheck(RTConstants.NOERROR)!=RTConstants.NOERROR)
 				return;
 			PrePlot(g2);
 			DrawRTMultiValueAnnunciator(g2, ThePath);

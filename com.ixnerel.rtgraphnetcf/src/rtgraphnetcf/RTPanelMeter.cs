@@ -41,7 +41,7 @@ namespace com.ixnerel.rtgraphnetcf
 
         internal void DrawPanelMeter(Graphics g2, RTProcessVar channelvar, Rectangle2D indicatorRect)
         {
-            if (GetChartObjEnable() != 1)
+            if (GetChartObjEnable() != RTConstants.ENABLE)
                 return;
             RTProcessVar pv = processVar ?? channelvar;
             int xjust = template.XJust, yjust = template.YJust;

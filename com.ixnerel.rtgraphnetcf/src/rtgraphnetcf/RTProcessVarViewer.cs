@@ -313,7 +313,7 @@ namespace com.ixnerel.rtgraphnetcf
         public int ErrorCheck(int nerror)
         {
             int nerr = 0;
-            if (nerror == 0)
+            if (nerror == RTConstants.NOERROR)
             {
                 if (processVarDataset == null)
                 {

@@ -245,9 +245,9 @@ namespace com.ixnerel.rtgraphnetcf
         /// </summary>
         public override void Draw(Graphics g2)
         {
-            if (GetChartObjEnable() != 1) return;
+            if (GetChartObjEnable() != RTConstants.ENABLE) return;
 
-            if (ErrorCheck(0) != 0) return;
+            if (ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR) return;
 
             // Symbol number 0 means no symbol; nothing is drawn.
             if (symbolNumber != 0)
