@@ -82,7 +82,7 @@ namespace com.ixnerel.rtgraphnetcf
             // and x spans 0 to 1. Later changes to MinIndicatorValue or MaxIndicatorValue do not
             // touch this coordinate system; SetScale is the call that changes its bounds.
             coordinateSystem = new CartesianCoordinates(0, minIndicatorValue, 1, maxIndicatorValue);
-            ((WorkingCoordinates)coordinateSystem).GraphBorderFrame = (Rectangle2D)graphBorder.Clone();
+            coordinateSystem.GraphBorderFrame = (Rectangle2D)graphBorder.Clone();
             InitDefaults();
             }
 
@@ -127,11 +127,11 @@ namespace com.ixnerel.rtgraphnetcf
             // object itself is added.
             if (faceplateBackground)
                 {
-                Rectangle2D temp1 = new Rectangle2D(0, 0, 1, 1);
+                Rectangle2D faceplateRect = new Rectangle2D(0, 0, 1, 1);
                 // Copying the attributes keeps the frame's attribute object separate from the
                 // background's.
                 ChartAttribute tempAttrib = new ChartAttribute(graphBackground.ChartObjAttributes);
-                RT3DFrame tframe = new RT3DFrame(coordinateSystem, temp1, tempAttrib, 3);
+                RT3DFrame tframe = new RT3DFrame(coordinateSystem, faceplateRect, tempAttrib, 3);
                 chartVu.AddChartObject(tframe);
                 }
 
@@ -215,7 +215,7 @@ namespace com.ixnerel.rtgraphnetcf
         internal bool ObjEnabled(GraphObj obj)
             {
             // Only a ChartObjEnable value of exactly 1 counts as enabled.
-            if (obj.ChartObjEnable == 1)
+            if (obj.ChartObjEnable == RTConstants.ENABLE)
                 return true;
             else
                 return false;
@@ -603,8 +603,7 @@ namespace com.ixnerel.rtgraphnetcf
             {
             // Each of R, G and B is bitwise complemented, so a channel value v becomes 255 - v;
             // for example (10, 200, 255) becomes (245, 55, 0). Alpha is kept.
-            Color aColor = CFSupportClasses.DefColor(c.A, (byte)~c.R, (byte)~c.G, (byte)~c.B);
-            return aColor;
+            return CFSupportClasses.DefColor(c.A, (byte)~c.R, (byte)~c.G, (byte)~c.B);
             }
 
         /// <summary>

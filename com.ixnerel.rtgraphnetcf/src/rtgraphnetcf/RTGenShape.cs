@@ -33,11 +33,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override int ErrorCheck(int nerror)
 		{
-			int errorcode = 0;
-
-			errorcode = base.ErrorCheck(nerror);
-
-			return errorcode;
+			return base.ErrorCheck(nerror);
 		}
 		/// <summary>
 		/// Copies the properties of the source object to this object.
@@ -237,7 +233,7 @@ namespace com.ixnerel.rtgraphnetcf
 			arcRadius = (float)corn_tf.Width;
 			// Caps the corner radius at half of the smaller side so the opposite arcs cannot
 			// overlap. For a 30 by 10 box with a radius of 8, the radius becomes 5.
-			arcRadius = (float)System.Math.Min((float)arcRadius, System.Math.Min((System.Math.Abs(ww) / 2.0f), (System.Math.Abs(hh) / 2.0f)));
+			arcRadius = System.Math.Min(arcRadius, System.Math.Min((System.Math.Abs(ww) / 2.0f), (System.Math.Abs(hh) / 2.0f)));
 			arcDiameter = 2.0f * arcRadius;
 
 			if (hh < 0)
@@ -332,9 +328,9 @@ namespace com.ixnerel.rtgraphnetcf
 		public override void Draw(Graphics g2)
 		{
 			// perform error checking; if there is an error, draw nothing
-			if (ErrorCheck(0) != 0)
+			if (ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
 				return;
-			if (GetChartObjEnable() != 1)
+			if (GetChartObjEnable() != RTConstants.ENABLE)
 				return;
 			PrePlot(g2);   // Make any initializations
 
@@ -346,7 +342,7 @@ namespace com.ixnerel.rtgraphnetcf
 			ThePath.AddPath(path, false);
 			path.Dispose();
 			ChartObjScale.SetCurrentAttributes(ChartObjAttributes);
-			if (GetChartObjEnable() == 1)
+			if (GetChartObjEnable() == RTConstants.ENABLE)
 			{
 				ChartObjScale.DrawFillPath(g2,ThePath);
 			}

@@ -25,8 +25,6 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override int ErrorCheck(int nerror)
 		{
-			int icode = 0;
-
 			if(nerror == RTConstants.NOERROR)
 			{
 				if(rect == null)
@@ -34,8 +32,7 @@ namespace com.ixnerel.rtgraphnetcf
 				else if(cornerRadius < 0)
 					nerror = 2030;
 			}
-			icode = base.ErrorCheck(nerror);
-			return icode;
+			return base.ErrorCheck(nerror);
 		}
 
 		/// <summary>
@@ -117,20 +114,20 @@ namespace com.ixnerel.rtgraphnetcf
 			Dimension dim = new Dimension(width, height);
 			Dimension dimrad = new Dimension(CornerRadius, CornerRadius);
 
-			Point2D pt1 = ChartObjScale.ConvertCoord(0, pt, GetPositionType());
-			Dimension dim1 = ChartObjScale.ConvertDimension(0, dim, GetPositionType());
-			Dimension dimrad1 = ChartObjScale.ConvertDimension(0, dimrad, GetPositionType());
+			Point2D devpt = ChartObjScale.ConvertCoord(0, pt, GetPositionType());
+			Dimension devdim = ChartObjScale.ConvertDimension(0, dim, GetPositionType());
+			Dimension devrad = ChartObjScale.ConvertDimension(0, dimrad, GetPositionType());
 
-			x = (float)pt1.X;
-			y = (float)pt1.Y;
-			width = (float)dim1.Width;
-			height = (float)dim1.Height;
-			radius = (float)dimrad1.Width;
+			x = (float)devpt.X;
+			y = (float)devpt.Y;
+			width = (float)devdim.Width;
+			height = (float)devdim.Height;
+			radius = (float)devrad.Width;
 
 			// The radius is capped at half the shorter side so opposite corner arcs never overlap.
 			// For example, width 40, height 10 and radius 8 give radius 5. Abs is used because the
 			// converted sizes may be negative.
-			radius = (float)Math.Min(radius, Math.Min(Math.Abs(width) / 2, Math.Abs(height) / 2));
+			radius = Math.Min(radius, Math.Min(Math.Abs(width) / 2, Math.Abs(height) / 2));
 			diameter = 2 * radius;
 
 			// A negative converted height is normalized so the edges and arcs below are laid out
@@ -160,8 +157,7 @@ namespace com.ixnerel.rtgraphnetcf
 			}
 			else
 			{
-				RectangleF r = new RectangleF(x, y, width, height);
-				path.AddRectangle(r);
+				path.AddRectangle(new RectangleF(x, y, width, height));
 			}
 			return path;
 		}
@@ -203,8 +199,7 @@ namespace com.ixnerel.rtgraphnetcf
 		{
 
 			// Nothing is drawn when the error check fails or the object is disabled.
-			int ecode = ErrorCheck(RTConstants.NOERROR);
-			if(ecode != RTConstants.NOERROR)return;
+			if(ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)return;
 
 			if(GetChartObjEnable() != RTConstants.ENABLE)return;
 

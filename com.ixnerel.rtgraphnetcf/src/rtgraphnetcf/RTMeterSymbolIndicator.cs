@@ -25,9 +25,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override  int ErrorCheck(int nerror)
 		{
-			int errorcode = 0;
-			errorcode = base.ErrorCheck(nerror);
-			return errorcode;
+			return base.ErrorCheck(nerror);
 		}
 		private void InitDefaults()
 		{
@@ -162,7 +160,7 @@ namespace com.ixnerel.rtgraphnetcf
 			// unclamped current value.
 			if (AlarmIndicatorColorMode == 1)
 			{
-				cattrib.FillColor = GetAlarmFillColor(primaryChannel, (double)currentvalue);
+				cattrib.FillColor = GetAlarmFillColor(primaryChannel, currentvalue);
 				cattrib.PrimaryColor = cattrib.FillColor;
 			}
 			// The bound is inclusive, so an arc of 100 degrees with 10-degree spacing draws 11
@@ -233,18 +231,18 @@ namespace com.ixnerel.rtgraphnetcf
 		{
 			RTMeterCoordinates meterframe;
 			double currentvalue;
-			Rectangle2D r1;
+			Rectangle2D meterrect;
 
 			meterframe = (RTMeterCoordinates)ChartObjScale;
 			// Square bounding the full meter circle, used to place the indicator strings.
-			r1 = new Rectangle2D(-meterframe.ArcRadius, -meterframe.ArcRadius, 2 * meterframe.ArcRadius, 2 * meterframe.ArcRadius);
+			meterrect = new Rectangle2D(-meterframe.ArcRadius, -meterframe.ArcRadius, 2 * meterframe.ArcRadius, 2 * meterframe.ArcRadius);
 
 			currentvalue = GetCurrentProcessValue(primaryChannel);
 			ChartObjScale.SetCurrentAttributes(ChartObjAttributes);
 
 			DrawSymbolIndicator(g2, path, currentvalue);
 			path.Reset();
-		   DrawRTIndicatorStrings(g2, primaryChannel, r1);
+		   DrawRTIndicatorStrings(g2, primaryChannel, meterrect);
 		}
 
 		/// <summary>
@@ -254,9 +252,9 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </summary>
 		public override void Draw(Graphics g2)
 		{
-			if (GetChartObjEnable() != 1)
+			if (GetChartObjEnable() != RTConstants.ENABLE)
 				return;
-			if (ErrorCheck(0) != 0)
+			if (ErrorCheck(RTConstants.NOERROR) != RTConstants.NOERROR)
 				return;
 
 			PrePlot(g2);   // Make any initializations        
@@ -303,8 +301,7 @@ namespace com.ixnerel.rtgraphnetcf
 		/// </returns>
 		public override bool CheckIntersection(Point2D testpoint, NearestPointData np)
 		{
-			bool status = false;
-			return status;
+			return false;
 		}
 		#endregion Check/Calc Intersection functions
 
