@@ -1,7 +1,7 @@
 /// <summary>
 /// Host side that is told whenever the cursor changes.
 /// </summary>
-internal interface IBaseHost1
+internal interface IBaseHost
 {
     void OnCursorChanged();
 }
