@@ -7,8 +7,8 @@ using System.Drawing;
 internal
 interface IDisplayControl
 {
-    Color       BackColor { get; set; }
-    int         Left { get; set; }
+    Color       BorderColor { get; set; }
+    int         Radius { get; set; }
 
     Point       Location { get; set; }
     Size        Size { get; set; }
@@ -19,14 +19,11 @@ interface IDisplayControl
     /// Paints the part onto the given graphics surface rather than through its own paint cycle.
     /// </summary>
     void        DrawTo(Graphics   g);
-    int         Top { get; set; }
-    int         Width { get; set; }
-    int         Height { get; set; }
+    int         PageSize { get; set; }
+    int         Maximum { get; set; }
+    int         Minimum { get; set; }
     int         TabIndex { get; set; }
-    /// <summary>
-    /// Tag is an int here, unlike the object-typed Tag of a Windows Forms control.
-    /// </summary>
-    int         Tag { get; set; }
+    int         Value { get; set; }
 
-    event EventHandler Click;
+    event EventHandler ValueChanged;
 }

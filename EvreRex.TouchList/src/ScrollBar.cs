@@ -5,7 +5,7 @@ using EvreRex.Common.Drawing;
 
 /// <summary>
 /// Draws a rounded thumb whose height tracks the visible share of the range and whose offset tracks
-/// Tag within it.
+/// Value within it.
 /// </summary>
 internal sealed class ScrollBar : IDisplayControl
 {
@@ -17,16 +17,16 @@ internal sealed class ScrollBar : IDisplayControl
     }
 
     /// <summary>
-    /// Raises the Click event.
+    /// Raises the ValueChanged event.
     /// </summary>
     /// <param name="e">
     /// An EventArgs that contains the event data.
     /// </param>
     protected void OnValueChanged(EventArgs e)
     {
-        if (Click != null)
+        if (ValueChanged != null)
         {
-            Click(this, e);
+            ValueChanged(this, e);
         }
     }
 
@@ -58,7 +58,7 @@ internal sealed class ScrollBar : IDisplayControl
         }
     }
 
-    public int Top
+    public int PageSize
     {
         get
         {
@@ -73,7 +73,7 @@ internal sealed class ScrollBar : IDisplayControl
     /// <summary>
     /// Gets or sets the minimum value of the range of this track bar.
     /// </summary>
-    public int Height
+    public int Minimum
     {
         get
         {
@@ -88,7 +88,7 @@ internal sealed class ScrollBar : IDisplayControl
     /// <summary>
     /// Gets or sets the maximum value of the range of this track bar.
     /// </summary>
-    public int Width
+    public int Maximum
     {
         get
         {
@@ -97,11 +97,11 @@ internal sealed class ScrollBar : IDisplayControl
         set
         {
             maximum = value;
-            // Width is kept at least Top, so the thumb never claims a page larger than the range
+            // Maximum is kept at least PageSize, so the thumb never claims a page larger than the range
             // allows.
-            if (maximum < Top)
+            if (maximum < PageSize)
             {
-                maximum = Top;
+                maximum = PageSize;
             }
         }
     }
@@ -134,7 +134,7 @@ internal sealed class ScrollBar : IDisplayControl
             float borderWidth = 1.0F;
             drawingHelper.SetSmoothingMode(SmoothingMode.AntiAlias);
             drawingHelper.FillRoundedRect(
-                graph, rect, Left, inkColor, BackColor, borderWidth,
+                graph, rect, Radius, inkColor, BorderColor, borderWidth,
                 GradientFillDirection.Horizonal);
         }
     }
@@ -160,19 +160,19 @@ internal sealed class ScrollBar : IDisplayControl
             // even for long content.
             int minheight = Size.Width;
             int maxheight = Size.Height;
-            float visibleRange = Top;
-            // Worked example: Top 20, Width 100, Height 0 and Size.Height 200 give a thumb 40
-            // tall. If Width equals Height, this span is zero and the float division yields
+            float visibleRange = PageSize;
+            // Worked example: PageSize 20, Maximum 100, Minimum 0 and Size.Height 200 give a thumb 40
+            // tall. If Maximum equals Minimum, this span is zero and the float division yields
             // infinity or NaN.
-            float valueSpan = Width - Height;
+            float valueSpan = Maximum - Minimum;
             int thump_height = (int)(Size.Height * (visibleRange / valueSpan));
             if (thump_height > maxheight) thump_height = maxheight;
             if (thump_height < minheight) thump_height = minheight;
 
-            float ypos = this.Tag - Height;
+            float ypos = this.Value - Minimum;
             int thump_y = (int)(Size.Height * (ypos / valueSpan));
-            // The thumb is clamped so it never runs past the bottom edge, even when Tag reaches
-            // Width.
+            // The thumb is clamped so it never runs past the bottom edge, even when Value reaches
+            // Maximum.
             if (thump_y > this.Size.Height - thump_height)
                 thump_y = this.Size.Height - thump_height;
             if (thump_y < 0)
@@ -187,7 +187,7 @@ internal sealed class ScrollBar : IDisplayControl
     /// <summary>
     /// Gets or sets the value of a ScrollBar.
     /// </summary>
-    public int Tag
+    public int Value
     {
         get
         {
@@ -195,15 +195,15 @@ internal sealed class ScrollBar : IDisplayControl
         }
         set
         {
-            // Tag is clamped into the range Height..Width, and Click fires only when the stored
+            // Value is clamped into the range Minimum..Maximum, and ValueChanged fires only when the stored
             // value actually changes.
             if (value != this.value)
             {
                 int oldValue = this.value;
-                if (value < Height)
-                    this.value = Height;
-                else if (value > Width)
-                    this.value = Width;
+                if (value < Minimum)
+                    this.value = Minimum;
+                else if (value > Maximum)
+                    this.value = Maximum;
                 else
                     this.value = value;
 
@@ -213,19 +213,19 @@ internal sealed class ScrollBar : IDisplayControl
         }
     }
 
-    public Color BackColor
+    public Color BorderColor
     {
         get { return lineColor; }
         set { lineColor = value; }
     }
 
-    public int Left
+    public int Radius
     {
         get { return roundedRectRadius; }
         set { roundedRectRadius = value; }
     }
 
-    public event EventHandler Click;
+    public event EventHandler ValueChanged;
 
     private int value;
     private int roundedRectRadius;

@@ -34,7 +34,7 @@ namespace EvreRex.TouchList
             m_Parent = source;
             m_InvokingControl = owner;
             m_Thumb.Visible = true;
-            m_Thumb.Left = 2;
+            m_Thumb.Radius = 2;
         }
 
         public IVerticallyScrollable Parent
@@ -75,8 +75,8 @@ namespace EvreRex.TouchList
 
         public int Radius
         {
-            get { return m_Thumb.Left; }
-            set { m_Thumb.Left = value; }
+            get { return m_Thumb.Radius; }
+            set { m_Thumb.Radius = value; }
         }
 
         public bool Visible
@@ -143,12 +143,12 @@ namespace EvreRex.TouchList
             ITouchable touchable = m_Parent as ITouchable;
             m_Thumb.Location = area.Location;
             m_Thumb.Size = area.Size;
-            m_Thumb.Top = view;
-            m_Thumb.Height = 0;
-            m_Thumb.Width = document;
-            m_Thumb.Tag = touchable != null ? touchable.OffsetY : 0;
+            m_Thumb.PageSize = view;
+            m_Thumb.Minimum = 0;
+            m_Thumb.Maximum = document;
+            m_Thumb.Value = touchable != null ? touchable.OffsetY : 0;
             m_Thumb.ThumbColor = Fade(m_ScrollBarColor);
-            m_Thumb.BackColor = Fade(m_BorderColor);
+            m_Thumb.BorderColor = Fade(m_BorderColor);
             m_Thumb.DrawTo(gfx);
         }
 
