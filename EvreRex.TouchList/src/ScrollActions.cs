@@ -1,8 +1,8 @@
 /// <summary>
 /// Caret steps over an ItemLayout for ScrollInputHandler. VScrollbar and HScrollbar are the two
 /// drag handles (start and end of the selection); each step moves the selection's value and the
-/// handle standing on it. MoveDown and MoveLeft step one character back and forward, MoveUp and
-/// MoveRight one paragraph up and down, MoveEnd to the end of the paragraph.
+/// handle standing on it. MoveLeft and MoveRight step one character back and forward, MoveUp and
+/// MoveDown one paragraph up and down, MoveEnd to the end of the paragraph.
 /// </summary>
 internal sealed class ScrollActions
 {
@@ -21,12 +21,12 @@ internal sealed class ScrollActions
 
     public ItemPosition HScrollbar { get; private set; }
 
-    public void MoveDown()
+    public void MoveLeft()
     {
         MoveTo(selection.Value.Row, selection.Value.Column - 1);
     }
 
-    public void MoveLeft()
+    public void MoveRight()
     {
         MoveTo(selection.Value.Row, selection.Value.Column + 1);
     }
@@ -36,7 +36,7 @@ internal sealed class ScrollActions
         MoveTo(selection.Value.Row - 1, selection.Value.Column);
     }
 
-    public void MoveRight()
+    public void MoveDown()
     {
         MoveTo(selection.Value.Row + 1, selection.Value.Column);
     }

@@ -70,7 +70,7 @@ internal sealed class ScrollInputHandler
                 || p.X < GetBounds().Left + 5)
                 && scrollbar.Value.Column > 0)
             {
-                view.MoveDown();
+                view.MoveLeft();
                 sourceRect = ItemRect(scrollbar.Value);
             }
         }
@@ -98,7 +98,7 @@ internal sealed class ScrollInputHandler
                     view.MoveEnd();
                     break;
                 }
-                view.MoveLeft();
+                view.MoveRight();
                 sourceRect = ItemRect(scrollbar.Value);
             }
         }
@@ -109,7 +109,7 @@ internal sealed class ScrollInputHandler
             while (p.Y >= sourceRect.Bottom - sourceRect.Height / 3
                 && scrollbar.Value.Row < doc.Paragraphs.Count - 1)
             {
-                view.MoveRight();
+                view.MoveDown();
                 sourceRect = ItemRect(scrollbar.Value);
             }
         }
@@ -134,7 +134,7 @@ internal sealed class ScrollInputHandler
         }
         if (p.Y >= sourceRect.Bottom)
         {
-            view.MoveRight();
+            view.MoveDown();
             sourceRect = ItemRect(scrollbar.Value);
         }
     }
