@@ -1,6 +1,6 @@
 /// <summary>
-/// Caret steps over an ItemLayout for ScrollInputHandler. VScrollbar and HScrollbar are the two
-/// drag handles (start and end of the selection); each step moves the selection's value and the
+/// Caret steps over an ItemLayout for ScrollInputHandler. SelectionStart and SelectionEnd are the
+/// two drag handles (start and end of the selection); each step moves the selection's value and the
 /// handle standing on it. MoveLeft and MoveRight step one character back and forward, MoveUp and
 /// MoveDown one paragraph up and down, MoveEnd to the end of the paragraph.
 /// </summary>
@@ -13,13 +13,13 @@ internal sealed class ScrollActions
     {
         this.doc = doc;
         this.selection = selection;
-        VScrollbar = start;
-        HScrollbar = end;
+        SelectionStart = start;
+        SelectionEnd = end;
     }
 
-    public ItemPosition VScrollbar { get; private set; }
+    public ItemPosition SelectionStart { get; private set; }
 
-    public ItemPosition HScrollbar { get; private set; }
+    public ItemPosition SelectionEnd { get; private set; }
 
     public void MoveLeft()
     {
@@ -52,9 +52,9 @@ internal sealed class ScrollActions
         column = System.Math.Max(0, System.Math.Min(doc.Paragraphs[row].Text.Length, column));
         ItemPosition old = selection.Value;
         selection.Value = new ItemPosition(row, column);
-        if (VScrollbar.Equals(old))
-            VScrollbar = selection.Value;
-        else if (HScrollbar.Equals(old))
-            HScrollbar = selection.Value;
+        if (SelectionStart.Equals(old))
+            SelectionStart = selection.Value;
+        else if (SelectionEnd.Equals(old))
+            SelectionEnd = selection.Value;
     }
 }

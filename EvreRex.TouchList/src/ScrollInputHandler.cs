@@ -36,23 +36,23 @@ internal sealed class ScrollInputHandler
 
 
     /// <summary>
-    /// A press counts only inside the hit box around view.VScrollbar, or failing that
-    /// view.HScrollbar. The one that matches becomes the drag anchor.
+    /// A press counts only inside the hit box around view.SelectionStart, or failing that
+    /// view.SelectionEnd. The one that matches becomes the drag anchor.
     /// </summary>
     public bool TryPressArrow(Point p)
     {
-        Rectangle vScrollBox = this.ItemRect(view.VScrollbar);
-        if (vScrollBox.Contains(p))
+        Rectangle handleBox = this.ItemRect(view.SelectionStart);
+        if (handleBox.Contains(p))
         {
-            sourceRect = vScrollBox;
-            scrollbar.Value = view.VScrollbar;
+            sourceRect = handleBox;
+            scrollbar.Value = view.SelectionStart;
             return true;
         }
-        vScrollBox = this.ItemRect(view.HScrollbar);
-        if (vScrollBox.Contains(p))
+        handleBox = this.ItemRect(view.SelectionEnd);
+        if (handleBox.Contains(p))
         {
-            sourceRect = vScrollBox;
-            scrollbar.Value = view.HScrollbar;
+            sourceRect = handleBox;
+            scrollbar.Value = view.SelectionEnd;
             return true;
         }
 
