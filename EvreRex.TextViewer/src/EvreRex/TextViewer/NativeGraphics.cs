@@ -31,19 +31,6 @@ namespace EvreRex.TextViewer {
     internal class StartupInfo {
     }
 
-    /// <summary>
-    /// A device context handle
-    /// </summary>
-    internal struct NativeHandle {
-        internal IntPtr Value;
-
-        public static explicit operator NativeHandle(IntPtr value) {
-            NativeHandle handle;
-            handle.Value = value;
-            return handle;
-        }
-    }
-
     internal struct NativePoint {
         internal int X;
         internal int Y;

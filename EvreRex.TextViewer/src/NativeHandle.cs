@@ -9,13 +9,13 @@ using System.Runtime.InteropServices;
 /// This is a pointer-sized wrapper with sequential layout, so it marshals like a bare IntPtr.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
-internal struct NativeHandle2
+internal struct NativeHandle
 {
   public IntPtr Value;
 
   #region Constructors
 
-  private NativeHandle2(IntPtr value)
+  private NativeHandle(IntPtr value)
   {
     Value = value;
   }
@@ -24,7 +24,7 @@ internal struct NativeHandle2
 
   #region Overloaded operators
 
-  public static implicit operator IntPtr(NativeHandle2 handle)
+  public static implicit operator IntPtr(NativeHandle handle)
   {
     return handle.Value;
   }
@@ -32,9 +32,9 @@ internal struct NativeHandle2
   /// <summary>
   /// The implicit conversions both ways let it stand in for an IntPtr wherever one is expected.
   /// </summary>
-  public static implicit operator NativeHandle2(IntPtr value)
+  public static implicit operator NativeHandle(IntPtr value)
   {
-    return new NativeHandle2(value);
+    return new NativeHandle(value);
   }
 
   #endregion
