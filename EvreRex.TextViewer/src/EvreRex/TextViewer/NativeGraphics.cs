@@ -7,21 +7,21 @@ namespace EvreRex.TextViewer {
 
     /// <summary>
     /// The GDI+ session ShapeRenderer's native path draws through. On the desktop System.Drawing
-    /// is GDI+ itself, so vh stays true and ShapeRenderer takes its managed path; the types below
-    /// are the managed System.Drawing form of that native path.
+    /// is GDI+ itself, so UseManagedDrawing stays true and ShapeRenderer takes its managed path;
+    /// the types below are the managed System.Drawing form of that native path.
     /// </summary>
     internal static class NativeGraphics {
-        internal static bool vh = true;
+        internal static bool UseManagedDrawing = true;
 
         /// <summary>
         /// Starts a session. System.Drawing needs none, so the token stays zero.
         /// </summary>
-        internal static void vk(out IntPtr token, StartupConfig config, out StartupInfo info) {
+        internal static void Startup(out IntPtr token, StartupConfig config, out StartupInfo info) {
             token = IntPtr.Zero;
             info = new StartupInfo();
         }
 
-        internal static void vl(IntPtr token) {
+        internal static void Shutdown(IntPtr token) {
         }
     }
 

@@ -4,7 +4,7 @@ namespace EvreRex.TextViewer {
     using EvreRex.Common.Drawing;
 
     /// <summary>
-    /// Renders each shape through the native engine unless bypassNative is set or NativeGraphics.vh
+    /// Renders each shape through the native engine unless bypassNative is set or NativeGraphics.UseManagedDrawing
     /// is true, in which case the managed System.Drawing calls are used. nativeToken and
     /// startupInfo are static, so every instance shares one native session, which Dispose shuts
     /// down only when the last live instance goes.
@@ -20,7 +20,7 @@ namespace EvreRex.TextViewer {
         internal static bool bypassNative = false;
         /// <summary>
         /// This token is shared by all instances. Releasing it through any one instance affects
-        /// every other live instance, which will still take the native path unless vh or
+        /// every other live instance, which will still take the native path unless UseManagedDrawing or
         /// bypassNative says otherwise.
         /// </summary>
         private static IntPtr nativeToken = IntPtr.Zero;
@@ -39,7 +39,7 @@ namespace EvreRex.TextViewer {
             // The zero check keeps the token from being released twice when both this method and
             // Dispose run.
             if (nativeToken != IntPtr.Zero) {
-                NativeGraphics.vl(nativeToken);
+                NativeGraphics.Shutdown(nativeToken);
                 nativeToken = IntPtr.Zero;
             }
         }
@@ -58,18 +58,18 @@ namespace EvreRex.TextViewer {
             if (bypassNative)
                 return;
             if (nativeToken == IntPtr.Zero)
-                NativeGraphics.vk(out nativeToken, new StartupConfig(), out startupInfo);
+                NativeGraphics.Startup(out nativeToken, new StartupConfig(), out startupInfo);
         }
 
         public void DrawCircle(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawCircleManaged( graphics,  color,  bounds,  penWidth);
             else
                 DrawCircleNative( graphics,  color,  bounds,  penWidth);
         }
 
         public void DrawEllipse(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(Pen pen = new Pen(color, penWidth))
                     graphics.DrawEllipse(pen, bounds);
             } else
@@ -85,7 +85,7 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawLine(Graphics graphics, Color color, float x1, float y1, float x2, float y2, float penWidth) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(Pen pen = new Pen(color, penWidth))
                     graphics.DrawLine(pen, (int)x1, (int)y1, (int)x2, (int)y2);
             } else
@@ -93,14 +93,14 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawPolyline(Graphics graphics, Point[] points, Color color, float penWidth) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawPolylineManaged( graphics,  points,  color,  penWidth);
             else
                 DrawPolylineNative( graphics,  points,  color,  penWidth);
         }
 
         public void DrawRoundedRectangle(Graphics graphics, Rectangle bounds, float radius, Color color, float penWidth) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawRoundedRectangleManaged( graphics,  bounds,  radius,  color,  penWidth);
             else
                 DrawRoundedRectangleNative( graphics,  bounds,  radius,  color,  penWidth);
@@ -112,7 +112,7 @@ namespace EvreRex.TextViewer {
         /// integer division, so 21 gives radius 10.
         /// </summary>
         public void DrawGradientCircle(Graphics graphics, Rectangle bounds, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 // Rectangle is a value type, so shrinking bounds here does not change the caller's
                 // rectangle.
                 if (bounds.Height > bounds.Width)
@@ -125,7 +125,7 @@ namespace EvreRex.TextViewer {
         }
 
         public void FillCircle(Graphics graphics, Color color, Rectangle bounds) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(SolidBrush brush = new SolidBrush(color)) {
                     // The managed ellipse is filled one pixel narrower and shorter, so a 20x20
                     // bounds fills 19x19. The native path uses the bounds unchanged, so the two
@@ -139,7 +139,7 @@ namespace EvreRex.TextViewer {
         }
 
         public void FillPolygon(Graphics graphics, Color color, Point[] points) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(SolidBrush brush = new SolidBrush(color))
                     graphics.FillPolygon(brush, points);
             } else {
@@ -160,21 +160,21 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawGradientRect(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRectManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRectNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
         }
 
         public void DrawGradientRoundedRect(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRoundedRectManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRoundedRectNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
         }
 
         public void DrawGradientRoundedSquare(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRoundedSquareManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRoundedSquareNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
@@ -185,7 +185,7 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawGradientRoundedBevel(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRoundedBevelManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRoundedBevelNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
@@ -196,18 +196,18 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawGradientOval(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientOvalManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientOvalNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
         }
 
         /// <summary>
-        /// When NativeGraphics.vh is true the requested mode is dropped and the stored mode stays
+        /// When NativeGraphics.UseManagedDrawing is true the requested mode is dropped and the stored mode stays
         /// unchanged. Only the native draw paths read smoothingMode.
         /// </summary>
         public void SetSmoothingMode(SmoothingMode mode) {
-            if (NativeGraphics.vh)
+            if (NativeGraphics.UseManagedDrawing)
                 return;
             this.smoothingMode = mode;
         }
@@ -515,7 +515,7 @@ namespace EvreRex.TextViewer {
         protected void Dispose(bool disposing) {
             if(!disposed && --instanceCount == 0 && !bypassNative && nativeToken != IntPtr.Zero)
             {
-                NativeGraphics.vl(nativeToken);
+                NativeGraphics.Shutdown(nativeToken);
                 nativeToken = IntPtr.Zero;
             }
             disposed = true;
