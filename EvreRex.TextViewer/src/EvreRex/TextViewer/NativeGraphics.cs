@@ -131,55 +131,55 @@ namespace EvreRex.TextViewer {
             graphics = Graphics.FromHdc(hdc.Value);
         }
 
-        internal static GraphicsContext ape(NativeHandle hdc) {
+        internal static GraphicsContext FromHdc(NativeHandle hdc) {
             return new GraphicsContext(hdc);
         }
 
-        internal void aqh(EvreRex.Common.Drawing.SmoothingMode mode) {
+        internal void SetSmoothingMode(EvreRex.Common.Drawing.SmoothingMode mode) {
             graphics.SmoothingMode = (System.Drawing.Drawing2D.SmoothingMode)mode;
         }
 
-        internal void aof(NativeSolidBrush brush, NativePointF[] points) {
+        internal void FillPolygon(NativeSolidBrush brush, NativePointF[] points) {
             graphics.FillPolygon(brush.Brush, ToPoints(points));
         }
 
-        internal void amr(NativePen pen, NativePoint from, NativePoint to) {
+        internal void DrawLine(NativePen pen, NativePoint from, NativePoint to) {
             graphics.DrawLine(pen.Pen, from.X, from.Y, to.X, to.Y);
         }
 
-        internal void amw(NativePen pen, NativePointF[] points) {
+        internal void DrawLines(NativePen pen, NativePointF[] points) {
             graphics.DrawLines(pen.Pen, ToPoints(points));
         }
 
-        internal void aou(GradientBrushInfo fill, float x, float y, float width, float height, RoundingShape corners, float radius) {
+        internal void FillRoundedRectangle(GradientBrushInfo fill, float x, float y, float width, float height, RoundingShape corners, float radius) {
             RectangleF area = new RectangleF(x, y, width, height);
             using (GraphicsPath path = RoundedPath(area, corners, radius))
             using (Brush brush = fill.CreateBrush(area))
                 graphics.FillPath(brush, path);
         }
 
-        internal void anp(NativePen pen, float x, float y, float width, float height, RoundingShape corners, float radius) {
+        internal void DrawRoundedRectangle(NativePen pen, float x, float y, float width, float height, RoundingShape corners, float radius) {
             using (GraphicsPath path = RoundedPath(new RectangleF(x, y, width, height), corners, radius))
                 graphics.DrawPath(pen.Pen, path);
         }
 
-        internal void aos(GradientBrushInfo fill, RectangleF area, float radius) {
-            aou(fill, area.X, area.Y, area.Width, area.Height, AllCorners, radius);
+        internal void FillRoundedRectangle(GradientBrushInfo fill, RectangleF area, float radius) {
+            FillRoundedRectangle(fill, area.X, area.Y, area.Width, area.Height, AllCorners, radius);
         }
 
-        internal void ano(NativePen pen, float x, float y, float width, float height, float radius) {
-            anp(pen, x, y, width, height, AllCorners, radius);
+        internal void DrawRoundedRectangle(NativePen pen, float x, float y, float width, float height, float radius) {
+            DrawRoundedRectangle(pen, x, y, width, height, AllCorners, radius);
         }
 
-        internal void aly(NativePen pen, int x, int y, int width, int height) {
+        internal void DrawEllipse(NativePen pen, int x, int y, int width, int height) {
             graphics.DrawEllipse(pen.Pen, x, y, width, height);
         }
 
-        internal void anx(NativeSolidBrush brush, int x, int y, int width, int height) {
+        internal void FillEllipse(NativeSolidBrush brush, int x, int y, int width, int height) {
             graphics.FillEllipse(brush.Brush, x, y, width, height);
         }
 
-        internal void ama(NativePen pen, int x, int y, int diameter) {
+        internal void DrawCircle(NativePen pen, int x, int y, int diameter) {
             graphics.DrawEllipse(pen.Pen, x, y, diameter, diameter);
         }
 

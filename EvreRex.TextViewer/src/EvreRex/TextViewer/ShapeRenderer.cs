@@ -146,14 +146,14 @@ namespace EvreRex.TextViewer {
                 // The HDC must be released only after the native context has been disposed. That
                 // is why ReleaseHdc follows the using block and not the other way round.
                 IntPtr hdc = graphics.GetHdc();
-                using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
+                using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
                     NativePointF[] nativePoints = new NativePointF[points.Length];
                     for (int i = 0; i < points.Length; i++) {
                         nativePoints[i] = new NativePointF(points[i].X, points[i].Y);
                     }
-                    context.aqh(this.smoothingMode);
+                    context.SetSmoothingMode(this.smoothingMode);
                     using(NativeSolidBrush brush = new NativeSolidBrush(color))
-                        context.aof(brush, nativePoints);
+                        context.FillPolygon(brush, nativePoints);
                 }
                 graphics.ReleaseHdc(hdc);
             }
@@ -236,10 +236,10 @@ namespace EvreRex.TextViewer {
         /// </summary>
         private void DrawLineNative(Graphics graphics, Color color, float x1, float y1, float x2, float y2, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                context.aqh(this.smoothingMode);
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                context.SetSmoothingMode(this.smoothingMode);
                 using(NativePen pen = new NativePen(color, penWidth))
-                    context.amr(pen, new NativePoint((int)x1, (int)y1), new NativePoint((int)x2, (int)y2));
+                    context.DrawLine(pen, new NativePoint((int)x1, (int)y1), new NativePoint((int)x2, (int)y2));
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -254,9 +254,9 @@ namespace EvreRex.TextViewer {
                 nativePoints[i].vf = points[i].Y;
             }
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
                 using(NativePen pen = new NativePen(color, penWidth))
-                    context.amw(pen, nativePoints);
+                    context.DrawLines(pen, nativePoints);
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -276,7 +276,7 @@ namespace EvreRex.TextViewer {
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 // The fill is drawn with the default smoothing mode. The caller's mode is restored
                 // only afterwards, for the border.
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
                 float cornerRadius = radius;
                 if (radius > bounds.Width / 2)
@@ -284,16 +284,16 @@ namespace EvreRex.TextViewer {
                 // When a visible border will be drawn, the fill is made one pixel shorter.
                 // Otherwise it covers the full bounds.
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height - 1, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height - 1, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
                 else
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
+                context.SetSmoothingMode(this.smoothingMode);
                 // The border inset is floor((borderWidth - 1) / 2) on the left and top. With width
                 // 3 that is 1, so the outline shrinks by 1 + 1.5 = 2.5 pixels. With width 2 the
                 // inset is 0 and it shrinks by 1.
                 if (!Color.Transparent.Equals(borderColor)) {
                     using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
+                        context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -316,7 +316,7 @@ namespace EvreRex.TextViewer {
             RectangleF area = (RectangleF)bounds;
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 GradientBrushInfo brush = CreateGradientBrush( fill, GradientFillDirection.LeftToRight);
                 float cornerRadius = radius;
                 if (radius > bounds.Width /2 )
@@ -324,13 +324,13 @@ namespace EvreRex.TextViewer {
                 // With a visible border the fill is one pixel narrower, not shorter, unlike the
                 // left-rounded variant.
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
                 else
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
                     using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
+                        context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -349,17 +349,17 @@ namespace EvreRex.TextViewer {
             RectangleF area = (RectangleF)bounds;
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
                 // With a visible border the fill loses one pixel in both width and height.
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
                 else
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
                     using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
+                        context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -379,16 +379,16 @@ namespace EvreRex.TextViewer {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 float cornerRadius = radius;
                 if (radius > bounds.Height / 2)
                     cornerRadius = bounds.Height / 2;
                 // The fill always covers the full bounds here, whether or not a border follows.
-                context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
-                context.aqh(this.smoothingMode);
+                context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
                     using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
+                        context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -410,13 +410,13 @@ namespace EvreRex.TextViewer {
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aos(brush, new RectangleF(bounds.X, bounds.Y, bounds.Width - borderWidth / 2, bounds.Height - borderWidth / 2), radius);
+                    context.FillRoundedRectangle(brush, new RectangleF(bounds.X, bounds.Y, bounds.Width - borderWidth / 2, bounds.Height - borderWidth / 2), radius);
                 else
-                    context.aos(brush, area, radius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, area, radius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
                     using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.ano(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, radius);
+                        context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, radius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -434,9 +434,9 @@ namespace EvreRex.TextViewer {
             RectangleF area = (RectangleF)bounds;
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
-                context.aqh(this.smoothingMode);
+                context.SetSmoothingMode(this.smoothingMode);
                 using(NativePen pen = new NativePen(color, penWidth))
-                    context.ano(pen, area.X, area.Y, area.Width, area.Height, radius);
+                    context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width, area.Height, radius);
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -447,18 +447,18 @@ namespace EvreRex.TextViewer {
 
         private void DrawEllipseNative(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
                 using(NativePen pen = new NativePen(color, penWidth))
-                    context.aly(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+                    context.DrawEllipse(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             graphics.ReleaseHdc(hdc);
         }
 
         private void FillCircleNative(Graphics graphics, Color color, Rectangle bounds) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
                 using(NativeSolidBrush brush = new NativeSolidBrush(color))
-                    context.anx(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+                    context.FillEllipse(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -470,13 +470,13 @@ namespace EvreRex.TextViewer {
         /// </summary>
         private void DrawCircleNative(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                context.aqh(this.smoothingMode);
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                context.SetSmoothingMode(this.smoothingMode);
                 using(NativePen pen = new NativePen(color, penWidth)) {
                     if (bounds.Height <= bounds.Width)
-                        context.ama(pen, bounds.X +    (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Height -  (int)Math.Ceiling((double)penWidth));
+                        context.DrawCircle(pen, bounds.X +    (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Height -  (int)Math.Ceiling((double)penWidth));
                     else
-                        context.ama(pen, bounds.X +   (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Width -  (int)Math.Ceiling((double)penWidth));
+                        context.DrawCircle(pen, bounds.X +   (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Width -  (int)Math.Ceiling((double)penWidth));
                 }
             }
             graphics.ReleaseHdc(hdc);
