@@ -31,50 +31,6 @@ namespace EvreRex.TextViewer {
     internal class StartupInfo {
     }
 
-    internal struct NativePoint {
-        internal int X;
-        internal int Y;
-
-        internal NativePoint(int x, int y) {
-            X = x;
-            Y = y;
-        }
-    }
-
-    internal struct NativePointF {
-        internal float ve;
-        internal float vf;
-
-        internal NativePointF(float x, float y) {
-            ve = x;
-            vf = y;
-        }
-    }
-
-    internal sealed class NativePen : IDisposable {
-        internal readonly Pen Pen;
-
-        internal NativePen(Color color, float width) {
-            Pen = new Pen(color, width);
-        }
-
-        public void Dispose() {
-            Pen.Dispose();
-        }
-    }
-
-    internal sealed class NativeSolidBrush : IDisposable {
-        internal readonly SolidBrush Brush;
-
-        internal NativeSolidBrush(Color color) {
-            Brush = new SolidBrush(color);
-        }
-
-        public void Dispose() {
-            Brush.Dispose();
-        }
-    }
-
     /// <summary>
     /// A colour at a position from 0 (start) to 100 (end) of a gradient
     /// </summary>
@@ -139,16 +95,16 @@ namespace EvreRex.TextViewer {
             graphics.SmoothingMode = (System.Drawing.Drawing2D.SmoothingMode)mode;
         }
 
-        internal void FillPolygon(NativeSolidBrush brush, NativePointF[] points) {
-            graphics.FillPolygon(brush.Brush, ToPoints(points));
+        internal void FillPolygon(SolidBrush brush, PointF[] points) {
+            graphics.FillPolygon(brush, points);
         }
 
-        internal void DrawLine(NativePen pen, NativePoint from, NativePoint to) {
-            graphics.DrawLine(pen.Pen, from.X, from.Y, to.X, to.Y);
+        internal void DrawLine(Pen pen, Point from, Point to) {
+            graphics.DrawLine(pen, from.X, from.Y, to.X, to.Y);
         }
 
-        internal void DrawLines(NativePen pen, NativePointF[] points) {
-            graphics.DrawLines(pen.Pen, ToPoints(points));
+        internal void DrawLines(Pen pen, PointF[] points) {
+            graphics.DrawLines(pen, points);
         }
 
         internal void FillRoundedRectangle(GradientBrushInfo fill, float x, float y, float width, float height, RoundingShape corners, float radius) {
@@ -158,40 +114,33 @@ namespace EvreRex.TextViewer {
                 graphics.FillPath(brush, path);
         }
 
-        internal void DrawRoundedRectangle(NativePen pen, float x, float y, float width, float height, RoundingShape corners, float radius) {
+        internal void DrawRoundedRectangle(Pen pen, float x, float y, float width, float height, RoundingShape corners, float radius) {
             using (GraphicsPath path = RoundedPath(new RectangleF(x, y, width, height), corners, radius))
-                graphics.DrawPath(pen.Pen, path);
+                graphics.DrawPath(pen, path);
         }
 
         internal void FillRoundedRectangle(GradientBrushInfo fill, RectangleF area, float radius) {
             FillRoundedRectangle(fill, area.X, area.Y, area.Width, area.Height, AllCorners, radius);
         }
 
-        internal void DrawRoundedRectangle(NativePen pen, float x, float y, float width, float height, float radius) {
+        internal void DrawRoundedRectangle(Pen pen, float x, float y, float width, float height, float radius) {
             DrawRoundedRectangle(pen, x, y, width, height, AllCorners, radius);
         }
 
-        internal void DrawEllipse(NativePen pen, int x, int y, int width, int height) {
-            graphics.DrawEllipse(pen.Pen, x, y, width, height);
+        internal void DrawEllipse(Pen pen, int x, int y, int width, int height) {
+            graphics.DrawEllipse(pen, x, y, width, height);
         }
 
-        internal void FillEllipse(NativeSolidBrush brush, int x, int y, int width, int height) {
-            graphics.FillEllipse(brush.Brush, x, y, width, height);
+        internal void FillEllipse(SolidBrush brush, int x, int y, int width, int height) {
+            graphics.FillEllipse(brush, x, y, width, height);
         }
 
-        internal void DrawCircle(NativePen pen, int x, int y, int diameter) {
-            graphics.DrawEllipse(pen.Pen, x, y, diameter, diameter);
+        internal void DrawCircle(Pen pen, int x, int y, int diameter) {
+            graphics.DrawEllipse(pen, x, y, diameter, diameter);
         }
 
         public void Dispose() {
             graphics.Dispose();
-        }
-
-        private static PointF[] ToPoints(NativePointF[] points) {
-            PointF[] result = new PointF[points.Length];
-            for (int i = 0; i < points.Length; i++)
-                result[i] = new PointF(points[i].ve, points[i].vf);
-            return result;
         }
 
         private static GraphicsPath RoundedPath(RectangleF r, RoundingShape corners, float radius) {

@@ -147,12 +147,12 @@ namespace EvreRex.TextViewer {
                 // is why ReleaseHdc follows the using block and not the other way round.
                 IntPtr hdc = graphics.GetHdc();
                 using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
-                    NativePointF[] nativePoints = new NativePointF[points.Length];
+                    PointF[] nativePoints = new PointF[points.Length];
                     for (int i = 0; i < points.Length; i++) {
-                        nativePoints[i] = new NativePointF(points[i].X, points[i].Y);
+                        nativePoints[i] = new PointF(points[i].X, points[i].Y);
                     }
                     context.SetSmoothingMode(this.smoothingMode);
-                    using(NativeSolidBrush brush = new NativeSolidBrush(color))
+                    using(SolidBrush brush = new SolidBrush(color))
                         context.FillPolygon(brush, nativePoints);
                 }
                 graphics.ReleaseHdc(hdc);
@@ -238,8 +238,8 @@ namespace EvreRex.TextViewer {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
                 context.SetSmoothingMode(this.smoothingMode);
-                using(NativePen pen = new NativePen(color, penWidth))
-                    context.DrawLine(pen, new NativePoint((int)x1, (int)y1), new NativePoint((int)x2, (int)y2));
+                using(Pen pen = new Pen(color, penWidth))
+                    context.DrawLine(pen, new Point((int)x1, (int)y1), new Point((int)x2, (int)y2));
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -247,15 +247,15 @@ namespace EvreRex.TextViewer {
         private void DrawPolylineNative(Graphics graphics, Point[] points, Color color, float penWidth) {
             // A point array of length zero yields an empty native array. Nothing here rejects
             // short arrays.
-            NativePointF[] nativePoints = new NativePointF[points.Length];
+            PointF[] nativePoints = new PointF[points.Length];
             int i;
             for(i = 0; i < points.Length; i++) {
-                nativePoints[i].ve = points[i].X;
-                nativePoints[i].vf = points[i].Y;
+                nativePoints[i].X = points[i].X;
+                nativePoints[i].Y = points[i].Y;
             }
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
-                using(NativePen pen = new NativePen(color, penWidth))
+                using(Pen pen = new Pen(color, penWidth))
                     context.DrawLines(pen, nativePoints);
             }
             graphics.ReleaseHdc(hdc);
@@ -292,7 +292,7 @@ namespace EvreRex.TextViewer {
                 // 3 that is 1, so the outline shrinks by 1 + 1.5 = 2.5 pixels. With width 2 the
                 // inset is 0 and it shrinks by 1.
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
+                    using(Pen pen = new Pen(borderColor, borderWidth))
                         context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
                 }
             }
@@ -329,7 +329,7 @@ namespace EvreRex.TextViewer {
                     context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
                 context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
+                    using(Pen pen = new Pen(borderColor, borderWidth))
                         context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
                 }
             }
@@ -358,7 +358,7 @@ namespace EvreRex.TextViewer {
                     context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
                 context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
+                    using(Pen pen = new Pen(borderColor, borderWidth))
                         context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
                 }
             }
@@ -387,7 +387,7 @@ namespace EvreRex.TextViewer {
                 context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
                 context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
+                    using(Pen pen = new Pen(borderColor, borderWidth))
                         context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
                 }
             }
@@ -415,7 +415,7 @@ namespace EvreRex.TextViewer {
                     context.FillRoundedRectangle(brush, area, radius);
                 context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
+                    using(Pen pen = new Pen(borderColor, borderWidth))
                         context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, radius);
                 }
             }
@@ -435,7 +435,7 @@ namespace EvreRex.TextViewer {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 context.SetSmoothingMode(this.smoothingMode);
-                using(NativePen pen = new NativePen(color, penWidth))
+                using(Pen pen = new Pen(color, penWidth))
                     context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width, area.Height, radius);
             }
             graphics.ReleaseHdc(hdc);
@@ -448,7 +448,7 @@ namespace EvreRex.TextViewer {
         private void DrawEllipseNative(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
-                using(NativePen pen = new NativePen(color, penWidth))
+                using(Pen pen = new Pen(color, penWidth))
                     context.DrawEllipse(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             graphics.ReleaseHdc(hdc);
@@ -457,7 +457,7 @@ namespace EvreRex.TextViewer {
         private void FillCircleNative(Graphics graphics, Color color, Rectangle bounds) {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
-                using(NativeSolidBrush brush = new NativeSolidBrush(color))
+                using(SolidBrush brush = new SolidBrush(color))
                     context.FillEllipse(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             graphics.ReleaseHdc(hdc);
@@ -472,7 +472,7 @@ namespace EvreRex.TextViewer {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
                 context.SetSmoothingMode(this.smoothingMode);
-                using(NativePen pen = new NativePen(color, penWidth)) {
+                using(Pen pen = new Pen(color, penWidth)) {
                     if (bounds.Height <= bounds.Width)
                         context.DrawCircle(pen, bounds.X +    (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Height -  (int)Math.Ceiling((double)penWidth));
                     else
