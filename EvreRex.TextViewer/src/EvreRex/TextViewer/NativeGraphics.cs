@@ -45,18 +45,18 @@ namespace EvreRex.TextViewer {
     }
 
     /// <summary>
-    /// A linear gradient: its direction (iv) and its stops, added in order by iw
+    /// A linear gradient: its Direction and its stops, added in order by AddStop
     /// </summary>
     internal sealed class GradientBrushInfo {
-        internal GradientFillDirection iv;
+        internal GradientFillDirection Direction;
         private readonly List<GradientStop> stops = new List<GradientStop>();
 
-        internal void iw(GradientStop stop) {
+        internal void AddStop(GradientStop stop) {
             stops.Add(stop);
         }
 
         internal Brush CreateBrush(RectangleF area) {
-            float angle = iv == GradientFillDirection.TopToBottom ? 90f : (iv == GradientFillDirection.BottomToTop ? 270f : 0f);
+            float angle = Direction == GradientFillDirection.TopToBottom ? 90f : (Direction == GradientFillDirection.BottomToTop ? 270f : 0f);
             LinearGradientBrush brush = new LinearGradientBrush(area, stops[0].Color, stops[stops.Count - 1].Color, angle);
             ColorBlend blend = new ColorBlend(stops.Count);
             for (int i = 0; i < stops.Count; i++) {
@@ -174,12 +174,12 @@ namespace EvreRex.TextViewer {
     /// Two-colour gradient fills of a region
     /// </summary>
     internal static class BitmapHelpers {
-        internal static void rd(Bitmap bitmap, Rectangle bounds, Color startColor, Color endColor) {
+        internal static void FillGradient(Bitmap bitmap, Rectangle bounds, Color startColor, Color endColor) {
             using (Graphics graphics = Graphics.FromImage(bitmap))
-                rc(graphics, bounds, startColor, endColor);
+                FillGradient(graphics, bounds, startColor, endColor);
         }
 
-        internal static void rc(Graphics graphics, Rectangle bounds, Color startColor, Color endColor) {
+        internal static void FillGradient(Graphics graphics, Rectangle bounds, Color startColor, Color endColor) {
             GradientFill.Fill(graphics, bounds, startColor, endColor, GradientFill.FillDirection.LeftToRight);
         }
     }

@@ -77,11 +77,11 @@ namespace EvreRex.TextViewer {
         }
 
         public void FillBitmapRegion(Bitmap bitmap, Rectangle bounds, Color startColor, Color endColor) {
-            BitmapHelpers.rd( bitmap,  bounds,  startColor,  endColor);
+            BitmapHelpers.FillGradient( bitmap,  bounds,  startColor,  endColor);
         }
 
         public void FillRegion(Graphics graphics, Rectangle bounds, Color startColor, Color endColor) {
-            BitmapHelpers.rc( graphics,  bounds,  startColor,  endColor);
+            BitmapHelpers.FillGradient( graphics,  bounds,  startColor,  endColor);
         }
 
         public void DrawLine(Graphics graphics, Color color, float x1, float y1, float x2, float y2, float penWidth) {
@@ -219,14 +219,14 @@ namespace EvreRex.TextViewer {
         /// </summary>
         private GradientBrushInfo CreateGradientBrush(InkColor ink, GradientFillDirection direction) {
             GradientBrushInfo brush = new GradientBrushInfo();
-            brush.iv = direction;
-            brush.iw(new GradientStop(0, ink.Color1));
+            brush.Direction = direction;
+            brush.AddStop(new GradientStop(0, ink.Color1));
             Color middleColor = ink.Color2;
             if (!middleColor.Equals(Color.Empty))
-                brush.iw(new GradientStop(50, ink.Color2));
+                brush.AddStop(new GradientStop(50, ink.Color2));
             if (!ink.Color3.Equals(Color.Empty))
-                brush.iw(new GradientStop(50, ink.Color3));
-            brush.iw(new GradientStop(100, ink.Color4));
+                brush.AddStop(new GradientStop(50, ink.Color3));
+            brush.AddStop(new GradientStop(100, ink.Color4));
             return brush;
         }
 
