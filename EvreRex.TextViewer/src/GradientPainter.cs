@@ -15,7 +15,7 @@ internal static class GradientPainter
   /// <summary>
   /// Fills the rectangle from one colour to the other, top to bottom or left to right.
   /// </summary>
-  internal static void rk(Graphics graphics, Rectangle area, Color from, Color to,
+  internal static void Fill(Graphics graphics, Rectangle area, Color from, Color to,
     GradientOrientation orientation)
   {
     GradientFill.Fill(graphics, area, from, to,

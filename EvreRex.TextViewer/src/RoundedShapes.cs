@@ -516,7 +516,7 @@ internal static partial class RoundedShapes
     }
 
     // The first copy starts one tile before the origin, and the second follows it directly.
-    GradientPainter.rk(graphics, tile, colors.Color1, colors.Color4, orientation);
+    GradientPainter.Fill(graphics, tile, colors.Color1, colors.Color4, orientation);
 
     if (orientation == GradientPainter.GradientOrientation.Vertical)
     {
@@ -527,7 +527,7 @@ internal static partial class RoundedShapes
       tile.Offset(bounds.Width, 0);
     }
 
-    GradientPainter.rk(graphics, tile, colors.Color1, colors.Color4, orientation);
+    GradientPainter.Fill(graphics, tile, colors.Color1, colors.Color4, orientation);
   }
 
   private static void FillFourColorGradient(Graphics graphics, Rectangle bounds,
@@ -556,22 +556,22 @@ internal static partial class RoundedShapes
     Rectangle band = new Rectangle(-bounds.Width + offset, 0, firstHalf,
       bounds.Height);
 
-    GradientPainter.rk(graphics, band, colors.Color1, colors.Color2, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color1, colors.Color2, orientation);
 
     band.Offset(firstHalf, 0);
     band.Width = secondHalf;
 
-    GradientPainter.rk(graphics, band, colors.Color3, colors.Color4, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color3, colors.Color4, orientation);
 
     band.Offset(secondHalf, 0);
     band.Width = firstHalf;
 
-    GradientPainter.rk(graphics, band, colors.Color1, colors.Color2, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color1, colors.Color2, orientation);
 
     band.Offset(firstHalf, 0);
     band.Width = secondHalf;
 
-    GradientPainter.rk(graphics, band, colors.Color3, colors.Color4, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color3, colors.Color4, orientation);
   }
 
   private static void FillFourColorVertical(Graphics graphics,
@@ -586,22 +586,22 @@ internal static partial class RoundedShapes
     Rectangle band = new Rectangle(0, -bounds.Height + offset, bounds.Width,
       firstHalf);
 
-    GradientPainter.rk(graphics, band, colors.Color1, colors.Color2, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color1, colors.Color2, orientation);
 
     band.Offset(0, firstHalf);
     band.Height = secondHalf;
 
-    GradientPainter.rk(graphics, band, colors.Color3, colors.Color4, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color3, colors.Color4, orientation);
 
     band.Offset(0, secondHalf);
     band.Height = firstHalf;
 
-    GradientPainter.rk(graphics, band, colors.Color1, colors.Color2, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color1, colors.Color2, orientation);
 
     band.Offset(0, firstHalf);
     band.Height = secondHalf;
 
-    GradientPainter.rk(graphics, band, colors.Color3, colors.Color4, orientation);
+    GradientPainter.Fill(graphics, band, colors.Color3, colors.Color4, orientation);
   }
 
   /// <summary>
