@@ -221,8 +221,7 @@ namespace EvreRex.TextViewer {
             GradientBrushInfo brush = new GradientBrushInfo();
             brush.Direction = direction;
             brush.AddStop(new GradientStop(0, ink.Color1));
-            Color middleColor = ink.Color2;
-            if (!middleColor.Equals(Color.Empty))
+            if (!ink.Color2.Equals(Color.Empty))
                 brush.AddStop(new GradientStop(50, ink.Color2));
             if (!ink.Color3.Equals(Color.Empty))
                 brush.AddStop(new GradientStop(50, ink.Color3));
