@@ -7,21 +7,21 @@ namespace EvreRex.TextViewer {
 
     /// <summary>
     /// The GDI+ session ShapeRenderer's native path draws through. On the desktop System.Drawing
-    /// is GDI+ itself, so vh stays true and ShapeRenderer takes its managed path; the types below
-    /// are the managed System.Drawing form of that native path.
+    /// is GDI+ itself, so UseManagedDrawing stays true and ShapeRenderer takes its managed path;
+    /// the types below are the managed System.Drawing form of that native path.
     /// </summary>
     internal static class NativeGraphics {
-        internal static bool vh = true;
+        internal static bool UseManagedDrawing = true;
 
         /// <summary>
         /// Starts a session. System.Drawing needs none, so the token stays zero.
         /// </summary>
-        internal static void vk(out IntPtr token, StartupConfig config, out StartupInfo info) {
+        internal static void Startup(out IntPtr token, StartupConfig config, out StartupInfo info) {
             token = IntPtr.Zero;
             info = new StartupInfo();
         }
 
-        internal static void vl(IntPtr token) {
+        internal static void Shutdown(IntPtr token) {
         }
     }
 
@@ -29,63 +29,6 @@ namespace EvreRex.TextViewer {
     }
 
     internal class StartupInfo {
-    }
-
-    /// <summary>
-    /// A device context handle
-    /// </summary>
-    internal struct NativeHandle {
-        internal IntPtr Value;
-
-        public static explicit operator NativeHandle(IntPtr value) {
-            NativeHandle handle;
-            handle.Value = value;
-            return handle;
-        }
-    }
-
-    internal struct NativePoint {
-        internal int X;
-        internal int Y;
-
-        internal NativePoint(int x, int y) {
-            X = x;
-            Y = y;
-        }
-    }
-
-    internal struct NativePointF {
-        internal float ve;
-        internal float vf;
-
-        internal NativePointF(float x, float y) {
-            ve = x;
-            vf = y;
-        }
-    }
-
-    internal sealed class NativePen : IDisposable {
-        internal readonly Pen Pen;
-
-        internal NativePen(Color color, float width) {
-            Pen = new Pen(color, width);
-        }
-
-        public void Dispose() {
-            Pen.Dispose();
-        }
-    }
-
-    internal sealed class NativeSolidBrush : IDisposable {
-        internal readonly SolidBrush Brush;
-
-        internal NativeSolidBrush(Color color) {
-            Brush = new SolidBrush(color);
-        }
-
-        public void Dispose() {
-            Brush.Dispose();
-        }
     }
 
     /// <summary>
@@ -102,18 +45,18 @@ namespace EvreRex.TextViewer {
     }
 
     /// <summary>
-    /// A linear gradient: its direction (iv) and its stops, added in order by iw
+    /// A linear gradient: its Direction and its stops, added in order by AddStop
     /// </summary>
     internal sealed class GradientBrushInfo {
-        internal GradientFillDirection iv;
+        internal GradientFillDirection Direction;
         private readonly List<GradientStop> stops = new List<GradientStop>();
 
-        internal void iw(GradientStop stop) {
+        internal void AddStop(GradientStop stop) {
             stops.Add(stop);
         }
 
         internal Brush CreateBrush(RectangleF area) {
-            float angle = iv == GradientFillDirection.TopToBottom ? 90f : (iv == GradientFillDirection.BottomToTop ? 270f : 0f);
+            float angle = Direction == GradientFillDirection.TopToBottom ? 90f : (Direction == GradientFillDirection.BottomToTop ? 270f : 0f);
             LinearGradientBrush brush = new LinearGradientBrush(area, stops[0].Color, stops[stops.Count - 1].Color, angle);
             ColorBlend blend = new ColorBlend(stops.Count);
             for (int i = 0; i < stops.Count; i++) {
@@ -144,67 +87,60 @@ namespace EvreRex.TextViewer {
             graphics = Graphics.FromHdc(hdc.Value);
         }
 
-        internal static GraphicsContext ape(NativeHandle hdc) {
+        internal static GraphicsContext FromHdc(NativeHandle hdc) {
             return new GraphicsContext(hdc);
         }
 
-        internal void aqh(EvreRex.Common.Drawing.SmoothingMode mode) {
+        internal void SetSmoothingMode(EvreRex.Common.Drawing.SmoothingMode mode) {
             graphics.SmoothingMode = (System.Drawing.Drawing2D.SmoothingMode)mode;
         }
 
-        internal void aof(NativeSolidBrush brush, NativePointF[] points) {
-            graphics.FillPolygon(brush.Brush, ToPoints(points));
+        internal void FillPolygon(SolidBrush brush, PointF[] points) {
+            graphics.FillPolygon(brush, points);
         }
 
-        internal void amr(NativePen pen, NativePoint from, NativePoint to) {
-            graphics.DrawLine(pen.Pen, from.X, from.Y, to.X, to.Y);
+        internal void DrawLine(Pen pen, Point from, Point to) {
+            graphics.DrawLine(pen, from.X, from.Y, to.X, to.Y);
         }
 
-        internal void amw(NativePen pen, NativePointF[] points) {
-            graphics.DrawLines(pen.Pen, ToPoints(points));
+        internal void DrawLines(Pen pen, PointF[] points) {
+            graphics.DrawLines(pen, points);
         }
 
-        internal void aou(GradientBrushInfo fill, float x, float y, float width, float height, RoundingShape corners, float radius) {
+        internal void FillRoundedRectangle(GradientBrushInfo fill, float x, float y, float width, float height, RoundingShape corners, float radius) {
             RectangleF area = new RectangleF(x, y, width, height);
             using (GraphicsPath path = RoundedPath(area, corners, radius))
             using (Brush brush = fill.CreateBrush(area))
                 graphics.FillPath(brush, path);
         }
 
-        internal void anp(NativePen pen, float x, float y, float width, float height, RoundingShape corners, float radius) {
+        internal void DrawRoundedRectangle(Pen pen, float x, float y, float width, float height, RoundingShape corners, float radius) {
             using (GraphicsPath path = RoundedPath(new RectangleF(x, y, width, height), corners, radius))
-                graphics.DrawPath(pen.Pen, path);
+                graphics.DrawPath(pen, path);
         }
 
-        internal void aos(GradientBrushInfo fill, RectangleF area, float radius) {
-            aou(fill, area.X, area.Y, area.Width, area.Height, AllCorners, radius);
+        internal void FillRoundedRectangle(GradientBrushInfo fill, RectangleF area, float radius) {
+            FillRoundedRectangle(fill, area.X, area.Y, area.Width, area.Height, AllCorners, radius);
         }
 
-        internal void ano(NativePen pen, float x, float y, float width, float height, float radius) {
-            anp(pen, x, y, width, height, AllCorners, radius);
+        internal void DrawRoundedRectangle(Pen pen, float x, float y, float width, float height, float radius) {
+            DrawRoundedRectangle(pen, x, y, width, height, AllCorners, radius);
         }
 
-        internal void aly(NativePen pen, int x, int y, int width, int height) {
-            graphics.DrawEllipse(pen.Pen, x, y, width, height);
+        internal void DrawEllipse(Pen pen, int x, int y, int width, int height) {
+            graphics.DrawEllipse(pen, x, y, width, height);
         }
 
-        internal void anx(NativeSolidBrush brush, int x, int y, int width, int height) {
-            graphics.FillEllipse(brush.Brush, x, y, width, height);
+        internal void FillEllipse(SolidBrush brush, int x, int y, int width, int height) {
+            graphics.FillEllipse(brush, x, y, width, height);
         }
 
-        internal void ama(NativePen pen, int x, int y, int diameter) {
-            graphics.DrawEllipse(pen.Pen, x, y, diameter, diameter);
+        internal void DrawCircle(Pen pen, int x, int y, int diameter) {
+            graphics.DrawEllipse(pen, x, y, diameter, diameter);
         }
 
         public void Dispose() {
             graphics.Dispose();
-        }
-
-        private static PointF[] ToPoints(NativePointF[] points) {
-            PointF[] result = new PointF[points.Length];
-            for (int i = 0; i < points.Length; i++)
-                result[i] = new PointF(points[i].ve, points[i].vf);
-            return result;
         }
 
         private static GraphicsPath RoundedPath(RectangleF r, RoundingShape corners, float radius) {
@@ -238,12 +174,12 @@ namespace EvreRex.TextViewer {
     /// Two-colour gradient fills of a region
     /// </summary>
     internal static class BitmapHelpers {
-        internal static void rd(Bitmap bitmap, Rectangle bounds, Color startColor, Color endColor) {
+        internal static void FillGradient(Bitmap bitmap, Rectangle bounds, Color startColor, Color endColor) {
             using (Graphics graphics = Graphics.FromImage(bitmap))
-                rc(graphics, bounds, startColor, endColor);
+                FillGradient(graphics, bounds, startColor, endColor);
         }
 
-        internal static void rc(Graphics graphics, Rectangle bounds, Color startColor, Color endColor) {
+        internal static void FillGradient(Graphics graphics, Rectangle bounds, Color startColor, Color endColor) {
             GradientFill.Fill(graphics, bounds, startColor, endColor, GradientFill.FillDirection.LeftToRight);
         }
     }

@@ -4,7 +4,7 @@ namespace EvreRex.TextViewer {
     using EvreRex.Common.Drawing;
 
     /// <summary>
-    /// Renders each shape through the native engine unless bypassNative is set or NativeGraphics.vh
+    /// Renders each shape through the native engine unless bypassNative is set or NativeGraphics.UseManagedDrawing
     /// is true, in which case the managed System.Drawing calls are used. nativeToken and
     /// startupInfo are static, so every instance shares one native session, which Dispose shuts
     /// down only when the last live instance goes.
@@ -20,7 +20,7 @@ namespace EvreRex.TextViewer {
         internal static bool bypassNative = false;
         /// <summary>
         /// This token is shared by all instances. Releasing it through any one instance affects
-        /// every other live instance, which will still take the native path unless vh or
+        /// every other live instance, which will still take the native path unless UseManagedDrawing or
         /// bypassNative says otherwise.
         /// </summary>
         private static IntPtr nativeToken = IntPtr.Zero;
@@ -39,7 +39,7 @@ namespace EvreRex.TextViewer {
             // The zero check keeps the token from being released twice when both this method and
             // Dispose run.
             if (nativeToken != IntPtr.Zero) {
-                NativeGraphics.vl(nativeToken);
+                NativeGraphics.Shutdown(nativeToken);
                 nativeToken = IntPtr.Zero;
             }
         }
@@ -58,18 +58,18 @@ namespace EvreRex.TextViewer {
             if (bypassNative)
                 return;
             if (nativeToken == IntPtr.Zero)
-                NativeGraphics.vk(out nativeToken, new StartupConfig(), out startupInfo);
+                NativeGraphics.Startup(out nativeToken, new StartupConfig(), out startupInfo);
         }
 
         public void DrawCircle(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawCircleManaged( graphics,  color,  bounds,  penWidth);
             else
                 DrawCircleNative( graphics,  color,  bounds,  penWidth);
         }
 
         public void DrawEllipse(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(Pen pen = new Pen(color, penWidth))
                     graphics.DrawEllipse(pen, bounds);
             } else
@@ -77,15 +77,15 @@ namespace EvreRex.TextViewer {
         }
 
         public void FillBitmapRegion(Bitmap bitmap, Rectangle bounds, Color startColor, Color endColor) {
-            BitmapHelpers.rd( bitmap,  bounds,  startColor,  endColor);
+            BitmapHelpers.FillGradient( bitmap,  bounds,  startColor,  endColor);
         }
 
         public void FillRegion(Graphics graphics, Rectangle bounds, Color startColor, Color endColor) {
-            BitmapHelpers.rc( graphics,  bounds,  startColor,  endColor);
+            BitmapHelpers.FillGradient( graphics,  bounds,  startColor,  endColor);
         }
 
         public void DrawLine(Graphics graphics, Color color, float x1, float y1, float x2, float y2, float penWidth) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(Pen pen = new Pen(color, penWidth))
                     graphics.DrawLine(pen, (int)x1, (int)y1, (int)x2, (int)y2);
             } else
@@ -93,14 +93,14 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawPolyline(Graphics graphics, Point[] points, Color color, float penWidth) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawPolylineManaged( graphics,  points,  color,  penWidth);
             else
                 DrawPolylineNative( graphics,  points,  color,  penWidth);
         }
 
         public void DrawRoundedRectangle(Graphics graphics, Rectangle bounds, float radius, Color color, float penWidth) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawRoundedRectangleManaged( graphics,  bounds,  radius,  color,  penWidth);
             else
                 DrawRoundedRectangleNative( graphics,  bounds,  radius,  color,  penWidth);
@@ -112,7 +112,7 @@ namespace EvreRex.TextViewer {
         /// integer division, so 21 gives radius 10.
         /// </summary>
         public void DrawGradientCircle(Graphics graphics, Rectangle bounds, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 // Rectangle is a value type, so shrinking bounds here does not change the caller's
                 // rectangle.
                 if (bounds.Height > bounds.Width)
@@ -125,7 +125,7 @@ namespace EvreRex.TextViewer {
         }
 
         public void FillCircle(Graphics graphics, Color color, Rectangle bounds) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(SolidBrush brush = new SolidBrush(color)) {
                     // The managed ellipse is filled one pixel narrower and shorter, so a 20x20
                     // bounds fills 19x19. The native path uses the bounds unchanged, so the two
@@ -139,42 +139,42 @@ namespace EvreRex.TextViewer {
         }
 
         public void FillPolygon(Graphics graphics, Color color, Point[] points) {
-            if (bypassNative || NativeGraphics.vh) {
+            if (bypassNative || NativeGraphics.UseManagedDrawing) {
                 using(SolidBrush brush = new SolidBrush(color))
                     graphics.FillPolygon(brush, points);
             } else {
                 // The HDC must be released only after the native context has been disposed. That
                 // is why ReleaseHdc follows the using block and not the other way round.
                 IntPtr hdc = graphics.GetHdc();
-                using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                    NativePointF[] nativePoints = new NativePointF[points.Length];
+                using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                    PointF[] nativePoints = new PointF[points.Length];
                     for (int i = 0; i < points.Length; i++) {
-                        nativePoints[i] = new NativePointF(points[i].X, points[i].Y);
+                        nativePoints[i] = new PointF(points[i].X, points[i].Y);
                     }
-                    context.aqh(this.smoothingMode);
-                    using(NativeSolidBrush brush = new NativeSolidBrush(color))
-                        context.aof(brush, nativePoints);
+                    context.SetSmoothingMode(this.smoothingMode);
+                    using(SolidBrush brush = new SolidBrush(color))
+                        context.FillPolygon(brush, nativePoints);
                 }
                 graphics.ReleaseHdc(hdc);
             }
         }
 
         public void DrawGradientRect(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRectManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRectNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
         }
 
         public void DrawGradientRoundedRect(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRoundedRectManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRoundedRectNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
         }
 
         public void DrawGradientRoundedSquare(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRoundedSquareManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRoundedSquareNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
@@ -185,7 +185,7 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawGradientRoundedBevel(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientRoundedBevelManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientRoundedBevelNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
@@ -196,18 +196,18 @@ namespace EvreRex.TextViewer {
         }
 
         public void DrawGradientOval(Graphics graphics, Rectangle bounds, float radius, InkColor fill, Color borderColor, float borderWidth, GradientFillDirection direction) {
-            if (bypassNative || NativeGraphics.vh)
+            if (bypassNative || NativeGraphics.UseManagedDrawing)
                 DrawGradientOvalManaged( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
             else
                 DrawGradientOvalNative( graphics,  bounds,  radius,  fill,  borderColor,  borderWidth,  direction);
         }
 
         /// <summary>
-        /// When NativeGraphics.vh is true the requested mode is dropped and the stored mode stays
+        /// When NativeGraphics.UseManagedDrawing is true the requested mode is dropped and the stored mode stays
         /// unchanged. Only the native draw paths read smoothingMode.
         /// </summary>
         public void SetSmoothingMode(SmoothingMode mode) {
-            if (NativeGraphics.vh)
+            if (NativeGraphics.UseManagedDrawing)
                 return;
             this.smoothingMode = mode;
         }
@@ -219,14 +219,13 @@ namespace EvreRex.TextViewer {
         /// </summary>
         private GradientBrushInfo CreateGradientBrush(InkColor ink, GradientFillDirection direction) {
             GradientBrushInfo brush = new GradientBrushInfo();
-            brush.iv = direction;
-            brush.iw(new GradientStop(0, ink.Color1));
-            Color middleColor = ink.Color2;
-            if (!middleColor.Equals(Color.Empty))
-                brush.iw(new GradientStop(50, ink.Color2));
+            brush.Direction = direction;
+            brush.AddStop(new GradientStop(0, ink.Color1));
+            if (!ink.Color2.Equals(Color.Empty))
+                brush.AddStop(new GradientStop(50, ink.Color2));
             if (!ink.Color3.Equals(Color.Empty))
-                brush.iw(new GradientStop(50, ink.Color3));
-            brush.iw(new GradientStop(100, ink.Color4));
+                brush.AddStop(new GradientStop(50, ink.Color3));
+            brush.AddStop(new GradientStop(100, ink.Color4));
             return brush;
         }
 
@@ -236,10 +235,10 @@ namespace EvreRex.TextViewer {
         /// </summary>
         private void DrawLineNative(Graphics graphics, Color color, float x1, float y1, float x2, float y2, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                context.aqh(this.smoothingMode);
-                using(NativePen pen = new NativePen(color, penWidth))
-                    context.amr(pen, new NativePoint((int)x1, (int)y1), new NativePoint((int)x2, (int)y2));
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                context.SetSmoothingMode(this.smoothingMode);
+                using(Pen pen = new Pen(color, penWidth))
+                    context.DrawLine(pen, new Point((int)x1, (int)y1), new Point((int)x2, (int)y2));
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -247,16 +246,16 @@ namespace EvreRex.TextViewer {
         private void DrawPolylineNative(Graphics graphics, Point[] points, Color color, float penWidth) {
             // A point array of length zero yields an empty native array. Nothing here rejects
             // short arrays.
-            NativePointF[] nativePoints = new NativePointF[points.Length];
+            PointF[] nativePoints = new PointF[points.Length];
             int i;
             for(i = 0; i < points.Length; i++) {
-                nativePoints[i].ve = points[i].X;
-                nativePoints[i].vf = points[i].Y;
+                nativePoints[i].X = points[i].X;
+                nativePoints[i].Y = points[i].Y;
             }
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                using(NativePen pen = new NativePen(color, penWidth))
-                    context.amw(pen, nativePoints);
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                using(Pen pen = new Pen(color, penWidth))
+                    context.DrawLines(pen, nativePoints);
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -276,7 +275,7 @@ namespace EvreRex.TextViewer {
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 // The fill is drawn with the default smoothing mode. The caller's mode is restored
                 // only afterwards, for the border.
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
                 float cornerRadius = radius;
                 if (radius > bounds.Width / 2)
@@ -284,16 +283,16 @@ namespace EvreRex.TextViewer {
                 // When a visible border will be drawn, the fill is made one pixel shorter.
                 // Otherwise it covers the full bounds.
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height - 1, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height - 1, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
                 else
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
+                context.SetSmoothingMode(this.smoothingMode);
                 // The border inset is floor((borderWidth - 1) / 2) on the left and top. With width
                 // 3 that is 1, so the outline shrinks by 1 + 1.5 = 2.5 pixels. With width 2 the
                 // inset is 0 and it shrinks by 1.
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
+                    using(Pen pen = new Pen(borderColor, borderWidth))
+                        context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.BottomLeft, cornerRadius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -316,7 +315,7 @@ namespace EvreRex.TextViewer {
             RectangleF area = (RectangleF)bounds;
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 GradientBrushInfo brush = CreateGradientBrush( fill, GradientFillDirection.LeftToRight);
                 float cornerRadius = radius;
                 if (radius > bounds.Width /2 )
@@ -324,13 +323,13 @@ namespace EvreRex.TextViewer {
                 // With a visible border the fill is one pixel narrower, not shorter, unlike the
                 // left-rounded variant.
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
                 else
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
+                    using(Pen pen = new Pen(borderColor, borderWidth))
+                        context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.TopRight | RoundingShape.BottomRight, cornerRadius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -349,17 +348,17 @@ namespace EvreRex.TextViewer {
             RectangleF area = (RectangleF)bounds;
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
                 // With a visible border the fill loses one pixel in both width and height.
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
                 else
-                    context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
+                    using(Pen pen = new Pen(borderColor, borderWidth))
+                        context.DrawRoundedRectangle(pen, area.X +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Y +  (int)Math.Floor((double)((borderWidth - 1) / 2)), area.Width - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, area.Height - (int)Math.Floor((double)((borderWidth - 1) / 2)) - borderWidth / 2, RoundingShape.BottomLeft | RoundingShape.BottomRight, radius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -379,16 +378,16 @@ namespace EvreRex.TextViewer {
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
-                context.aqh(SmoothingMode.SmoothingModeDefault);
+                context.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
                 float cornerRadius = radius;
                 if (radius > bounds.Height / 2)
                     cornerRadius = bounds.Height / 2;
                 // The fill always covers the full bounds here, whether or not a border follows.
-                context.aou(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
-                context.aqh(this.smoothingMode);
+                context.FillRoundedRectangle(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.anp(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
+                    using(Pen pen = new Pen(borderColor, borderWidth))
+                        context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, RoundingShape.TopLeft | RoundingShape.TopRight, cornerRadius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -410,13 +409,13 @@ namespace EvreRex.TextViewer {
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
                 GradientBrushInfo brush = CreateGradientBrush( fill,  direction);
                 if (borderWidth > 0 && (borderColor != Color.Transparent && borderColor != Color.Empty))
-                    context.aos(brush, new RectangleF(bounds.X, bounds.Y, bounds.Width - borderWidth / 2, bounds.Height - borderWidth / 2), radius);
+                    context.FillRoundedRectangle(brush, new RectangleF(bounds.X, bounds.Y, bounds.Width - borderWidth / 2, bounds.Height - borderWidth / 2), radius);
                 else
-                    context.aos(brush, area, radius);
-                context.aqh(this.smoothingMode);
+                    context.FillRoundedRectangle(brush, area, radius);
+                context.SetSmoothingMode(this.smoothingMode);
                 if (!Color.Transparent.Equals(borderColor)) {
-                    using(NativePen pen = new NativePen(borderColor, borderWidth))
-                        context.ano(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, radius);
+                    using(Pen pen = new Pen(borderColor, borderWidth))
+                        context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width - borderWidth / 2, area.Height - borderWidth / 2, radius);
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -434,9 +433,9 @@ namespace EvreRex.TextViewer {
             RectangleF area = (RectangleF)bounds;
             IntPtr hdc = graphics.GetHdc();
             using(GraphicsContext context = new GraphicsContext((NativeHandle)hdc)) {
-                context.aqh(this.smoothingMode);
-                using(NativePen pen = new NativePen(color, penWidth))
-                    context.ano(pen, area.X, area.Y, area.Width, area.Height, radius);
+                context.SetSmoothingMode(this.smoothingMode);
+                using(Pen pen = new Pen(color, penWidth))
+                    context.DrawRoundedRectangle(pen, area.X, area.Y, area.Width, area.Height, radius);
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -447,18 +446,18 @@ namespace EvreRex.TextViewer {
 
         private void DrawEllipseNative(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                using(NativePen pen = new NativePen(color, penWidth))
-                    context.aly(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                using(Pen pen = new Pen(color, penWidth))
+                    context.DrawEllipse(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             graphics.ReleaseHdc(hdc);
         }
 
         private void FillCircleNative(Graphics graphics, Color color, Rectangle bounds) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                using(NativeSolidBrush brush = new NativeSolidBrush(color))
-                    context.anx(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                using(SolidBrush brush = new SolidBrush(color))
+                    context.FillEllipse(brush, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             graphics.ReleaseHdc(hdc);
         }
@@ -470,13 +469,13 @@ namespace EvreRex.TextViewer {
         /// </summary>
         private void DrawCircleNative(Graphics graphics, Color color, Rectangle bounds, float penWidth) {
             IntPtr hdc = graphics.GetHdc();
-            using(GraphicsContext context = GraphicsContext.ape((NativeHandle)hdc)) {
-                context.aqh(this.smoothingMode);
-                using(NativePen pen = new NativePen(color, penWidth)) {
+            using(GraphicsContext context = GraphicsContext.FromHdc((NativeHandle)hdc)) {
+                context.SetSmoothingMode(this.smoothingMode);
+                using(Pen pen = new Pen(color, penWidth)) {
                     if (bounds.Height <= bounds.Width)
-                        context.ama(pen, bounds.X +    (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Height -  (int)Math.Ceiling((double)penWidth));
+                        context.DrawCircle(pen, bounds.X +    (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Height -  (int)Math.Ceiling((double)penWidth));
                     else
-                        context.ama(pen, bounds.X +   (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Width -  (int)Math.Ceiling((double)penWidth));
+                        context.DrawCircle(pen, bounds.X +   (int)Math.Floor((double)(penWidth / 2)), bounds.Y +  (int)Math.Floor((double)(penWidth / 2)), bounds.Width -  (int)Math.Ceiling((double)penWidth));
                 }
             }
             graphics.ReleaseHdc(hdc);
@@ -515,7 +514,7 @@ namespace EvreRex.TextViewer {
         protected void Dispose(bool disposing) {
             if(!disposed && --instanceCount == 0 && !bypassNative && nativeToken != IntPtr.Zero)
             {
-                NativeGraphics.vl(nativeToken);
+                NativeGraphics.Shutdown(nativeToken);
                 nativeToken = IntPtr.Zero;
             }
             disposed = true;
