@@ -45,9 +45,9 @@ namespace EvreRex.ProgressBar
 
         // inks
 
-        private InkColor _inkColor1;
+        private InkColor _gradientColors;
 
-        private InkColor _inkColor2;
+        private InkColor _gradientColorsEmpty;
 
         // colors
         private ColorThemes _previousColorTheme;
@@ -82,8 +82,8 @@ namespace EvreRex.ProgressBar
 
             Text = _title;
 
-            _inkColor1 = new InkColor();
-            _inkColor2 = new InkColor();
+            _gradientColors = new InkColor();
+            _gradientColorsEmpty = new InkColor();
 
             _previousColorTheme = _colorTheme;
 
@@ -95,8 +95,8 @@ namespace EvreRex.ProgressBar
 
             // The handlers are attached only after the theme colours are set, so loading the theme
             // does not switch the bar to Custom.
-            _inkColor1.PropertyChanged += HandleValueChanged;
-            _inkColor2.PropertyChanged += HandleValueChanged;
+            _gradientColors.PropertyChanged += HandleValueChanged;
+            _gradientColorsEmpty.PropertyChanged += HandleValueChanged;
 
             _progressBarEmptyForeColor = Color.Black;
 
@@ -211,7 +211,7 @@ namespace EvreRex.ProgressBar
         /// </summary>
         public InkColor GradientColors
         {
-            get { return _inkColor1; }
+            get { return _gradientColors; }
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace EvreRex.ProgressBar
         /// </summary>
         public InkColor GradientColorsEmpty
         {
-            get { return _inkColor2; }
+            get { return _gradientColorsEmpty; }
         }
 
         /// <summary>
@@ -307,11 +307,11 @@ namespace EvreRex.ProgressBar
         {
             get
             {
-                return _inkColor1.Color1;
+                return _gradientColors.Color1;
             }
             set
             {
-                _inkColor1.Color1 = value;
+                _gradientColors.Color1 = value;
                 ReDrawForeground();
             }
         }
@@ -324,10 +324,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor1.Color2 = value;
+                _gradientColors.Color2 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor1.Color2; }
+            get { return _gradientColors.Color2; }
         }
 
         /// <summary>
@@ -338,10 +338,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor1.Color3 = value;
+                _gradientColors.Color3 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor1.Color3; }
+            get { return _gradientColors.Color3; }
         }
 
         /// <summary>
@@ -352,10 +352,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor1.Color4 = value;
+                _gradientColors.Color4 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor1.Color4; }
+            get { return _gradientColors.Color4; }
         }
 
         /// <summary>
@@ -366,10 +366,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor2.Color1 = value;
+                _gradientColorsEmpty.Color1 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor2.Color1; }
+            get { return _gradientColorsEmpty.Color1; }
         }
 
         /// <summary>
@@ -380,10 +380,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor2.Color2 = value;
+                _gradientColorsEmpty.Color2 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor2.Color2; }
+            get { return _gradientColorsEmpty.Color2; }
         }
 
         /// <summary>
@@ -394,10 +394,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor2.Color3 = value;
+                _gradientColorsEmpty.Color3 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor2.Color3; }
+            get { return _gradientColorsEmpty.Color3; }
         }
 
         /// <summary>
@@ -408,10 +408,10 @@ namespace EvreRex.ProgressBar
         {
             set
             {
-                _inkColor2.Color4 = value;
+                _gradientColorsEmpty.Color4 = value;
                 ReDrawForeground();
             }
-            get { return _inkColor2.Color4; }
+            get { return _gradientColorsEmpty.Color4; }
         }
 
         /// <summary>
@@ -608,12 +608,12 @@ namespace EvreRex.ProgressBar
             // The top half uses integer division and the bottom half takes the remainder, so an
             // odd height such as 19 splits into 9 and 10 with no gap.
             rcTop.Height /= 2;
-            GradientFill.Fill(gx, rcTop, _inkColor1.Color1, _inkColor1.Color2, GradientFill.FillDirection.TopToBottom);
+            GradientFill.Fill(gx, rcTop, _gradientColors.Color1, _gradientColors.Color2, GradientFill.FillDirection.TopToBottom);
 
             Rectangle rcBottom = rcTop;
             rcBottom.Y = rcTop.Bottom;
             rcBottom.Height = rcFilled.Height - rcTop.Height;
-            GradientFill.Fill(gx, rcBottom, _inkColor1.Color3, _inkColor1.Color4, GradientFill.FillDirection.TopToBottom);
+            GradientFill.Fill(gx, rcBottom, _gradientColors.Color3, _gradientColors.Color4, GradientFill.FillDirection.TopToBottom);
         }
 
         // upper and lower halves of the pending area, each one with its own gradient
@@ -621,12 +621,12 @@ namespace EvreRex.ProgressBar
         {
             Rectangle rcTop = rcEmpty;
             rcTop.Height /= 2;
-            GradientFill.Fill(gx, rcTop, _inkColor2.Color1, _inkColor2.Color2, GradientFill.FillDirection.TopToBottom);
+            GradientFill.Fill(gx, rcTop, _gradientColorsEmpty.Color1, _gradientColorsEmpty.Color2, GradientFill.FillDirection.TopToBottom);
 
             Rectangle rcBottom = rcTop;
             rcBottom.Y = rcTop.Bottom;
             rcBottom.Height = rcEmpty.Height - rcTop.Height;
-            GradientFill.Fill(gx, rcBottom, _inkColor2.Color3, _inkColor2.Color4, GradientFill.FillDirection.TopToBottom);
+            GradientFill.Fill(gx, rcBottom, _gradientColorsEmpty.Color3, _gradientColorsEmpty.Color4, GradientFill.FillDirection.TopToBottom);
         }
 
         // shine over the whole control, cached in the tick bitmap
