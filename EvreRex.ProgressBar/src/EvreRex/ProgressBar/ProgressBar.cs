@@ -50,7 +50,7 @@ namespace EvreRex.ProgressBar
         private InkColor _gradientColorsEmpty;
 
         // colors
-        private ColorThemes _previousColorTheme;
+        private ColorThemes _defaultColorTheme;
         private Color _progressBarEmptyForeColor;
         private Color _progressBarBorderColor;
         // opacity
@@ -85,7 +85,7 @@ namespace EvreRex.ProgressBar
             _gradientColors = new InkColor();
             _gradientColorsEmpty = new InkColor();
 
-            _previousColorTheme = _colorTheme;
+            _defaultColorTheme = _colorTheme;
 
             _progressBarElements = new ProgressBarElements();
             // The theme elements are loaded before SetOwner so the owner receives the colours of
@@ -195,7 +195,7 @@ namespace EvreRex.ProgressBar
         {
             // The theme is serialized only when it differs from the one that was set at
             // construction.
-            return !ColorTheme.Equals(_previousColorTheme);
+            return !ColorTheme.Equals(_defaultColorTheme);
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace EvreRex.ProgressBar
         /// </summary>
         protected virtual void ResetColorTheme()
         {
-            ColorTheme = _previousColorTheme;
+            ColorTheme = _defaultColorTheme;
         }
 
         /// <summary>
