@@ -665,17 +665,17 @@ namespace EvreRex.ProgressBar
 
         private void FillBorderColor(Graphics gx, ref Rectangle rcFilled, ref Rectangle rcEnd)
         {
-            Pen pWhite = new Pen(BorderColor);
+            Pen pBorder = new Pen(BorderColor);
             // The border lines stop one pixel short of each corner, which gives the frame slightly
             // rounded corners.
-            gx.DrawLine(pWhite, 1, 0, Width - 2, 0);
-            gx.DrawLine(pWhite, 1, Height - 1, Width - 2, Height - 1);
+            gx.DrawLine(pBorder, 1, 0, Width - 2, 0);
+            gx.DrawLine(pBorder, 1, Height - 1, Width - 2, Height - 1);
 
-            gx.DrawLine(pWhite, 0, 1, 0, Height - 2);
-            gx.DrawLine(pWhite, Width - 1, 1, Width - 1, Height - 2);
+            gx.DrawLine(pBorder, 0, 1, 0, Height - 2);
+            gx.DrawLine(pBorder, Width - 1, 1, Width - 1, Height - 2);
 
-            pWhite.Dispose();
-            pWhite = null;
+            pBorder.Dispose();
+            pBorder = null;
         }
 
         private void RedrawProgressText(Graphics gx, ref Rectangle rcFilled, ref Rectangle rcEmpty)
