@@ -688,13 +688,13 @@ namespace EvreRex.ProgressBar
             rcEmpty = ShowText(gx, rcEmpty, ForeColorEmpty);
         }
 
-        private Rectangle ShowText(Graphics gx, Rectangle rcFilled, Color c)
+        private Rectangle ShowText(Graphics gx, Rectangle rcArea, Color c)
         {
 
             // Clipping to each area lets one centred string appear in two colours: ForeColor over
             // the filled part and ForeColorEmpty over the empty part.
-            Region rgFilled = new Region(rcFilled);
-            gx.Clip = rgFilled;
+            Region rgArea = new Region(rcArea);
+            gx.Clip = rgArea;
 
             StringFormat sFormat = new StringFormat();
             sFormat.Alignment = StringAlignment.Center;
@@ -706,9 +706,9 @@ namespace EvreRex.ProgressBar
             sFormat.Dispose();
 
             gx.ResetClip();
-            rgFilled.Dispose();
-            rgFilled = null;
-            return rcFilled;
+            rgArea.Dispose();
+            rgArea = null;
+            return rcArea;
         }
 
         private void ReDrawAreas()
