@@ -32,7 +32,7 @@ namespace EvreRex.Common.Drawing
         /// Flag that enables the back-buffers; it is cleared when the control
         /// is hosted by the windows form designer
         /// </summary>
-        private bool bDesignTime;
+        private bool bUseBackBuffers;
         /// <summary>
         /// Protege la imagen de los controles hijos del control durante el evento OnPaint 
         /// </summary>
@@ -67,7 +67,7 @@ namespace EvreRex.Common.Drawing
 
             //flag that is initialized to true because we are in 
             //the constructor of the control.
-            bDesignTime = true;
+            bUseBackBuffers = true;
 
             //no bitmap at construction time
             m_BmpBackground = null;
@@ -136,10 +136,10 @@ namespace EvreRex.Common.Drawing
             {
                 // Under the designer the back-buffers are switched off and every paint draws
                 // straight to the screen, so designer changes always show without cached bitmaps.
-                bDesignTime = false;
+                bUseBackBuffers = false;
             }
             //extended drawing version
-            if (bDesignTime)
+            if (bUseBackBuffers)
             {
                 //##prepare back-buffers if needed!
                 //check for existing bitmap
