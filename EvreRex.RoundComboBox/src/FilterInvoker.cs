@@ -4,17 +4,17 @@ using EvreRex.RoundComboBox;
 
 internal sealed class FilterInvoker
 {
-    private object ListBoxFollower;
+    private object DataSource;
     private ListCallback Displayer;
-    private FilteredListFactory FilteredListFactorier;
-    private Control m_UICControl;
+    private FilteredListFactory ListFactory;
+    private Control m_UIControl;
 
-    public FilterInvoker(object ItemsFollower, ListCallback Displayer, FilteredListFactory FilteredListFactorier, Control c)
+    public FilterInvoker(object DataSource, ListCallback Displayer, FilteredListFactory ListFactory, Control c)
     {
-        this.ListBoxFollower = ItemsFollower;
+        this.DataSource = DataSource;
         this.Displayer = Displayer;
-        this.FilteredListFactorier = FilteredListFactorier;
-        this.m_UICControl = c;
+        this.ListFactory = ListFactory;
+        this.m_UIControl = c;
     }
 
     public static string FilterText = string.Empty;
@@ -25,10 +25,10 @@ internal sealed class FilterInvoker
     {
         Interlocked.Increment(ref ActiveCalls);
 
-        System.Collections.IList originalItems = FilteredListFactorier.Invoke(ListBoxFollower, FilterText, ref FilterText);
-        if (Displayer != null && m_UICControl != null)
+        System.Collections.IList filteredItems = ListFactory.Invoke(DataSource, FilterText, ref FilterText);
+        if (Displayer != null && m_UIControl != null)
         {
-            m_UICControl.Invoke(this.Displayer, new object[] { originalItems });
+            m_UIControl.Invoke(this.Displayer, new object[] { filteredItems });
         }
 
         Interlocked.Decrement(ref ActiveCalls);
