@@ -18,8 +18,7 @@ internal sealed class ImageResources
 	{
 		if (object.ReferenceEquals(resourceManager, null))
 		{
-			ResourceManager manager = new ResourceManager(StringDecoder.ResolveString(1179906707), typeof(ImageResources).Assembly);
-			resourceManager = manager;
+			resourceManager = new ResourceManager(StringDecoder.ResolveString(1179906707), typeof(ImageResources).Assembly);
 		}
 		return resourceManager;
 	}
@@ -36,13 +35,11 @@ internal sealed class ImageResources
 
 	internal static Bitmap GetPrimaryBitmap()
 	{
-		object @object = GetResourceManager().GetObject(StringDecoder.ResolveString(1179906374), resourceCulture);
-		return (Bitmap)@object;
+		return (Bitmap)GetResourceManager().GetObject(StringDecoder.ResolveString(1179906374), resourceCulture);
 	}
 
 	internal static Bitmap GetSecondaryBitmap()
 	{
-		object @object = GetResourceManager().GetObject(StringDecoder.ResolveString(1179906390), resourceCulture);
-		return (Bitmap)@object;
+		return (Bitmap)GetResourceManager().GetObject(StringDecoder.ResolveString(1179906390), resourceCulture);
 	}
 }
