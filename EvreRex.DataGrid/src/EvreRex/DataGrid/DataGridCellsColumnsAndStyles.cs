@@ -16,7 +16,7 @@ namespace EvreRex.DataGrid
 		{
 			m_Value = bValue;
 		}
-		private static string invalidValueMessage = StringResources.ct(795938311);
+		private static string invalidValueMessage = StringResources.GetString(795938311);
 		public bool Value
 		{
 			get
@@ -177,7 +177,7 @@ namespace EvreRex.DataGrid
 		}
 		public override string ToString()
 		{
-			return StringResources.ct(795935951);
+			return StringResources.GetString(795935951);
 		}
 	}
 }
@@ -258,11 +258,11 @@ namespace EvreRex.DataGrid
 		public override string ToString()
 		{
 			string[] parts = new string[5];
-			parts[0] = StringResources.ct(795936518);
+			parts[0] = StringResources.GetString(795936518);
 			parts[1] = rowNumber.ToString();
-			parts[2] = StringResources.ct(795936551);
+			parts[2] = StringResources.GetString(795936551);
 			parts[3] = columnNumber.ToString();
-			parts[4] = StringResources.ct(795936591);
+			parts[4] = StringResources.GetString(795936591);
 			return string.Concat(parts);
 		}
 		public virtual object GetValue()
@@ -343,7 +343,7 @@ namespace EvreRex.DataGrid
 				if (headerText != value)
 				{
 					headerText = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935783)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935783)));
 				}
 			}
 		}
@@ -366,7 +366,7 @@ namespace EvreRex.DataGrid
 				if (mappingName != value)
 				{
 					mappingName = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935828)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935828)));
 				}
 			}
 		}
@@ -389,7 +389,7 @@ namespace EvreRex.DataGrid
 				if (autoColumnWidth != value)
 				{
 					autoColumnWidth = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935810)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935810)));
 				}
 			}
 		}
@@ -412,7 +412,7 @@ namespace EvreRex.DataGrid
 				if (nullText != value)
 				{
 					nullText = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935852)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935852)));
 				}
 			}
 		}
@@ -433,7 +433,7 @@ namespace EvreRex.DataGrid
 			if ((object)propertyDescriptor != (object)descriptor)
 			{
 				propertyDescriptor = descriptor;
-				OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935903)));
+				OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935903)));
 			}
 		}
 		protected virtual bool ShouldSerializePropertyDescriptor()
@@ -461,7 +461,7 @@ namespace EvreRex.DataGrid
 				if (width != value)
 				{
 					width = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935876)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935876)));
 				}
 			}
 		}
@@ -484,7 +484,7 @@ namespace EvreRex.DataGrid
 				if (alignment != value)
 				{
 					alignment = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795936018)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795936018)));
 				}
 			}
 		}
@@ -507,7 +507,7 @@ namespace EvreRex.DataGrid
 				if (selectionEnabled != value)
 				{
 					selectionEnabled = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935928)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935928)));
 				}
 			}
 		}
@@ -594,7 +594,7 @@ namespace EvreRex.DataGrid
 				if (sortDirection != value)
 				{
 					sortDirection = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935907)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935907)));
 				}
 			}
 		}
@@ -664,7 +664,7 @@ namespace EvreRex.DataGrid
 		{
 			comboBoxColumn = aComboBoxColumn;
 		}
-		private static string invalidValueMessage = StringResources.ct(795938778);
+		private static string invalidValueMessage = StringResources.GetString(795938778);
 		public virtual int SelectedIndex
 		{
 			get
@@ -820,7 +820,7 @@ namespace EvreRex.DataGrid
 		}
 		public override string ToString()
 		{
-			return StringResources.ct(795938719);
+			return StringResources.GetString(795938719);
 		}
 	}
 }
@@ -841,7 +841,7 @@ namespace EvreRex.DataGrid
 		{
 			m_Value = nValue;
 		}
-		private static string invalidValueMessage = StringResources.ct(795938403);
+		private static string invalidValueMessage = StringResources.GetString(795938403);
 		public int Value
 		{
 			get
@@ -982,7 +982,7 @@ namespace EvreRex.DataGrid
 		}
 		public override string ToString()
 		{
-			return StringResources.ct(795935161);
+			return StringResources.GetString(795935161);
 		}
 	}
 }
@@ -1083,7 +1083,7 @@ namespace EvreRex.DataGrid
 				if (height != value)
 				{
 					height = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795936002)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795936002)));
 				}
 			}
 		}
@@ -1106,7 +1106,7 @@ namespace EvreRex.DataGrid
 				if (backColor != value)
 				{
 					backColor = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795938785)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938785)));
 				}
 			}
 		}
@@ -1129,7 +1129,7 @@ namespace EvreRex.DataGrid
 				if (foreColor != value)
 				{
 					foreColor = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795936735)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795936735)));
 				}
 			}
 		}
@@ -1217,7 +1217,7 @@ namespace EvreRex.DataGrid
 				if (mappingName != value)
 				{
 					mappingName = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935828)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935828)));
 				}
 			}
 		}
@@ -1253,12 +1253,12 @@ namespace EvreRex.DataGrid
 		{
 			// A fixed prefix is added to the forwarded property name, so listeners can tell
 			// column-style changes from row-style changes.
-			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795938697) + e.PropertyName);
+			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938697) + e.PropertyName);
 			OnPropertyChanged(args);
 		}
 		private void OnRowStylesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795938737) + e.PropertyName);
+			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938737) + e.PropertyName);
 			OnPropertyChanged(args);
 		}
 		protected virtual void Dispose(bool bDisposing)
@@ -1302,7 +1302,7 @@ namespace EvreRex.DataGrid
 		private System.Drawing.FontStyle defaultFontStyle;
 		private System.Drawing.Font font;
 		private bool disposed;
-		private string defaultFontName = StringResources.ct(795936580);
+		private string defaultFontName = StringResources.GetString(795936580);
 		private float defaultFontSize = 8f;
 		public DataGridTextCell()
 		{

@@ -8,7 +8,7 @@ namespace EvreRex.DataGrid
 	/// </summary>
 	internal static class StringResources
 	{
-		internal static string ct(int id)
+		internal static string GetString(int id)
 		{
 			return string.Empty;
 		}
