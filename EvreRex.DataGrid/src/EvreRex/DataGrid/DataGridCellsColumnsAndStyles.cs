@@ -27,7 +27,7 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				SetValue((object)value);
+				SetValue(value);
 			}
 		}
 		public override void SetValue(object oValue)
@@ -70,7 +70,7 @@ namespace EvreRex.DataGrid
 		{
 			// The column must be a DataGridBoolColumn. Otherwise boolColumn is null and the margin
 			// access below throws.
-			DataGridBoolColumn boolColumn = (object)aDataGridColumn as DataGridBoolColumn;
+			DataGridBoolColumn boolColumn = aDataGridColumn as DataGridBoolColumn;
 			aBounds.X += boolColumn.Margins.Left;
 			aBounds.Y += boolColumn.Margins.Top;
 			aBounds.Width -= boolColumn.Margins.Left + boolColumn.Margins.Right;
@@ -107,7 +107,7 @@ namespace EvreRex.DataGrid
 			{
 				// Stroke thickness is 3 px times the horizontal scale, rounded. At scale 2 it is
 				// 6.
-				int checkThickness = (int)System.Math.Round((double)(3f * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width));
+				int checkThickness = (int)System.Math.Round(3f * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width);
 				{
 					int padding = 1;
 					using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(aForeColor))
@@ -118,7 +118,7 @@ namespace EvreRex.DataGrid
 						// retrace 2, 1 and 0 shifted down by checkThickness. With boxSize 10 at
 						// (0,0) and thickness 3 the points are (2,5), (3,6), (9,0), (9,3), (3,9)
 						// and (2,8).
-						checkMark[0] = new System.Drawing.Point(box.X + 2 * padding, box.Y + (int)System.Math.Round((double)((boxSize - checkThickness) * 2f / 3f)));
+						checkMark[0] = new System.Drawing.Point(box.X + 2 * padding, box.Y + (int)System.Math.Round((boxSize - checkThickness) * 2f / 3f));
 						int offset = box.Height - checkThickness - padding - (checkMark[0].Y - box.Y);
 						checkMark[1] = checkMark[0];
 						checkMark[1].Offset(offset, offset);
@@ -430,7 +430,7 @@ namespace EvreRex.DataGrid
 		}
 		internal virtual void SetPropertyDescriptor(System.ComponentModel.PropertyDescriptor descriptor)
 		{
-			if ((object)propertyDescriptor != (object)descriptor)
+			if (propertyDescriptor != descriptor)
 			{
 				propertyDescriptor = descriptor;
 				OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935903)));
@@ -438,7 +438,7 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual bool ShouldSerializePropertyDescriptor()
 		{
-			return !((object)GetPropertyDescriptor() == (object)defaultPropertyDescriptor);
+			return !(GetPropertyDescriptor() == defaultPropertyDescriptor);
 		}
 		protected virtual void ResetPropertyDescriptor()
 		{
@@ -453,7 +453,7 @@ namespace EvreRex.DataGrid
 		{
 			get
 			{
-				return (int)System.Math.Round((double)(width * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width));
+				return (int)System.Math.Round(width * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width);
 			}
 			set
 			{
@@ -534,14 +534,14 @@ namespace EvreRex.DataGrid
 				// The handler moves with the object, so only the current Margins instance is
 				// wired. Its changes are re-raised as this column's PropertyChanged with the same
 				// arguments.
-				if ((object)margins != (object)value)
+				if (margins != value)
 				{
-					if ((object)margins != null)
+					if (margins != null)
 					{
 						margins.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OnMarginsPropertyChanged);
 					}
 					margins = value;
-					if ((object)value != null)
+					if (value != null)
 					{
 						margins.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnMarginsPropertyChanged);
 					}
@@ -554,7 +554,7 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual bool ShouldSerializeMargins()
 		{
-			return !((object)margins).Equals((object)defaultMargins);
+			return !margins.Equals(defaultMargins);
 		}
 		protected virtual void ResetMargins()
 		{
@@ -623,15 +623,15 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if ((object)propertyChanged != null)
+			if (propertyChanged != null)
 			{
-				propertyChanged.Invoke((object)this, e);
+				propertyChanged.Invoke(this, e);
 			}
 		}
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
@@ -674,7 +674,7 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				SetValue((object)value);
+				SetValue(value);
 			}
 		}
 		public override void SetValue(object oValue)
@@ -725,9 +725,9 @@ namespace EvreRex.DataGrid
 			DataGridComboBoxCell clone = new DataGridComboBoxCell(RowNumber, ColumnNumber, comboBoxColumn);
 			clone.SelectedIndex = SelectedIndex;
 			clone.selectedText = selectedText;
-			if ((object)Font != null)
+			if (Font != null)
 			{
-				clone.Font = (System.Drawing.Font)(object)Font.Clone();
+				clone.Font = (System.Drawing.Font)Font.Clone();
 			}
 			return clone;
 		}
@@ -743,8 +743,8 @@ namespace EvreRex.DataGrid
 		}
 		protected internal override void Draw(System.Drawing.Graphics gr, System.Drawing.Rectangle aBounds, System.Drawing.Color aForeColor, DataGridColumn aDataGridColumn)
 		{
-			DataGridComboBoxColumn comboColumn = (object)aDataGridColumn as DataGridComboBoxColumn;
-			DataGridComboBoxColumn column = (object)aDataGridColumn as DataGridComboBoxColumn;
+			DataGridComboBoxColumn comboColumn = aDataGridColumn as DataGridComboBoxColumn;
+			DataGridComboBoxColumn column = aDataGridColumn as DataGridComboBoxColumn;
 			if (column != null)
 			{
 				// The selected index is swapped for the item text so the base text drawing formats
@@ -852,7 +852,7 @@ namespace EvreRex.DataGrid
 		}
 		internal void SetImageIndex(int imageIndex)
 		{
-			SetValue((object)imageIndex);
+			SetValue(imageIndex);
 		}
 		public override void SetValue(object oValue)
 		{
@@ -891,11 +891,11 @@ namespace EvreRex.DataGrid
 		}
 		protected internal override void Draw(System.Drawing.Graphics gr, System.Drawing.Rectangle aBounds, System.Drawing.Color aForeColor, DataGridColumn aDataGridColumn)
 		{
-			DataGridImageColumn imageColumn = (object)aDataGridColumn as DataGridImageColumn;
+			DataGridImageColumn imageColumn = aDataGridColumn as DataGridImageColumn;
 			int imageIndex = Value;
 			// Draws nothing unless the index is within the column's image list. The column default
 			// of -1 means no image.
-			if (imageIndex >= 0 && imageColumn != null && (object)imageColumn.PngImageList != null && imageIndex < ((System.Collections.CollectionBase)imageColumn.PngImageList.Images).Count)
+			if (imageIndex >= 0 && imageColumn != null && imageColumn.PngImageList != null && imageIndex < imageColumn.PngImageList.Images.Count)
 			{
 				EvreRex.Common.PngImage image = imageColumn.PngImageList.Images[imageIndex];
 				aBounds.X += aDataGridColumn.Margins.Left;
@@ -959,7 +959,7 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				if ((object)pngImageList != (object)value)
+				if (pngImageList != value)
 				{
 					pngImageList = value;
 				}
@@ -967,16 +967,16 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual bool ShouldSerializePngImageList()
 		{
-			return !((object)PngImageList == null);
+			return !(PngImageList == null);
 		}
 		protected virtual void ResetPngImageList()
 		{
 			// Reset clears and disposes the list itself, so any other holder of the same list is
 			// left with a disposed object.
-			if ((object)PngImageList != null)
+			if (PngImageList != null)
 			{
-				((System.Collections.CollectionBase)PngImageList.Images).Clear();
-				((System.ComponentModel.Component)PngImageList).Dispose();
+				PngImageList.Images.Clear();
+				PngImageList.Dispose();
 				PngImageList = null;
 			}
 		}
@@ -1005,9 +1005,9 @@ namespace EvreRex.DataGrid
 			for (int i = 0; i < CellsInRow.Count; i++)
 			{
 				DataGridCell cell = CellsInRow[i];
-				if ((object)cell is System.IDisposable)
+				if (cell is System.IDisposable)
 				{
-					((object)cell as System.IDisposable).Dispose();
+					(cell as System.IDisposable).Dispose();
 				}
 			}
 			CellsInRow.Clear();
@@ -1029,14 +1029,14 @@ namespace EvreRex.DataGrid
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
 			if (!disposed)
 			{
 				// The finalizer path leaves cells alone. After Dispose, CellsInRow is null.
-				if (bDisposing && (object)CellsInRow != null)
+				if (bDisposing && CellsInRow != null)
 				{
 					Clear();
 					CellsInRow = null;
@@ -1156,9 +1156,9 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if ((object)propertyChanged != null)
+			if (propertyChanged != null)
 			{
-				propertyChanged.Invoke((object)this, e);
+				propertyChanged.Invoke(this, e);
 			}
 		}
 	}
@@ -1244,9 +1244,9 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if ((object)propertyChanged != null)
+			if (propertyChanged != null)
 			{
-				propertyChanged.Invoke((object)this, e);
+				propertyChanged.Invoke(this, e);
 			}
 		}
 		private void OnColumnStylesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -1283,7 +1283,7 @@ namespace EvreRex.DataGrid
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		~DataGridTableStyle()
 		{
@@ -1339,12 +1339,12 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				if ((object)font != (object)value)
+				if (font != value)
 				{
 					// With DisposeFont true, assigning a new font disposes the previous one. A
 					// Font object must not be shared between cells then, which is why clones take
 					// Font.Clone().
-					if ((object)font != null && disposeFont)
+					if (font != null && disposeFont)
 					{
 						font.Dispose();
 					}
@@ -1357,16 +1357,16 @@ namespace EvreRex.DataGrid
 			EvreRex.Common.TextRenderer.TextWrappingModes wrapMode;
 			// The column must be a DataGridTextColumn. ValueStringFormat is read through the same
 			// cast below whether or not the cell has its own font.
-			System.Drawing.Font drawFont = (object)Font == null ? ((object)aDataGridColumn as DataGridTextColumn).Font : Font;
+			System.Drawing.Font drawFont = Font == null ? (aDataGridColumn as DataGridTextColumn).Font : Font;
 			bool ownsFont = false;
-			if ((object)drawFont == null)
+			if (drawFont == null)
 			{
 				ownsFont = true;
 				drawFont = new System.Drawing.Font(defaultFontName, defaultFontSize, defaultFontStyle);
 			}
 			// The column format goes to string.Format with the value as argument {0}. "{0:0.0}"
 			// turns 2.5 into "2.5". A null provider means the current culture.
-			string text = ToString(((object)aDataGridColumn as DataGridTextColumn).ValueStringFormat, (System.IFormatProvider)null);
+			string text = ToString((aDataGridColumn as DataGridTextColumn).ValueStringFormat, null);
 			// Shrinks 1 px on each side, so a cell 50 wide is measured against 48.
 			aBounds.Inflate(-1, -1);
 			System.Drawing.SizeF textSize = gr.MeasureString(text, drawFont);
@@ -1374,15 +1374,15 @@ namespace EvreRex.DataGrid
 			{
 				// A text 60.4 px wide rounds to 60. In 48 px that gives widthDiff -12, and the
 				// column grows by 12.
-				int widthDiff = aBounds.Width - (int)System.Math.Round((double)textSize.Width);
+				int widthDiff = aBounds.Width - (int)System.Math.Round(textSize.Width);
 				if (widthDiff < 0)
 				{
 					aDataGridColumn.Width -= widthDiff;
 				}
 			}
-			if ((object)aDataGridColumn is IWrappable)
+			if (aDataGridColumn is IWrappable)
 			{
-				wrapMode = ((object)aDataGridColumn as IWrappable).WrapMode;
+				wrapMode = (aDataGridColumn as IWrappable).WrapMode;
 			}
 			else
 			{
@@ -1399,13 +1399,13 @@ namespace EvreRex.DataGrid
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
 			if (!disposed)
 			{
-				if (bDisposing && (object)font != null && disposeFont)
+				if (bDisposing && font != null && disposeFont)
 				{
 					font.Dispose();
 					font = null;
@@ -1435,9 +1435,9 @@ namespace EvreRex.DataGrid
 		{
 			DataGridTextCell clone = new DataGridTextCell(RowNumber, ColumnNumber);
 			clone.m_Value = m_Value;
-			if ((object)Font != null)
+			if (Font != null)
 			{
-				clone.Font = (System.Drawing.Font)(object)Font.Clone();
+				clone.Font = (System.Drawing.Font)Font.Clone();
 			}
 			return clone;
 		}
