@@ -743,14 +743,13 @@ namespace EvreRex.DataGrid
 		}
 		protected internal override void Draw(System.Drawing.Graphics gr, System.Drawing.Rectangle aBounds, System.Drawing.Color aForeColor, DataGridColumn aDataGridColumn)
 		{
-			DataGridComboBoxColumn comboColumn = aDataGridColumn as DataGridComboBoxColumn;
 			DataGridComboBoxColumn column = aDataGridColumn as DataGridComboBoxColumn;
 			if (column != null)
 			{
 				// The selected index is swapped for the item text so the base text drawing formats
 				// and measures the text. The index is put back right after.
 				object value = m_Value;
-				m_Value = GetSelectedText(comboColumn);
+				m_Value = GetSelectedText(column);
 				base.Draw(gr, aBounds, aForeColor, aDataGridColumn);
 				m_Value = value;
 			}
@@ -1021,8 +1020,7 @@ namespace EvreRex.DataGrid
 			DataGridRow clone = new DataGridRow();
 			for (int i = 0; i < CellsInRow.Count; i++)
 			{
-				DataGridCell cell = CellsInRow[i].CloneCell();
-				clone.CellsInRow.Add(cell);
+				clone.CellsInRow.Add(CellsInRow[i].CloneCell());
 			}
 			return clone;
 		}
@@ -1253,13 +1251,11 @@ namespace EvreRex.DataGrid
 		{
 			// A fixed prefix is added to the forwarded property name, so listeners can tell
 			// column-style changes from row-style changes.
-			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938697) + e.PropertyName);
-			OnPropertyChanged(args);
+			OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938697) + e.PropertyName));
 		}
 		private void OnRowStylesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938737) + e.PropertyName);
-			OnPropertyChanged(args);
+			OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938737) + e.PropertyName));
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
@@ -1419,12 +1415,10 @@ namespace EvreRex.DataGrid
 		}
 		public string ToString(string format, IFormatProvider formatProvider)
 		{
-			IFormatProvider provider = formatProvider;
-			string formatText = format;
 			// A null m_Value is passed to string.Format as a null argument.
 			object[] args = new object[1];
 			args[0] = m_Value;
-			return string.Format(provider, formatText, args);
+			return string.Format(formatProvider, format, args);
 		}
 		public override string ToString()
 		{
