@@ -21,8 +21,8 @@ namespace EvreRex.DataGrid
         internal UIControlCells(RowStyleProvider aRowStyleProvider, GridCellSource aCellSource, DrawingHelper aDrawingHelper, DataGrid aDataGrid)
             : base(aDrawingHelper)
         {
-            mPainter = aRowStyleProvider;
-            mOwner = aCellSource;
+            mRowStyleProvider = aRowStyleProvider;
+            mCellSource = aCellSource;
             // The background defaults to flat white, and the selection defaults to a flat blue.
             // Color2 and Color3 stay empty, so both paint as solid fills.
             base.BackgroundColors =
@@ -72,8 +72,8 @@ namespace EvreRex.DataGrid
         private static Color DefaultSelectionBackgroundColor = Color.FromArgb(141, 180, 227);
 
         private InkColor mSelectionBackgroundColors;
-        private GridCellSource mOwner;
-        private RowStyleProvider mPainter;
+        private GridCellSource mCellSource;
+        private RowStyleProvider mRowStyleProvider;
         private Color mForeColor = DefaultForeColor;
 
         private Color mGridLineColor = DefaultGridLineColor;
@@ -290,7 +290,7 @@ namespace EvreRex.DataGrid
                 || mDataGrid.CurrentTableStyle.GridColumnStyles == null
                 || mDataGrid.CurrentTableStyle.GridColumnStyles.Count == 0)
                 return;
-            if (mPainter == null)
+            if (mRowStyleProvider == null)
                 return;
             // The -1 shift puts each grid line on the last pixel of its column or row rather than
             // the first pixel of the next.
@@ -397,12 +397,12 @@ namespace EvreRex.DataGrid
 
             DataGridRowStyle lRow;
             // Only visible rows get lines, while cell painting later walks up to RowsCount.
-            int rowCount = mOwner.VisibleRowsCount();
+            int rowCount = mCellSource.VisibleRowsCount();
 
 
             for (int i = 0; i < rowCount; i++)
             {
-                lRow = mPainter.GetRowStyle(i);
+                lRow = mRowStyleProvider.GetRowStyle(i);
                 if (lRow == null)
                     continue;
                 ptCur.Y += lRow.Height;
@@ -443,7 +443,7 @@ namespace EvreRex.DataGrid
         //PaintingColorForRowHeaders
         private void DrawRowHeadersColors(Graphics g, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Rectangle r, PageManager aPageManager)
         {
-            int rowCountIncludeHeaders = mOwner.RowsCount();
+            int rowCountIncludeHeaders = mCellSource.RowsCount();
 
             CalculateRowIndexDependingOnPageSettings(l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(), aPageManager);
 
@@ -458,13 +458,13 @@ namespace EvreRex.DataGrid
             // top-left corner. Each row resets X to that column's left edge.
             for (rowIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(); rowIndex < rowCountIncludeHeaders; rowIndex++)
             {
-                lRow = mPainter.GetRowStyle(rowIndex);
+                lRow = mRowStyleProvider.GetRowStyle(rowIndex);
                 if (lRow == null)
                     continue;
 
                 Color lForeColor = Color.Transparent;
                 Color lBackColor = Color.Transparent;
-                mPainter.GetRowColors(rowIndex, ref lBackColor, ref lForeColor);
+                mRowStyleProvider.GetRowColors(rowIndex, ref lBackColor, ref lForeColor);
 
                 for (int columnIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetColumnIndex(); columnIndex < mDataGrid.CurrentTableStyle.GridColumnStyles.Count; columnIndex++)
                 {
@@ -485,9 +485,9 @@ namespace EvreRex.DataGrid
 
                     // The cell is painted only if the row has that many cells. Short rows leave
                     // the extra columns unpainted.
-                    if (rowIndex >= 0 && columnIndex >= 0 && mOwner != null && rowIndex < rowCountIncludeHeaders && columnIndex < mOwner.CellsInRowCount(rowIndex))
+                    if (rowIndex >= 0 && columnIndex >= 0 && mCellSource != null && rowIndex < rowCountIncludeHeaders && columnIndex < mCellSource.CellsInRowCount(rowIndex))
                     {
-                        DataGridCell lCell = mOwner.CellInRow(rowIndex, columnIndex);
+                        DataGridCell lCell = mCellSource.CellInRow(rowIndex, columnIndex);
                         // A cell counts as selected when it is the current cell, when it is in the
                         // current column and no row is current, or when it is in the current row
                         // and no column is current. This covers single-cell, whole-column and
@@ -706,7 +706,7 @@ namespace EvreRex.DataGrid
             if (mCurrentCellColumn < -1
                 || mCurrentCellColumn >= mDataGrid.CurrentTableStyle.GridColumnStyles.Count
                 || mCurrentRow < -1
-                || mCurrentRow >= mOwner.RowsCount())
+                || mCurrentRow >= mCellSource.RowsCount())
                 return;
 
             Rectangle lSelectedRect = SelectedRect(offset);
@@ -818,14 +818,14 @@ namespace EvreRex.DataGrid
             }
             o_rectCell.X = x;
             o_rectCell.Width = lColumn.Width;
-            int lRowsCount = mOwner.RowsCount();
+            int lRowsCount = mCellSource.RowsCount();
             DataGridRowStyle lRow = null;
             int lRowIndex = 0;
             // Finds the row under aY the same way. The row at index 0 is always examined at least
             // once, even when RowsCount is zero.
             do
             {
-                lRow = mPainter.GetRowStyle(lRowIndex);
+                lRow = mRowStyleProvider.GetRowStyle(lRowIndex);
                 if (y + lRow.Height > aY)
                 {
                     iRow = lRowIndex;
@@ -841,7 +841,7 @@ namespace EvreRex.DataGrid
             o_rectCell.Width -= 1;
             o_rectCell.Height -= 1;
 
-            return mOwner.CellInRow(iRow, iColumn);
+            return mCellSource.CellInRow(iRow, iColumn);
         }
 
         /// <summary>
@@ -860,7 +860,7 @@ namespace EvreRex.DataGrid
             if (iCol < -1
                 || iCol >= mDataGrid.CurrentTableStyle.GridColumnStyles.Count
                 || iRow < -1
-                || iRow >= mOwner.RowsCount()
+                || iRow >= mCellSource.RowsCount()
                 || //Column and row are out of view
                     iCol == -1 && iRow == -1)
                 return Rectangle.Empty;
@@ -901,7 +901,7 @@ namespace EvreRex.DataGrid
                 DataGridRowStyle lRow = null;
                 for (int i = 0; i <= iRow; i++)
                 {
-                    lRow = mPainter.GetRowStyle(i);
+                    lRow = mRowStyleProvider.GetRowStyle(i);
                     if (i < iRow)
                         y += lRow.Height;
                     else
@@ -945,10 +945,10 @@ namespace EvreRex.DataGrid
             // Holds the summed row height across all rows, despite its name.
             int lWidth = 0;
             DataGridRowStyle lRow = null;
-            int lRowCount = mOwner.RowsCount();
+            int lRowCount = mCellSource.RowsCount();
             for (int i = 0; i < lRowCount; i++)
             {
-                lRow = mPainter.GetRowStyle(i);
+                lRow = mRowStyleProvider.GetRowStyle(i);
                 lWidth += lRow.Height;
             }
             return lWidth;
