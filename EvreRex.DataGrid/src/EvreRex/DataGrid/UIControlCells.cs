@@ -927,31 +927,31 @@ namespace EvreRex.DataGrid
                 || mDataGrid.CurrentTableStyle.GridColumnStyles == null)
                 return 0;
 
-            // Holds the summed column width, despite its name. Null column styles add nothing.
-            int lHeight = 0;
+            // Holds the summed column width. Null column styles add nothing.
+            int lWidth = 0;
             int lGridColumnStylesCount =
                 mDataGrid.CurrentTableStyle.GridColumnStyles.Count;
             for (int i = 0; i < lGridColumnStylesCount; i++)
             {
                 if (mDataGrid.CurrentTableStyle.GridColumnStyles[i] == null)
                     continue;
-                lHeight += mDataGrid.CurrentTableStyle.GridColumnStyles[i].Width;
+                lWidth += mDataGrid.CurrentTableStyle.GridColumnStyles[i].Width;
             }
-            return lHeight;
+            return lWidth;
         }
         //GetTotalRowsHeight
         internal int GetTotalRowsHeight()
         {
-            // Holds the summed row height across all rows, despite its name.
-            int lWidth = 0;
+            // Holds the summed row height across all rows.
+            int lHeight = 0;
             DataGridRowStyle lRow = null;
             int lRowCount = mCellSource.RowsCount();
             for (int i = 0; i < lRowCount; i++)
             {
                 lRow = mRowStyleProvider.GetRowStyle(i);
-                lWidth += lRow.Height;
+                lHeight += lRow.Height;
             }
-            return lWidth;
+            return lHeight;
         }
 
         /// <summary>
@@ -961,23 +961,22 @@ namespace EvreRex.DataGrid
         /// </summary>
         internal Size GetScrollSize(Rectangle r)
         {
-            Size sizeForLastColumn;
-            sizeForLastColumn = new Size();
+            Size scrollSize;
+            scrollSize = new Size();
             int lColumnsWidth = GetTotalColumnsWidth();
-            int lRowsWidth = GetTotalRowsHeight();
+            int lRowsHeight = GetTotalRowsHeight();
             // The extra 20 pixels let the last column and row scroll fully clear of the edge.
             int lSuperBonus = 20;
-            Rectangle lRect = ContentRectangle;
-            if (lRect.Width < lColumnsWidth)
-                sizeForLastColumn.Width = lColumnsWidth - r.Width + lSuperBonus;
+            if (ContentRectangle.Width < lColumnsWidth)
+                scrollSize.Width = lColumnsWidth - r.Width + lSuperBonus;
             else
-                sizeForLastColumn.Width = 0;
-            if (ContentRectangle.Height < lRowsWidth)
-                sizeForLastColumn.Height = lRowsWidth - r.Height + lSuperBonus;
+                scrollSize.Width = 0;
+            if (ContentRectangle.Height < lRowsHeight)
+                scrollSize.Height = lRowsHeight - r.Height + lSuperBonus;
             else
-                sizeForLastColumn.Height = 0;
+                scrollSize.Height = 0;
 
-            return sizeForLastColumn;
+            return scrollSize;
         }
 
         private void DrawVariedGradientRoundedRect(Graphics g, Rectangle r, InkColor aSurface)
