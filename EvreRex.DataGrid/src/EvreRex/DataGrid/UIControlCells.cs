@@ -1061,19 +1061,19 @@ namespace EvreRex.DataGrid
         }
 
         /// <summary>
-        /// Returns the scroll offset that brings the given row (x) and column (y) into view,
+        /// Returns the scroll offset that brings the given row and column into view,
         /// starting from aOffset. Either index may be -1 to mean a whole column or a whole row. An
         /// axis that needs no change keeps its value from aOffset.
         /// </summary>
-        internal Point GetScrollOffsetForCell(int x, int y, Point aOffset)
+        internal Point GetScrollOffsetForCell(int iRow, int iCol, Point aOffset)
         {
             Point pt = aOffset;
 
-            Rectangle rectSelected = SelectedRect(x, y, aOffset);
-            if (((y == -1 && x > -1) || (y > -1 && x > -1)))
+            Rectangle rectSelected = SelectedRect(iRow, iCol, aOffset);
+            if (((iCol == -1 && iRow > -1) || (iCol > -1 && iRow > -1)))
             {
-                // Vertical scrolling applies to a single cell or a whole column (x is the row
-                // index here, y the column). If the rectangle runs past the bottom, the offset
+                // Vertical scrolling applies to a single cell or a whole row, which have a row
+                // index. If the rectangle runs past the bottom, the offset
                 // grows by the overshoot. For example, Bottom 250 against a content bottom of 200
                 // adds 50. If it starts above the top, the offset shrinks by the gap instead.
                 if (rectSelected.Bottom > ContentRectangle.Bottom)
@@ -1081,10 +1081,10 @@ namespace EvreRex.DataGrid
                 else if (rectSelected.Y < ContentRectangle.Y)
                     pt.Offset(0, -(ContentRectangle.Y - rectSelected.Y));
             }
-            // Horizontal scrolling applies to a single cell or a whole row. Bottom/top and
+            // Horizontal scrolling applies to a single cell or a whole column. Bottom/top and
             // right/left are checked with else-if, so a rectangle larger than the view is aligned
             // to its far edge only.
-            if ((y > -1 && x == -1) || (y > -1 && x > -1))
+            if ((iCol > -1 && iRow == -1) || (iCol > -1 && iRow > -1))
             {
                 if (rectSelected.Right > ContentRectangle.Right)
                     pt.Offset(rectSelected.Right - ContentRectangle.Right, 0);
