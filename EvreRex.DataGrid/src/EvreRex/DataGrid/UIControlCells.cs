@@ -335,7 +335,7 @@ namespace EvreRex.DataGrid
                     DrawSelectedRect(g, r, offset);
 
 
-                DrawRowHeadersColors(g, ref l1stColumnAndRowOfSelectedCellToBeDrawn, r, aPageManager);
+                DrawCells(g, ref l1stColumnAndRowOfSelectedCellToBeDrawn, r, aPageManager);
 
                 DrawRectColor(g, r, ptSelectedCellShift);
 
@@ -440,10 +440,10 @@ namespace EvreRex.DataGrid
             // 2 with 25 rows per page turns index 3 into 53.
             return aPageManager.CurrentPage * aPageManager.NumberOfRowsPerPage + index;
         }
-        //PaintingColorForRowHeaders
-        private void DrawRowHeadersColors(Graphics g, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Rectangle r, PageManager aPageManager)
+        //DrawingCells
+        private void DrawCells(Graphics g, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Rectangle r, PageManager aPageManager)
         {
-            int rowCountIncludeHeaders = mCellSource.RowsCount();
+            int rowCount = mCellSource.RowsCount();
 
             CalculateRowIndexDependingOnPageSettings(l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(), aPageManager);
 
@@ -456,7 +456,7 @@ namespace EvreRex.DataGrid
 
             // Painting starts at the first visible row and column, and ptCur starts at their
             // top-left corner. Each row resets X to that column's left edge.
-            for (rowIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(); rowIndex < rowCountIncludeHeaders; rowIndex++)
+            for (rowIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(); rowIndex < rowCount; rowIndex++)
             {
                 lRow = mRowStyleProvider.GetRowStyle(rowIndex);
                 if (lRow == null)
@@ -485,7 +485,7 @@ namespace EvreRex.DataGrid
 
                     // The cell is painted only if the row has that many cells. Short rows leave
                     // the extra columns unpainted.
-                    if (rowIndex >= 0 && columnIndex >= 0 && mCellSource != null && rowIndex < rowCountIncludeHeaders && columnIndex < mCellSource.CellsInRowCount(rowIndex))
+                    if (rowIndex >= 0 && columnIndex >= 0 && mCellSource != null && rowIndex < rowCount && columnIndex < mCellSource.CellsInRowCount(rowIndex))
                     {
                         DataGridCell lCell = mCellSource.CellInRow(rowIndex, columnIndex);
                         // A cell counts as selected when it is the current cell, when it is in the
@@ -497,7 +497,7 @@ namespace EvreRex.DataGrid
                             || (mCurrentCellColumn == columnIndex && mCurrentRow == -1)
                             || (mCurrentCellColumn == -1 && mCurrentRow == rowIndex);
 
-                        PaintCellBackground(g, lRectCell, lCell, lGridColumn, lForeColor, lBackColor, isSelectedCell);
+                        PaintCell(g, lRectCell, lCell, lGridColumn, lForeColor, lBackColor, isSelectedCell);
                     }
                                                              
                     // Draw columns' content                 
@@ -520,7 +520,7 @@ namespace EvreRex.DataGrid
             return r;
         }
 
-        private void PaintCellBackground(Graphics g, Rectangle aPaintRect, DataGridCell aCell, DataGridColumn aColumn, Color aForeColor, Color aBackColor, bool aIsSelected)
+        private void PaintCell(Graphics g, Rectangle aPaintRect, DataGridCell aCell, DataGridColumn aColumn, Color aForeColor, Color aBackColor, bool aIsSelected)
         {
             Region lOldRegion = g.Clip;
             Rectangle lPaintRect = aPaintRect;
