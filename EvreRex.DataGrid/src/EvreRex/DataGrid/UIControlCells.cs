@@ -27,7 +27,7 @@ namespace EvreRex.DataGrid
             // Color2 and Color3 stay empty, so both paint as solid fills.
             base.BackgroundColors =
                 new InkColor(Color.White, Color.Empty, Color.Empty, Color.White);
-            ((InkColor)BackgroundColors).SetDefaultValues(Color.White, Color.Empty, Color.Empty, Color.White);
+            BackgroundColors.SetDefaultValues(Color.White, Color.Empty, Color.Empty, Color.White);
             SelectedBackgroundColors =
                 new InkColor(DefaultSelectionBackgroundColor, Color.Empty, Color.Empty, DefaultSelectionBackgroundColor);
             SelectedBackgroundColors.SetDefaultValues(DefaultSelectionBackgroundColor, Color.Empty, Color.Empty, DefaultSelectionBackgroundColor);
@@ -729,13 +729,11 @@ namespace EvreRex.DataGrid
             }
 
             //Selected Area Coloring
-            Color lEmpty = Color.Empty;
             // A gradient is used when Color2 or Color3 is set, or when Color1 and Color4 differ.
             // Otherwise Color1 fills the area as a flat colour, which avoids the gradient helper.
-            if (lEmpty.Equals(mSelectionBackgroundColors.Color2))
+            if (Color.Empty.Equals(mSelectionBackgroundColors.Color2))
             {
-                lEmpty = Color.Empty;
-                if (!lEmpty.Equals(mSelectionBackgroundColors.Color3)
+                if (!Color.Empty.Equals(mSelectionBackgroundColors.Color3)
                     || !mSelectionBackgroundColors.Color1.Equals(
                            mSelectionBackgroundColors.Color4))
                     DrawVariedGradientRoundedRect(g, lSelectedRect, mSelectionBackgroundColors);
@@ -766,11 +764,9 @@ namespace EvreRex.DataGrid
        
         private void DrawBackground(Graphics g, Rectangle r)
         {
-            Color lEmpty = Color.Empty;
-            if (lEmpty.Equals(BackgroundColors.Color2))
+            if (Color.Empty.Equals(BackgroundColors.Color2))
             {
-                lEmpty = Color.Empty;
-                if (!lEmpty.Equals(BackgroundColors.Color3)
+                if (!Color.Empty.Equals(BackgroundColors.Color3)
                     || !BackgroundColors.Color1.Equals(
                            BackgroundColors.Color4))
                     DrawVariedGradientRoundedRect(g, r, BackgroundColors);
