@@ -21,13 +21,13 @@ namespace EvreRex.DataGrid
         internal UIControlCells(RowStyleProvider aRowStyleProvider, GridCellSource aCellSource, DrawingHelper aDrawingHelper, DataGrid aDataGrid)
             : base(aDrawingHelper)
         {
-            mPainter = aRowStyleProvider;
-            mOwner = aCellSource;
+            mRowStyleProvider = aRowStyleProvider;
+            mCellSource = aCellSource;
             // The background defaults to flat white, and the selection defaults to a flat blue.
             // Color2 and Color3 stay empty, so both paint as solid fills.
             base.BackgroundColors =
                 new InkColor(Color.White, Color.Empty, Color.Empty, Color.White);
-            ((InkColor)BackgroundColors).SetDefaultValues(Color.White, Color.Empty, Color.Empty, Color.White);
+            BackgroundColors.SetDefaultValues(Color.White, Color.Empty, Color.Empty, Color.White);
             SelectedBackgroundColors =
                 new InkColor(DefaultSelectionBackgroundColor, Color.Empty, Color.Empty, DefaultSelectionBackgroundColor);
             SelectedBackgroundColors.SetDefaultValues(DefaultSelectionBackgroundColor, Color.Empty, Color.Empty, DefaultSelectionBackgroundColor);
@@ -72,8 +72,8 @@ namespace EvreRex.DataGrid
         private static Color DefaultSelectionBackgroundColor = Color.FromArgb(141, 180, 227);
 
         private InkColor mSelectionBackgroundColors;
-        private GridCellSource mOwner;
-        private RowStyleProvider mPainter;
+        private GridCellSource mCellSource;
+        private RowStyleProvider mRowStyleProvider;
         private Color mForeColor = DefaultForeColor;
 
         private Color mGridLineColor = DefaultGridLineColor;
@@ -290,7 +290,7 @@ namespace EvreRex.DataGrid
                 || mDataGrid.CurrentTableStyle.GridColumnStyles == null
                 || mDataGrid.CurrentTableStyle.GridColumnStyles.Count == 0)
                 return;
-            if (mPainter == null)
+            if (mRowStyleProvider == null)
                 return;
             // The -1 shift puts each grid line on the last pixel of its column or row rather than
             // the first pixel of the next.
@@ -335,7 +335,7 @@ namespace EvreRex.DataGrid
                     DrawSelectedRect(g, r, offset);
 
 
-                DrawRowHeadersColors(g, ref l1stColumnAndRowOfSelectedCellToBeDrawn, r, aPageManager);
+                DrawCells(g, ref l1stColumnAndRowOfSelectedCellToBeDrawn, r, aPageManager);
 
                 DrawRectColor(g, r, ptSelectedCellShift);
 
@@ -397,12 +397,12 @@ namespace EvreRex.DataGrid
 
             DataGridRowStyle lRow;
             // Only visible rows get lines, while cell painting later walks up to RowsCount.
-            int rowCount = mOwner.VisibleRowsCount();
+            int rowCount = mCellSource.VisibleRowsCount();
 
 
             for (int i = 0; i < rowCount; i++)
             {
-                lRow = mPainter.GetRowStyle(i);
+                lRow = mRowStyleProvider.GetRowStyle(i);
                 if (lRow == null)
                     continue;
                 ptCur.Y += lRow.Height;
@@ -440,10 +440,10 @@ namespace EvreRex.DataGrid
             // 2 with 25 rows per page turns index 3 into 53.
             return aPageManager.CurrentPage * aPageManager.NumberOfRowsPerPage + index;
         }
-        //PaintingColorForRowHeaders
-        private void DrawRowHeadersColors(Graphics g, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Rectangle r, PageManager aPageManager)
+        //DrawingCells
+        private void DrawCells(Graphics g, ref CellCursor l1stColumnAndRowOfSelectedCellToBeDrawn, Rectangle r, PageManager aPageManager)
         {
-            int rowCountIncludeHeaders = mOwner.RowsCount();
+            int rowCount = mCellSource.RowsCount();
 
             CalculateRowIndexDependingOnPageSettings(l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(), aPageManager);
 
@@ -456,15 +456,15 @@ namespace EvreRex.DataGrid
 
             // Painting starts at the first visible row and column, and ptCur starts at their
             // top-left corner. Each row resets X to that column's left edge.
-            for (rowIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(); rowIndex < rowCountIncludeHeaders; rowIndex++)
+            for (rowIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetRowIndex(); rowIndex < rowCount; rowIndex++)
             {
-                lRow = mPainter.GetRowStyle(rowIndex);
+                lRow = mRowStyleProvider.GetRowStyle(rowIndex);
                 if (lRow == null)
                     continue;
 
                 Color lForeColor = Color.Transparent;
                 Color lBackColor = Color.Transparent;
-                mPainter.GetRowColors(rowIndex, ref lBackColor, ref lForeColor);
+                mRowStyleProvider.GetRowColors(rowIndex, ref lBackColor, ref lForeColor);
 
                 for (int columnIndex = l1stColumnAndRowOfSelectedCellToBeDrawn.GetPosition().GetColumnIndex(); columnIndex < mDataGrid.CurrentTableStyle.GridColumnStyles.Count; columnIndex++)
                 {
@@ -485,9 +485,9 @@ namespace EvreRex.DataGrid
 
                     // The cell is painted only if the row has that many cells. Short rows leave
                     // the extra columns unpainted.
-                    if (rowIndex >= 0 && columnIndex >= 0 && mOwner != null && rowIndex < rowCountIncludeHeaders && columnIndex < mOwner.CellsInRowCount(rowIndex))
+                    if (rowIndex >= 0 && columnIndex >= 0 && mCellSource != null && rowIndex < rowCount && columnIndex < mCellSource.CellsInRowCount(rowIndex))
                     {
-                        DataGridCell lCell = mOwner.CellInRow(rowIndex, columnIndex);
+                        DataGridCell lCell = mCellSource.CellInRow(rowIndex, columnIndex);
                         // A cell counts as selected when it is the current cell, when it is in the
                         // current column and no row is current, or when it is in the current row
                         // and no column is current. This covers single-cell, whole-column and
@@ -497,7 +497,7 @@ namespace EvreRex.DataGrid
                             || (mCurrentCellColumn == columnIndex && mCurrentRow == -1)
                             || (mCurrentCellColumn == -1 && mCurrentRow == rowIndex);
 
-                        PaintCellBackground(g, lRectCell, lCell, lGridColumn, lForeColor, lBackColor, isSelectedCell);
+                        PaintCell(g, lRectCell, lCell, lGridColumn, lForeColor, lBackColor, isSelectedCell);
                     }
                                                              
                     // Draw columns' content                 
@@ -520,7 +520,7 @@ namespace EvreRex.DataGrid
             return r;
         }
 
-        private void PaintCellBackground(Graphics g, Rectangle aPaintRect, DataGridCell aCell, DataGridColumn aColumn, Color aForeColor, Color aBackColor, bool aIsSelected)
+        private void PaintCell(Graphics g, Rectangle aPaintRect, DataGridCell aCell, DataGridColumn aColumn, Color aForeColor, Color aBackColor, bool aIsSelected)
         {
             Region lOldRegion = g.Clip;
             Rectangle lPaintRect = aPaintRect;
@@ -706,7 +706,7 @@ namespace EvreRex.DataGrid
             if (mCurrentCellColumn < -1
                 || mCurrentCellColumn >= mDataGrid.CurrentTableStyle.GridColumnStyles.Count
                 || mCurrentRow < -1
-                || mCurrentRow >= mOwner.RowsCount())
+                || mCurrentRow >= mCellSource.RowsCount())
                 return;
 
             Rectangle lSelectedRect = SelectedRect(offset);
@@ -729,13 +729,11 @@ namespace EvreRex.DataGrid
             }
 
             //Selected Area Coloring
-            Color lEmpty = Color.Empty;
             // A gradient is used when Color2 or Color3 is set, or when Color1 and Color4 differ.
             // Otherwise Color1 fills the area as a flat colour, which avoids the gradient helper.
-            if (lEmpty.Equals(mSelectionBackgroundColors.Color2))
+            if (Color.Empty.Equals(mSelectionBackgroundColors.Color2))
             {
-                lEmpty = Color.Empty;
-                if (!lEmpty.Equals(mSelectionBackgroundColors.Color3)
+                if (!Color.Empty.Equals(mSelectionBackgroundColors.Color3)
                     || !mSelectionBackgroundColors.Color1.Equals(
                            mSelectionBackgroundColors.Color4))
                     DrawVariedGradientRoundedRect(g, lSelectedRect, mSelectionBackgroundColors);
@@ -766,11 +764,9 @@ namespace EvreRex.DataGrid
        
         private void DrawBackground(Graphics g, Rectangle r)
         {
-            Color lEmpty = Color.Empty;
-            if (lEmpty.Equals(BackgroundColors.Color2))
+            if (Color.Empty.Equals(BackgroundColors.Color2))
             {
-                lEmpty = Color.Empty;
-                if (!lEmpty.Equals(BackgroundColors.Color3)
+                if (!Color.Empty.Equals(BackgroundColors.Color3)
                     || !BackgroundColors.Color1.Equals(
                            BackgroundColors.Color4))
                     DrawVariedGradientRoundedRect(g, r, BackgroundColors);
@@ -818,14 +814,14 @@ namespace EvreRex.DataGrid
             }
             o_rectCell.X = x;
             o_rectCell.Width = lColumn.Width;
-            int lRowsCount = mOwner.RowsCount();
+            int lRowsCount = mCellSource.RowsCount();
             DataGridRowStyle lRow = null;
             int lRowIndex = 0;
             // Finds the row under aY the same way. The row at index 0 is always examined at least
             // once, even when RowsCount is zero.
             do
             {
-                lRow = mPainter.GetRowStyle(lRowIndex);
+                lRow = mRowStyleProvider.GetRowStyle(lRowIndex);
                 if (y + lRow.Height > aY)
                 {
                     iRow = lRowIndex;
@@ -841,7 +837,7 @@ namespace EvreRex.DataGrid
             o_rectCell.Width -= 1;
             o_rectCell.Height -= 1;
 
-            return mOwner.CellInRow(iRow, iColumn);
+            return mCellSource.CellInRow(iRow, iColumn);
         }
 
         /// <summary>
@@ -860,7 +856,7 @@ namespace EvreRex.DataGrid
             if (iCol < -1
                 || iCol >= mDataGrid.CurrentTableStyle.GridColumnStyles.Count
                 || iRow < -1
-                || iRow >= mOwner.RowsCount()
+                || iRow >= mCellSource.RowsCount()
                 || //Column and row are out of view
                     iCol == -1 && iRow == -1)
                 return Rectangle.Empty;
@@ -901,7 +897,7 @@ namespace EvreRex.DataGrid
                 DataGridRowStyle lRow = null;
                 for (int i = 0; i <= iRow; i++)
                 {
-                    lRow = mPainter.GetRowStyle(i);
+                    lRow = mRowStyleProvider.GetRowStyle(i);
                     if (i < iRow)
                         y += lRow.Height;
                     else
@@ -927,31 +923,31 @@ namespace EvreRex.DataGrid
                 || mDataGrid.CurrentTableStyle.GridColumnStyles == null)
                 return 0;
 
-            // Holds the summed column width, despite its name. Null column styles add nothing.
-            int lHeight = 0;
+            // Holds the summed column width. Null column styles add nothing.
+            int lWidth = 0;
             int lGridColumnStylesCount =
                 mDataGrid.CurrentTableStyle.GridColumnStyles.Count;
             for (int i = 0; i < lGridColumnStylesCount; i++)
             {
                 if (mDataGrid.CurrentTableStyle.GridColumnStyles[i] == null)
                     continue;
-                lHeight += mDataGrid.CurrentTableStyle.GridColumnStyles[i].Width;
+                lWidth += mDataGrid.CurrentTableStyle.GridColumnStyles[i].Width;
             }
-            return lHeight;
+            return lWidth;
         }
         //GetTotalRowsHeight
         internal int GetTotalRowsHeight()
         {
-            // Holds the summed row height across all rows, despite its name.
-            int lWidth = 0;
+            // Holds the summed row height across all rows.
+            int lHeight = 0;
             DataGridRowStyle lRow = null;
-            int lRowCount = mOwner.RowsCount();
+            int lRowCount = mCellSource.RowsCount();
             for (int i = 0; i < lRowCount; i++)
             {
-                lRow = mPainter.GetRowStyle(i);
-                lWidth += lRow.Height;
+                lRow = mRowStyleProvider.GetRowStyle(i);
+                lHeight += lRow.Height;
             }
-            return lWidth;
+            return lHeight;
         }
 
         /// <summary>
@@ -961,23 +957,22 @@ namespace EvreRex.DataGrid
         /// </summary>
         internal Size GetScrollSize(Rectangle r)
         {
-            Size sizeForLastColumn;
-            sizeForLastColumn = new Size();
+            Size scrollSize;
+            scrollSize = new Size();
             int lColumnsWidth = GetTotalColumnsWidth();
-            int lRowsWidth = GetTotalRowsHeight();
+            int lRowsHeight = GetTotalRowsHeight();
             // The extra 20 pixels let the last column and row scroll fully clear of the edge.
             int lSuperBonus = 20;
-            Rectangle lRect = ContentRectangle;
-            if (lRect.Width < lColumnsWidth)
-                sizeForLastColumn.Width = lColumnsWidth - r.Width + lSuperBonus;
+            if (ContentRectangle.Width < lColumnsWidth)
+                scrollSize.Width = lColumnsWidth - r.Width + lSuperBonus;
             else
-                sizeForLastColumn.Width = 0;
-            if (ContentRectangle.Height < lRowsWidth)
-                sizeForLastColumn.Height = lRowsWidth - r.Height + lSuperBonus;
+                scrollSize.Width = 0;
+            if (ContentRectangle.Height < lRowsHeight)
+                scrollSize.Height = lRowsHeight - r.Height + lSuperBonus;
             else
-                sizeForLastColumn.Height = 0;
+                scrollSize.Height = 0;
 
-            return sizeForLastColumn;
+            return scrollSize;
         }
 
         private void DrawVariedGradientRoundedRect(Graphics g, Rectangle r, InkColor aSurface)
@@ -1062,19 +1057,19 @@ namespace EvreRex.DataGrid
         }
 
         /// <summary>
-        /// Returns the scroll offset that brings the given row (x) and column (y) into view,
+        /// Returns the scroll offset that brings the given row and column into view,
         /// starting from aOffset. Either index may be -1 to mean a whole column or a whole row. An
         /// axis that needs no change keeps its value from aOffset.
         /// </summary>
-        internal Point GetScrollOffsetForCell(int x, int y, Point aOffset)
+        internal Point GetScrollOffsetForCell(int iRow, int iCol, Point aOffset)
         {
             Point pt = aOffset;
 
-            Rectangle rectSelected = SelectedRect(x, y, aOffset);
-            if (((y == -1 && x > -1) || (y > -1 && x > -1)))
+            Rectangle rectSelected = SelectedRect(iRow, iCol, aOffset);
+            if (((iCol == -1 && iRow > -1) || (iCol > -1 && iRow > -1)))
             {
-                // Vertical scrolling applies to a single cell or a whole column (x is the row
-                // index here, y the column). If the rectangle runs past the bottom, the offset
+                // Vertical scrolling applies to a single cell or a whole row, which have a row
+                // index. If the rectangle runs past the bottom, the offset
                 // grows by the overshoot. For example, Bottom 250 against a content bottom of 200
                 // adds 50. If it starts above the top, the offset shrinks by the gap instead.
                 if (rectSelected.Bottom > ContentRectangle.Bottom)
@@ -1082,10 +1077,10 @@ namespace EvreRex.DataGrid
                 else if (rectSelected.Y < ContentRectangle.Y)
                     pt.Offset(0, -(ContentRectangle.Y - rectSelected.Y));
             }
-            // Horizontal scrolling applies to a single cell or a whole row. Bottom/top and
+            // Horizontal scrolling applies to a single cell or a whole column. Bottom/top and
             // right/left are checked with else-if, so a rectangle larger than the view is aligned
             // to its far edge only.
-            if ((y > -1 && x == -1) || (y > -1 && x > -1))
+            if ((iCol > -1 && iRow == -1) || (iCol > -1 && iRow > -1))
             {
                 if (rectSelected.Right > ContentRectangle.Right)
                     pt.Offset(rectSelected.Right - ContentRectangle.Right, 0);

@@ -16,7 +16,7 @@ namespace EvreRex.DataGrid
 		{
 			m_Value = bValue;
 		}
-		private static string invalidValueMessage = StringResources.ct(795938311);
+		private static string invalidValueMessage = StringResources.GetString(795938311);
 		public bool Value
 		{
 			get
@@ -27,7 +27,7 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				SetValue((object)value);
+				SetValue(value);
 			}
 		}
 		public override void SetValue(object oValue)
@@ -70,7 +70,7 @@ namespace EvreRex.DataGrid
 		{
 			// The column must be a DataGridBoolColumn. Otherwise boolColumn is null and the margin
 			// access below throws.
-			DataGridBoolColumn boolColumn = (object)aDataGridColumn as DataGridBoolColumn;
+			DataGridBoolColumn boolColumn = aDataGridColumn as DataGridBoolColumn;
 			aBounds.X += boolColumn.Margins.Left;
 			aBounds.Y += boolColumn.Margins.Top;
 			aBounds.Width -= boolColumn.Margins.Left + boolColumn.Margins.Right;
@@ -107,7 +107,7 @@ namespace EvreRex.DataGrid
 			{
 				// Stroke thickness is 3 px times the horizontal scale, rounded. At scale 2 it is
 				// 6.
-				int checkThickness = (int)System.Math.Round((double)(3f * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width));
+				int checkThickness = (int)System.Math.Round(3f * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width);
 				{
 					int padding = 1;
 					using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(aForeColor))
@@ -118,7 +118,7 @@ namespace EvreRex.DataGrid
 						// retrace 2, 1 and 0 shifted down by checkThickness. With boxSize 10 at
 						// (0,0) and thickness 3 the points are (2,5), (3,6), (9,0), (9,3), (3,9)
 						// and (2,8).
-						checkMark[0] = new System.Drawing.Point(box.X + 2 * padding, box.Y + (int)System.Math.Round((double)((boxSize - checkThickness) * 2f / 3f)));
+						checkMark[0] = new System.Drawing.Point(box.X + 2 * padding, box.Y + (int)System.Math.Round((boxSize - checkThickness) * 2f / 3f));
 						int offset = box.Height - checkThickness - padding - (checkMark[0].Y - box.Y);
 						checkMark[1] = checkMark[0];
 						checkMark[1].Offset(offset, offset);
@@ -177,7 +177,7 @@ namespace EvreRex.DataGrid
 		}
 		public override string ToString()
 		{
-			return StringResources.ct(795935951);
+			return StringResources.GetString(795935951);
 		}
 	}
 }
@@ -258,11 +258,11 @@ namespace EvreRex.DataGrid
 		public override string ToString()
 		{
 			string[] parts = new string[5];
-			parts[0] = StringResources.ct(795936518);
+			parts[0] = StringResources.GetString(795936518);
 			parts[1] = rowNumber.ToString();
-			parts[2] = StringResources.ct(795936551);
+			parts[2] = StringResources.GetString(795936551);
 			parts[3] = columnNumber.ToString();
-			parts[4] = StringResources.ct(795936591);
+			parts[4] = StringResources.GetString(795936591);
 			return string.Concat(parts);
 		}
 		public virtual object GetValue()
@@ -343,7 +343,7 @@ namespace EvreRex.DataGrid
 				if (headerText != value)
 				{
 					headerText = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935783)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935783)));
 				}
 			}
 		}
@@ -366,7 +366,7 @@ namespace EvreRex.DataGrid
 				if (mappingName != value)
 				{
 					mappingName = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935828)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935828)));
 				}
 			}
 		}
@@ -389,7 +389,7 @@ namespace EvreRex.DataGrid
 				if (autoColumnWidth != value)
 				{
 					autoColumnWidth = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935810)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935810)));
 				}
 			}
 		}
@@ -412,7 +412,7 @@ namespace EvreRex.DataGrid
 				if (nullText != value)
 				{
 					nullText = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935852)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935852)));
 				}
 			}
 		}
@@ -430,15 +430,15 @@ namespace EvreRex.DataGrid
 		}
 		internal virtual void SetPropertyDescriptor(System.ComponentModel.PropertyDescriptor descriptor)
 		{
-			if ((object)propertyDescriptor != (object)descriptor)
+			if (propertyDescriptor != descriptor)
 			{
 				propertyDescriptor = descriptor;
-				OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935903)));
+				OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935903)));
 			}
 		}
 		protected virtual bool ShouldSerializePropertyDescriptor()
 		{
-			return !((object)GetPropertyDescriptor() == (object)defaultPropertyDescriptor);
+			return !(GetPropertyDescriptor() == defaultPropertyDescriptor);
 		}
 		protected virtual void ResetPropertyDescriptor()
 		{
@@ -453,7 +453,7 @@ namespace EvreRex.DataGrid
 		{
 			get
 			{
-				return (int)System.Math.Round((double)(width * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width));
+				return (int)System.Math.Round(width * EvreRex.Common.HardwareParameters.ScaleFactor.ScaleDimensions.Width);
 			}
 			set
 			{
@@ -461,7 +461,7 @@ namespace EvreRex.DataGrid
 				if (width != value)
 				{
 					width = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935876)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935876)));
 				}
 			}
 		}
@@ -484,7 +484,7 @@ namespace EvreRex.DataGrid
 				if (alignment != value)
 				{
 					alignment = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795936018)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795936018)));
 				}
 			}
 		}
@@ -507,7 +507,7 @@ namespace EvreRex.DataGrid
 				if (selectionEnabled != value)
 				{
 					selectionEnabled = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935928)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935928)));
 				}
 			}
 		}
@@ -534,14 +534,14 @@ namespace EvreRex.DataGrid
 				// The handler moves with the object, so only the current Margins instance is
 				// wired. Its changes are re-raised as this column's PropertyChanged with the same
 				// arguments.
-				if ((object)margins != (object)value)
+				if (margins != value)
 				{
-					if ((object)margins != null)
+					if (margins != null)
 					{
 						margins.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OnMarginsPropertyChanged);
 					}
 					margins = value;
-					if ((object)value != null)
+					if (value != null)
 					{
 						margins.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnMarginsPropertyChanged);
 					}
@@ -554,7 +554,7 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual bool ShouldSerializeMargins()
 		{
-			return !((object)margins).Equals((object)defaultMargins);
+			return !margins.Equals(defaultMargins);
 		}
 		protected virtual void ResetMargins()
 		{
@@ -594,7 +594,7 @@ namespace EvreRex.DataGrid
 				if (sortDirection != value)
 				{
 					sortDirection = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935907)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935907)));
 				}
 			}
 		}
@@ -623,15 +623,15 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if ((object)propertyChanged != null)
+			if (propertyChanged != null)
 			{
-				propertyChanged.Invoke((object)this, e);
+				propertyChanged.Invoke(this, e);
 			}
 		}
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
@@ -664,7 +664,7 @@ namespace EvreRex.DataGrid
 		{
 			comboBoxColumn = aComboBoxColumn;
 		}
-		private static string invalidValueMessage = StringResources.ct(795938778);
+		private static string invalidValueMessage = StringResources.GetString(795938778);
 		public virtual int SelectedIndex
 		{
 			get
@@ -674,7 +674,7 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				SetValue((object)value);
+				SetValue(value);
 			}
 		}
 		public override void SetValue(object oValue)
@@ -725,9 +725,9 @@ namespace EvreRex.DataGrid
 			DataGridComboBoxCell clone = new DataGridComboBoxCell(RowNumber, ColumnNumber, comboBoxColumn);
 			clone.SelectedIndex = SelectedIndex;
 			clone.selectedText = selectedText;
-			if ((object)Font != null)
+			if (Font != null)
 			{
-				clone.Font = (System.Drawing.Font)(object)Font.Clone();
+				clone.Font = (System.Drawing.Font)Font.Clone();
 			}
 			return clone;
 		}
@@ -743,14 +743,13 @@ namespace EvreRex.DataGrid
 		}
 		protected internal override void Draw(System.Drawing.Graphics gr, System.Drawing.Rectangle aBounds, System.Drawing.Color aForeColor, DataGridColumn aDataGridColumn)
 		{
-			DataGridComboBoxColumn comboColumn = (object)aDataGridColumn as DataGridComboBoxColumn;
-			DataGridComboBoxColumn column = (object)aDataGridColumn as DataGridComboBoxColumn;
+			DataGridComboBoxColumn column = aDataGridColumn as DataGridComboBoxColumn;
 			if (column != null)
 			{
 				// The selected index is swapped for the item text so the base text drawing formats
 				// and measures the text. The index is put back right after.
 				object value = m_Value;
-				m_Value = GetSelectedText(comboColumn);
+				m_Value = GetSelectedText(column);
 				base.Draw(gr, aBounds, aForeColor, aDataGridColumn);
 				m_Value = value;
 			}
@@ -820,7 +819,7 @@ namespace EvreRex.DataGrid
 		}
 		public override string ToString()
 		{
-			return StringResources.ct(795938719);
+			return StringResources.GetString(795938719);
 		}
 	}
 }
@@ -841,7 +840,7 @@ namespace EvreRex.DataGrid
 		{
 			m_Value = nValue;
 		}
-		private static string invalidValueMessage = StringResources.ct(795938403);
+		private static string invalidValueMessage = StringResources.GetString(795938403);
 		public int Value
 		{
 			get
@@ -852,7 +851,7 @@ namespace EvreRex.DataGrid
 		}
 		internal void SetImageIndex(int imageIndex)
 		{
-			SetValue((object)imageIndex);
+			SetValue(imageIndex);
 		}
 		public override void SetValue(object oValue)
 		{
@@ -891,11 +890,11 @@ namespace EvreRex.DataGrid
 		}
 		protected internal override void Draw(System.Drawing.Graphics gr, System.Drawing.Rectangle aBounds, System.Drawing.Color aForeColor, DataGridColumn aDataGridColumn)
 		{
-			DataGridImageColumn imageColumn = (object)aDataGridColumn as DataGridImageColumn;
+			DataGridImageColumn imageColumn = aDataGridColumn as DataGridImageColumn;
 			int imageIndex = Value;
 			// Draws nothing unless the index is within the column's image list. The column default
 			// of -1 means no image.
-			if (imageIndex >= 0 && imageColumn != null && (object)imageColumn.PngImageList != null && imageIndex < ((System.Collections.CollectionBase)imageColumn.PngImageList.Images).Count)
+			if (imageIndex >= 0 && imageColumn != null && imageColumn.PngImageList != null && imageIndex < imageColumn.PngImageList.Images.Count)
 			{
 				EvreRex.Common.PngImage image = imageColumn.PngImageList.Images[imageIndex];
 				aBounds.X += aDataGridColumn.Margins.Left;
@@ -959,7 +958,7 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				if ((object)pngImageList != (object)value)
+				if (pngImageList != value)
 				{
 					pngImageList = value;
 				}
@@ -967,22 +966,22 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual bool ShouldSerializePngImageList()
 		{
-			return !((object)PngImageList == null);
+			return !(PngImageList == null);
 		}
 		protected virtual void ResetPngImageList()
 		{
 			// Reset clears and disposes the list itself, so any other holder of the same list is
 			// left with a disposed object.
-			if ((object)PngImageList != null)
+			if (PngImageList != null)
 			{
-				((System.Collections.CollectionBase)PngImageList.Images).Clear();
-				((System.ComponentModel.Component)PngImageList).Dispose();
+				PngImageList.Images.Clear();
+				PngImageList.Dispose();
 				PngImageList = null;
 			}
 		}
 		public override string ToString()
 		{
-			return StringResources.ct(795935161);
+			return StringResources.GetString(795935161);
 		}
 	}
 }
@@ -1005,9 +1004,9 @@ namespace EvreRex.DataGrid
 			for (int i = 0; i < CellsInRow.Count; i++)
 			{
 				DataGridCell cell = CellsInRow[i];
-				if ((object)cell is System.IDisposable)
+				if (cell is System.IDisposable)
 				{
-					((object)cell as System.IDisposable).Dispose();
+					(cell as System.IDisposable).Dispose();
 				}
 			}
 			CellsInRow.Clear();
@@ -1021,22 +1020,21 @@ namespace EvreRex.DataGrid
 			DataGridRow clone = new DataGridRow();
 			for (int i = 0; i < CellsInRow.Count; i++)
 			{
-				DataGridCell cell = CellsInRow[i].CloneCell();
-				clone.CellsInRow.Add(cell);
+				clone.CellsInRow.Add(CellsInRow[i].CloneCell());
 			}
 			return clone;
 		}
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
 			if (!disposed)
 			{
 				// The finalizer path leaves cells alone. After Dispose, CellsInRow is null.
-				if (bDisposing && (object)CellsInRow != null)
+				if (bDisposing && CellsInRow != null)
 				{
 					Clear();
 					CellsInRow = null;
@@ -1083,7 +1081,7 @@ namespace EvreRex.DataGrid
 				if (height != value)
 				{
 					height = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795936002)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795936002)));
 				}
 			}
 		}
@@ -1106,7 +1104,7 @@ namespace EvreRex.DataGrid
 				if (backColor != value)
 				{
 					backColor = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795938785)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938785)));
 				}
 			}
 		}
@@ -1129,7 +1127,7 @@ namespace EvreRex.DataGrid
 				if (foreColor != value)
 				{
 					foreColor = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795936735)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795936735)));
 				}
 			}
 		}
@@ -1156,9 +1154,9 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if ((object)propertyChanged != null)
+			if (propertyChanged != null)
 			{
-				propertyChanged.Invoke((object)this, e);
+				propertyChanged.Invoke(this, e);
 			}
 		}
 	}
@@ -1217,7 +1215,7 @@ namespace EvreRex.DataGrid
 				if (mappingName != value)
 				{
 					mappingName = value;
-					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795935828)));
+					OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795935828)));
 				}
 			}
 		}
@@ -1244,22 +1242,20 @@ namespace EvreRex.DataGrid
 		}
 		protected virtual void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if ((object)propertyChanged != null)
+			if (propertyChanged != null)
 			{
-				propertyChanged.Invoke((object)this, e);
+				propertyChanged.Invoke(this, e);
 			}
 		}
 		private void OnColumnStylesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
 			// A fixed prefix is added to the forwarded property name, so listeners can tell
 			// column-style changes from row-style changes.
-			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795938697) + e.PropertyName);
-			OnPropertyChanged(args);
+			OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938697) + e.PropertyName));
 		}
 		private void OnRowStylesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			System.ComponentModel.PropertyChangedEventArgs args = new System.ComponentModel.PropertyChangedEventArgs(StringResources.ct(795938737) + e.PropertyName);
-			OnPropertyChanged(args);
+			OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(StringResources.GetString(795938737) + e.PropertyName));
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
@@ -1283,7 +1279,7 @@ namespace EvreRex.DataGrid
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		~DataGridTableStyle()
 		{
@@ -1302,7 +1298,7 @@ namespace EvreRex.DataGrid
 		private System.Drawing.FontStyle defaultFontStyle;
 		private System.Drawing.Font font;
 		private bool disposed;
-		private string defaultFontName = StringResources.ct(795936580);
+		private string defaultFontName = StringResources.GetString(795936580);
 		private float defaultFontSize = 8f;
 		public DataGridTextCell()
 		{
@@ -1339,12 +1335,12 @@ namespace EvreRex.DataGrid
 			}
 			set
 			{
-				if ((object)font != (object)value)
+				if (font != value)
 				{
 					// With DisposeFont true, assigning a new font disposes the previous one. A
 					// Font object must not be shared between cells then, which is why clones take
 					// Font.Clone().
-					if ((object)font != null && disposeFont)
+					if (font != null && disposeFont)
 					{
 						font.Dispose();
 					}
@@ -1357,16 +1353,16 @@ namespace EvreRex.DataGrid
 			EvreRex.Common.TextRenderer.TextWrappingModes wrapMode;
 			// The column must be a DataGridTextColumn. ValueStringFormat is read through the same
 			// cast below whether or not the cell has its own font.
-			System.Drawing.Font drawFont = (object)Font == null ? ((object)aDataGridColumn as DataGridTextColumn).Font : Font;
+			System.Drawing.Font drawFont = Font == null ? (aDataGridColumn as DataGridTextColumn).Font : Font;
 			bool ownsFont = false;
-			if ((object)drawFont == null)
+			if (drawFont == null)
 			{
 				ownsFont = true;
 				drawFont = new System.Drawing.Font(defaultFontName, defaultFontSize, defaultFontStyle);
 			}
 			// The column format goes to string.Format with the value as argument {0}. "{0:0.0}"
 			// turns 2.5 into "2.5". A null provider means the current culture.
-			string text = ToString(((object)aDataGridColumn as DataGridTextColumn).ValueStringFormat, (System.IFormatProvider)null);
+			string text = ToString((aDataGridColumn as DataGridTextColumn).ValueStringFormat, null);
 			// Shrinks 1 px on each side, so a cell 50 wide is measured against 48.
 			aBounds.Inflate(-1, -1);
 			System.Drawing.SizeF textSize = gr.MeasureString(text, drawFont);
@@ -1374,15 +1370,15 @@ namespace EvreRex.DataGrid
 			{
 				// A text 60.4 px wide rounds to 60. In 48 px that gives widthDiff -12, and the
 				// column grows by 12.
-				int widthDiff = aBounds.Width - (int)System.Math.Round((double)textSize.Width);
+				int widthDiff = aBounds.Width - (int)System.Math.Round(textSize.Width);
 				if (widthDiff < 0)
 				{
 					aDataGridColumn.Width -= widthDiff;
 				}
 			}
-			if ((object)aDataGridColumn is IWrappable)
+			if (aDataGridColumn is IWrappable)
 			{
-				wrapMode = ((object)aDataGridColumn as IWrappable).WrapMode;
+				wrapMode = (aDataGridColumn as IWrappable).WrapMode;
 			}
 			else
 			{
@@ -1399,13 +1395,13 @@ namespace EvreRex.DataGrid
 		public void Dispose()
 		{
 			Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool bDisposing)
 		{
 			if (!disposed)
 			{
-				if (bDisposing && (object)font != null && disposeFont)
+				if (bDisposing && font != null && disposeFont)
 				{
 					font.Dispose();
 					font = null;
@@ -1419,12 +1415,10 @@ namespace EvreRex.DataGrid
 		}
 		public string ToString(string format, IFormatProvider formatProvider)
 		{
-			IFormatProvider provider = formatProvider;
-			string formatText = format;
 			// A null m_Value is passed to string.Format as a null argument.
 			object[] args = new object[1];
 			args[0] = m_Value;
-			return string.Format(provider, formatText, args);
+			return string.Format(formatProvider, format, args);
 		}
 		public override string ToString()
 		{
@@ -1435,9 +1429,9 @@ namespace EvreRex.DataGrid
 		{
 			DataGridTextCell clone = new DataGridTextCell(RowNumber, ColumnNumber);
 			clone.m_Value = m_Value;
-			if ((object)Font != null)
+			if (Font != null)
 			{
-				clone.Font = (System.Drawing.Font)(object)Font.Clone();
+				clone.Font = (System.Drawing.Font)Font.Clone();
 			}
 			return clone;
 		}
