@@ -918,11 +918,11 @@ namespace EvreRex.TransparentControls
                         switch (Result)
                         {
                             case 1:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450190),
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450190),
                                     new Exception(StringLookup.GetString(-976450129) + sPath + StringLookup.GetString(-976450114))));
                                 break;
                             default:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450556) + Result.ToString()));
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450556) + Result.ToString()));
                                 break;
                         }
                     }
@@ -938,7 +938,7 @@ namespace EvreRex.TransparentControls
                     // reported.
                     if (fileName != string.Empty)
                     {
-                        ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450511) + fileName +
+                        ErrorReporter.Report(new Exception(StringLookup.GetString(-976450511) + fileName +
                             StringLookup.GetString(-976450500)));
                     }
 
@@ -1251,12 +1251,12 @@ namespace EvreRex.TransparentControls
                         switch (lResult)
                         {
                             case 1:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450190),
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450190),
                                     new Exception(StringLookup.GetString(-976450129) +
                                     lIconFileName + StringLookup.GetString(-976450451))));
                                 break;
                             default:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450556) + lResult.ToString()));
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450556) + lResult.ToString()));
                                 break;
                         }
                         // After a reported failure the static icon is not drawn as a replacement.
@@ -1559,7 +1559,7 @@ namespace EvreRex.TransparentControls
                 }
                 catch (Exception)
                 {
-                    ErrorReporter.ProcessError(new ArgumentException(err));
+                    ErrorReporter.Report(new ArgumentException(err));
                 }
             }
 

@@ -537,7 +537,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -553,7 +553,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -566,7 +566,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -652,7 +652,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -666,7 +666,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -677,7 +677,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -751,7 +751,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -763,7 +763,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -774,7 +774,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -847,7 +847,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -859,7 +859,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -870,7 +870,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -945,7 +945,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -957,7 +957,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -968,7 +968,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + this.ImageFileCheckedDisabled + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -1040,7 +1040,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -1052,7 +1052,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -1063,7 +1063,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + disabledPressedPath + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -1133,7 +1133,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + hoverPath + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
@@ -1148,7 +1148,7 @@ namespace EvreRex.TransparentControls
 					{
 						String message = "Image file doesn't exist at: " + hoverPath  + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1224,7 +1224,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + disabledPath + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
@@ -1237,7 +1237,7 @@ namespace EvreRex.TransparentControls
 					{
 						String message = "Image file doesn't exist at: " + disabledPath + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1318,7 +1318,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + alternatePath+ " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
@@ -1330,7 +1330,7 @@ namespace EvreRex.TransparentControls
 					{
 						String message = "Image file doesn't exist at: " + alternatePath + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1407,7 +1407,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + iconPathBackup + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
@@ -1420,7 +1420,7 @@ namespace EvreRex.TransparentControls
 					{
 						String message = "Image file doesn't exist at: " + iconPathBackup+ " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1499,7 +1499,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + focusedAltPath + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
@@ -1512,7 +1512,7 @@ namespace EvreRex.TransparentControls
 					{
 						String message = "Image file doesn't exist at: " + focusedAltPath + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1589,7 +1589,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + activeAltPath + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
@@ -1601,7 +1601,7 @@ namespace EvreRex.TransparentControls
 					{
 						String message = "Image file doesn't exist at: " + activeAltPath + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1664,7 +1664,7 @@ namespace EvreRex.TransparentControls
 				{
 					// The control Name is put into the message to identify which checkbox failed.
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 		}
@@ -1687,7 +1687,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1711,7 +1711,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1735,7 +1735,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1761,7 +1761,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1786,7 +1786,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 		}

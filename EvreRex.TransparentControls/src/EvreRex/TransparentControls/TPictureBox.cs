@@ -105,7 +105,7 @@ namespace EvreRex.TransparentControls
 
 						string strError = "Image file: " + fpWithPath + " does not exist!";
 
-						ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+						ErrorReporter.Report(new System.ArgumentException(strError));
 
 					}
 
@@ -124,7 +124,7 @@ namespace EvreRex.TransparentControls
 
 									string strError = "Image file: " + fpWithPath + " does not has '.png' extension.";
 
-									ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+									ErrorReporter.Report(new System.ArgumentException(strError));
 								}
 
 								else // Proceed as usual.
@@ -141,7 +141,7 @@ namespace EvreRex.TransparentControls
 
 								string strError = "Image file: " + fpWithPath + " does not contain transparency.";
 
-								ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+								ErrorReporter.Report(new System.ArgumentException(strError));
 
 							}
 
@@ -210,7 +210,7 @@ namespace EvreRex.TransparentControls
 
 							string strErr = "Property RelativeImageFilePath: " + value + " does not have '.png' extension.";
 
-							ErrorReporter.ThrowArgumentException(new System.ArgumentException(strErr));
+							ErrorReporter.Report(new System.ArgumentException(strErr));
 							return;
 
 						}
@@ -286,7 +286,7 @@ namespace EvreRex.TransparentControls
 							{
 								string strErr = "Property ImageResx: " + hoverPath + " does not have '.png' extension.";
 
-								ErrorReporter.ThrowArgumentException(new System.ArgumentException(strErr));
+								ErrorReporter.Report(new System.ArgumentException(strErr));
 
 								return;
 
@@ -308,7 +308,7 @@ namespace EvreRex.TransparentControls
 
 							string strErr = "Property ImageResx '" + hoverPath + "' is in valid or does not provide transparency.";
 
-							ErrorReporter.ThrowArgumentException(new System.ArgumentException(strErr));
+							ErrorReporter.Report(new System.ArgumentException(strErr));
 						}
 
 					}
@@ -377,7 +377,7 @@ namespace EvreRex.TransparentControls
 
 							string strErr = "Resource with name '" + hoverPath + "' is in valid or does not provide transparency.";
 
-							ErrorReporter.ThrowArgumentException(new System.ArgumentException( strErr));
+							ErrorReporter.Report(new System.ArgumentException( strErr));
 						}
 
 					}
@@ -525,7 +525,7 @@ namespace EvreRex.TransparentControls
 				{
 					string strError = "Invalid image for control dynamically loaded from bytes: " + this.Name + ". Exception occured: " + e.Message;
 
-					ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+					ErrorReporter.Report(new System.ArgumentException(strError));
 
 				}
 

@@ -473,7 +473,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 					// Without the PNG library, only .png files are loaded into an icon here. With
@@ -489,7 +489,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -500,7 +500,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + fullpathname + "' is not a valid Bitmap mage format.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -554,7 +554,7 @@ namespace EvreRex.TransparentControls
 						if (ext != ".png")
 						{
 							string msg = "The file '" + hoverPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -569,7 +569,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string msg = "The file '" + hoverPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -638,7 +638,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 					if (!WinCESettings.UsePngLibrary)
@@ -649,7 +649,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -659,7 +659,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + fullpathname + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -712,7 +712,7 @@ namespace EvreRex.TransparentControls
 						if (ext != ".png")
 						{
 							string msg = "The file '" + disabledPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -726,7 +726,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string msg = "The file '" + disabledPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -789,7 +789,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -801,7 +801,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -811,7 +811,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + pressedPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -865,7 +865,7 @@ namespace EvreRex.TransparentControls
 						if (ext != ".png")
 						{
 							string msg = "The file '" + alternatePath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -879,7 +879,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string msg = "The file '" + alternatePath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -940,7 +940,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -952,7 +952,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -962,7 +962,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + focusedPressedPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -1015,7 +1015,7 @@ namespace EvreRex.TransparentControls
 						if (ext != ".png")
 						{
 							string msg = "The file '" + iconPathBackup + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -1029,7 +1029,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string msg = "The file '" + iconPathBackup + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -1092,7 +1092,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -1104,7 +1104,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -1114,7 +1114,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + disabledPressedAltPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -1168,7 +1168,7 @@ namespace EvreRex.TransparentControls
 						if (ext != ".png")
 						{
 							string msg = "The file '" + focusedAltPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -1182,7 +1182,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string msg = "The file '" + focusedAltPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -1245,7 +1245,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -1257,7 +1257,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -1267,7 +1267,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + disabledPressedPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -1321,7 +1321,7 @@ namespace EvreRex.TransparentControls
 						if (ext != ".png")
 						{
 							string msg = "The file '" + activeAltPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -1335,7 +1335,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string msg = "The file '" + activeAltPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -1385,7 +1385,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1408,7 +1408,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1430,7 +1430,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1453,7 +1453,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 							string msg = "The Control: " + Name + ", Error: " + e.Message;
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1476,7 +1476,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e) 
 				{
 							string msg = "The Control: " + Name + ", Error: " + e.Message;
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1499,7 +1499,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e) 
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}

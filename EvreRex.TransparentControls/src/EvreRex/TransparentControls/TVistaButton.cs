@@ -659,7 +659,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathToIcon))
 					{
 						string message = "Заданный файл " + fullpathToIcon + " не существует!";
-						ErrorReporter.Handle(new ArgumentException(message));
+						ErrorReporter.Report(new ArgumentException(message));
 						return;
 					}
 
@@ -670,7 +670,7 @@ namespace EvreRex.TransparentControls
 							if (Path.GetExtension(fullpathToIcon).ToLower() != ".png")
 							{
 								string message = "Нужно указать файл формата png, а не " + fullpathToIcon + "!";
-								ErrorReporter.Handle(new ArgumentException(message));
+								ErrorReporter.Report(new ArgumentException(message));
 							}
 							else
 							{
@@ -680,7 +680,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string message = "Заданный файл " + fullpathToIcon + " имеет не верный формат изображения!";
-							ErrorReporter.Handle(new ArgumentException(message));
+							ErrorReporter.Report(new ArgumentException(message));
 							return;
 						}
 					}
@@ -732,7 +732,7 @@ namespace EvreRex.TransparentControls
 						if (Path.GetExtension(activePath).ToLower() != ".png")
 						{
 							string message = "Нужно указать файл формата png, а не " + activePath + "!";
-							ErrorReporter.Handle(new ArgumentException(message));
+							ErrorReporter.Report(new ArgumentException(message));
 						}
 						else
 						{
@@ -744,7 +744,7 @@ namespace EvreRex.TransparentControls
 					catch (Exception)
 					{
 						string message = "Заданный файл " + activePath + " имеет не верный формат изображения, или не существует!";
-						ErrorReporter.Handle(new ArgumentException(message));
+						ErrorReporter.Report(new ArgumentException(message));
 					}
 				}
 			}
@@ -787,7 +787,7 @@ namespace EvreRex.TransparentControls
 					string message = "Неправильный формат данных в качестве иконки в элементе управления " + Name + 
 										". Внутренняя ошибка: " + exc.Message;
 					
-					ErrorReporter.Handle(new ArgumentException(message));
+					ErrorReporter.Report(new ArgumentException(message));
 				}
 			}
 		}
