@@ -8,11 +8,6 @@ namespace EvreRex.TransparentControls
 	/// </summary>
 	internal static class ImageDrawer
 	{
-		public static void DrawImageWithFill(Graphics g, Bitmap bmp, byte opacity, int x, int y)
-		{
-			BmGraphics.DrawAlpha(g, bmp, opacity, x, y);
-		}
-
 		public static void DrawImageTransparent(Graphics g, Bitmap bmp, byte opacity, int x, int y)
 		{
 			BmGraphics.DrawAlpha(g, bmp, opacity, x, y);

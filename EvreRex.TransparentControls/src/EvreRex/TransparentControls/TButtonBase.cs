@@ -968,7 +968,7 @@ namespace EvreRex.TransparentControls
                     Rectangle lDestRectangle = GetAlignedRect(aLocation,
                         width,
                         height);
-                    ml.RenderImage(gr, lDestRectangle);
+                    ml.Draw(gr, lDestRectangle);
                 }
                 else if (lBmp != null)
                 {
@@ -1217,11 +1217,11 @@ namespace EvreRex.TransparentControls
                 int x = aLocation.X + (int)(iconOffset.X * scaleFactor.Width);
                 int y = aLocation.Y + (int)(iconOffset.Y * scaleFactor.Height);
                 // Width and height here are right and bottom edges, the same form GetAlignedRect
-                // produces. RenderImage receives that shape.
+                // produces. Draw receives that shape.
                 Rectangle lRectangle = new Rectangle(x, y,
                                                 (int)(overlayIcon.GetSize().Width * scaleFactor.Width) + x,
                                                 (int)(overlayIcon.GetSize().Height * scaleFactor.Height) + y);
-                overlayIcon.RenderImage(gr, lRectangle);
+                overlayIcon.Draw(gr, lRectangle);
                 return;
             }
 
@@ -1555,7 +1555,7 @@ namespace EvreRex.TransparentControls
             {
                 try
                 {
-                    cxRef = DrawableImage.LoadPNG(resource, pngName);
+                    cxRef = DrawableImage.FromResource(resource, pngName);
                 }
                 catch (Exception)
                 {

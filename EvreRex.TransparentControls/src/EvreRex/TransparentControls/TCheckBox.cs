@@ -350,7 +350,7 @@ namespace EvreRex.TransparentControls
 						// The resource is resolved against the assembly that calls this setter,
 						// not the assembly of this class.
 						System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-						string resourceLocation = DrawableImage.ResolveResourceName( assembly, soundResourceName );
+						string resourceLocation = DrawableImage.GetResourceName( assembly, soundResourceName );
 						soundStream = System.Reflection.Assembly.GetCallingAssembly( ).GetManifestResourceStream( resourceLocation );
 					}
 				}
@@ -1140,7 +1140,7 @@ namespace EvreRex.TransparentControls
 							// The resource is looked up in the assembly that calls this setter.
 							// Setting it from another assembly looks there instead.
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetBaseIcon(DrawableImage.FromResx( assembly, hoverPath ));
+							SetBaseIcon(DrawableImage.FromResource( assembly, hoverPath ));
 						}
 
 					}
@@ -1229,7 +1229,7 @@ namespace EvreRex.TransparentControls
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetFocusedIcon(DrawableImage.FromResx( assembly, disabledPath ));
+							SetFocusedIcon(DrawableImage.FromResource( assembly, disabledPath ));
 						}
 
 					}
@@ -1323,7 +1323,7 @@ namespace EvreRex.TransparentControls
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetPressedIcon(DrawableImage.FromResx( assembly, alternatePath ));
+							SetPressedIcon(DrawableImage.FromResource( assembly, alternatePath ));
 						}
 					}
 					catch(Exception e)
@@ -1412,7 +1412,7 @@ namespace EvreRex.TransparentControls
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetFocusedPressedIcon(DrawableImage.FromResx( assembly, iconPathBackup ) );
+							SetFocusedPressedIcon(DrawableImage.FromResource( assembly, iconPathBackup ) );
 						}
 
 					}
@@ -1504,7 +1504,7 @@ namespace EvreRex.TransparentControls
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetAltIcon(DrawableImage.FromResx( assembly, focusedAltPath ));
+							SetAltIcon(DrawableImage.FromResource( assembly, focusedAltPath ));
 						}
 
 					}
@@ -1594,7 +1594,7 @@ namespace EvreRex.TransparentControls
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetDisabledIcon(DrawableImage.FromResx( assembly, activeAltPath ) );
+							SetDisabledIcon(DrawableImage.FromResource( assembly, activeAltPath ) );
 						}
 					}
 					catch(Exception e)

@@ -110,7 +110,7 @@ namespace EvreRex.TransparentControls
 				graphics.DrawImage(_bmBack, localDrawingRect.X, localDrawingRect.Y);
 			else
 			{
-				ImageDrawer.DrawImageWithFill(graphics, _bmBack, _opacity, localDrawingRect.X, localDrawingRect.Y);
+				ImageDrawer.DrawImageTransparent(graphics, _bmBack, _opacity, localDrawingRect.X, localDrawingRect.Y);
 			}
 
 
@@ -159,7 +159,7 @@ namespace EvreRex.TransparentControls
 					else
 					{
 						_DrawParentIntoNormalCanvas(gr, new Point(0, 0));
-						ImageDrawer.DrawImageWithFill(gr, bm0, _opacity, 0, 0);
+						ImageDrawer.DrawImageTransparent(gr, bm0, _opacity, 0, 0);
 					}
 				}
 

@@ -130,7 +130,7 @@ namespace EvreRex.TransparentControls
 								else // Proceed as usual.
 								{
 
-									SetBaseIcon(DrawableImage.LoadFromPathOfTransparentFile(fpWithPath));
+									SetBaseIcon(DrawableImage.FromFile(fpWithPath));
 
 								}
 
@@ -297,7 +297,7 @@ namespace EvreRex.TransparentControls
 							// so it must live in the caller's assembly.
 							Assembly asm = Assembly.GetCallingAssembly();
 
-							SetBaseIcon(DrawableImage.LoadTransparentImageInAssembly(asm, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(asm, hoverPath));
 
 							
 
@@ -368,7 +368,7 @@ namespace EvreRex.TransparentControls
 						{
 							Assembly asm = Assembly.GetCallingAssembly();
 
-							SetBaseIcon(DrawableImage.LoadTransparentImageInAssembly(asm, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(asm, hoverPath));
 
 						}
 
@@ -417,7 +417,7 @@ namespace EvreRex.TransparentControls
 				}
 
 
-				return GetBaseIcon().GetImageSize();
+				return GetBaseIcon().GetSize();
 			}
 		}
 
@@ -516,7 +516,7 @@ namespace EvreRex.TransparentControls
 				try
 				{
 
-					SetBaseIcon(DrawableImage.LoadFromArray(aData));
+					SetBaseIcon(DrawableImage.FromBytes(aData));
 
 
 				}

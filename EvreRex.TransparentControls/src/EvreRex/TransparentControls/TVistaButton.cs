@@ -205,7 +205,7 @@ namespace EvreRex.TransparentControls
 					if (!String.Empty.Equals(soundResourceName))
 					{
 						Assembly ass = Assembly.GetCallingAssembly();
-						String fullFilename = DrawableImage.GetFullResourceName(ass, soundResourceName);
+						String fullFilename = DrawableImage.GetResourceName(ass, soundResourceName);
 						soundStream = Assembly.GetCallingAssembly().GetManifestResourceStream(fullFilename);
 					}
 				}
@@ -780,7 +780,7 @@ namespace EvreRex.TransparentControls
 			{
 				try
 				{
-					SetOverlayIcon(DrawableImage.FromByteArray(aData));
+					SetOverlayIcon(DrawableImage.FromBytes(aData));
 				}
 				catch (Exception exc)
 				{
