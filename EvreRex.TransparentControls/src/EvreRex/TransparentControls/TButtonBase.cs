@@ -72,10 +72,10 @@ namespace EvreRex.TransparentControls
         #endregion
         #region Protected Auto-Properties
         internal DrawableImage baseIcon, pressedIcon, overlayIcon, disabledIcon, altIcon, focusedIcon, focusedPressedIcon;
-        internal string normalPath = string.Empty, hoverPath = string.Empty, pressedPath = string.Empty, alternatePath = string.Empty;
-        internal string iconFileName = string.Empty, activePath = string.Empty, disabledPressedPath = string.Empty, activeAltPath = string.Empty;
-        internal string disabledPressedAltPath = string.Empty, focusedAltPath = string.Empty, focusedPath = string.Empty, disabledPath = string.Empty;
-        internal string focusedPressedPath = string.Empty, iconPathBackup = string.Empty;
+        internal string normalPath = string.Empty, normalResourceName = string.Empty, pressedPath = string.Empty, pressedResourceName = string.Empty;
+        internal string iconFileName = string.Empty, iconResourceName = string.Empty, disabledPressedPath = string.Empty, disabledResourceName = string.Empty;
+        internal string disabledPressedAltPath = string.Empty, disabledPressedResourceName = string.Empty, focusedPath = string.Empty, focusedResourceName = string.Empty;
+        internal string focusedPressedPath = string.Empty, focusedPressedResourceName = string.Empty;
         internal Size normalSize, pressedSize, altSize;
         internal Size disabledPressedSize, disabledSize;
         internal Size focusedSize, focusedPressedSize;

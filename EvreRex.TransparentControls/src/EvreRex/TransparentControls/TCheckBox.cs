@@ -501,8 +501,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// A file path and a resource name for the same state exclude each other. Setting
-				// the file clears the resource name in hoverPath.
-				hoverPath = string.Empty;
+				// the file clears the resource name in normalResourceName.
+				normalResourceName = string.Empty;
 				normalPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -618,8 +618,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the resource name for the same state, which is stored
-				// in disabledPath.
-				disabledPath = string.Empty;
+				// in focusedResourceName.
+				focusedResourceName = string.Empty;
 				focusedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -719,8 +719,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the checked resource name, which is stored in
-				// alternatePath.
-				alternatePath = string.Empty;
+				// pressedResourceName.
+				pressedResourceName = string.Empty;
 				pressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -814,8 +814,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the checked focused resource name, which is stored in
-				// iconPathBackup.
-				iconPathBackup = string.Empty;
+				// focusedPressedResourceName.
+				focusedPressedResourceName = string.Empty;
 				focusedPressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -910,8 +910,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the checked disabled resource name, which is stored in
-				// focusedAltPath.
-				focusedAltPath = string.Empty;
+				// disabledPressedResourceName.
+				disabledPressedResourceName = string.Empty;
 				// The checked disabled file path lives in disabledPressedAltPath. Its image goes
 				// into the alt icon slot.
 				disabledPressedAltPath = value;
@@ -1008,8 +1008,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the unchecked disabled resource name, which is stored
-				// in activeAltPath.
-				activeAltPath = string.Empty;
+				// in disabledResourceName.
+				disabledResourceName = string.Empty;
 				disabledPressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -1099,14 +1099,14 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return hoverPath;
+				return normalResourceName;
 			}
 			set
 			{
 				// The resource name and the file path for one state exclude each other. This one
 				// clears normalPath.
 				normalPath = string.Empty; // Prioritet nad path-om.
-				hoverPath = value;
+				normalResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1129,9 +1129,9 @@ namespace EvreRex.TransparentControls
 
 
 						// A resource name must also end in .png, checked without regard to case.
-						if(System.IO.Path.GetExtension(hoverPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(normalResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + hoverPath + " or it " +
+							String message = "Image file doesn't exist at: " + normalResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
@@ -1140,13 +1140,13 @@ namespace EvreRex.TransparentControls
 							// The resource is looked up in the assembly that calls this setter.
 							// Setting it from another assembly looks there instead.
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetBaseIcon(DrawableImage.FromResource( assembly, hoverPath ));
+							SetBaseIcon(DrawableImage.FromResource( assembly, normalResourceName ));
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + hoverPath  + " or it " +
+						String message = "Image file doesn't exist at: " + normalResourceName  + " or it " +
 							"isn't Portable Network Graphic file.";
 						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
@@ -1160,8 +1160,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxUnchecked()
 		{
-			if( null == hoverPath ||
-				string.Empty.Equals( hoverPath ) )
+			if( null == normalResourceName ||
+				string.Empty.Equals( normalResourceName ) )
 			{
 				return false;
 			}
@@ -1192,13 +1192,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return disabledPath;
+				return focusedResourceName;
 			}
 			set
 			{
 				// Clears the unchecked focused file path so that only the resource source remains.
 				focusedPath= string.Empty; // Prioritet nad path-om.
-				disabledPath = value;
+				focusedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1220,22 +1220,22 @@ namespace EvreRex.TransparentControls
 					{
 
 
-						if(System.IO.Path.GetExtension(disabledPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(focusedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + disabledPath + " or it " +
+							String message = "Image file doesn't exist at: " + focusedResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetFocusedIcon(DrawableImage.FromResource( assembly, disabledPath ));
+							SetFocusedIcon(DrawableImage.FromResource( assembly, focusedResourceName ));
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + disabledPath + " or it " +
+						String message = "Image file doesn't exist at: " + focusedResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
 						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
@@ -1249,8 +1249,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxUncheckedFocused()
 		{
-			if( null == disabledPath ||
-				string.Empty.Equals( disabledPath ) )
+			if( null == focusedResourceName ||
+				string.Empty.Equals( focusedResourceName ) )
 			{
 				return false;
 			}
@@ -1287,13 +1287,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return alternatePath;
+				return pressedResourceName;
 			}
 			set
 			{
 				// Clears the checked file path so that only the resource source remains.
 				pressedPath = string.Empty; // Prioritet nad path-om.
-				alternatePath = value;
+				pressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1314,21 +1314,21 @@ namespace EvreRex.TransparentControls
 					{
 
 
-						if(System.IO.Path.GetExtension(alternatePath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(pressedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + alternatePath+ " or it " +
+							String message = "Image file doesn't exist at: " + pressedResourceName+ " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetPressedIcon(DrawableImage.FromResource( assembly, alternatePath ));
+							SetPressedIcon(DrawableImage.FromResource( assembly, pressedResourceName ));
 						}
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + alternatePath + " or it " +
+						String message = "Image file doesn't exist at: " + pressedResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
 						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
@@ -1342,8 +1342,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxChecked()
 		{
-			if( null == alternatePath ||
-				string.Empty.Equals( alternatePath ) )
+			if( null == pressedResourceName ||
+				string.Empty.Equals( pressedResourceName ) )
 			{
 				return false;
 			}
@@ -1378,13 +1378,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return iconPathBackup;
+				return focusedPressedResourceName;
 			}
 			set
 			{
 				// Clears the checked focused file path so that only the resource source remains.
 				focusedPressedPath = string.Empty; // Prioritet nad path-om.
-				iconPathBackup = value;
+				focusedPressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1403,22 +1403,22 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						if(System.IO.Path.GetExtension(iconPathBackup).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(focusedPressedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + iconPathBackup + " or it " +
+							String message = "Image file doesn't exist at: " + focusedPressedResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetFocusedPressedIcon(DrawableImage.FromResource( assembly, iconPathBackup ) );
+							SetFocusedPressedIcon(DrawableImage.FromResource( assembly, focusedPressedResourceName ) );
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + iconPathBackup+ " or it " +
+						String message = "Image file doesn't exist at: " + focusedPressedResourceName+ " or it " +
 							"isn't Portable Network Graphic file.";
 						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
@@ -1433,8 +1433,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxCheckedFocused()
 		{
-			if( null == iconPathBackup ||
-				string.Empty.Equals( iconPathBackup ) )
+			if( null == focusedPressedResourceName ||
+				string.Empty.Equals( focusedPressedResourceName ) )
 			{
 				return false;
 			}
@@ -1468,13 +1468,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return focusedAltPath;
+				return disabledPressedResourceName;
 			}
 			set
 			{
 				// Clears the checked disabled file path so that only the resource source remains.
 				disabledPressedAltPath = string.Empty; // Prioritet nad path-om.
-				focusedAltPath = value;
+				disabledPressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1495,22 +1495,22 @@ namespace EvreRex.TransparentControls
 					{
 
 
-						if(System.IO.Path.GetExtension(focusedAltPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(disabledPressedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + focusedAltPath + " or it " +
+							String message = "Image file doesn't exist at: " + disabledPressedResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetAltIcon(DrawableImage.FromResource( assembly, focusedAltPath ));
+							SetAltIcon(DrawableImage.FromResource( assembly, disabledPressedResourceName ));
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + focusedAltPath + " or it " +
+						String message = "Image file doesn't exist at: " + disabledPressedResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
 						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
@@ -1524,8 +1524,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxCheckedDisabled()
 		{
-			if( null == focusedAltPath ||
-				string.Empty.Equals( focusedAltPath ) )
+			if( null == disabledPressedResourceName ||
+				string.Empty.Equals( disabledPressedResourceName ) )
 			{
 				return false;
 			}
@@ -1559,14 +1559,14 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return activeAltPath;
+				return disabledResourceName;
 			}
 			set
 			{
 				// Clears the unchecked disabled file path so that only the resource source
 				// remains.
 				disabledPressedPath = string.Empty; // Prioritet nad path-om.
-				activeAltPath = value;
+				disabledResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1585,21 +1585,21 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						if(System.IO.Path.GetExtension(activeAltPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(disabledResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + activeAltPath + " or it " +
+							String message = "Image file doesn't exist at: " + disabledResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetDisabledIcon(DrawableImage.FromResource( assembly, activeAltPath ) );
+							SetDisabledIcon(DrawableImage.FromResource( assembly, disabledResourceName ) );
 						}
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + activeAltPath + " or it " +
+						String message = "Image file doesn't exist at: " + disabledResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
 						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
@@ -1613,8 +1613,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxUncheckedDisabled()
 		{
-			if( null == activeAltPath ||
-				string.Empty.Equals( activeAltPath ) )
+			if( null == disabledResourceName ||
+				string.Empty.Equals( disabledResourceName ) )
 			{
 				return false;
 			}

@@ -231,7 +231,7 @@ namespace EvreRex.TransparentControls
         }
 
         /// <summary>
-        /// Setting a file clears the resource name for the same state (hoverPath), so the file and
+        /// Setting a file clears the resource name for the same state (normalResourceName), so the file and
         /// the resource for one state never both apply. The old surface is disposed before the new
         /// file is checked, so a bad path leaves the state without an image. Paths are relative to
         /// the folder of the executing assembly.
@@ -243,7 +243,7 @@ namespace EvreRex.TransparentControls
             {
                 if (normalPath != value)
                 {
-                    hoverPath = String.Empty;
+                    normalResourceName = String.Empty;
                     normalPath = value;
                     if (GetBaseIcon() != null)
                     {
@@ -305,7 +305,7 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the pressed state, clearing the
-        /// pressed resource name (alternatePath).
+        /// pressed resource name (pressedResourceName).
         /// </summary>
         public virtual System.String ImageFilePressed
         {
@@ -314,7 +314,7 @@ namespace EvreRex.TransparentControls
             {
                 if (pressedPath != value)
                 {
-                    alternatePath = String.Empty;
+                    pressedResourceName = String.Empty;
                     pressedPath = value;
                     if (GetPressedIcon() != null)
                     {
@@ -379,7 +379,7 @@ namespace EvreRex.TransparentControls
             {
                 if (iconFileName != value)
                 {
-                    activePath = String.Empty;
+                    iconResourceName = String.Empty;
                     iconFileName = value;
                     if (GetOverlayIcon() != null)
                     {
@@ -526,7 +526,7 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the disabled state. It is stored in
-        /// disabledPressedPath and clears activeAltPath.
+        /// disabledPressedPath and clears disabledResourceName.
         /// </summary>
         public virtual System.String ImageFileDisabled
         {
@@ -535,7 +535,7 @@ namespace EvreRex.TransparentControls
             {
                 if (disabledPressedPath != value)
                 {
-                    activeAltPath = String.Empty;
+                    disabledResourceName = String.Empty;
                     disabledPressedPath = value;
                     if (GetDisabledIcon() != null)
                     {
@@ -591,7 +591,7 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the focused state. It clears
-        /// disabledPath, which holds the focused resource name.
+        /// focusedResourceName, which holds the focused resource name.
         /// </summary>
         public virtual System.String ImageFileFocused
         {
@@ -600,7 +600,7 @@ namespace EvreRex.TransparentControls
             {
                 if (focusedPath != value)
                 {
-                    disabledPath = String.Empty;
+                    focusedResourceName = String.Empty;
                     focusedPath = value;
                     if (GetFocusedIcon() != null)
                     {
@@ -660,11 +660,11 @@ namespace EvreRex.TransparentControls
         /// </summary>
         public virtual System.String ImageResxNormal
         {
-            get { return hoverPath; }
+            get { return normalResourceName; }
             set
             {
                 normalPath = String.Empty;
-                hoverPath = value;
+                normalResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetBaseIcon() != null)
@@ -680,20 +680,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(hoverPath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(normalResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxNormal : " + hoverPath + " must be a Png file";
+                            String wMessage = "ResxNormal : " + normalResourceName + " must be a Png file";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetBaseIcon(DrawableImage.FromResource(wAssembly, hoverPath));
+                        SetBaseIcon(DrawableImage.FromResource(wAssembly, normalResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxNormal : " + hoverPath + " not found. Did you embed it ?";
+                        String wMessage = "ResxNormal : " + normalResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -701,7 +701,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageResxNormal()
         {
-            return hoverPath != null && !String.Empty.Equals(hoverPath);
+            return normalResourceName != null && !String.Empty.Equals(normalResourceName);
         }
         
         public void LoadImageResxNormalFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -728,11 +728,11 @@ namespace EvreRex.TransparentControls
         /// </summary>
         public virtual System.String ImageResxPressed
         {
-            get { return alternatePath; }
+            get { return pressedResourceName; }
             set
             {
                 pressedPath = String.Empty;
-                alternatePath = value;
+                pressedResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetPressedIcon() != null)
@@ -746,20 +746,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(alternatePath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(pressedResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxPressed : " + alternatePath + " is not a PNG File !";
+                            String wMessage = "ResxPressed : " + pressedResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetPressedIcon(DrawableImage.FromResource(wAssembly, alternatePath));
+                        SetPressedIcon(DrawableImage.FromResource(wAssembly, pressedResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxPressed : " + alternatePath + " not found. Did you embed it ?";
+                        String wMessage = "ResxPressed : " + pressedResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -781,19 +781,19 @@ namespace EvreRex.TransparentControls
 
         protected virtual Boolean ShouldSerializeImageResxPressed()
         {
-            return alternatePath != null && !String.Empty.Equals(alternatePath);
+            return pressedResourceName != null && !String.Empty.Equals(pressedResourceName);
         }
 
         /// <summary>
-        /// Same pattern as ImageResxPressed, but for the disabled state, stored in activeAltPath.
+        /// Same pattern as ImageResxPressed, but for the disabled state, stored in disabledResourceName.
         /// </summary>
         public virtual System.String ImageResxDisabled
         {
-            get { return activeAltPath; }
+            get { return disabledResourceName; }
             set
             {
                 disabledPressedPath = String.Empty;
-                activeAltPath = value;
+                disabledResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetDisabledIcon() != null)
@@ -807,20 +807,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(activeAltPath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(disabledResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxDisabled : " + activeAltPath + " is not a PNG File !";
+                            String wMessage = "ResxDisabled : " + disabledResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetDisabledIcon(DrawableImage.FromResource(wAssembly, activeAltPath));
+                        SetDisabledIcon(DrawableImage.FromResource(wAssembly, disabledResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxDisabled : " + activeAltPath + " not found. Did you embed it ?";
+                        String wMessage = "ResxDisabled : " + disabledResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -828,7 +828,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageResxDisabled()
         {
-            return activeAltPath != null && !String.Empty.Equals(activeAltPath);
+            return disabledResourceName != null && !String.Empty.Equals(disabledResourceName);
         }
 
         public void LoadImageResxDisabledFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -845,15 +845,15 @@ namespace EvreRex.TransparentControls
         }
 
         /// <summary>
-        /// Same pattern as ImageResxPressed, but for the focused state, stored in disabledPath.
+        /// Same pattern as ImageResxPressed, but for the focused state, stored in focusedResourceName.
         /// </summary>
         public virtual System.String ImageResxFocused
         {
-            get { return disabledPath; }
+            get { return focusedResourceName; }
             set
             {
                 focusedPath = String.Empty;
-                disabledPath = value;
+                focusedResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetFocusedIcon() != null)
@@ -867,20 +867,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(disabledPath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(focusedResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxFocused : " + disabledPath + " is not a PNG File !";
+                            String wMessage = "ResxFocused : " + focusedResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetFocusedIcon(DrawableImage.FromResource(wAssembly, disabledPath));
+                        SetFocusedIcon(DrawableImage.FromResource(wAssembly, focusedResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxFocused : " + disabledPath + " not found. Did you embed it ?";
+                        String wMessage = "ResxFocused : " + focusedResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -889,7 +889,7 @@ namespace EvreRex.TransparentControls
 
         protected virtual Boolean ShouldSerializeImageResxFocused()
         {
-            return disabledPath != null && !String.Empty.Equals(disabledPath);
+            return focusedResourceName != null && !String.Empty.Equals(focusedResourceName);
         }
 
         public void LoadImageResxFocusedFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -906,15 +906,15 @@ namespace EvreRex.TransparentControls
         }
 
         /// <summary>
-        /// Same pattern as ImageResxPressed, but for the overlay icon, stored in activePath.
+        /// Same pattern as ImageResxPressed, but for the overlay icon, stored in iconResourceName.
         /// </summary>
         public virtual System.String ImageResxIcon
         {
-            get { return activePath; }
+            get { return iconResourceName; }
             set
             {
                 iconFileName = String.Empty;
-                activePath = value;
+                iconResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetOverlayIcon() != null)
@@ -928,20 +928,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(activePath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(iconResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxIcon : " + activePath + " is not a PNG File !";
+                            String wMessage = "ResxIcon : " + iconResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetOverlayIcon(DrawableImage.FromResource(wAssembly, activePath));
+                        SetOverlayIcon(DrawableImage.FromResource(wAssembly, iconResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxIcon : " + activePath + " not found. Did you embed it ?";
+                        String wMessage = "ResxIcon : " + iconResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -949,7 +949,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageResxIcon()
         {
-            return activePath != null && !String.Empty.Equals(activePath);
+            return iconResourceName != null && !String.Empty.Equals(iconResourceName);
         }
 
         public void LoadImageResxIconFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)

@@ -75,7 +75,7 @@ namespace EvreRex.TransparentControls
 			set
 			{
 
-				hoverPath = String.Empty; // If we want work with image path, we MUST ALWAYS INVALIDATE THE IMAGE STREAM
+				normalResourceName = String.Empty; // If we want work with image path, we MUST ALWAYS INVALIDATE THE IMAGE STREAM
 
 
 				normalPath = value;
@@ -253,7 +253,7 @@ namespace EvreRex.TransparentControls
 
 			get
 			{
-				return hoverPath;
+				return normalResourceName;
 			}
 
 			set
@@ -262,7 +262,7 @@ namespace EvreRex.TransparentControls
 
 				normalPath = String.Empty;
 
-				hoverPath = value;
+				normalResourceName = value;
 
 				if (value == null || value.Length == 0)
 				{
@@ -282,9 +282,9 @@ namespace EvreRex.TransparentControls
 						try
 						{
 
-							if (System.IO.Path.GetExtension(hoverPath).ToLower() != ".png")
+							if (System.IO.Path.GetExtension(normalResourceName).ToLower() != ".png")
 							{
-								string strErr = "Property ImageResx: " + hoverPath + " does not have '.png' extension.";
+								string strErr = "Property ImageResx: " + normalResourceName + " does not have '.png' extension.";
 
 								ErrorReporter.Report(new System.ArgumentException(strErr));
 
@@ -297,7 +297,7 @@ namespace EvreRex.TransparentControls
 							// so it must live in the caller's assembly.
 							Assembly asm = Assembly.GetCallingAssembly();
 
-							SetBaseIcon(DrawableImage.FromResource(asm, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(asm, normalResourceName));
 
 							
 
@@ -306,7 +306,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 
-							string strErr = "Property ImageResx '" + hoverPath + "' is in valid or does not provide transparency.";
+							string strErr = "Property ImageResx '" + normalResourceName + "' is in valid or does not provide transparency.";
 
 							ErrorReporter.Report(new System.ArgumentException(strErr));
 						}
@@ -321,7 +321,7 @@ namespace EvreRex.TransparentControls
 
 		protected virtual bool ShouldSerializeImageResx()
 		{
-			return ((hoverPath != null) && !String.Empty.Equals(hoverPath));
+			return ((normalResourceName != null) && !String.Empty.Equals(normalResourceName));
 		}
 
 		public void LoadImageResxFromAssembly(Assembly anAssembly, string aResourceName)
@@ -352,13 +352,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return hoverPath;
+				return normalResourceName;
 			}
 
 			set
 			{
 
-				hoverPath = value;
+				normalResourceName = value;
 
 				if (!IsDesignMode)
 				{
@@ -368,14 +368,14 @@ namespace EvreRex.TransparentControls
 						{
 							Assembly asm = Assembly.GetCallingAssembly();
 
-							SetBaseIcon(DrawableImage.FromResource(asm, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(asm, normalResourceName));
 
 						}
 
 						catch (Exception)
 						{
 
-							string strErr = "Resource with name '" + hoverPath + "' is in valid or does not provide transparency.";
+							string strErr = "Resource with name '" + normalResourceName + "' is in valid or does not provide transparency.";
 
 							ErrorReporter.Report(new System.ArgumentException( strErr));
 						}

@@ -446,9 +446,9 @@ namespace EvreRex.TransparentControls
 			get { return normalPath; }
 			set
 			{
-				// hoverPath holds the ImageResxUnchecked name. Clearing it here means the resource
+				// normalResourceName holds the ImageResxUnchecked name. Clearing it here means the resource
 				// name is dropped when a file name is set.
-				hoverPath = string.Empty;
+				normalResourceName = string.Empty;
 				normalPath = value;
 				// An empty name releases the current icon, if one was loaded, and stops.
 				if (value == null || value.Length == 0)
@@ -527,13 +527,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxUnchecked
 		{
-			get { return hoverPath; }
+			get { return normalResourceName; }
 			set
 			{
 				// normalPath holds the file name. Clearing it keeps only one source for the
 				// unchecked image. It also means GetUnChecked(string) then returns an empty path.
 				normalPath = string.Empty;
-				hoverPath = value;
+				normalResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetBaseIcon() != null)
@@ -550,10 +550,10 @@ namespace EvreRex.TransparentControls
 					{
 						// This throws for a name containing invalid path characters. The catch
 						// below reports that case along with decoding errors.
-						string ext = Path.GetExtension(hoverPath).ToLower();
+						string ext = Path.GetExtension(normalResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + hoverPath + "' is not a png.";
+							string msg = "The file '" + normalResourceName + "' is not a png.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
@@ -562,13 +562,13 @@ namespace EvreRex.TransparentControls
 							// so images must be embedded in the application assembly that assigns
 							// the property.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetBaseIcon(DrawableImage.FromResource(ourAssembly, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(ourAssembly, normalResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + hoverPath + "' is not a valid Bitmap image format or does not exist.";
+						string msg = "The file '" + normalResourceName + "' is not a valid Bitmap image format or does not exist.";
 						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
@@ -580,7 +580,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxUnchecked()
 		{
-			return hoverPath != null && !string.Empty.Equals(hoverPath);
+			return normalResourceName != null && !string.Empty.Equals(normalResourceName);
 		}
 		
 		/// <summary>
@@ -615,9 +615,9 @@ namespace EvreRex.TransparentControls
 			get { return focusedPath; }
 			set
 			{
-				// disabledPath holds the ImageResxUncheckedFocused name. Setting the file source
+				// focusedResourceName holds the ImageResxUncheckedFocused name. Setting the file source
 				// clears it.
-				disabledPath = string.Empty;
+				focusedResourceName = string.Empty;
 				focusedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -687,13 +687,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxUncheckedFocused
 		{
-			get { return disabledPath; }
+			get { return focusedResourceName; }
 			set
 			{
 				// focusedPath holds the ImageFileUncheckedFocused name. Setting the resource
 				// source clears it.
 				focusedPath = string.Empty;
-				disabledPath = value;
+				focusedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetFocusedIcon() != null)
@@ -708,10 +708,10 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(disabledPath).ToLower();
+						string ext = Path.GetExtension(focusedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + disabledPath + "' is not a png.";
+							string msg = "The file '" + focusedResourceName + "' is not a png.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
@@ -719,13 +719,13 @@ namespace EvreRex.TransparentControls
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetFocusedIcon(DrawableImage.FromResource(ourAssembly, disabledPath));
+							SetFocusedIcon(DrawableImage.FromResource(ourAssembly, focusedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + disabledPath + "' is not a valid Bitmap image format or does not exist.";
+						string msg = "The file '" + focusedResourceName + "' is not a valid Bitmap image format or does not exist.";
 						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
@@ -737,7 +737,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxUncheckedFocused()
 		{
-			return disabledPath != null && !string.Empty.Equals(disabledPath);
+			return focusedResourceName != null && !string.Empty.Equals(focusedResourceName);
 		}
 
 		public void LoadImageResxUncheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName)
@@ -766,9 +766,9 @@ namespace EvreRex.TransparentControls
 			get { return pressedPath; }
 			set
 			{
-				// alternatePath holds the ImageResxChecked name. Setting the file source clears
+				// pressedResourceName holds the ImageResxChecked name. Setting the file source clears
 				// it.
-				alternatePath = string.Empty;
+				pressedResourceName = string.Empty;
 				pressedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -840,13 +840,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxChecked
 		{
-			get { return alternatePath; }
+			get { return pressedResourceName; }
 			set
 			{
 				// pressedPath holds the ImageFileChecked name. Setting the resource source clears
 				// it, so GetChecked(string) falls back to the unchecked path.
 				pressedPath = string.Empty;
-				alternatePath = value;
+				pressedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetPressedIcon() != null)
@@ -861,10 +861,10 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(alternatePath).ToLower();
+						string ext = Path.GetExtension(pressedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + alternatePath + "' is not a png.";
+							string msg = "The file '" + pressedResourceName + "' is not a png.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
@@ -872,13 +872,13 @@ namespace EvreRex.TransparentControls
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetPressedIcon(DrawableImage.FromResource(ourAssembly, alternatePath));
+							SetPressedIcon(DrawableImage.FromResource(ourAssembly, pressedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + alternatePath + "' is not a valid Bitmap image format or does not exist.";
+						string msg = "The file '" + pressedResourceName + "' is not a valid Bitmap image format or does not exist.";
 						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
@@ -890,7 +890,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxChecked()
 		{
-			return alternatePath != null && !string.Empty.Equals(alternatePath);
+			return pressedResourceName != null && !string.Empty.Equals(pressedResourceName);
 		}
 		
 		public void LoadImageResxCheckedFromAssembly(Assembly anAssembly, string aResourceName)
@@ -917,9 +917,9 @@ namespace EvreRex.TransparentControls
 			get { return focusedPressedPath; }
 			set
 			{
-				// iconPathBackup holds the ImageResxCheckedFocused name. Setting the file source
+				// focusedPressedResourceName holds the ImageResxCheckedFocused name. Setting the file source
 				// clears it.
-				iconPathBackup = string.Empty;
+				focusedPressedResourceName = string.Empty;
 				focusedPressedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -991,12 +991,12 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxCheckedFocused
 		{
-			get { return iconPathBackup; }
+			get { return focusedPressedResourceName; }
 			set
 			{
 				// focusedPressedPath holds the file name. Setting the resource source clears it.
 				focusedPressedPath = string.Empty;
-				iconPathBackup = value;
+				focusedPressedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetFocusedPressedIcon() != null)
@@ -1011,10 +1011,10 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(iconPathBackup).ToLower();
+						string ext = Path.GetExtension(focusedPressedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + iconPathBackup + "' is not a png.";
+							string msg = "The file '" + focusedPressedResourceName + "' is not a png.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
@@ -1022,13 +1022,13 @@ namespace EvreRex.TransparentControls
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetFocusedPressedIcon(DrawableImage.FromResource(ourAssembly, iconPathBackup));
+							SetFocusedPressedIcon(DrawableImage.FromResource(ourAssembly, focusedPressedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + iconPathBackup + "' is not a valid Bitmap image format or does not exist.";
+						string msg = "The file '" + focusedPressedResourceName + "' is not a valid Bitmap image format or does not exist.";
 						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
@@ -1039,7 +1039,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxCheckedFocused()
 		{
-			return iconPathBackup != null && !string.Empty.Equals(iconPathBackup);
+			return focusedPressedResourceName != null && !string.Empty.Equals(focusedPressedResourceName);
 		}
 		
 		public void LoadImageResxCheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName)
@@ -1069,9 +1069,9 @@ namespace EvreRex.TransparentControls
 			get { return disabledPressedAltPath; }
 			set
 			{
-				// focusedAltPath holds the ImageResxCheckedDisabled name. Setting the file source
+				// disabledPressedResourceName holds the ImageResxCheckedDisabled name. Setting the file source
 				// clears it.
-				focusedAltPath = string.Empty;
+				disabledPressedResourceName = string.Empty;
 				disabledPressedAltPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -1143,13 +1143,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxCheckedDisabled
 		{
-			get { return focusedAltPath; }
+			get { return disabledPressedResourceName; }
 			set
 			{
 				// disabledPressedAltPath holds the file name. Setting the resource source clears
 				// it.
 				disabledPressedAltPath = string.Empty;
-				focusedAltPath = value;
+				disabledPressedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetAltIcon() != null)
@@ -1164,10 +1164,10 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(focusedAltPath).ToLower();
+						string ext = Path.GetExtension(disabledPressedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + focusedAltPath + "' is not a png.";
+							string msg = "The file '" + disabledPressedResourceName + "' is not a png.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
@@ -1175,13 +1175,13 @@ namespace EvreRex.TransparentControls
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetAltIcon(DrawableImage.FromResource(ourAssembly, focusedAltPath));
+							SetAltIcon(DrawableImage.FromResource(ourAssembly, disabledPressedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + focusedAltPath + "' is not a valid Bitmap image format or does not exist.";
+						string msg = "The file '" + disabledPressedResourceName + "' is not a valid Bitmap image format or does not exist.";
 						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
@@ -1192,7 +1192,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxCheckedDisabled()
 		{
-			return focusedAltPath != null && !string.Empty.Equals(focusedAltPath);
+			return disabledPressedResourceName != null && !string.Empty.Equals(disabledPressedResourceName);
 		}
 		
 		public void LoadImageResxCheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName)
@@ -1222,9 +1222,9 @@ namespace EvreRex.TransparentControls
 			get { return disabledPressedPath; }
 			set
 			{
-				// activeAltPath holds the ImageResxUncheckedDisabled name. Setting the file source
+				// disabledResourceName holds the ImageResxUncheckedDisabled name. Setting the file source
 				// clears it.
-				activeAltPath = string.Empty;
+				disabledResourceName = string.Empty;
 				disabledPressedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -1297,12 +1297,12 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxUncheckedDisabled
 		{
-			get { return activeAltPath; }
+			get { return disabledResourceName; }
 			set
 			{
 				// disabledPressedPath holds the file name. Setting the resource source clears it.
 				disabledPressedPath = string.Empty;
-				activeAltPath = value;
+				disabledResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetDisabledIcon() != null)
@@ -1317,10 +1317,10 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(activeAltPath).ToLower();
+						string ext = Path.GetExtension(disabledResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + activeAltPath + "' is not a png.";
+							string msg = "The file '" + disabledResourceName + "' is not a png.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
@@ -1328,13 +1328,13 @@ namespace EvreRex.TransparentControls
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetDisabledIcon(DrawableImage.FromResource(ourAssembly, activeAltPath));
+							SetDisabledIcon(DrawableImage.FromResource(ourAssembly, disabledResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + activeAltPath + "' is not a valid Bitmap image format or does not exist.";
+						string msg = "The file '" + disabledResourceName + "' is not a valid Bitmap image format or does not exist.";
 						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
@@ -1346,7 +1346,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxUncheckedDisabled()
 		{
-			return activeAltPath != null && !string.Empty.Equals(activeAltPath);
+			return disabledResourceName != null && !string.Empty.Equals(disabledResourceName);
 		}
 		
 		public void LoadImageResxUncheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName)

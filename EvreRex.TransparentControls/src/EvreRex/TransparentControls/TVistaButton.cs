@@ -637,7 +637,7 @@ namespace EvreRex.TransparentControls
 			get{return iconFileName;}
 			set
 			{
-				activePath = String.Empty;
+				iconResourceName = String.Empty;
 				iconFileName = value;
 
 				if (String.IsNullOrEmpty(value)) 
@@ -707,11 +707,11 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public virtual String ImageResxIcon
 		{
-			get{return activePath;}
+			get{return iconResourceName;}
 			set
 			{
 				iconFileName = String.Empty;
-				activePath = value;
+				iconResourceName = value;
 
 				if (String.IsNullOrEmpty(value)) 
 				{
@@ -724,26 +724,26 @@ namespace EvreRex.TransparentControls
 				}
 
 				if ((!IsDesignMode) &&
-					(activePath != null) &&
+					(iconResourceName != null) &&
 					(!WinCESettings.UsePngLibrary))
 				{
 					try
 					{
-						if (Path.GetExtension(activePath).ToLower() != ".png")
+						if (Path.GetExtension(iconResourceName).ToLower() != ".png")
 						{
-							string message = "Нужно указать файл формата png, а не " + activePath + "!";
+							string message = "Нужно указать файл формата png, а не " + iconResourceName + "!";
 							ErrorReporter.Report(new ArgumentException(message));
 						}
 						else
 						{
 							Assembly ass = Assembly.GetCallingAssembly();
-							SetOverlayIcon(DrawableImage.FromResource(ass, activePath));
+							SetOverlayIcon(DrawableImage.FromResource(ass, iconResourceName));
 							_imageIconSize = new Size(GetOverlayIcon().GetImage().Width, GetOverlayIcon().GetImage().Height);
 						}
 					}
 					catch (Exception)
 					{
-						string message = "Заданный файл " + activePath + " имеет не верный формат изображения, или не существует!";
+						string message = "Заданный файл " + iconResourceName + " имеет не верный формат изображения, или не существует!";
 						ErrorReporter.Report(new ArgumentException(message));
 					}
 				}
@@ -752,7 +752,7 @@ namespace EvreRex.TransparentControls
 
 		protected virtual Boolean ShouldSerializeImageResxIcon()
 		{
-			return ((activePath != null) && (!String.Empty.Equals(activePath)));
+			return ((iconResourceName != null) && (!String.Empty.Equals(iconResourceName)));
 		}
 
 
