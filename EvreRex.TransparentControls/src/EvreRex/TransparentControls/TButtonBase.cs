@@ -73,11 +73,11 @@ namespace EvreRex.TransparentControls
         #region Protected Auto-Properties
         internal DrawableImage baseIcon, pressedIcon, overlayIcon, disabledIcon, altIcon, focusedIcon, focusedPressedIcon;
         internal string normalPath = string.Empty, normalResourceName = string.Empty, pressedPath = string.Empty, pressedResourceName = string.Empty;
-        internal string iconFileName = string.Empty, iconResourceName = string.Empty, disabledPressedPath = string.Empty, disabledResourceName = string.Empty;
-        internal string disabledPressedAltPath = string.Empty, disabledPressedResourceName = string.Empty, focusedPath = string.Empty, focusedResourceName = string.Empty;
+        internal string iconFileName = string.Empty, iconResourceName = string.Empty, disabledPath = string.Empty, disabledResourceName = string.Empty;
+        internal string disabledPressedPath = string.Empty, disabledPressedResourceName = string.Empty, focusedPath = string.Empty, focusedResourceName = string.Empty;
         internal string focusedPressedPath = string.Empty, focusedPressedResourceName = string.Empty;
         internal Size normalSize, pressedSize, altSize;
-        internal Size disabledPressedSize, disabledSize;
+        internal Size disabledSize, disabledPressedSize;
         internal Size focusedSize, focusedPressedSize;
         internal bool isArmed;
         internal bool isHighlighted;
@@ -1078,8 +1078,7 @@ namespace EvreRex.TransparentControls
         /// <summary>
         /// Chooses the file for the current state by the same priority as SelectImage. An empty
         /// path means "not set" and falls back to normalPath and normalSize. The returned Size
-        /// always belongs to the returned path, except for the disabled alt path, which uses
-        /// disabledSize.
+        /// always belongs to the returned path.
         /// </summary>
         internal virtual string SelectImagePath(out Size Size)
         {
@@ -1139,19 +1138,19 @@ namespace EvreRex.TransparentControls
             }
             else
             {
-                // The disabled alt path is checked before the plain disabled pressed path, so it
-                // wins when both are set.
-                if (isArmed && isHighlighted && disabledPressedAltPath != string.Empty)
+                // The disabled pressed path is checked before the plain disabled path, so it wins
+                // when both are set.
+                if (isArmed && isHighlighted && disabledPressedPath != string.Empty)
                 {
-                    ImageToRenderInWinCE = disabledPressedAltPath;
-                    Size = disabledSize;
+                    ImageToRenderInWinCE = disabledPressedPath;
+                    Size = disabledPressedSize;
                 }
                 else
                 {
-                    if (isArmed && isHighlighted && disabledPressedPath != string.Empty)
+                    if (isArmed && isHighlighted && disabledPath != string.Empty)
                     {
-                        ImageToRenderInWinCE = disabledPressedPath;
-                        Size = disabledPressedSize;
+                        ImageToRenderInWinCE = disabledPath;
+                        Size = disabledSize;
                     }
                     else
                     {

@@ -905,16 +905,16 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return disabledPressedAltPath;
+				return disabledPressedPath;
 			}
 			set
 			{
 				// Setting this file clears the checked disabled resource name, which is stored in
 				// disabledPressedResourceName.
 				disabledPressedResourceName = string.Empty;
-				// The checked disabled file path lives in disabledPressedAltPath. Its image goes
+				// The checked disabled file path lives in disabledPressedPath. Its image goes
 				// into the alt icon slot.
-				disabledPressedAltPath = value;
+				disabledPressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -929,7 +929,7 @@ namespace EvreRex.TransparentControls
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
-				if( null != disabledPressedAltPath && this.IsDesignMode == false )
+				if( null != disabledPressedPath && this.IsDesignMode == false )
 				{
 					//Ovo nam treba kako bi se uletili u file sistem, tacno i odredjeno
 
@@ -973,9 +973,9 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						// The size is stored in disabledSize and paired with
-						// disabledPressedAltPath in SelectCheckedDisabledPath.
-						disabledSize = GetImageSize( fileLocation );
+						// The size is stored in disabledPressedSize and paired with
+						// disabledPressedPath in SelectCheckedDisabledPath.
+						disabledPressedSize = GetImageSize( fileLocation );
 					}
 				}
 			}
@@ -987,8 +987,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageFileCheckedDisabled()
 		{
-			if( null == disabledPressedAltPath  ||
-				string.Empty.Equals(disabledPressedAltPath ) )
+			if( null == disabledPressedPath  ||
+				string.Empty.Equals(disabledPressedPath ) )
 			{
 				return false;
 			}
@@ -1003,14 +1003,14 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return disabledPressedPath;
+				return disabledPath;
 			}
 			set
 			{
 				// Setting this file clears the unchecked disabled resource name, which is stored
 				// in disabledResourceName.
 				disabledResourceName = string.Empty;
-				disabledPressedPath = value;
+				disabledPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1025,7 +1025,7 @@ namespace EvreRex.TransparentControls
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
-				if( null != disabledPressedPath && this.IsDesignMode == false )
+				if( null != disabledPath && this.IsDesignMode == false )
 				{
 					//Ovo nam treba kako bi se uletili u file sistem, tacno i odredjeno
 
@@ -1061,16 +1061,16 @@ namespace EvreRex.TransparentControls
 						}
 						catch(Exception e)
 						{
-							String message = "Image file doesn't exist at: " + disabledPressedPath + " or it " +
+							String message = "Image file doesn't exist at: " + disabledPath + " or it " +
 								"isn't Portable Network Graphic file.";
 							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
 					{
-						// The size is paired with disabledPressedPath in
+						// The size is paired with disabledPath in
 						// SelectUncheckedDisabledPath.
-						disabledPressedSize = GetImageSize( fileLocation );
+						disabledSize = GetImageSize( fileLocation );
 					}
 				}
 			}
@@ -1082,8 +1082,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageFileUncheckedDisabled()
 		{
-			if( null == disabledPressedPath ||
-				string.Empty.Equals( disabledPressedPath ) )
+			if( null == disabledPath ||
+				string.Empty.Equals( disabledPath ) )
 			{
 				return false;
 			}
@@ -1473,7 +1473,7 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Clears the checked disabled file path so that only the resource source remains.
-				disabledPressedAltPath = string.Empty; // Prioritet nad path-om.
+				disabledPressedPath = string.Empty; // Prioritet nad path-om.
 				disabledPressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -1565,7 +1565,7 @@ namespace EvreRex.TransparentControls
 			{
 				// Clears the unchecked disabled file path so that only the resource source
 				// remains.
-				disabledPressedPath = string.Empty; // Prioritet nad path-om.
+				disabledPath = string.Empty; // Prioritet nad path-om.
 				disabledResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -2191,10 +2191,10 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		void SelectUncheckedDisabledPath(ref string image_to_draw, out System.Drawing.Size size)
 		{
-			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
+			if(disabledPath != null && disabledPath != string.Empty)
 			{
-				image_to_draw = disabledPressedPath;
-				size = disabledPressedSize;
+				image_to_draw = disabledPath;
+				size = disabledSize;
 				return;
 			}
 			else
@@ -2230,10 +2230,10 @@ namespace EvreRex.TransparentControls
 
 		void SelectCheckedDisabledPath(ref string image_to_draw, out System.Drawing.Size size)
 		{
-			if(disabledPressedAltPath != null && disabledPressedAltPath != string.Empty)
+			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
 			{
-				image_to_draw = disabledPressedAltPath;
-				size = disabledSize;
+				image_to_draw = disabledPressedPath;
+				size = disabledPressedSize;
 				return;
 			}
 			else

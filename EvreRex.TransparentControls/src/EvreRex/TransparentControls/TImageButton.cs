@@ -526,17 +526,17 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the disabled state. It is stored in
-        /// disabledPressedPath and clears disabledResourceName.
+        /// disabledPath and clears disabledResourceName.
         /// </summary>
         public virtual System.String ImageFileDisabled
         {
-            get { return disabledPressedPath; }
+            get { return disabledPath; }
             set
             {
-                if (disabledPressedPath != value)
+                if (disabledPath != value)
                 {
                     disabledResourceName = String.Empty;
-                    disabledPressedPath = value;
+                    disabledPath = value;
                     if (GetDisabledIcon() != null)
                     {
                         GetDisabledIcon().Dispose();
@@ -577,7 +577,7 @@ namespace EvreRex.TransparentControls
                         }
                         else
                         {
-                            disabledPressedSize = GetImageSize(wFullPath);
+                            disabledSize = GetImageSize(wFullPath);
                         }
 
                     }
@@ -586,7 +586,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageFileDisabled()
         {
-            return disabledPressedPath != null && !String.Empty.Equals(disabledPressedPath);
+            return disabledPath != null && !String.Empty.Equals(disabledPath);
         }
 
         /// <summary>
@@ -792,7 +792,7 @@ namespace EvreRex.TransparentControls
             get { return disabledResourceName; }
             set
             {
-                disabledPressedPath = String.Empty;
+                disabledPath = String.Empty;
                 disabledResourceName = value;
                 if (value == null || value.Length == 0)
                 {
@@ -1486,10 +1486,10 @@ namespace EvreRex.TransparentControls
         /// </summary>
         void Disabled(out String aFilePath,out System.Drawing.Size aSize)
         {
-            if (disabledPressedPath != null && disabledPressedPath.Length > 0)
+            if (disabledPath != null && disabledPath.Length > 0)
             {
-                aFilePath = this.disabledPressedPath;
-                aSize = disabledPressedSize;
+                aFilePath = this.disabledPath;
+                aSize = disabledSize;
                 return;
             }
             aFilePath = this.normalPath;

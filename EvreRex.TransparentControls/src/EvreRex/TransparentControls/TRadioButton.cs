@@ -1066,13 +1066,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageFileCheckedDisabled
 		{
-			get { return disabledPressedAltPath; }
+			get { return disabledPressedPath; }
 			set
 			{
 				// disabledPressedResourceName holds the ImageResxCheckedDisabled name. Setting the file source
 				// clears it.
 				disabledPressedResourceName = string.Empty;
-				disabledPressedAltPath = value;
+				disabledPressedPath = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetAltIcon() != null)
@@ -1083,7 +1083,7 @@ namespace EvreRex.TransparentControls
 					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
-                if (disabledPressedAltPath != null && IsDesignMode == false)
+                if (disabledPressedPath != null && IsDesignMode == false)
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
@@ -1113,15 +1113,15 @@ namespace EvreRex.TransparentControls
 						}
 						catch (Exception)
 						{
-							string msg = "The file '" + disabledPressedAltPath + "' is not a valid Bitmap image format or does not exist.";
+							string msg = "The file '" + disabledPressedPath + "' is not a valid Bitmap image format or does not exist.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
 					{
-						// With the PNG library, the checked-disabled size goes into disabledSize.
+						// With the PNG library, the checked-disabled size goes into disabledPressedSize.
 						// GetDisabledChecked(string) reads it back from there.
-						disabledSize = TButtonBase.GetImageSize(fullpathname);
+						disabledPressedSize = TButtonBase.GetImageSize(fullpathname);
 					}
 				}
 			}
@@ -1131,7 +1131,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageFileCheckedDisabled()
 		{
-			return disabledPressedAltPath != null && !string.Empty.Equals(disabledPressedAltPath);
+			return disabledPressedPath != null && !string.Empty.Equals(disabledPressedPath);
 		}
 
 		/// <summary>
@@ -1146,9 +1146,9 @@ namespace EvreRex.TransparentControls
 			get { return disabledPressedResourceName; }
 			set
 			{
-				// disabledPressedAltPath holds the file name. Setting the resource source clears
+				// disabledPressedPath holds the file name. Setting the resource source clears
 				// it.
-				disabledPressedAltPath = string.Empty;
+				disabledPressedPath = string.Empty;
 				disabledPressedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
@@ -1219,13 +1219,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageFileUncheckedDisabled
 		{
-			get { return disabledPressedPath; }
+			get { return disabledPath; }
 			set
 			{
 				// disabledResourceName holds the ImageResxUncheckedDisabled name. Setting the file source
 				// clears it.
 				disabledResourceName = string.Empty;
-				disabledPressedPath = value;
+				disabledPath = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetDisabledIcon() != null)
@@ -1236,7 +1236,7 @@ namespace EvreRex.TransparentControls
 					return;
 				}
                 //required during serialization, no designmode control there.  A design mode listener would be better.
-                if (disabledPressedPath != null && IsDesignMode == false)
+                if (disabledPath != null && IsDesignMode == false)
                 {
 					// Same path rule as ImageFileUnchecked: the name is relative to the executing
 					// assembly's directory.
@@ -1266,15 +1266,15 @@ namespace EvreRex.TransparentControls
 						}
 						catch (Exception)
 						{
-							string msg = "The file '" + disabledPressedPath + "' is not a valid Bitmap image format or does not exist.";
+							string msg = "The file '" + disabledPath + "' is not a valid Bitmap image format or does not exist.";
 							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
 					{
-						// With the PNG library, only disabledPressedSize is recorded for the
+						// With the PNG library, only disabledSize is recorded for the
 						// unchecked-disabled path.
-						disabledPressedSize = TButtonBase.GetImageSize(fullpathname);
+						disabledSize = TButtonBase.GetImageSize(fullpathname);
 					}
 				}
 			}
@@ -1285,7 +1285,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageFileUncheckedDisabled()
 		{
-			return disabledPressedPath != null && !string.Empty.Equals(disabledPressedPath);
+			return disabledPath != null && !string.Empty.Equals(disabledPath);
 		}
 
 		/// <summary>
@@ -1300,8 +1300,8 @@ namespace EvreRex.TransparentControls
 			get { return disabledResourceName; }
 			set
 			{
-				// disabledPressedPath holds the file name. Setting the resource source clears it.
-				disabledPressedPath = string.Empty;
+				// disabledPath holds the file name. Setting the resource source clears it.
+				disabledPath = string.Empty;
 				disabledResourceName = value;
 				if (value == null || value.Length == 0)
 				{
@@ -1927,10 +1927,10 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		private void GetDisabledUnchecked(ref string currentimage, out Size currentimagerectsize)
 		{
-			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
+			if(disabledPath != null && disabledPath != string.Empty)
 			{
-				currentimage =  disabledPressedPath;
-				currentimagerectsize = disabledPressedSize;
+				currentimage =  disabledPath;
+				currentimagerectsize = disabledSize;
 			}
 			// else fall trough
 			else
@@ -1941,12 +1941,12 @@ namespace EvreRex.TransparentControls
 		
 		private void GetDisabledChecked(ref string currentimage, out Size currentimagerectsize)
 		{
-			if(disabledPressedAltPath != null && disabledPressedAltPath != string.Empty)
+			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
 			{
-				currentimage =  disabledPressedAltPath;
-				// The checked-disabled path pairs with disabledSize, the size that
+				currentimage =  disabledPressedPath;
+				// The checked-disabled path pairs with disabledPressedSize, the size that
 				// ImageFileCheckedDisabled records.
-				currentimagerectsize = disabledSize;
+				currentimagerectsize = disabledPressedSize;
 			}
 			// else fall trough
 			else
