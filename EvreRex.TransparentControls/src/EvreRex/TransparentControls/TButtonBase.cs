@@ -68,7 +68,7 @@ namespace EvreRex.TransparentControls
         #endregion
         #region Protected Fields
         private Bitmap cachedImage;
-        internal Bitmap normalImage, pressedImage, pressedFallbackImage, focusedImage, focusedFallbackImage, disabledImage, disabledFallbackImage;
+        internal Bitmap normalImage, pressedImage, pressedFallbackImage, iconImage, iconFallbackImage, disabledImage, disabledFallbackImage;
         #endregion
         #region Protected Auto-Properties
         internal DrawableImage baseIcon, pressedIcon, overlayIcon, disabledIcon, altIcon, focusedIcon, focusedPressedIcon;
@@ -107,16 +107,16 @@ namespace EvreRex.TransparentControls
             cachedImage = value;
         }
         /// <summary>
-        /// The fallback is used only when focusedImage is null. This is the bitmap DrawIconDesktop
+        /// The fallback is used only when iconImage is null. This is the bitmap DrawIconDesktop
         /// places at iconOffset.
         /// </summary>
-        internal virtual Bitmap GetFocusedImage()
+        internal virtual Bitmap GetIconImage()
         {
-            if (focusedImage == null)
+            if (iconImage == null)
             {
-                return focusedFallbackImage;
+                return iconFallbackImage;
             }
-            return focusedImage;
+            return iconImage;
         }
         /// <summary>
         /// Disabled beats pressed, and pressed needs both isArmed and isHighlighted. Each state
@@ -688,15 +688,15 @@ namespace EvreRex.TransparentControls
                 pressedFallbackImage.Dispose();
                 pressedFallbackImage = null;
             }
-            if (focusedImage != null)
+            if (iconImage != null)
             {
-                focusedImage.Dispose();
-                focusedImage = null;
+                iconImage.Dispose();
+                iconImage = null;
             }
-            if (focusedFallbackImage != null)
+            if (iconFallbackImage != null)
             {
-                focusedFallbackImage.Dispose();
-                focusedFallbackImage = null;
+                iconFallbackImage.Dispose();
+                iconFallbackImage = null;
             }
             if (disabledImage != null)
             {
@@ -1276,13 +1276,13 @@ namespace EvreRex.TransparentControls
 
         protected virtual void DrawIconDesktop(Graphics gr, Point aLocation)
         {
-            if (GetFocusedImage() != null)
+            if (GetIconImage() != null)
             {
                 int lIconPositionX = aLocation.X + (int)(iconOffset.X * scaleFactor.Width);
                 int lIconPositionY = aLocation.Y + (int)(iconOffset.Y * scaleFactor.Height);
-                Rectangle lSrcRect = new Rectangle(0, 0, GetFocusedImage().Width, GetFocusedImage().Height);
+                Rectangle lSrcRect = new Rectangle(0, 0, GetIconImage().Width, GetIconImage().Height);
                 Rectangle lDestRect = new Rectangle(lIconPositionX, lIconPositionY, lSrcRect.Width, lSrcRect.Height);
-                gr.DrawImage(GetFocusedImage(), lDestRect, lSrcRect, GraphicsUnit.Pixel);
+                gr.DrawImage(GetIconImage(), lDestRect, lSrcRect, GraphicsUnit.Pixel);
             }
         }
         /// <summary>

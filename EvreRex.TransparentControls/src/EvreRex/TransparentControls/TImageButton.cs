@@ -1030,7 +1030,7 @@ namespace EvreRex.TransparentControls
 
         public virtual System.Drawing.Bitmap ImageDesignerIcon
         {
-            get { return focusedFallbackImage; }
+            get { return iconFallbackImage; }
             set
             {
                 if (value != null)
@@ -1043,15 +1043,15 @@ namespace EvreRex.TransparentControls
         }
         public virtual System.Drawing.Bitmap ImageDesignerOnlyIcon
         {
-            get { return focusedFallbackImage; }
+            get { return iconFallbackImage; }
             set
             {
-                if (focusedFallbackImage != null && focusedFallbackImage != value)
+                if (iconFallbackImage != null && iconFallbackImage != value)
                 {
-                    focusedFallbackImage.Dispose();
-                    focusedFallbackImage = null;
+                    iconFallbackImage.Dispose();
+                    iconFallbackImage = null;
                 }
-                focusedFallbackImage = value;
+                iconFallbackImage = value;
                 if (!IsDesignMode)
                     return;
                 Invalidate();
@@ -1059,7 +1059,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageDesignerOnlyIcon()
         {
-            return focusedFallbackImage != null;
+            return iconFallbackImage != null;
         }
 
 		internal virtual Bitmap GetDesignerDisabled()

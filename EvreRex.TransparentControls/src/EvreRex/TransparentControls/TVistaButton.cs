@@ -811,7 +811,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public virtual Bitmap ImageDesignerIcon
 		{
-			get { return focusedFallbackImage; }
+			get { return iconFallbackImage; }
 			set 
 			{
 				if (value != null) 
@@ -831,15 +831,15 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public virtual Bitmap ImageDesignerOnlyIcon
 		{
-			get { return focusedFallbackImage; }
+			get { return iconFallbackImage; }
 			set
 			{
-				if (focusedFallbackImage != null && focusedFallbackImage != value)
+				if (iconFallbackImage != null && iconFallbackImage != value)
 				{
-					focusedFallbackImage.Dispose();
-					focusedFallbackImage = null;
+					iconFallbackImage.Dispose();
+					iconFallbackImage = null;
 				}
-				focusedFallbackImage = value;
+				iconFallbackImage = value;
 
 				// This (if) is here to force re-drawing when VS sets an icon, 
 				// otherwise it wouldn't be displayed until user forces re-draw
@@ -850,7 +850,7 @@ namespace EvreRex.TransparentControls
 
 		protected virtual Boolean ShouldSerializeImageDesignerOnlyIcon()
 		{
-			return (focusedFallbackImage != null);
+			return (iconFallbackImage != null);
 		}
 
 		/// <summary>
