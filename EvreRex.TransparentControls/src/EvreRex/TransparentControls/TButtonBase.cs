@@ -81,7 +81,7 @@ namespace EvreRex.TransparentControls
         internal Size focusedSize, focusedPressedSize;
         internal bool isArmed;
         internal bool isHighlighted;
-        internal bool isLocked;
+        internal bool preventFocus;
         internal WrapperMode wrapMode;
         internal bool isReady = true;
         internal StringFormat stringFormat;

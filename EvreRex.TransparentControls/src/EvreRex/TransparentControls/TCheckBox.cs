@@ -272,17 +272,17 @@ namespace EvreRex.TransparentControls
 
 		/// <summary>
 		/// When true, tapping toggles the state without moving focus to this control. The value is
-		/// stored in isLocked.
+		/// stored in preventFocus.
 		/// </summary>
 		public bool PreventFocus
 		{
 			get
 			{
-				return isLocked;
+				return preventFocus;
 			}
 			set
 			{
-				isLocked = value;
+				preventFocus = value;
 			}
 		}
 

@@ -54,12 +54,12 @@ namespace EvreRex.TransparentControls
         #region properties
 
         /// <summary>
-        /// Stored in isLocked. When true, a press does not move focus to the button.
+        /// Stored in preventFocus. When true, a press does not move focus to the button.
         /// </summary>
         public Boolean PreventFocus
         {
-            get { return isLocked; }
-            set { isLocked = value; }
+            get { return preventFocus; }
+            set { preventFocus = value; }
         }
 
         public WrapperMode WrapperMode

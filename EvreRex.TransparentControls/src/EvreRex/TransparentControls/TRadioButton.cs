@@ -233,8 +233,8 @@ namespace EvreRex.TransparentControls
         {
             // When true, OnMouseDown and OnMouseDownSimulate skip Focus(). The button still
             // becomes checked, but it keeps the unfocused image set.
-            get { return isLocked; }
-            set { isLocked = value; }
+            get { return preventFocus; }
+            set { preventFocus = value; }
         }
 		
         /// <include file='doc.xml' path='Types/ExButton/Property[@name="WrapperMode"]' />

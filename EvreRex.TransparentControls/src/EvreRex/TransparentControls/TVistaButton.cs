@@ -114,8 +114,8 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public Boolean PreventFocus
 		{
-			get{return isLocked;}
-			set{isLocked = value;}
+			get{return preventFocus;}
+			set{preventFocus = value;}
 		}
 
 		#endregion
