@@ -891,7 +891,7 @@ namespace EvreRex.TransparentControls
             }
             DrawParentBackground(gr, aLocation);
 
-            DrawableImage ml = null;
+            DrawableImage lImage = null;
             Bitmap lBmp = null;
             // Either the native PNG library draws a file chosen by SelectImagePath, or managed
             // drawing uses the DrawableImage or Bitmap chosen by SelectImage. The two paths use
@@ -946,10 +946,10 @@ namespace EvreRex.TransparentControls
             }
             else
             {
-                ml = null;
+                lImage = null;
                 lBmp = null;
-                SelectImage(ref ml, ref lBmp);
-                if (ml != null)
+                SelectImage(ref lImage, ref lBmp);
+                if (lImage != null)
                 {
                     int width, height;
                     // When stretched, the image covers the control's full size. Otherwise its own
@@ -961,14 +961,14 @@ namespace EvreRex.TransparentControls
                     }
                     else
                     {
-                        width = (int)(ml.GetSize().Width * scaleFactor.Width);
-                        height = (int)(ml.GetSize().Height * scaleFactor.Height);
+                        width = (int)(lImage.GetSize().Width * scaleFactor.Width);
+                        height = (int)(lImage.GetSize().Height * scaleFactor.Height);
                     }
 
                     Rectangle lDestRectangle = GetAlignedRect(aLocation,
                         width,
                         height);
-                    ml.Draw(gr, lDestRectangle);
+                    lImage.Draw(gr, lDestRectangle);
                 }
                 else if (lBmp != null)
                 {
@@ -1464,8 +1464,8 @@ namespace EvreRex.TransparentControls
             // When the parent offers an offscreen image, the pixels under this control are copied
             // from it. This gives the look of transparency, which the platform does not do
             // natively for child controls.
-            IControlBackground ib = Parent as IControlBackground;
-            if (ib == null || ib.OffscreenImage == null)
+            IControlBackground parentBackground = Parent as IControlBackground;
+            if (parentBackground == null || parentBackground.OffscreenImage == null)
             {
                 // Without a parent offscreen image, a Transparent button falls back to the
                 // parent's solid colour. With no parent at all, the control's own BackColor is
@@ -1488,7 +1488,7 @@ namespace EvreRex.TransparentControls
             {
                 // Bounds is in parent coordinates, so it selects the matching area of the parent's
                 // image. That area is then drawn at aLocation on the target surface.
-                gr.DrawImage(ib.OffscreenImage,
+                gr.DrawImage(parentBackground.OffscreenImage,
                     aLocation.X,
                     aLocation.Y,
                     lRectangle,
@@ -1539,14 +1539,14 @@ namespace EvreRex.TransparentControls
         /// cleared. Nothing is loaded in the designer, and failures are reported with err instead
         /// of thrown.
         /// </summary>
-        internal static void LoadIconLayer(ref DrawableImage cxRef, Assembly resource, string pngName, string err)
+        internal static void LoadIconLayer(ref DrawableImage layer, Assembly assembly, string pngName, string err)
         {
-            if (cxRef != null)
+            if (layer != null)
             {
-                cxRef.Dispose();
-                cxRef = null;
+                layer.Dispose();
+                layer = null;
             }
-            if (resource == null || pngName == null || pngName.Length == 0)
+            if (assembly == null || pngName == null || pngName.Length == 0)
             {
                 return;
             }
@@ -1554,7 +1554,7 @@ namespace EvreRex.TransparentControls
             {
                 try
                 {
-                    cxRef = DrawableImage.FromResource(resource, pngName);
+                    layer = DrawableImage.FromResource(assembly, pngName);
                 }
                 catch (Exception)
                 {
