@@ -23,7 +23,7 @@ namespace EvreRex.TransparentControls
 		private Bitmap _btnPressedStateImage;
 		private Bitmap _btnDisabledStateImage;
 		private Bitmap _btnFocusedStateImage;
-		private BackgroundPainter _gp;
+		private BackgroundPainter _painter;
 		private bool _isFocused;
 		private Size _imageIconSize;
 
@@ -53,7 +53,7 @@ namespace EvreRex.TransparentControls
 			TextAlignHorizontal = StringAlignment.Center;
 			Text = AssemblyHelper.NameOf(this);
 
-			_gp = new BackgroundPainter();
+			_painter = new BackgroundPainter();
 			_CreateDefaultColors();
 		}
 
@@ -204,8 +204,8 @@ namespace EvreRex.TransparentControls
 
 					if (!String.Empty.Equals(soundResourceName))
 					{
-						Assembly ass = Assembly.GetCallingAssembly();
-						String fullFilename = DrawableImage.GetResourceName(ass, soundResourceName);
+						Assembly assembly = Assembly.GetCallingAssembly();
+						String fullFilename = DrawableImage.GetResourceName(assembly, soundResourceName);
 						soundStream = Assembly.GetCallingAssembly().GetManifestResourceStream(fullFilename);
 					}
 				}
@@ -736,8 +736,8 @@ namespace EvreRex.TransparentControls
 						}
 						else
 						{
-							Assembly ass = Assembly.GetCallingAssembly();
-							SetOverlayIcon(DrawableImage.FromResource(ass, iconResourceName));
+							Assembly assembly = Assembly.GetCallingAssembly();
+							SetOverlayIcon(DrawableImage.FromResource(assembly, iconResourceName));
 							_imageIconSize = new Size(GetOverlayIcon().GetImage().Width, GetOverlayIcon().GetImage().Height);
 						}
 					}
@@ -1101,8 +1101,8 @@ namespace EvreRex.TransparentControls
 			// released only on disposal and never from the finalizer.
 			if (aDisposing)  // if I'm Being Called from Dispose, then release the managed and unmanaged resources
 			{
-				if (_gp != null)
-					_gp.Dispose();
+				if (_painter != null)
+					_painter.Dispose();
 
 				// Unsubscribing assumes all four gradients are non-null, as the constructor sets
 				// them, unless a setter has replaced one with null.
@@ -1350,9 +1350,9 @@ namespace EvreRex.TransparentControls
 		{
 			if (System.Environment.OSVersion.Platform == PlatformID.WinCE)
 			{
-				_gp.SetDrawMode(PaintMode.OnPaintEvent);
+				_painter.SetDrawMode(PaintMode.OnPaintEvent);
 			}
-			_gp.DrawButton4Bound(graph, rect, _radius, gradientColor, borderColor, _borderWidth);
+			_painter.DrawButton4Bound(graph, rect, _radius, gradientColor, borderColor, _borderWidth);
 		}
 		#endregion
 	}///End of class TVistaButton
