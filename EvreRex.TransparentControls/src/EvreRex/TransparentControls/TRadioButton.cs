@@ -289,9 +289,8 @@ namespace EvreRex.TransparentControls
 						// this library. Sound files must be embedded in the application assembly
 						// that sets the property.
 						Assembly anAssembly = Assembly.GetCallingAssembly();
-						string soundResx1 = DrawableImage.GetResourceName(anAssembly, soundResourceName);
-						Stream imageStream = Assembly.GetCallingAssembly().GetManifestResourceStream(soundResx1);
-						soundStream = imageStream;
+						string resourceName = DrawableImage.GetResourceName(anAssembly, soundResourceName);
+						soundStream = Assembly.GetCallingAssembly().GetManifestResourceStream(resourceName);
 					}
 				}
 			}
@@ -1725,13 +1724,13 @@ namespace EvreRex.TransparentControls
 				// actually changes raises its own CheckStateChanged.
 				for(int i= 0; i< Parent.Controls.Count; i++){
 					if(Parent.Controls[i] is TRadioButton){
-						TRadioButton rb1 = Parent.Controls[i] as TRadioButton;
+						TRadioButton radio = Parent.Controls[i] as TRadioButton;
 						// Compared by reference, so another instance in an equal state is still
 						// treated as a sibling and cleared.
-						if(object.ReferenceEquals(this, rb1)){
+						if(object.ReferenceEquals(this, radio)){
 						 		Checked = true;
 						}else{
-							rb1.Checked = false;
+							radio.Checked = false;
 						}
 					}
 				}
@@ -2058,11 +2057,11 @@ namespace EvreRex.TransparentControls
 		/// Loads an embedded resource image into a static image cache.
 		/// </summary>
 		/// <returns>True for success</returns>
-		private static bool SetStaticResx(ref DrawableImage aCgResource, ref string fileName, string resourceName)
+		private static bool SetStaticResx(ref DrawableImage aStaticSurface, ref string aStaticResx, string aNewStaticResx)
 		{
     		// Returns false as reported by the helper. The Resx setters that call this ignore the
     		// result.
-    		return TImageButton.SetStaticImageFromAssembly(StaticAssemblyForResources, ref aCgResource, ref fileName, resourceName);
+    		return TImageButton.SetStaticImageFromAssembly(StaticAssemblyForResources, ref aStaticSurface, ref aStaticResx, aNewStaticResx);
 		}
     }
 }
