@@ -78,7 +78,7 @@ namespace EvreRex.TransparentControls
 
 		}
 
-		void Draw_LikeWin32(Graphics graphics, Rectangle localDrawingRect, InkColor gc, Color borderColor, float borderWidth)
+		void Draw_LikeWin32(Graphics graphics, Rectangle localDrawingRect, InkColor ink, Color borderColor, float borderWidth)
 		{
 
 			if (_bmBack == null)
@@ -92,7 +92,7 @@ namespace EvreRex.TransparentControls
 
 					_DrawParentIntoNormalCanvas(gr, new Point(0, 0));
 
-					DrawBackground(gr, borderRect, gc, borderColor, borderWidth);
+					DrawBackground(gr, borderRect, ink, borderColor, borderWidth);
 
 
 				}
@@ -116,27 +116,27 @@ namespace EvreRex.TransparentControls
 
 		}
 
-		private void DrawOnClientForCEVista(Graphics graphics, Rectangle localDrawingRect, InkColor gc, Color borderColor, float borderWidth)
+		private void DrawOnClientForCEVista(Graphics graphics, Rectangle localDrawingRect, InkColor ink, Color borderColor, float borderWidth)
 		{
 			
 
-			DrawOnClientForCEVista(localDrawingRect, gc, borderColor, borderWidth);
+			DrawOnClientForCEVista(localDrawingRect, ink, borderColor, borderWidth);
 
 			graphics.DrawImage(_bmBack, localDrawingRect.X, localDrawingRect.Y);
 
 		}
 
 		/// <summary>
-		/// Builds the cache in two passes: bm0 holds the opaque look, then _bmBack gets bm0 either
-		/// copied directly or blended over the parent image at the current opacity.
+		/// Builds the cache in two passes: opaqueBitmap holds the opaque look, then _bmBack gets
+		/// opaqueBitmap either copied directly or blended over the parent image at the current opacity.
 		/// </summary>
-		void DrawOnClientForCEVista(Rectangle localDrawingRect, InkColor gc, Color borderColor, float borderWidth)
+		void DrawOnClientForCEVista(Rectangle localDrawingRect, InkColor ink, Color borderColor, float borderWidth)
 		{
 			if (_bmBack == null)
 			{
-				Bitmap bm0 = new Bitmap(localDrawingRect.Width, localDrawingRect.Height);
+				Bitmap opaqueBitmap = new Bitmap(localDrawingRect.Width, localDrawingRect.Height);
 
-				using (Graphics gr = Graphics.FromImage(bm0))
+				using (Graphics gr = Graphics.FromImage(opaqueBitmap))
 				{
 
 					// One pixel less than the size so a border drawn on the right and bottom edges
@@ -145,7 +145,7 @@ namespace EvreRex.TransparentControls
 
 					_DrawParentIntoNormalCanvas(gr, new Point(0, 0));
 
-					DrawBackground(gr, borderRect, gc, borderColor, borderWidth);
+					DrawBackground(gr, borderRect, ink, borderColor, borderWidth);
 
 				}
 
@@ -154,20 +154,20 @@ namespace EvreRex.TransparentControls
 				using (Graphics gr = Graphics.FromImage(_bmBack))
 				{
 					if (_opacity >= 250)
-						gr.DrawImage(bm0, 0, 0);
+						gr.DrawImage(opaqueBitmap, 0, 0);
 
 					else
 					{
 						_DrawParentIntoNormalCanvas(gr, new Point(0, 0));
-						ImageDrawer.DrawImageTransparent(gr, bm0, _opacity, 0, 0);
+						ImageDrawer.DrawImageTransparent(gr, opaqueBitmap, _opacity, 0, 0);
 					}
 				}
 
 
-				if (bm0 != null)
+				if (opaqueBitmap != null)
 				{
-					bm0.Dispose();
-					bm0 = null;
+					opaqueBitmap.Dispose();
+					opaqueBitmap = null;
 				}
 
 			}
@@ -190,19 +190,17 @@ namespace EvreRex.TransparentControls
 				return;
 			}
 
-			Rectangle sourceRect = this.Bounds;
-
-			gfx.DrawImage(parentBackground.OffscreenImage, origin.X, origin.Y, sourceRect, GraphicsUnit.Pixel);
+			gfx.DrawImage(parentBackground.OffscreenImage, origin.X, origin.Y, this.Bounds, GraphicsUnit.Pixel);
 		}
 
-		private void DrawBackground(Graphics graphics, Rectangle borderRect, InkColor gc, Color borderColor, float borderWidth)
+		private void DrawBackground(Graphics graphics, Rectangle borderRect, InkColor ink, Color borderColor, float borderWidth)
 		{
 			if (System.Environment.OSVersion.Platform == PlatformID.WinCE)
 			{
 				_painter.SetPaintMode(PaintMode.WindowsCE);
 			}
 
-			_painter.DrawBackgroundArea(graphics, borderRect, _radius, gc, borderColor, borderWidth);
+			_painter.DrawBackgroundArea(graphics, borderRect, _radius, ink, borderColor, borderWidth);
 		}
 
 
@@ -223,7 +221,7 @@ namespace EvreRex.TransparentControls
 
 		}
 
-		private GraphicsChangedEventHandler _gChanged;
+		private GraphicsChangedEventHandler _graphicsChanged;
 
 		/// <summary>
 		/// The parent whose property changes the panel follows.
@@ -273,17 +271,17 @@ namespace EvreRex.TransparentControls
 		public event GraphicsChangedEventHandler GraphicsChanged
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			add { _gChanged += value; }
+			add { _graphicsChanged += value; }
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			remove { _gChanged -= value; }
+			remove { _graphicsChanged -= value; }
 		}
 
 		protected virtual void OnGraphicsChanged(EventArgs e)
 		{
 
-			if (_gChanged != null)
+			if (_graphicsChanged != null)
 			{
-				_gChanged.Invoke(this, e);
+				_graphicsChanged.Invoke(this, e);
 			}
 		}
 
