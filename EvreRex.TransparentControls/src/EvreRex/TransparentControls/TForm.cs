@@ -188,7 +188,7 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Source rectangle of the background image.
 		/// </summary>
-		private Rectangle backgroundThis;
+		private Rectangle backgroundSource;
 
 		public Bitmap BackgroundImage
 		{
@@ -221,7 +221,7 @@ namespace EvreRex.TransparentControls
 		{
 			if (this.backgroundImage != null)
 			{
-				this.backgroundThis = new Rectangle(0, 0, this.backgroundImage.Width, this.backgroundImage.Height);
+				this.backgroundSource = new Rectangle(0, 0, this.backgroundImage.Width, this.backgroundImage.Height);
 			}
 
 			this.Clear();
@@ -849,7 +849,7 @@ namespace EvreRex.TransparentControls
 					e.DrawImage(
 						this.backgroundImage,
 						this.originalBounds,
-						this.backgroundThis,
+						this.backgroundSource,
 						GraphicsUnit.Pixel);
 				}
 				else
@@ -858,8 +858,8 @@ namespace EvreRex.TransparentControls
 					// form.
 					e.DrawImage(
 						this.backgroundImage,
-						this.backgroundThis,
-						this.backgroundThis,
+						this.backgroundSource,
+						this.backgroundSource,
 						GraphicsUnit.Pixel);
 				}
 			}

@@ -62,7 +62,7 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Source rectangle of the background image.
 		/// </summary>
-		private Rectangle backgroundThis;
+		private Rectangle backgroundSource;
 
 		public Bitmap BackgroundImage
 		{
@@ -89,7 +89,7 @@ namespace EvreRex.TransparentControls
 			{
 				// A null image keeps the old rectangle, but painting checks the image first, so it
 				// is never used.
-				this.backgroundThis = new Rectangle(0, 0, this.backgroundImage.Width, this.backgroundImage.Height);
+				this.backgroundSource = new Rectangle(0, 0, this.backgroundImage.Width, this.backgroundImage.Height);
 			}
 
 			base.Invalidate();
@@ -131,8 +131,8 @@ namespace EvreRex.TransparentControls
 				// Draw the background image.
 				e.DrawImage(
 					this.backgroundImage,
-					this.backgroundThis,
-					this.backgroundThis,
+					this.backgroundSource,
+					this.backgroundSource,
 					GraphicsUnit.Pixel);
 			}
 		}
