@@ -1414,27 +1414,27 @@ namespace EvreRex.TransparentControls
         /// which image shows when states overlap, for example a focused button that is also pressed
         /// shows the pressed image only because pressed is tested first.
         /// </summary>
-        internal override void SelectImage(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        internal override void SelectImage(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             //Si disabled
             if (Enabled == false)
             {
-                CopySurfaceDisabled(ref cxSurface,ref bGdiSurface);
+                CopySurfaceDisabled(ref surface,ref bGdiSurface);
                 return;
             }
             //if mouse is down
             if (isArmed && isHighlighted)
             {
-                CopySurfacePressed(ref cxSurface, ref bGdiSurface);
+                CopySurfacePressed(ref surface, ref bGdiSurface);
                 return;
             }
             //sinon
             if (Focused)
             {
-                CopySurfaceFocused(ref cxSurface,ref bGdiSurface);
+                CopySurfaceFocused(ref surface,ref bGdiSurface);
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         internal override string SelectImagePath(out System.Drawing.Size aSize)
@@ -1462,11 +1462,11 @@ namespace EvreRex.TransparentControls
             return wResult;
         }
 
-        void CopySurfaceDisabled(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfaceDisabled(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (disabledIcon != null)
             {
-                cxSurface = disabledIcon;
+                surface = disabledIcon;
                 // The GDI bitmap for the disabled state is always disabledImage, even when the
                 // surface comes from the shared static image.
                 bGdiSurface = disabledImage;
@@ -1474,11 +1474,11 @@ namespace EvreRex.TransparentControls
             }
             if (staticImageDisabled != null)
             {
-                cxSurface = staticImageDisabled;
+                surface = staticImageDisabled;
                 bGdiSurface = disabledImage;
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         /// <summary>
@@ -1496,11 +1496,11 @@ namespace EvreRex.TransparentControls
             aSize = normalSize;
         }
 
-        void CopySurfaceFocused(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfaceFocused(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (focusedIcon != null)
             {
-                cxSurface = focusedIcon;
+                surface = focusedIcon;
                 // The focused state reuses the normal designer bitmap because there is no separate
                 // focused bitmap.
                 bGdiSurface = normalImage;
@@ -1508,11 +1508,11 @@ namespace EvreRex.TransparentControls
             }
             if (staticImageFocused != null)
             {
-                cxSurface = staticImageFocused;
+                surface = staticImageFocused;
                 bGdiSurface = normalImage;
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         void GetFocusedPath(out String aFilePath, out System.Drawing.Size aSize)
@@ -1527,21 +1527,21 @@ namespace EvreRex.TransparentControls
             aSize = normalSize;
         }
 
-        void CopySurfacePressed(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfacePressed(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (pressedIcon != null)
             {
-                cxSurface = pressedIcon;
+                surface = pressedIcon;
                 bGdiSurface = pressedImage;
                 return;
             }
             if (staticImagePressed != null)
             {
-                cxSurface = staticImagePressed;
+                surface = staticImagePressed;
                 bGdiSurface = pressedImage;
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         void GetPressedPath(out String aFilePath, out System.Drawing.Size aSize)
@@ -1556,17 +1556,17 @@ namespace EvreRex.TransparentControls
             aSize = normalSize;
         }
 
-        void CopySurfaceNormal(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfaceNormal(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (baseIcon != null)
             {
-                cxSurface = baseIcon;
+                surface = baseIcon;
                 bGdiSurface = normalImage;
                 return;
             }
             // Falls back to the shared normal image, which may be null, in which case there is
             // nothing to draw.
-            cxSurface = staticImageNormal;
+            surface = staticImageNormal;
             bGdiSurface = normalImage;
         }
 
