@@ -401,7 +401,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Width / (aDuration / tick));
+						move = (this.Width / (aDuration / tick));
 						// Integer division can give 0 when the duration allows more frames than
 						// there are pixels. One pixel per frame keeps the loop finite.
 						move = (move <= 0) ? 1 : move;
@@ -468,7 +468,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Width / (aDuration / tick));
+						move = (this.Width / (aDuration / tick));
 						move = (move <= 0) ? 1 : move;
 					}
 
@@ -531,7 +531,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Height / (aDuration / tick));
+						move = (this.Height / (aDuration / tick));
 						move = (move <= 0) ? 1 : move;
 					}
 
@@ -593,7 +593,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Height / (aDuration / tick));
+						move = (this.Height / (aDuration / tick));
 						move = (move <= 0) ? 1 : move;
 					}
 
