@@ -309,7 +309,7 @@ namespace EvreRex.TransparentControls
 
 		public void ResetOpacity()
 		{
-			_opacity = Byte.Parse("100");
+			_opacity = 100;
 		}
 
 
@@ -442,7 +442,7 @@ namespace EvreRex.TransparentControls
 
 		public void ResetBorderColorPressed()
 		{
-			_borderColorWhenPressed = Color.FromArgb(28, 81, 157);
+			_borderColorWhenPressed = _borderColorPressed;
 		}
 
 		private Color _borderColorWhenDisabled = Color.DimGray;
@@ -764,8 +764,7 @@ namespace EvreRex.TransparentControls
 		/// <param name="aRepaintRequired">Необходима ли перерисовка элемента управления</param>
 		public void LoadImageResxIconFromAssembly(Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
 		{
-			String result = "_imageResxIcon";
-			LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, result);
+			LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, "_imageResxIcon");
 
 			if (aRepaintRequired)
 				RefreshControl(true);
@@ -1222,10 +1221,9 @@ namespace EvreRex.TransparentControls
 				{
 					if (_gradientBackgroundFocused != null)
 					{
-						Color c1 = _gradientBackgroundFocused.Color1;
 						// If the focused gradient has both Color1 and Color4 empty, the normal
 						// gradient is used instead.
-						if (c1.Equals(Color.Empty) && (_gradientBackgroundFocused.Color4.Equals(Color.Empty)))
+						if (_gradientBackgroundFocused.Color1.Equals(Color.Empty) && (_gradientBackgroundFocused.Color4.Equals(Color.Empty)))
 							gradientColor = _gradientBackground;
 						else
 							gradientColor = _gradientBackgroundFocused;
