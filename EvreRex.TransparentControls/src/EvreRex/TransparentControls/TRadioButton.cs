@@ -597,9 +597,8 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public void LoadImageResxUncheckedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Replaces baseIcon directly through the ref parameter and bypasses SetBaseIcon.
-			TButtonBase.LoadIconLayer(ref baseIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref baseIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -746,9 +745,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxUncheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes focusedIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 		#endregion //Image Unchecked
@@ -899,9 +897,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxCheckedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes pressedIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -1048,9 +1045,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxCheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes focusedPressedIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref focusedPressedIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref focusedPressedIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -1201,10 +1197,9 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxCheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes altIcon, the checked-disabled icon, directly and leaves the stored names
 			// untouched.
-			TButtonBase.LoadIconLayer(ref altIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref altIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 		#endregion //Image Checked Disabled
@@ -1355,9 +1350,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxUncheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes disabledIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
