@@ -715,8 +715,7 @@ namespace EvreRex.TransparentControls
         /// </summary>
         public void LoadImageResxNormalFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName,Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxNormal";
-            LoadIconLayer(ref baseIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref baseIcon, anAssembly, aResourceName, "ImageResxNormal");
             if (aRepaintRequired)
                 RefreshControl(true);
             
@@ -773,8 +772,7 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxPressedFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxPressed";
-            LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, "ImageResxPressed");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
@@ -838,8 +836,7 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxDisabledFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxDisabled";
-            LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, "ImageResxDisabled");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
@@ -899,8 +896,7 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxFocusedFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxFocused";
-            LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, "ImageResxFocused");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
@@ -959,8 +955,7 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxIconFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxIcon";
-            LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, "ImageResxIcon");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
@@ -1443,7 +1438,7 @@ namespace EvreRex.TransparentControls
             //Si disabled
             if(Enabled==false)
             {
-                Disabled(out wResult, out aSize);
+                GetDisabledPath(out wResult, out aSize);
                 return wResult;
             }
             //if mouse is down
@@ -1458,7 +1453,7 @@ namespace EvreRex.TransparentControls
                 GetFocusedPath(out wResult,out aSize);
                 return wResult;
             }
-            Normal(out wResult,out aSize);
+            GetNormalPath(out wResult,out aSize);
             return wResult;
         }
 
@@ -1484,7 +1479,7 @@ namespace EvreRex.TransparentControls
         /// <summary>
         /// With no disabled file set, the normal path and size are used.
         /// </summary>
-        void Disabled(out String aFilePath,out System.Drawing.Size aSize)
+        void GetDisabledPath(out String aFilePath,out System.Drawing.Size aSize)
         {
             if (disabledPath != null && disabledPath.Length > 0)
             {
@@ -1573,7 +1568,7 @@ namespace EvreRex.TransparentControls
         /// <summary>
         /// An empty normalPath is returned as it is. Only null maps to String.Empty and Size.Empty.
         /// </summary>
-        void Normal(out String aFilePath,out System.Drawing.Size aSize)
+        void GetNormalPath(out String aFilePath,out System.Drawing.Size aSize)
         {
             if (normalPath != null)
             {
