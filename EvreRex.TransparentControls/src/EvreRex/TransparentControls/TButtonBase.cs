@@ -972,9 +972,7 @@ namespace EvreRex.TransparentControls
                 }
                 else if (lBmp != null)
                 {
-                    int lWidth = lBmp.Size.Width;
-                    int lHeight = lBmp.Size.Height;
-                    Rectangle lDestinationRectangle = GetAlignedRect(aLocation, lWidth, lHeight);
+                    Rectangle lDestinationRectangle = GetAlignedRect(aLocation, lBmp.Size.Width, lBmp.Size.Height);
                     // GetAlignedRect puts the right and bottom edges where the width and height
                     // go. Subtracting X and Y turns them back into a size: at X=10 with a 40px
                     // bitmap, 50 becomes 40.
@@ -1384,11 +1382,10 @@ namespace EvreRex.TransparentControls
             // 1.5 gives 3+3, leaving 94. The result can be zero or negative for small controls.
             int lWidth = Width - TextMarginLeft - TextMarginRight;
             int lHeight = Height - TextMarginTop - TextMarginBottom;
-            Rectangle result = new Rectangle(aLocation.X + TextMarginLeft,
+            return new Rectangle(aLocation.X + TextMarginLeft,
                  aLocation.Y + TextMarginTop,
                  lWidth,
                  lHeight);
-            return result;
         }
 
         internal virtual Rectangle GetAlignedRect(Point p, int width, int height)
