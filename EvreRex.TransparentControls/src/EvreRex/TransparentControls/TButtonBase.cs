@@ -61,7 +61,7 @@ namespace EvreRex.TransparentControls
         }
         #endregion
         #region Internal Fields
-        internal int vibrateStrength = 0;
+        internal int vibratePeriod = 0;
         internal string soundResourceName = string.Empty;
         internal Stream soundStream = null;
         internal byte[] soundData = null;
@@ -775,10 +775,10 @@ namespace EvreRex.TransparentControls
         /// </summary>
         protected void Vibrate()
         {
-            // Zero or a negative strength means no vibration.
-            if (vibrateStrength > 0)
+            // Zero or a negative period means no vibration.
+            if (vibratePeriod > 0)
             {
-                feedback.Vibrate(vibrateStrength);
+                feedback.Vibrate(vibratePeriod);
             }
         }
         protected override void OnResize(EventArgs e)

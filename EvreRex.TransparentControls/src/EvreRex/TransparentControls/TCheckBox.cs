@@ -463,13 +463,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return vibrateStrength;
+				return vibratePeriod;
 			}
 			set
 			{
 				// The value is stored without a range check. Zero is the default and is not
 				// serialized.
-				vibrateStrength = value;
+				vibratePeriod = value;
 			}
 		}
 		/// <summary>
@@ -479,7 +479,7 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeVibratePeriod()
 		{
-			if( 0 == vibrateStrength )
+			if( 0 == vibratePeriod )
 			{
 				return false;
 			}

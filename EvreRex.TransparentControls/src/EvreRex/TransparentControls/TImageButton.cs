@@ -222,12 +222,12 @@ namespace EvreRex.TransparentControls
 
         public int VibratePeriod
         {
-            get { return vibrateStrength; }
-            set { vibrateStrength = value; }
+            get { return vibratePeriod; }
+            set { vibratePeriod = value; }
         }
         protected virtual Boolean ShouldSerializeVibratePeriod()
         {
-            return vibrateStrength != 0;
+            return vibratePeriod != 0;
         }
 
         /// <summary>

@@ -379,8 +379,8 @@ namespace EvreRex.TransparentControls
 		public int VibratePeriod
 		{
 			// The value is stored unchecked. Zero, the default, means no vibration.
-			get { return vibrateStrength; }
-			set { vibrateStrength = value;}
+			get { return vibratePeriod; }
+			set { vibratePeriod = value;}
 		}
 
 		/// <summary>
@@ -388,7 +388,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeVibratePeriod()
 		{
-			return (vibrateStrength != 0);
+			return (vibratePeriod != 0);
 		}
 
 		/// <summary>

@@ -171,13 +171,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public int VibratePeriod
 		{
-			get { return vibrateStrength; }
-			set { vibrateStrength = value; }
+			get { return vibratePeriod; }
+			set { vibratePeriod = value; }
 		}
 
 		protected virtual Boolean ShouldSerializeVibratePeriod()
 		{
-			return (vibrateStrength != 0);
+			return (vibratePeriod != 0);
 		}
 
 
