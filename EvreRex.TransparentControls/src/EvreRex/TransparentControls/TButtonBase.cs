@@ -94,7 +94,7 @@ namespace EvreRex.TransparentControls
         private Bitmap mTempImage;
         private bool mRedrawBackground;
         internal bool isPaintingBackground;
-        private INotifyPropertyChanged appearanceEventsHandler;
+        private INotifyPropertyChanged notifyingParent;
         private bool disposed;
         #endregion
         #region Image and Icon Accessors
@@ -516,19 +516,19 @@ namespace EvreRex.TransparentControls
                 INotifyPropertyChanged lParentNotifier = this.Parent as INotifyPropertyChanged;
                 if (lParentNotifier != null)
                 {
-                    appearanceEventsHandler = lParentNotifier;
+                    notifyingParent = lParentNotifier;
                     lParentNotifier.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(inst_ParentThemeChanged);
                 }
             }
         }
         private void DetachHandlers()
         {
-            if (appearanceEventsHandler != null)
+            if (notifyingParent != null)
             {
                 // A new delegate for the same method and target compares equal to the one that was
                 // added, so this removes the original subscription.
-                appearanceEventsHandler.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(inst_ParentThemeChanged);
-                appearanceEventsHandler = null;
+                notifyingParent.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(inst_ParentThemeChanged);
+                notifyingParent = null;
             }
         }
         private void inst_ParentThemeChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
