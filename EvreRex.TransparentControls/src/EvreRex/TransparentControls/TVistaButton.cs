@@ -1281,28 +1281,28 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Paints control
 		/// </summary>
-		internal override void DrawBackground(Graphics e, Point pos)
+		internal override void DrawBackground(Graphics graph, Point pos)
 		{
 			isReady = false;
 			Rectangle rect = new Rectangle(pos.X, pos.Y, Bounds.Width, Bounds.Height);
 
 			InkColor gradientBackground = _gradientBackground;
-			Color backColor = _borderColor;
+			Color borderColor = _borderColor;
 			if (!Enabled)
 			{
 				gradientBackground = _gradientBackgroundDisabled;
-				backColor = _borderColorWhenDisabled;
+				borderColor = _borderColorWhenDisabled;
 			}
 			else if (isArmed && isHighlighted)
 			{
 				gradientBackground = _gradientBackgroundPressed;
-				backColor = _borderColorWhenPressed;
+				borderColor = _borderColorWhenPressed;
 			}
 
-			DrawButton4Bound(e, rect, gradientBackground, backColor);
-			DrawIconDesktop(e, pos);
+			DrawButton4Bound(graph, rect, gradientBackground, borderColor);
+			DrawIconDesktop(graph, pos);
 
-			DrawLabel(e, pos);
+			DrawLabel(graph, pos);
 		}
 
 		private void DrawButton4Bound(Graphics graph, Rectangle rect, InkColor gradientColor, Color borderColor)
