@@ -2072,7 +2072,7 @@ namespace EvreRex.TransparentControls
 		/// Provides the image (256, 24 and 32 bit) and PNG for CheckBox 
 		/// </summary>
 		internal override void SelectImage(ref DrawableImage image_to_draw ,
-			ref Bitmap term_image )
+			ref Bitmap bitmap_to_draw )
 		{
 			// Priority is disabled, then focused, then normal. A disabled control never shows a
 			// focused image.
@@ -2080,11 +2080,11 @@ namespace EvreRex.TransparentControls
 			{
 				if(isArmed == true)
 				{
-					SelectCheckedDisabledImage(ref image_to_draw, ref term_image);
+					SelectCheckedDisabledImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				else
 				{
-					SelectUncheckedDisabledImage(ref image_to_draw, ref term_image);
+					SelectUncheckedDisabledImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				return;
 			}
@@ -2092,11 +2092,11 @@ namespace EvreRex.TransparentControls
 			{
 				if(isArmed == true)
 				{
-					SelectCheckedFocusedImage(ref image_to_draw, ref term_image);
+					SelectCheckedFocusedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				else
 				{
-					SelectUncheckedFocusedImage(ref image_to_draw, ref term_image);
+					SelectUncheckedFocusedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				return ;
 			}
@@ -2105,11 +2105,11 @@ namespace EvreRex.TransparentControls
 
 				if(isArmed == true)
 				{
-					SelectCheckedImage(ref image_to_draw, ref term_image);
+					SelectCheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				else
 				{
-					SelectUncheckedImage(ref image_to_draw, ref term_image);
+					SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				return ;
 			}
@@ -2162,26 +2162,26 @@ namespace EvreRex.TransparentControls
 		}
 
 		/// <summary>
-		/// Order: instance image, then static image, then the unchecked chain. term_image is
+		/// Order: instance image, then static image, then the unchecked chain. bitmap_to_draw is
 		/// disabledImage only while a disabled image is found.
 		/// </summary>
-		void SelectUncheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectUncheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if( null != disabledIcon)
 			{
 				image_to_draw = disabledIcon;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else if(null != staticUncheckedDisabledImage)
 			{
 				image_to_draw = staticUncheckedDisabledImage;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else
 			{
-				SelectUncheckedImage(ref image_to_draw, ref term_image);
+				SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2207,23 +2207,23 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Falls back to the checked chain, which can fall back further to the unchecked chain.
 		/// </summary>
-		void SelectCheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectCheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if( null != altIcon)
 			{
 				image_to_draw = altIcon;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else if(null != staticCheckedDisabledImage)
 			{
 				image_to_draw = staticCheckedDisabledImage;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else
 			{
-				SelectCheckedImage(ref image_to_draw, ref term_image);
+				SelectCheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2247,23 +2247,23 @@ namespace EvreRex.TransparentControls
 		/// Falls back to the checked chain. Focused checked uses the same pressedImage buffer as
 		/// checked.
 		/// </summary>
-		void SelectCheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectCheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != focusedPressedIcon)
 			{
 				image_to_draw = focusedPressedIcon;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else if(null != staticCheckedFocusedImage)
 			{
 				image_to_draw = staticCheckedFocusedImage;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else
 			{
-				SelectCheckedImage(ref image_to_draw, ref term_image);
+				SelectCheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2287,23 +2287,23 @@ namespace EvreRex.TransparentControls
 		/// When there is no checked image, the unchecked image is drawn, so the state cannot be
 		/// seen.
 		/// </summary>
-		void SelectCheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectCheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != pressedIcon)
 			{
 				image_to_draw = pressedIcon;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else if(null != staticCheckedImage)
 			{
 				image_to_draw = staticCheckedImage;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else
 			{
-				SelectUncheckedImage(ref image_to_draw, ref term_image);
+				SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2326,23 +2326,23 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Unchecked focused shares the normalImage buffer with unchecked.
 		/// </summary>
-		void SelectUncheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectUncheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != focusedIcon)
 			{
 				image_to_draw = focusedIcon;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 			else if(null != staticUncheckedFocusedImage)
 			{
 				image_to_draw = staticUncheckedFocusedImage;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 			else
 			{
-				SelectUncheckedImage(ref image_to_draw, ref term_image);
+				SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2366,18 +2366,18 @@ namespace EvreRex.TransparentControls
 		/// This is the end of every chain. image_to_draw can be null when neither baseIcon nor
 		/// staticUncheckedImage is set.
 		/// </summary>
-		void SelectUncheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectUncheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != baseIcon)
 			{
 				image_to_draw = baseIcon;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 			else
 			{
 				image_to_draw = staticUncheckedImage;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 		}
