@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace EvreRex.TransparentControls
 {
 	/// <summary>
-	/// Label whose text an IAnimator moves. The label itself is not among these files; IAnimator
-	/// only names it.
+	/// Label whose text an IAnimator moves. It has no members of its own here; IAnimator only
+	/// names it.
 	/// </summary>
 	public class TLabelAnimated : Control
 	{
