@@ -1006,14 +1006,14 @@ namespace EvreRex.TransparentControls
         {
             return pressedImage;
         }
-        internal virtual void SetDesignerPressed(Bitmap e)
+        internal virtual void SetDesignerPressed(Bitmap bitmap)
         {
-            if (pressedImage != null && pressedImage != e)
+            if (pressedImage != null && pressedImage != bitmap)
             {
                 pressedImage.Dispose();
                 pressedImage = null;
             }
-            pressedImage = e;
+            pressedImage = bitmap;
             if (!IsDesignMode)
                 return;
             Invalidate();
@@ -1061,14 +1061,14 @@ namespace EvreRex.TransparentControls
         {
             return disabledImage;
         }
-        internal virtual void SetDesignerDisabled(Bitmap e)
+        internal virtual void SetDesignerDisabled(Bitmap bitmap)
         {
-            if (disabledImage != null && disabledImage != e)
+            if (disabledImage != null && disabledImage != bitmap)
             {
                 disabledImage.Dispose();
                 disabledImage = null;
             }
-            disabledImage = e;
+            disabledImage = bitmap;
             if (!IsDesignMode)
                 return;
             Invalidate();
