@@ -61,27 +61,27 @@ namespace EvreRex.TransparentControls
         }
         #endregion
         #region Internal Fields
-        internal int vibrateStrength = 0;
+        internal int vibratePeriod = 0;
         internal string soundResourceName = string.Empty;
         internal Stream soundStream = null;
         internal byte[] soundData = null;
         #endregion
         #region Protected Fields
         private Bitmap cachedImage;
-        internal Bitmap normalImage, pressedImage, pressedFallbackImage, focusedImage, focusedFallbackImage, disabledImage, disabledFallbackImage;
+        internal Bitmap normalImage, pressedImage, pressedFallbackImage, iconImage, iconFallbackImage, disabledImage, disabledFallbackImage;
         #endregion
         #region Protected Auto-Properties
         internal DrawableImage baseIcon, pressedIcon, overlayIcon, disabledIcon, altIcon, focusedIcon, focusedPressedIcon;
-        internal string normalPath = string.Empty, hoverPath = string.Empty, pressedPath = string.Empty, alternatePath = string.Empty;
-        internal string iconFileName = string.Empty, activePath = string.Empty, disabledPressedPath = string.Empty, activeAltPath = string.Empty;
-        internal string disabledPressedAltPath = string.Empty, focusedAltPath = string.Empty, focusedPath = string.Empty, disabledPath = string.Empty;
-        internal string focusedPressedPath = string.Empty, iconPathBackup = string.Empty;
+        internal string normalPath = string.Empty, normalResourceName = string.Empty, pressedPath = string.Empty, pressedResourceName = string.Empty;
+        internal string iconFileName = string.Empty, iconResourceName = string.Empty, disabledPath = string.Empty, disabledResourceName = string.Empty;
+        internal string disabledPressedPath = string.Empty, disabledPressedResourceName = string.Empty, focusedPath = string.Empty, focusedResourceName = string.Empty;
+        internal string focusedPressedPath = string.Empty, focusedPressedResourceName = string.Empty;
         internal Size normalSize, pressedSize, altSize;
-        internal Size disabledPressedSize, disabledSize;
+        internal Size disabledSize, disabledPressedSize;
         internal Size focusedSize, focusedPressedSize;
         internal bool isArmed;
         internal bool isHighlighted;
-        internal bool isLocked;
+        internal bool preventFocus;
         internal WrapperMode wrapMode;
         internal bool isReady = true;
         internal StringFormat stringFormat;
@@ -94,7 +94,7 @@ namespace EvreRex.TransparentControls
         private Bitmap mTempImage;
         private bool mRedrawBackground;
         internal bool isPaintingBackground;
-        private INotifyPropertyChanged appearanceEventsHandler;
+        private INotifyPropertyChanged notifyingParent;
         private bool disposed;
         #endregion
         #region Image and Icon Accessors
@@ -107,16 +107,16 @@ namespace EvreRex.TransparentControls
             cachedImage = value;
         }
         /// <summary>
-        /// The fallback is used only when focusedImage is null. This is the bitmap DrawIconDesktop
+        /// The fallback is used only when iconImage is null. This is the bitmap DrawIconDesktop
         /// places at iconOffset.
         /// </summary>
-        internal virtual Bitmap GetFocusedImage()
+        internal virtual Bitmap GetIconImage()
         {
-            if (focusedImage == null)
+            if (iconImage == null)
             {
-                return focusedFallbackImage;
+                return iconFallbackImage;
             }
-            return focusedImage;
+            return iconImage;
         }
         /// <summary>
         /// Disabled beats pressed, and pressed needs both isArmed and isHighlighted. Each state
@@ -516,19 +516,19 @@ namespace EvreRex.TransparentControls
                 INotifyPropertyChanged lParentNotifier = this.Parent as INotifyPropertyChanged;
                 if (lParentNotifier != null)
                 {
-                    appearanceEventsHandler = lParentNotifier;
+                    notifyingParent = lParentNotifier;
                     lParentNotifier.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(inst_ParentThemeChanged);
                 }
             }
         }
         private void DetachHandlers()
         {
-            if (appearanceEventsHandler != null)
+            if (notifyingParent != null)
             {
                 // A new delegate for the same method and target compares equal to the one that was
                 // added, so this removes the original subscription.
-                appearanceEventsHandler.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(inst_ParentThemeChanged);
-                appearanceEventsHandler = null;
+                notifyingParent.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(inst_ParentThemeChanged);
+                notifyingParent = null;
             }
         }
         private void inst_ParentThemeChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -688,15 +688,15 @@ namespace EvreRex.TransparentControls
                 pressedFallbackImage.Dispose();
                 pressedFallbackImage = null;
             }
-            if (focusedImage != null)
+            if (iconImage != null)
             {
-                focusedImage.Dispose();
-                focusedImage = null;
+                iconImage.Dispose();
+                iconImage = null;
             }
-            if (focusedFallbackImage != null)
+            if (iconFallbackImage != null)
             {
-                focusedFallbackImage.Dispose();
-                focusedFallbackImage = null;
+                iconFallbackImage.Dispose();
+                iconFallbackImage = null;
             }
             if (disabledImage != null)
             {
@@ -775,10 +775,10 @@ namespace EvreRex.TransparentControls
         /// </summary>
         protected void Vibrate()
         {
-            // Zero or a negative strength means no vibration.
-            if (vibrateStrength > 0)
+            // Zero or a negative period means no vibration.
+            if (vibratePeriod > 0)
             {
-                feedback.Vibrate(vibrateStrength);
+                feedback.Vibrate(vibratePeriod);
             }
         }
         protected override void OnResize(EventArgs e)
@@ -891,7 +891,7 @@ namespace EvreRex.TransparentControls
             }
             DrawParentBackground(gr, aLocation);
 
-            DrawableImage ml = null;
+            DrawableImage lImage = null;
             Bitmap lBmp = null;
             // Either the native PNG library draws a file chosen by SelectImagePath, or managed
             // drawing uses the DrawableImage or Bitmap chosen by SelectImage. The two paths use
@@ -918,11 +918,11 @@ namespace EvreRex.TransparentControls
                         switch (Result)
                         {
                             case 1:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450190),
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450190),
                                     new Exception(StringLookup.GetString(-976450129) + sPath + StringLookup.GetString(-976450114))));
                                 break;
                             default:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450556) + Result.ToString()));
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450556) + Result.ToString()));
                                 break;
                         }
                     }
@@ -938,7 +938,7 @@ namespace EvreRex.TransparentControls
                     // reported.
                     if (fileName != string.Empty)
                     {
-                        ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450511) + fileName +
+                        ErrorReporter.Report(new Exception(StringLookup.GetString(-976450511) + fileName +
                             StringLookup.GetString(-976450500)));
                     }
 
@@ -946,10 +946,10 @@ namespace EvreRex.TransparentControls
             }
             else
             {
-                ml = null;
+                lImage = null;
                 lBmp = null;
-                SelectImage(ref ml, ref lBmp);
-                if (ml != null)
+                SelectImage(ref lImage, ref lBmp);
+                if (lImage != null)
                 {
                     int width, height;
                     // When stretched, the image covers the control's full size. Otherwise its own
@@ -961,20 +961,18 @@ namespace EvreRex.TransparentControls
                     }
                     else
                     {
-                        width = (int)(ml.GetSize().Width * scaleFactor.Width);
-                        height = (int)(ml.GetSize().Height * scaleFactor.Height);
+                        width = (int)(lImage.GetSize().Width * scaleFactor.Width);
+                        height = (int)(lImage.GetSize().Height * scaleFactor.Height);
                     }
 
                     Rectangle lDestRectangle = GetAlignedRect(aLocation,
                         width,
                         height);
-                    ml.RenderImage(gr, lDestRectangle);
+                    lImage.Draw(gr, lDestRectangle);
                 }
                 else if (lBmp != null)
                 {
-                    int lWidth = lBmp.Size.Width;
-                    int lHeight = lBmp.Size.Height;
-                    Rectangle lDestinationRectangle = GetAlignedRect(aLocation, lWidth, lHeight);
+                    Rectangle lDestinationRectangle = GetAlignedRect(aLocation, lBmp.Size.Width, lBmp.Size.Height);
                     // GetAlignedRect puts the right and bottom edges where the width and height
                     // go. Subtracting X and Y turns them back into a size: at X=10 with a 40px
                     // bitmap, 50 becomes 40.
@@ -1078,8 +1076,7 @@ namespace EvreRex.TransparentControls
         /// <summary>
         /// Chooses the file for the current state by the same priority as SelectImage. An empty
         /// path means "not set" and falls back to normalPath and normalSize. The returned Size
-        /// always belongs to the returned path, except for the disabled alt path, which uses
-        /// disabledSize.
+        /// always belongs to the returned path.
         /// </summary>
         internal virtual string SelectImagePath(out Size Size)
         {
@@ -1139,19 +1136,19 @@ namespace EvreRex.TransparentControls
             }
             else
             {
-                // The disabled alt path is checked before the plain disabled pressed path, so it
-                // wins when both are set.
-                if (isArmed && isHighlighted && disabledPressedAltPath != string.Empty)
+                // The disabled pressed path is checked before the plain disabled path, so it wins
+                // when both are set.
+                if (isArmed && isHighlighted && disabledPressedPath != string.Empty)
                 {
-                    ImageToRenderInWinCE = disabledPressedAltPath;
-                    Size = disabledSize;
+                    ImageToRenderInWinCE = disabledPressedPath;
+                    Size = disabledPressedSize;
                 }
                 else
                 {
-                    if (isArmed && isHighlighted && disabledPressedPath != string.Empty)
+                    if (isArmed && isHighlighted && disabledPath != string.Empty)
                     {
-                        ImageToRenderInWinCE = disabledPressedPath;
-                        Size = disabledPressedSize;
+                        ImageToRenderInWinCE = disabledPath;
+                        Size = disabledSize;
                     }
                     else
                     {
@@ -1217,11 +1214,11 @@ namespace EvreRex.TransparentControls
                 int x = aLocation.X + (int)(iconOffset.X * scaleFactor.Width);
                 int y = aLocation.Y + (int)(iconOffset.Y * scaleFactor.Height);
                 // Width and height here are right and bottom edges, the same form GetAlignedRect
-                // produces. RenderImage receives that shape.
+                // produces. Draw receives that shape.
                 Rectangle lRectangle = new Rectangle(x, y,
                                                 (int)(overlayIcon.GetSize().Width * scaleFactor.Width) + x,
                                                 (int)(overlayIcon.GetSize().Height * scaleFactor.Height) + y);
-                overlayIcon.RenderImage(gr, lRectangle);
+                overlayIcon.Draw(gr, lRectangle);
                 return;
             }
 
@@ -1251,12 +1248,12 @@ namespace EvreRex.TransparentControls
                         switch (lResult)
                         {
                             case 1:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450190),
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450190),
                                     new Exception(StringLookup.GetString(-976450129) +
                                     lIconFileName + StringLookup.GetString(-976450451))));
                                 break;
                             default:
-                                ErrorReporter.ProcessError(new Exception(StringLookup.GetString(-976450556) + lResult.ToString()));
+                                ErrorReporter.Report(new Exception(StringLookup.GetString(-976450556) + lResult.ToString()));
                                 break;
                         }
                         // After a reported failure the static icon is not drawn as a replacement.
@@ -1277,13 +1274,13 @@ namespace EvreRex.TransparentControls
 
         protected virtual void DrawIconDesktop(Graphics gr, Point aLocation)
         {
-            if (GetFocusedImage() != null)
+            if (GetIconImage() != null)
             {
                 int lIconPositionX = aLocation.X + (int)(iconOffset.X * scaleFactor.Width);
                 int lIconPositionY = aLocation.Y + (int)(iconOffset.Y * scaleFactor.Height);
-                Rectangle lSrcRect = new Rectangle(0, 0, GetFocusedImage().Width, GetFocusedImage().Height);
+                Rectangle lSrcRect = new Rectangle(0, 0, GetIconImage().Width, GetIconImage().Height);
                 Rectangle lDestRect = new Rectangle(lIconPositionX, lIconPositionY, lSrcRect.Width, lSrcRect.Height);
-                gr.DrawImage(GetFocusedImage(), lDestRect, lSrcRect, GraphicsUnit.Pixel);
+                gr.DrawImage(GetIconImage(), lDestRect, lSrcRect, GraphicsUnit.Pixel);
             }
         }
         /// <summary>
@@ -1385,11 +1382,10 @@ namespace EvreRex.TransparentControls
             // 1.5 gives 3+3, leaving 94. The result can be zero or negative for small controls.
             int lWidth = Width - TextMarginLeft - TextMarginRight;
             int lHeight = Height - TextMarginTop - TextMarginBottom;
-            Rectangle result = new Rectangle(aLocation.X + TextMarginLeft,
+            return new Rectangle(aLocation.X + TextMarginLeft,
                  aLocation.Y + TextMarginTop,
                  lWidth,
                  lHeight);
-            return result;
         }
 
         internal virtual Rectangle GetAlignedRect(Point p, int width, int height)
@@ -1465,8 +1461,8 @@ namespace EvreRex.TransparentControls
             // When the parent offers an offscreen image, the pixels under this control are copied
             // from it. This gives the look of transparency, which the platform does not do
             // natively for child controls.
-            IControlBackground ib = Parent as IControlBackground;
-            if (ib == null || ib.OffscreenImage == null)
+            IControlBackground parentBackground = Parent as IControlBackground;
+            if (parentBackground == null || parentBackground.OffscreenImage == null)
             {
                 // Without a parent offscreen image, a Transparent button falls back to the
                 // parent's solid colour. With no parent at all, the control's own BackColor is
@@ -1489,7 +1485,7 @@ namespace EvreRex.TransparentControls
             {
                 // Bounds is in parent coordinates, so it selects the matching area of the parent's
                 // image. That area is then drawn at aLocation on the target surface.
-                gr.DrawImage(ib.OffscreenImage,
+                gr.DrawImage(parentBackground.OffscreenImage,
                     aLocation.X,
                     aLocation.Y,
                     lRectangle,
@@ -1540,14 +1536,14 @@ namespace EvreRex.TransparentControls
         /// cleared. Nothing is loaded in the designer, and failures are reported with err instead
         /// of thrown.
         /// </summary>
-        internal static void LoadIconLayer(ref DrawableImage cxRef, Assembly resource, string pngName, string err)
+        internal static void LoadIconLayer(ref DrawableImage layer, Assembly assembly, string pngName, string err)
         {
-            if (cxRef != null)
+            if (layer != null)
             {
-                cxRef.Dispose();
-                cxRef = null;
+                layer.Dispose();
+                layer = null;
             }
-            if (resource == null || pngName == null || pngName.Length == 0)
+            if (assembly == null || pngName == null || pngName.Length == 0)
             {
                 return;
             }
@@ -1555,11 +1551,11 @@ namespace EvreRex.TransparentControls
             {
                 try
                 {
-                    cxRef = DrawableImage.LoadPNG(resource, pngName);
+                    layer = DrawableImage.FromResource(assembly, pngName);
                 }
                 catch (Exception)
                 {
-                    ErrorReporter.ProcessError(new ArgumentException(err));
+                    ErrorReporter.Report(new ArgumentException(err));
                 }
             }
 

@@ -272,17 +272,17 @@ namespace EvreRex.TransparentControls
 
 		/// <summary>
 		/// When true, tapping toggles the state without moving focus to this control. The value is
-		/// stored in isLocked.
+		/// stored in preventFocus.
 		/// </summary>
 		public bool PreventFocus
 		{
 			get
 			{
-				return isLocked;
+				return preventFocus;
 			}
 			set
 			{
-				isLocked = value;
+				preventFocus = value;
 			}
 		}
 
@@ -350,7 +350,7 @@ namespace EvreRex.TransparentControls
 						// The resource is resolved against the assembly that calls this setter,
 						// not the assembly of this class.
 						System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-						string resourceLocation = DrawableImage.ResolveResourceName( assembly, soundResourceName );
+						string resourceLocation = DrawableImage.GetResourceName( assembly, soundResourceName );
 						soundStream = System.Reflection.Assembly.GetCallingAssembly( ).GetManifestResourceStream( resourceLocation );
 					}
 				}
@@ -463,13 +463,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return vibrateStrength;
+				return vibratePeriod;
 			}
 			set
 			{
 				// The value is stored without a range check. Zero is the default and is not
 				// serialized.
-				vibrateStrength = value;
+				vibratePeriod = value;
 			}
 		}
 		/// <summary>
@@ -479,7 +479,7 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeVibratePeriod()
 		{
-			if( 0 == vibrateStrength )
+			if( 0 == vibratePeriod )
 			{
 				return false;
 			}
@@ -501,8 +501,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// A file path and a resource name for the same state exclude each other. Setting
-				// the file clears the resource name in hoverPath.
-				hoverPath = string.Empty;
+				// the file clears the resource name in normalResourceName.
+				normalResourceName = string.Empty;
 				normalPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -537,7 +537,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -553,7 +553,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -566,7 +566,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -618,8 +618,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the resource name for the same state, which is stored
-				// in disabledPath.
-				disabledPath = string.Empty;
+				// in focusedResourceName.
+				focusedResourceName = string.Empty;
 				focusedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -652,7 +652,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -666,7 +666,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -677,7 +677,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -719,8 +719,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the checked resource name, which is stored in
-				// alternatePath.
-				alternatePath = string.Empty;
+				// pressedResourceName.
+				pressedResourceName = string.Empty;
 				pressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -751,7 +751,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -763,7 +763,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -774,7 +774,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -814,8 +814,8 @@ namespace EvreRex.TransparentControls
 			set
 			{
 				// Setting this file clears the checked focused resource name, which is stored in
-				// iconPathBackup.
-				iconPathBackup = string.Empty;
+				// focusedPressedResourceName.
+				focusedPressedResourceName = string.Empty;
 				focusedPressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
@@ -847,7 +847,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -859,7 +859,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -870,7 +870,7 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
@@ -905,16 +905,16 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return disabledPressedAltPath;
+				return disabledPressedPath;
 			}
 			set
 			{
 				// Setting this file clears the checked disabled resource name, which is stored in
-				// focusedAltPath.
-				focusedAltPath = string.Empty;
-				// The checked disabled file path lives in disabledPressedAltPath. Its image goes
+				// disabledPressedResourceName.
+				disabledPressedResourceName = string.Empty;
+				// The checked disabled file path lives in disabledPressedPath. Its image goes
 				// into the alt icon slot.
-				disabledPressedAltPath = value;
+				disabledPressedPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -929,7 +929,7 @@ namespace EvreRex.TransparentControls
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
-				if( null != disabledPressedAltPath && this.IsDesignMode == false )
+				if( null != disabledPressedPath && this.IsDesignMode == false )
 				{
 					//Ovo nam treba kako bi se uletili u file sistem, tacno i odredjeno
 
@@ -945,7 +945,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -957,7 +957,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -968,14 +968,14 @@ namespace EvreRex.TransparentControls
 						{
 							String message = "Image file doesn't exist at: " + this.ImageFileCheckedDisabled + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
 					{
-						// The size is stored in disabledSize and paired with
-						// disabledPressedAltPath in SelectCheckedDisabledPath.
-						disabledSize = GetImageSize( fileLocation );
+						// The size is stored in disabledPressedSize and paired with
+						// disabledPressedPath in SelectCheckedDisabledPath.
+						disabledPressedSize = GetImageSize( fileLocation );
 					}
 				}
 			}
@@ -987,8 +987,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageFileCheckedDisabled()
 		{
-			if( null == disabledPressedAltPath  ||
-				string.Empty.Equals(disabledPressedAltPath ) )
+			if( null == disabledPressedPath  ||
+				string.Empty.Equals(disabledPressedPath ) )
 			{
 				return false;
 			}
@@ -1003,14 +1003,14 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return disabledPressedPath;
+				return disabledPath;
 			}
 			set
 			{
 				// Setting this file clears the unchecked disabled resource name, which is stored
-				// in activeAltPath.
-				activeAltPath = string.Empty;
-				disabledPressedPath = value;
+				// in disabledResourceName.
+				disabledResourceName = string.Empty;
+				disabledPath = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1025,7 +1025,7 @@ namespace EvreRex.TransparentControls
 				}
 
 				//Ova provjera je neophodna jer prethodno srkipta se izriba za prethodne resurse.
-				if( null != disabledPressedPath && this.IsDesignMode == false )
+				if( null != disabledPath && this.IsDesignMode == false )
 				{
 					//Ovo nam treba kako bi se uletili u file sistem, tacno i odredjeno
 
@@ -1040,7 +1040,7 @@ namespace EvreRex.TransparentControls
 					if( false == System.IO.File.Exists( fileLocation ) )
 					{
 						String message = "Image file doesn't exist at: " + fileLocation + ".";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 						return;
 					}
 
@@ -1052,7 +1052,7 @@ namespace EvreRex.TransparentControls
 							{
 								String message = "Image file doesn't exist at: " + fileLocation + " or it " +
 									"isn't Portable Network Graphic file.";
-								ErrorReporter.ThrowException(new System.ArgumentException( message ));
+								ErrorReporter.Report(new System.ArgumentException( message ));
 							}
 							else
 							{
@@ -1061,16 +1061,16 @@ namespace EvreRex.TransparentControls
 						}
 						catch(Exception e)
 						{
-							String message = "Image file doesn't exist at: " + disabledPressedPath + " or it " +
+							String message = "Image file doesn't exist at: " + disabledPath + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 					}
 					else
 					{
-						// The size is paired with disabledPressedPath in
+						// The size is paired with disabledPath in
 						// SelectUncheckedDisabledPath.
-						disabledPressedSize = GetImageSize( fileLocation );
+						disabledSize = GetImageSize( fileLocation );
 					}
 				}
 			}
@@ -1082,8 +1082,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageFileUncheckedDisabled()
 		{
-			if( null == disabledPressedPath ||
-				string.Empty.Equals( disabledPressedPath ) )
+			if( null == disabledPath ||
+				string.Empty.Equals( disabledPath ) )
 			{
 				return false;
 			}
@@ -1099,14 +1099,14 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return hoverPath;
+				return normalResourceName;
 			}
 			set
 			{
 				// The resource name and the file path for one state exclude each other. This one
 				// clears normalPath.
 				normalPath = string.Empty; // Prioritet nad path-om.
-				hoverPath = value;
+				normalResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1129,26 +1129,26 @@ namespace EvreRex.TransparentControls
 
 
 						// A resource name must also end in .png, checked without regard to case.
-						if(System.IO.Path.GetExtension(hoverPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(normalResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + hoverPath + " or it " +
+							String message = "Image file doesn't exist at: " + normalResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							// The resource is looked up in the assembly that calls this setter.
 							// Setting it from another assembly looks there instead.
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetBaseIcon(DrawableImage.FromResx( assembly, hoverPath ));
+							SetBaseIcon(DrawableImage.FromResource( assembly, normalResourceName ));
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + hoverPath  + " or it " +
+						String message = "Image file doesn't exist at: " + normalResourceName  + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1160,8 +1160,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxUnchecked()
 		{
-			if( null == hoverPath ||
-				string.Empty.Equals( hoverPath ) )
+			if( null == normalResourceName ||
+				string.Empty.Equals( normalResourceName ) )
 			{
 				return false;
 			}
@@ -1192,13 +1192,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return disabledPath;
+				return focusedResourceName;
 			}
 			set
 			{
 				// Clears the unchecked focused file path so that only the resource source remains.
 				focusedPath= string.Empty; // Prioritet nad path-om.
-				disabledPath = value;
+				focusedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1220,24 +1220,24 @@ namespace EvreRex.TransparentControls
 					{
 
 
-						if(System.IO.Path.GetExtension(disabledPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(focusedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + disabledPath + " or it " +
+							String message = "Image file doesn't exist at: " + focusedResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetFocusedIcon(DrawableImage.FromResx( assembly, disabledPath ));
+							SetFocusedIcon(DrawableImage.FromResource( assembly, focusedResourceName ));
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + disabledPath + " or it " +
+						String message = "Image file doesn't exist at: " + focusedResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1249,8 +1249,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxUncheckedFocused()
 		{
-			if( null == disabledPath ||
-				string.Empty.Equals( disabledPath ) )
+			if( null == focusedResourceName ||
+				string.Empty.Equals( focusedResourceName ) )
 			{
 				return false;
 			}
@@ -1287,13 +1287,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return alternatePath;
+				return pressedResourceName;
 			}
 			set
 			{
 				// Clears the checked file path so that only the resource source remains.
 				pressedPath = string.Empty; // Prioritet nad path-om.
-				alternatePath = value;
+				pressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1314,23 +1314,23 @@ namespace EvreRex.TransparentControls
 					{
 
 
-						if(System.IO.Path.GetExtension(alternatePath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(pressedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + alternatePath+ " or it " +
+							String message = "Image file doesn't exist at: " + pressedResourceName+ " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetPressedIcon(DrawableImage.FromResx( assembly, alternatePath ));
+							SetPressedIcon(DrawableImage.FromResource( assembly, pressedResourceName ));
 						}
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + alternatePath + " or it " +
+						String message = "Image file doesn't exist at: " + pressedResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1342,8 +1342,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxChecked()
 		{
-			if( null == alternatePath ||
-				string.Empty.Equals( alternatePath ) )
+			if( null == pressedResourceName ||
+				string.Empty.Equals( pressedResourceName ) )
 			{
 				return false;
 			}
@@ -1378,13 +1378,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return iconPathBackup;
+				return focusedPressedResourceName;
 			}
 			set
 			{
 				// Clears the checked focused file path so that only the resource source remains.
 				focusedPressedPath = string.Empty; // Prioritet nad path-om.
-				iconPathBackup = value;
+				focusedPressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1403,24 +1403,24 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						if(System.IO.Path.GetExtension(iconPathBackup).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(focusedPressedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + iconPathBackup + " or it " +
+							String message = "Image file doesn't exist at: " + focusedPressedResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetFocusedPressedIcon(DrawableImage.FromResx( assembly, iconPathBackup ) );
+							SetFocusedPressedIcon(DrawableImage.FromResource( assembly, focusedPressedResourceName ) );
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + iconPathBackup+ " or it " +
+						String message = "Image file doesn't exist at: " + focusedPressedResourceName+ " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1433,8 +1433,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxCheckedFocused()
 		{
-			if( null == iconPathBackup ||
-				string.Empty.Equals( iconPathBackup ) )
+			if( null == focusedPressedResourceName ||
+				string.Empty.Equals( focusedPressedResourceName ) )
 			{
 				return false;
 			}
@@ -1468,13 +1468,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return focusedAltPath;
+				return disabledPressedResourceName;
 			}
 			set
 			{
 				// Clears the checked disabled file path so that only the resource source remains.
-				disabledPressedAltPath = string.Empty; // Prioritet nad path-om.
-				focusedAltPath = value;
+				disabledPressedPath = string.Empty; // Prioritet nad path-om.
+				disabledPressedResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1495,24 +1495,24 @@ namespace EvreRex.TransparentControls
 					{
 
 
-						if(System.IO.Path.GetExtension(focusedAltPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(disabledPressedResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + focusedAltPath + " or it " +
+							String message = "Image file doesn't exist at: " + disabledPressedResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetAltIcon(DrawableImage.FromResx( assembly, focusedAltPath ));
+							SetAltIcon(DrawableImage.FromResource( assembly, disabledPressedResourceName ));
 						}
 
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + focusedAltPath + " or it " +
+						String message = "Image file doesn't exist at: " + disabledPressedResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1524,8 +1524,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxCheckedDisabled()
 		{
-			if( null == focusedAltPath ||
-				string.Empty.Equals( focusedAltPath ) )
+			if( null == disabledPressedResourceName ||
+				string.Empty.Equals( disabledPressedResourceName ) )
 			{
 				return false;
 			}
@@ -1559,14 +1559,14 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return activeAltPath;
+				return disabledResourceName;
 			}
 			set
 			{
 				// Clears the unchecked disabled file path so that only the resource source
 				// remains.
-				disabledPressedPath = string.Empty; // Prioritet nad path-om.
-				activeAltPath = value;
+				disabledPath = string.Empty; // Prioritet nad path-om.
+				disabledResourceName = value;
 
 				//Ukoliko zelimo da brisemo dosadasnji image.
 				if( null == value || value.Length == 0 )
@@ -1585,23 +1585,23 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						if(System.IO.Path.GetExtension(activeAltPath).ToLower() != ".png")
+						if(System.IO.Path.GetExtension(disabledResourceName).ToLower() != ".png")
 						{
-							String message = "Image file doesn't exist at: " + activeAltPath + " or it " +
+							String message = "Image file doesn't exist at: " + disabledResourceName + " or it " +
 								"isn't Portable Network Graphic file.";
-							ErrorReporter.ThrowException(new System.ArgumentException( message ));
+							ErrorReporter.Report(new System.ArgumentException( message ));
 						}
 						else
 						{
 							System.Reflection.Assembly assembly = System.Reflection.Assembly.GetCallingAssembly();
-							SetDisabledIcon(DrawableImage.FromResx( assembly, activeAltPath ) );
+							SetDisabledIcon(DrawableImage.FromResource( assembly, disabledResourceName ) );
 						}
 					}
 					catch(Exception e)
 					{
-						String message = "Image file doesn't exist at: " + activeAltPath + " or it " +
+						String message = "Image file doesn't exist at: " + disabledResourceName + " or it " +
 							"isn't Portable Network Graphic file.";
-						ErrorReporter.ThrowException(new System.ArgumentException( message ));
+						ErrorReporter.Report(new System.ArgumentException( message ));
 					}
 				}
 			}
@@ -1613,8 +1613,8 @@ namespace EvreRex.TransparentControls
 		/// <returns>True/False</returns>
 		protected virtual bool ShouldSerializeImageResxUncheckedDisabled()
 		{
-			if( null == activeAltPath ||
-				string.Empty.Equals( activeAltPath ) )
+			if( null == disabledResourceName ||
+				string.Empty.Equals( disabledResourceName ) )
 			{
 				return false;
 			}
@@ -1664,7 +1664,7 @@ namespace EvreRex.TransparentControls
 				{
 					// The control Name is put into the message to identify which checkbox failed.
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 		}
@@ -1687,7 +1687,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1711,7 +1711,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1735,7 +1735,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1761,7 +1761,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 
@@ -1786,7 +1786,7 @@ namespace EvreRex.TransparentControls
 				catch(System.Exception anException)
 				{
 					string msg = "Loading image resource failed for the "+ Name + ". " + anException.Message;
-					ErrorReporter.ThrowException(new System.ArgumentException(msg));
+					ErrorReporter.Report(new System.ArgumentException(msg));
 				}
 			}
 		}
@@ -2072,7 +2072,7 @@ namespace EvreRex.TransparentControls
 		/// Provides the image (256, 24 and 32 bit) and PNG for CheckBox 
 		/// </summary>
 		internal override void SelectImage(ref DrawableImage image_to_draw ,
-			ref Bitmap term_image )
+			ref Bitmap bitmap_to_draw )
 		{
 			// Priority is disabled, then focused, then normal. A disabled control never shows a
 			// focused image.
@@ -2080,11 +2080,11 @@ namespace EvreRex.TransparentControls
 			{
 				if(isArmed == true)
 				{
-					SelectCheckedDisabledImage(ref image_to_draw, ref term_image);
+					SelectCheckedDisabledImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				else
 				{
-					SelectUncheckedDisabledImage(ref image_to_draw, ref term_image);
+					SelectUncheckedDisabledImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				return;
 			}
@@ -2092,11 +2092,11 @@ namespace EvreRex.TransparentControls
 			{
 				if(isArmed == true)
 				{
-					SelectCheckedFocusedImage(ref image_to_draw, ref term_image);
+					SelectCheckedFocusedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				else
 				{
-					SelectUncheckedFocusedImage(ref image_to_draw, ref term_image);
+					SelectUncheckedFocusedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				return ;
 			}
@@ -2105,11 +2105,11 @@ namespace EvreRex.TransparentControls
 
 				if(isArmed == true)
 				{
-					SelectCheckedImage(ref image_to_draw, ref term_image);
+					SelectCheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				else
 				{
-					SelectUncheckedImage(ref image_to_draw, ref term_image);
+					SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				}
 				return ;
 			}
@@ -2162,26 +2162,26 @@ namespace EvreRex.TransparentControls
 		}
 
 		/// <summary>
-		/// Order: instance image, then static image, then the unchecked chain. term_image is
+		/// Order: instance image, then static image, then the unchecked chain. bitmap_to_draw is
 		/// disabledImage only while a disabled image is found.
 		/// </summary>
-		void SelectUncheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectUncheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if( null != disabledIcon)
 			{
 				image_to_draw = disabledIcon;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else if(null != staticUncheckedDisabledImage)
 			{
 				image_to_draw = staticUncheckedDisabledImage;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else
 			{
-				SelectUncheckedImage(ref image_to_draw, ref term_image);
+				SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2191,10 +2191,10 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		void SelectUncheckedDisabledPath(ref string image_to_draw, out System.Drawing.Size size)
 		{
-			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
+			if(disabledPath != null && disabledPath != string.Empty)
 			{
-				image_to_draw = disabledPressedPath;
-				size = disabledPressedSize;
+				image_to_draw = disabledPath;
+				size = disabledSize;
 				return;
 			}
 			else
@@ -2207,33 +2207,33 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Falls back to the checked chain, which can fall back further to the unchecked chain.
 		/// </summary>
-		void SelectCheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectCheckedDisabledImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if( null != altIcon)
 			{
 				image_to_draw = altIcon;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else if(null != staticCheckedDisabledImage)
 			{
 				image_to_draw = staticCheckedDisabledImage;
-				term_image = disabledImage;
+				bitmap_to_draw = disabledImage;
 				return;
 			}
 			else
 			{
-				SelectCheckedImage(ref image_to_draw, ref term_image);
+				SelectCheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
 
 		void SelectCheckedDisabledPath(ref string image_to_draw, out System.Drawing.Size size)
 		{
-			if(disabledPressedAltPath != null && disabledPressedAltPath != string.Empty)
+			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
 			{
-				image_to_draw = disabledPressedAltPath;
-				size = disabledSize;
+				image_to_draw = disabledPressedPath;
+				size = disabledPressedSize;
 				return;
 			}
 			else
@@ -2247,23 +2247,23 @@ namespace EvreRex.TransparentControls
 		/// Falls back to the checked chain. Focused checked uses the same pressedImage buffer as
 		/// checked.
 		/// </summary>
-		void SelectCheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectCheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != focusedPressedIcon)
 			{
 				image_to_draw = focusedPressedIcon;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else if(null != staticCheckedFocusedImage)
 			{
 				image_to_draw = staticCheckedFocusedImage;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else
 			{
-				SelectCheckedImage(ref image_to_draw, ref term_image);
+				SelectCheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2287,23 +2287,23 @@ namespace EvreRex.TransparentControls
 		/// When there is no checked image, the unchecked image is drawn, so the state cannot be
 		/// seen.
 		/// </summary>
-		void SelectCheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectCheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != pressedIcon)
 			{
 				image_to_draw = pressedIcon;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else if(null != staticCheckedImage)
 			{
 				image_to_draw = staticCheckedImage;
-				term_image = pressedImage;
+				bitmap_to_draw = pressedImage;
 				return;
 			}
 			else
 			{
-				SelectUncheckedImage(ref image_to_draw, ref term_image);
+				SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2326,23 +2326,23 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Unchecked focused shares the normalImage buffer with unchecked.
 		/// </summary>
-		void SelectUncheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectUncheckedFocusedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != focusedIcon)
 			{
 				image_to_draw = focusedIcon;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 			else if(null != staticUncheckedFocusedImage)
 			{
 				image_to_draw = staticUncheckedFocusedImage;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 			else
 			{
-				SelectUncheckedImage(ref image_to_draw, ref term_image);
+				SelectUncheckedImage(ref image_to_draw, ref bitmap_to_draw);
 				return;
 			}
 		}
@@ -2366,18 +2366,18 @@ namespace EvreRex.TransparentControls
 		/// This is the end of every chain. image_to_draw can be null when neither baseIcon nor
 		/// staticUncheckedImage is set.
 		/// </summary>
-		void SelectUncheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap term_image)
+		void SelectUncheckedImage(ref DrawableImage image_to_draw, ref System.Drawing.Bitmap bitmap_to_draw)
 		{
 			if(null != baseIcon)
 			{
 				image_to_draw = baseIcon;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 			else
 			{
 				image_to_draw = staticUncheckedImage;
-				term_image = normalImage;
+				bitmap_to_draw = normalImage;
 				return;
 			}
 		}

@@ -188,7 +188,7 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Source rectangle of the background image.
 		/// </summary>
-		private Rectangle backgroundThis;
+		private Rectangle backgroundSource;
 
 		public Bitmap BackgroundImage
 		{
@@ -221,7 +221,7 @@ namespace EvreRex.TransparentControls
 		{
 			if (this.backgroundImage != null)
 			{
-				this.backgroundThis = new Rectangle(0, 0, this.backgroundImage.Width, this.backgroundImage.Height);
+				this.backgroundSource = new Rectangle(0, 0, this.backgroundImage.Width, this.backgroundImage.Height);
 			}
 
 			this.Clear();
@@ -401,7 +401,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Width / (aDuration / tick));
+						move = (this.Width / (aDuration / tick));
 						// Integer division can give 0 when the duration allows more frames than
 						// there are pixels. One pixel per frame keeps the loop finite.
 						move = (move <= 0) ? 1 : move;
@@ -468,7 +468,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Width / (aDuration / tick));
+						move = (this.Width / (aDuration / tick));
 						move = (move <= 0) ? 1 : move;
 					}
 
@@ -531,7 +531,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Height / (aDuration / tick));
+						move = (this.Height / (aDuration / tick));
 						move = (move <= 0) ? 1 : move;
 					}
 
@@ -593,7 +593,7 @@ namespace EvreRex.TransparentControls
 					}
 					else
 					{
-						move = ((int)this.Height / (aDuration / tick));
+						move = (this.Height / (aDuration / tick));
 						move = (move <= 0) ? 1 : move;
 					}
 
@@ -849,7 +849,7 @@ namespace EvreRex.TransparentControls
 					e.DrawImage(
 						this.backgroundImage,
 						this.originalBounds,
-						this.backgroundThis,
+						this.backgroundSource,
 						GraphicsUnit.Pixel);
 				}
 				else
@@ -858,8 +858,8 @@ namespace EvreRex.TransparentControls
 					// form.
 					e.DrawImage(
 						this.backgroundImage,
-						this.backgroundThis,
-						this.backgroundThis,
+						this.backgroundSource,
+						this.backgroundSource,
 						GraphicsUnit.Pixel);
 				}
 			}

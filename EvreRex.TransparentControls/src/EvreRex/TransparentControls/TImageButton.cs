@@ -54,12 +54,12 @@ namespace EvreRex.TransparentControls
         #region properties
 
         /// <summary>
-        /// Stored in isLocked. When true, a press does not move focus to the button.
+        /// Stored in preventFocus. When true, a press does not move focus to the button.
         /// </summary>
         public Boolean PreventFocus
         {
-            get { return isLocked; }
-            set { isLocked = value; }
+            get { return preventFocus; }
+            set { preventFocus = value; }
         }
 
         public WrapperMode WrapperMode
@@ -222,16 +222,16 @@ namespace EvreRex.TransparentControls
 
         public int VibratePeriod
         {
-            get { return vibrateStrength; }
-            set { vibrateStrength = value; }
+            get { return vibratePeriod; }
+            set { vibratePeriod = value; }
         }
         protected virtual Boolean ShouldSerializeVibratePeriod()
         {
-            return vibrateStrength != 0;
+            return vibratePeriod != 0;
         }
 
         /// <summary>
-        /// Setting a file clears the resource name for the same state (hoverPath), so the file and
+        /// Setting a file clears the resource name for the same state (normalResourceName), so the file and
         /// the resource for one state never both apply. The old surface is disposed before the new
         /// file is checked, so a bad path leaves the state without an image. Paths are relative to
         /// the folder of the executing assembly.
@@ -243,7 +243,7 @@ namespace EvreRex.TransparentControls
             {
                 if (normalPath != value)
                 {
-                    hoverPath = String.Empty;
+                    normalResourceName = String.Empty;
                     normalPath = value;
                     if (GetBaseIcon() != null)
                     {
@@ -305,7 +305,7 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the pressed state, clearing the
-        /// pressed resource name (alternatePath).
+        /// pressed resource name (pressedResourceName).
         /// </summary>
         public virtual System.String ImageFilePressed
         {
@@ -314,7 +314,7 @@ namespace EvreRex.TransparentControls
             {
                 if (pressedPath != value)
                 {
-                    alternatePath = String.Empty;
+                    pressedResourceName = String.Empty;
                     pressedPath = value;
                     if (GetPressedIcon() != null)
                     {
@@ -379,7 +379,7 @@ namespace EvreRex.TransparentControls
             {
                 if (iconFileName != value)
                 {
-                    activePath = String.Empty;
+                    iconResourceName = String.Empty;
                     iconFileName = value;
                     if (GetOverlayIcon() != null)
                     {
@@ -526,17 +526,17 @@ namespace EvreRex.TransparentControls
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the disabled state. It is stored in
-        /// disabledPressedPath and clears activeAltPath.
+        /// disabledPath and clears disabledResourceName.
         /// </summary>
         public virtual System.String ImageFileDisabled
         {
-            get { return disabledPressedPath; }
+            get { return disabledPath; }
             set
             {
-                if (disabledPressedPath != value)
+                if (disabledPath != value)
                 {
-                    activeAltPath = String.Empty;
-                    disabledPressedPath = value;
+                    disabledResourceName = String.Empty;
+                    disabledPath = value;
                     if (GetDisabledIcon() != null)
                     {
                         GetDisabledIcon().Dispose();
@@ -577,7 +577,7 @@ namespace EvreRex.TransparentControls
                         }
                         else
                         {
-                            disabledPressedSize = GetImageSize(wFullPath);
+                            disabledSize = GetImageSize(wFullPath);
                         }
 
                     }
@@ -586,12 +586,12 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageFileDisabled()
         {
-            return disabledPressedPath != null && !String.Empty.Equals(disabledPressedPath);
+            return disabledPath != null && !String.Empty.Equals(disabledPath);
         }
 
         /// <summary>
         /// Follows the same rules as ImageFileNormal, but for the focused state. It clears
-        /// disabledPath, which holds the focused resource name.
+        /// focusedResourceName, which holds the focused resource name.
         /// </summary>
         public virtual System.String ImageFileFocused
         {
@@ -600,7 +600,7 @@ namespace EvreRex.TransparentControls
             {
                 if (focusedPath != value)
                 {
-                    disabledPath = String.Empty;
+                    focusedResourceName = String.Empty;
                     focusedPath = value;
                     if (GetFocusedIcon() != null)
                     {
@@ -660,11 +660,11 @@ namespace EvreRex.TransparentControls
         /// </summary>
         public virtual System.String ImageResxNormal
         {
-            get { return hoverPath; }
+            get { return normalResourceName; }
             set
             {
                 normalPath = String.Empty;
-                hoverPath = value;
+                normalResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetBaseIcon() != null)
@@ -680,20 +680,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(hoverPath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(normalResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxNormal : " + hoverPath + " must be a Png file";
+                            String wMessage = "ResxNormal : " + normalResourceName + " must be a Png file";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetBaseIcon(DrawableImage.FromResource(wAssembly, hoverPath));
+                        SetBaseIcon(DrawableImage.FromResource(wAssembly, normalResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxNormal : " + hoverPath + " not found. Did you embed it ?";
+                        String wMessage = "ResxNormal : " + normalResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -701,7 +701,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageResxNormal()
         {
-            return hoverPath != null && !String.Empty.Equals(hoverPath);
+            return normalResourceName != null && !String.Empty.Equals(normalResourceName);
         }
         
         public void LoadImageResxNormalFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -715,8 +715,7 @@ namespace EvreRex.TransparentControls
         /// </summary>
         public void LoadImageResxNormalFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName,Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxNormal";
-            LoadIconLayer(ref baseIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref baseIcon, anAssembly, aResourceName, "ImageResxNormal");
             if (aRepaintRequired)
                 RefreshControl(true);
             
@@ -728,11 +727,11 @@ namespace EvreRex.TransparentControls
         /// </summary>
         public virtual System.String ImageResxPressed
         {
-            get { return alternatePath; }
+            get { return pressedResourceName; }
             set
             {
                 pressedPath = String.Empty;
-                alternatePath = value;
+                pressedResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetPressedIcon() != null)
@@ -746,20 +745,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(alternatePath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(pressedResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxPressed : " + alternatePath + " is not a PNG File !";
+                            String wMessage = "ResxPressed : " + pressedResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetPressedIcon(DrawableImage.FromResource(wAssembly, alternatePath));
+                        SetPressedIcon(DrawableImage.FromResource(wAssembly, pressedResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxPressed : " + alternatePath + " not found. Did you embed it ?";
+                        String wMessage = "ResxPressed : " + pressedResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -773,27 +772,26 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxPressedFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxPressed";
-            LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, "ImageResxPressed");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
 
         protected virtual Boolean ShouldSerializeImageResxPressed()
         {
-            return alternatePath != null && !String.Empty.Equals(alternatePath);
+            return pressedResourceName != null && !String.Empty.Equals(pressedResourceName);
         }
 
         /// <summary>
-        /// Same pattern as ImageResxPressed, but for the disabled state, stored in activeAltPath.
+        /// Same pattern as ImageResxPressed, but for the disabled state, stored in disabledResourceName.
         /// </summary>
         public virtual System.String ImageResxDisabled
         {
-            get { return activeAltPath; }
+            get { return disabledResourceName; }
             set
             {
-                disabledPressedPath = String.Empty;
-                activeAltPath = value;
+                disabledPath = String.Empty;
+                disabledResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetDisabledIcon() != null)
@@ -807,20 +805,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(activeAltPath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(disabledResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxDisabled : " + activeAltPath + " is not a PNG File !";
+                            String wMessage = "ResxDisabled : " + disabledResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetDisabledIcon(DrawableImage.FromResource(wAssembly, activeAltPath));
+                        SetDisabledIcon(DrawableImage.FromResource(wAssembly, disabledResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxDisabled : " + activeAltPath + " not found. Did you embed it ?";
+                        String wMessage = "ResxDisabled : " + disabledResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -828,7 +826,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageResxDisabled()
         {
-            return activeAltPath != null && !String.Empty.Equals(activeAltPath);
+            return disabledResourceName != null && !String.Empty.Equals(disabledResourceName);
         }
 
         public void LoadImageResxDisabledFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -838,22 +836,21 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxDisabledFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxDisabled";
-            LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, "ImageResxDisabled");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
 
         /// <summary>
-        /// Same pattern as ImageResxPressed, but for the focused state, stored in disabledPath.
+        /// Same pattern as ImageResxPressed, but for the focused state, stored in focusedResourceName.
         /// </summary>
         public virtual System.String ImageResxFocused
         {
-            get { return disabledPath; }
+            get { return focusedResourceName; }
             set
             {
                 focusedPath = String.Empty;
-                disabledPath = value;
+                focusedResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetFocusedIcon() != null)
@@ -867,20 +864,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(disabledPath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(focusedResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxFocused : " + disabledPath + " is not a PNG File !";
+                            String wMessage = "ResxFocused : " + focusedResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetFocusedIcon(DrawableImage.FromResource(wAssembly, disabledPath));
+                        SetFocusedIcon(DrawableImage.FromResource(wAssembly, focusedResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxFocused : " + disabledPath + " not found. Did you embed it ?";
+                        String wMessage = "ResxFocused : " + focusedResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -889,7 +886,7 @@ namespace EvreRex.TransparentControls
 
         protected virtual Boolean ShouldSerializeImageResxFocused()
         {
-            return disabledPath != null && !String.Empty.Equals(disabledPath);
+            return focusedResourceName != null && !String.Empty.Equals(focusedResourceName);
         }
 
         public void LoadImageResxFocusedFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -899,22 +896,21 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxFocusedFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxFocused";
-            LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, "ImageResxFocused");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
 
         /// <summary>
-        /// Same pattern as ImageResxPressed, but for the overlay icon, stored in activePath.
+        /// Same pattern as ImageResxPressed, but for the overlay icon, stored in iconResourceName.
         /// </summary>
         public virtual System.String ImageResxIcon
         {
-            get { return activePath; }
+            get { return iconResourceName; }
             set
             {
                 iconFileName = String.Empty;
-                activePath = value;
+                iconResourceName = value;
                 if (value == null || value.Length == 0)
                 {
                     if (GetOverlayIcon() != null)
@@ -928,20 +924,20 @@ namespace EvreRex.TransparentControls
                 {
                     try
                     {
-                        String wExtension = System.IO.Path.GetExtension(activePath).ToLower();
+                        String wExtension = System.IO.Path.GetExtension(iconResourceName).ToLower();
                         if (wExtension != ".png")
                         {
-                            String wMessage = "ResxIcon : " + activePath + " is not a PNG File !";
+                            String wMessage = "ResxIcon : " + iconResourceName + " is not a PNG File !";
                             ErrorReporter.Report(new ArgumentException(wMessage));
                             return;
                         }
                         System.Reflection.Assembly wAssembly =
                             System.Reflection.Assembly.GetCallingAssembly();
-                        SetOverlayIcon(DrawableImage.FromResource(wAssembly, activePath));
+                        SetOverlayIcon(DrawableImage.FromResource(wAssembly, iconResourceName));
                     }
                     catch (Exception)
                     {
-                        String wMessage = "ResxIcon : " + activePath + " not found. Did you embed it ?";
+                        String wMessage = "ResxIcon : " + iconResourceName + " not found. Did you embed it ?";
                         ErrorReporter.Report(new ArgumentException(wMessage));
                     }
                 }
@@ -949,7 +945,7 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageResxIcon()
         {
-            return activePath != null && !String.Empty.Equals(activePath);
+            return iconResourceName != null && !String.Empty.Equals(iconResourceName);
         }
 
         public void LoadImageResxIconFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName)
@@ -959,8 +955,7 @@ namespace EvreRex.TransparentControls
 
         public void LoadImageResxIconFromAssembly(System.Reflection.Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
         {
-            String wPropertyName = "ImageResxIcon";
-            LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, wPropertyName);
+            LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, "ImageResxIcon");
             if (aRepaintRequired)
                 RefreshControl(true);
         }
@@ -1011,14 +1006,14 @@ namespace EvreRex.TransparentControls
         {
             return pressedImage;
         }
-        internal virtual void SetDesignerPressed(Bitmap e)
+        internal virtual void SetDesignerPressed(Bitmap bitmap)
         {
-            if (pressedImage != null && pressedImage != e)
+            if (pressedImage != null && pressedImage != bitmap)
             {
                 pressedImage.Dispose();
                 pressedImage = null;
             }
-            pressedImage = e;
+            pressedImage = bitmap;
             if (!IsDesignMode)
                 return;
             Invalidate();
@@ -1030,7 +1025,7 @@ namespace EvreRex.TransparentControls
 
         public virtual System.Drawing.Bitmap ImageDesignerIcon
         {
-            get { return focusedFallbackImage; }
+            get { return iconFallbackImage; }
             set
             {
                 if (value != null)
@@ -1043,15 +1038,15 @@ namespace EvreRex.TransparentControls
         }
         public virtual System.Drawing.Bitmap ImageDesignerOnlyIcon
         {
-            get { return focusedFallbackImage; }
+            get { return iconFallbackImage; }
             set
             {
-                if (focusedFallbackImage != null && focusedFallbackImage != value)
+                if (iconFallbackImage != null && iconFallbackImage != value)
                 {
-                    focusedFallbackImage.Dispose();
-                    focusedFallbackImage = null;
+                    iconFallbackImage.Dispose();
+                    iconFallbackImage = null;
                 }
-                focusedFallbackImage = value;
+                iconFallbackImage = value;
                 if (!IsDesignMode)
                     return;
                 Invalidate();
@@ -1059,21 +1054,21 @@ namespace EvreRex.TransparentControls
         }
         protected virtual Boolean ShouldSerializeImageDesignerOnlyIcon()
         {
-            return focusedFallbackImage != null;
+            return iconFallbackImage != null;
         }
 
 		internal virtual Bitmap GetDesignerDisabled()
         {
             return disabledImage;
         }
-        internal virtual void SetDesignerDisabled(Bitmap e)
+        internal virtual void SetDesignerDisabled(Bitmap bitmap)
         {
-            if (disabledImage != null && disabledImage != e)
+            if (disabledImage != null && disabledImage != bitmap)
             {
                 disabledImage.Dispose();
                 disabledImage = null;
             }
-            disabledImage = e;
+            disabledImage = bitmap;
             if (!IsDesignMode)
                 return;
             Invalidate();
@@ -1414,27 +1409,27 @@ namespace EvreRex.TransparentControls
         /// which image shows when states overlap, for example a focused button that is also pressed
         /// shows the pressed image only because pressed is tested first.
         /// </summary>
-        internal override void SelectImage(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        internal override void SelectImage(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             //Si disabled
             if (Enabled == false)
             {
-                CopySurfaceDisabled(ref cxSurface,ref bGdiSurface);
+                CopySurfaceDisabled(ref surface,ref bGdiSurface);
                 return;
             }
             //if mouse is down
             if (isArmed && isHighlighted)
             {
-                CopySurfacePressed(ref cxSurface, ref bGdiSurface);
+                CopySurfacePressed(ref surface, ref bGdiSurface);
                 return;
             }
             //sinon
             if (Focused)
             {
-                CopySurfaceFocused(ref cxSurface,ref bGdiSurface);
+                CopySurfaceFocused(ref surface,ref bGdiSurface);
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         internal override string SelectImagePath(out System.Drawing.Size aSize)
@@ -1443,7 +1438,7 @@ namespace EvreRex.TransparentControls
             //Si disabled
             if(Enabled==false)
             {
-                Disabled(out wResult, out aSize);
+                GetDisabledPath(out wResult, out aSize);
                 return wResult;
             }
             //if mouse is down
@@ -1458,15 +1453,15 @@ namespace EvreRex.TransparentControls
                 GetFocusedPath(out wResult,out aSize);
                 return wResult;
             }
-            Normal(out wResult,out aSize);
+            GetNormalPath(out wResult,out aSize);
             return wResult;
         }
 
-        void CopySurfaceDisabled(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfaceDisabled(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (disabledIcon != null)
             {
-                cxSurface = disabledIcon;
+                surface = disabledIcon;
                 // The GDI bitmap for the disabled state is always disabledImage, even when the
                 // surface comes from the shared static image.
                 bGdiSurface = disabledImage;
@@ -1474,33 +1469,33 @@ namespace EvreRex.TransparentControls
             }
             if (staticImageDisabled != null)
             {
-                cxSurface = staticImageDisabled;
+                surface = staticImageDisabled;
                 bGdiSurface = disabledImage;
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         /// <summary>
         /// With no disabled file set, the normal path and size are used.
         /// </summary>
-        void Disabled(out String aFilePath,out System.Drawing.Size aSize)
+        void GetDisabledPath(out String aFilePath,out System.Drawing.Size aSize)
         {
-            if (disabledPressedPath != null && disabledPressedPath.Length > 0)
+            if (disabledPath != null && disabledPath.Length > 0)
             {
-                aFilePath = this.disabledPressedPath;
-                aSize = disabledPressedSize;
+                aFilePath = this.disabledPath;
+                aSize = disabledSize;
                 return;
             }
             aFilePath = this.normalPath;
             aSize = normalSize;
         }
 
-        void CopySurfaceFocused(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfaceFocused(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (focusedIcon != null)
             {
-                cxSurface = focusedIcon;
+                surface = focusedIcon;
                 // The focused state reuses the normal designer bitmap because there is no separate
                 // focused bitmap.
                 bGdiSurface = normalImage;
@@ -1508,11 +1503,11 @@ namespace EvreRex.TransparentControls
             }
             if (staticImageFocused != null)
             {
-                cxSurface = staticImageFocused;
+                surface = staticImageFocused;
                 bGdiSurface = normalImage;
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         void GetFocusedPath(out String aFilePath, out System.Drawing.Size aSize)
@@ -1527,21 +1522,21 @@ namespace EvreRex.TransparentControls
             aSize = normalSize;
         }
 
-        void CopySurfacePressed(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfacePressed(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (pressedIcon != null)
             {
-                cxSurface = pressedIcon;
+                surface = pressedIcon;
                 bGdiSurface = pressedImage;
                 return;
             }
             if (staticImagePressed != null)
             {
-                cxSurface = staticImagePressed;
+                surface = staticImagePressed;
                 bGdiSurface = pressedImage;
                 return;
             }
-            CopySurfaceNormal(ref cxSurface,ref bGdiSurface);
+            CopySurfaceNormal(ref surface,ref bGdiSurface);
         }
 
         void GetPressedPath(out String aFilePath, out System.Drawing.Size aSize)
@@ -1556,24 +1551,24 @@ namespace EvreRex.TransparentControls
             aSize = normalSize;
         }
 
-        void CopySurfaceNormal(ref DrawableImage cxSurface,ref Bitmap bGdiSurface)
+        void CopySurfaceNormal(ref DrawableImage surface,ref Bitmap bGdiSurface)
         {
             if (baseIcon != null)
             {
-                cxSurface = baseIcon;
+                surface = baseIcon;
                 bGdiSurface = normalImage;
                 return;
             }
             // Falls back to the shared normal image, which may be null, in which case there is
             // nothing to draw.
-            cxSurface = staticImageNormal;
+            surface = staticImageNormal;
             bGdiSurface = normalImage;
         }
 
         /// <summary>
         /// An empty normalPath is returned as it is. Only null maps to String.Empty and Size.Empty.
         /// </summary>
-        void Normal(out String aFilePath,out System.Drawing.Size aSize)
+        void GetNormalPath(out String aFilePath,out System.Drawing.Size aSize)
         {
             if (normalPath != null)
             {

@@ -75,7 +75,7 @@ namespace EvreRex.TransparentControls
 			set
 			{
 
-				hoverPath = String.Empty; // If we want work with image path, we MUST ALWAYS INVALIDATE THE IMAGE STREAM
+				normalResourceName = String.Empty; // If we want work with image path, we MUST ALWAYS INVALIDATE THE IMAGE STREAM
 
 
 				normalPath = value;
@@ -105,7 +105,7 @@ namespace EvreRex.TransparentControls
 
 						string strError = "Image file: " + fpWithPath + " does not exist!";
 
-						ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+						ErrorReporter.Report(new System.ArgumentException(strError));
 
 					}
 
@@ -124,13 +124,13 @@ namespace EvreRex.TransparentControls
 
 									string strError = "Image file: " + fpWithPath + " does not has '.png' extension.";
 
-									ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+									ErrorReporter.Report(new System.ArgumentException(strError));
 								}
 
 								else // Proceed as usual.
 								{
 
-									SetBaseIcon(DrawableImage.LoadFromPathOfTransparentFile(fpWithPath));
+									SetBaseIcon(DrawableImage.FromFile(fpWithPath));
 
 								}
 
@@ -141,7 +141,7 @@ namespace EvreRex.TransparentControls
 
 								string strError = "Image file: " + fpWithPath + " does not contain transparency.";
 
-								ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+								ErrorReporter.Report(new System.ArgumentException(strError));
 
 							}
 
@@ -210,7 +210,7 @@ namespace EvreRex.TransparentControls
 
 							string strErr = "Property RelativeImageFilePath: " + value + " does not have '.png' extension.";
 
-							ErrorReporter.ThrowArgumentException(new System.ArgumentException(strErr));
+							ErrorReporter.Report(new System.ArgumentException(strErr));
 							return;
 
 						}
@@ -253,7 +253,7 @@ namespace EvreRex.TransparentControls
 
 			get
 			{
-				return hoverPath;
+				return normalResourceName;
 			}
 
 			set
@@ -262,7 +262,7 @@ namespace EvreRex.TransparentControls
 
 				normalPath = String.Empty;
 
-				hoverPath = value;
+				normalResourceName = value;
 
 				if (value == null || value.Length == 0)
 				{
@@ -282,11 +282,11 @@ namespace EvreRex.TransparentControls
 						try
 						{
 
-							if (System.IO.Path.GetExtension(hoverPath).ToLower() != ".png")
+							if (System.IO.Path.GetExtension(normalResourceName).ToLower() != ".png")
 							{
-								string strErr = "Property ImageResx: " + hoverPath + " does not have '.png' extension.";
+								string strErr = "Property ImageResx: " + normalResourceName + " does not have '.png' extension.";
 
-								ErrorReporter.ThrowArgumentException(new System.ArgumentException(strErr));
+								ErrorReporter.Report(new System.ArgumentException(strErr));
 
 								return;
 
@@ -297,7 +297,7 @@ namespace EvreRex.TransparentControls
 							// so it must live in the caller's assembly.
 							Assembly asm = Assembly.GetCallingAssembly();
 
-							SetBaseIcon(DrawableImage.LoadTransparentImageInAssembly(asm, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(asm, normalResourceName));
 
 							
 
@@ -306,9 +306,9 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 
-							string strErr = "Property ImageResx '" + hoverPath + "' is in valid or does not provide transparency.";
+							string strErr = "Property ImageResx '" + normalResourceName + "' is in valid or does not provide transparency.";
 
-							ErrorReporter.ThrowArgumentException(new System.ArgumentException(strErr));
+							ErrorReporter.Report(new System.ArgumentException(strErr));
 						}
 
 					}
@@ -321,7 +321,7 @@ namespace EvreRex.TransparentControls
 
 		protected virtual bool ShouldSerializeImageResx()
 		{
-			return ((hoverPath != null) && !String.Empty.Equals(hoverPath));
+			return ((normalResourceName != null) && !String.Empty.Equals(normalResourceName));
 		}
 
 		public void LoadImageResxFromAssembly(Assembly anAssembly, string aResourceName)
@@ -352,13 +352,13 @@ namespace EvreRex.TransparentControls
 		{
 			get
 			{
-				return hoverPath;
+				return normalResourceName;
 			}
 
 			set
 			{
 
-				hoverPath = value;
+				normalResourceName = value;
 
 				if (!IsDesignMode)
 				{
@@ -368,16 +368,16 @@ namespace EvreRex.TransparentControls
 						{
 							Assembly asm = Assembly.GetCallingAssembly();
 
-							SetBaseIcon(DrawableImage.LoadTransparentImageInAssembly(asm, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(asm, normalResourceName));
 
 						}
 
 						catch (Exception)
 						{
 
-							string strErr = "Resource with name '" + hoverPath + "' is in valid or does not provide transparency.";
+							string strErr = "Resource with name '" + normalResourceName + "' is in valid or does not provide transparency.";
 
-							ErrorReporter.ThrowArgumentException(new System.ArgumentException( strErr));
+							ErrorReporter.Report(new System.ArgumentException( strErr));
 						}
 
 					}
@@ -417,7 +417,7 @@ namespace EvreRex.TransparentControls
 				}
 
 
-				return GetBaseIcon().GetImageSize();
+				return GetBaseIcon().GetSize();
 			}
 		}
 
@@ -516,7 +516,7 @@ namespace EvreRex.TransparentControls
 				try
 				{
 
-					SetBaseIcon(DrawableImage.LoadFromArray(aData));
+					SetBaseIcon(DrawableImage.FromBytes(aData));
 
 
 				}
@@ -525,7 +525,7 @@ namespace EvreRex.TransparentControls
 				{
 					string strError = "Invalid image for control dynamically loaded from bytes: " + this.Name + ". Exception occured: " + e.Message;
 
-					ErrorReporter.ThrowArgumentException(new System.ArgumentException(strError));
+					ErrorReporter.Report(new System.ArgumentException(strError));
 
 				}
 

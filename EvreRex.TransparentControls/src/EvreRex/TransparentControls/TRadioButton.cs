@@ -233,8 +233,8 @@ namespace EvreRex.TransparentControls
         {
             // When true, OnMouseDown and OnMouseDownSimulate skip Focus(). The button still
             // becomes checked, but it keeps the unfocused image set.
-            get { return isLocked; }
-            set { isLocked = value; }
+            get { return preventFocus; }
+            set { preventFocus = value; }
         }
 		
         /// <include file='doc.xml' path='Types/ExButton/Property[@name="WrapperMode"]' />
@@ -289,9 +289,8 @@ namespace EvreRex.TransparentControls
 						// this library. Sound files must be embedded in the application assembly
 						// that sets the property.
 						Assembly anAssembly = Assembly.GetCallingAssembly();
-						string soundResx1 = DrawableImage.GetResourceName(anAssembly, soundResourceName);
-						Stream imageStream = Assembly.GetCallingAssembly().GetManifestResourceStream(soundResx1);
-						soundStream = imageStream;
+						string resourceName = DrawableImage.GetResourceName(anAssembly, soundResourceName);
+						soundStream = Assembly.GetCallingAssembly().GetManifestResourceStream(resourceName);
 					}
 				}
 			}
@@ -380,8 +379,8 @@ namespace EvreRex.TransparentControls
 		public int VibratePeriod
 		{
 			// The value is stored unchecked. Zero, the default, means no vibration.
-			get { return vibrateStrength; }
-			set { vibrateStrength = value;}
+			get { return vibratePeriod; }
+			set { vibratePeriod = value;}
 		}
 
 		/// <summary>
@@ -389,7 +388,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeVibratePeriod()
 		{
-			return (vibrateStrength != 0);
+			return (vibratePeriod != 0);
 		}
 
 		/// <summary>
@@ -446,9 +445,9 @@ namespace EvreRex.TransparentControls
 			get { return normalPath; }
 			set
 			{
-				// hoverPath holds the ImageResxUnchecked name. Clearing it here means the resource
+				// normalResourceName holds the ImageResxUnchecked name. Clearing it here means the resource
 				// name is dropped when a file name is set.
-				hoverPath = string.Empty;
+				normalResourceName = string.Empty;
 				normalPath = value;
 				// An empty name releases the current icon, if one was loaded, and stops.
 				if (value == null || value.Length == 0)
@@ -473,7 +472,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 					// Without the PNG library, only .png files are loaded into an icon here. With
@@ -489,7 +488,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -500,7 +499,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + fullpathname + "' is not a valid Bitmap mage format.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -527,13 +526,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxUnchecked
 		{
-			get { return hoverPath; }
+			get { return normalResourceName; }
 			set
 			{
 				// normalPath holds the file name. Clearing it keeps only one source for the
 				// unchecked image. It also means GetUnChecked(string) then returns an empty path.
 				normalPath = string.Empty;
-				hoverPath = value;
+				normalResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetBaseIcon() != null)
@@ -550,11 +549,11 @@ namespace EvreRex.TransparentControls
 					{
 						// This throws for a name containing invalid path characters. The catch
 						// below reports that case along with decoding errors.
-						string ext = Path.GetExtension(hoverPath).ToLower();
+						string ext = Path.GetExtension(normalResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + hoverPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							string msg = "The file '" + normalResourceName + "' is not a png.";
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
@@ -562,14 +561,14 @@ namespace EvreRex.TransparentControls
 							// so images must be embedded in the application assembly that assigns
 							// the property.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetBaseIcon(DrawableImage.FromResource(ourAssembly, hoverPath));
+							SetBaseIcon(DrawableImage.FromResource(ourAssembly, normalResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + hoverPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						string msg = "The file '" + normalResourceName + "' is not a valid Bitmap image format or does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -580,7 +579,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxUnchecked()
 		{
-			return hoverPath != null && !string.Empty.Equals(hoverPath);
+			return normalResourceName != null && !string.Empty.Equals(normalResourceName);
 		}
 		
 		/// <summary>
@@ -598,9 +597,8 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public void LoadImageResxUncheckedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Replaces baseIcon directly through the ref parameter and bypasses SetBaseIcon.
-			TButtonBase.LoadIconLayer(ref baseIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref baseIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -615,9 +613,9 @@ namespace EvreRex.TransparentControls
 			get { return focusedPath; }
 			set
 			{
-				// disabledPath holds the ImageResxUncheckedFocused name. Setting the file source
+				// focusedResourceName holds the ImageResxUncheckedFocused name. Setting the file source
 				// clears it.
-				disabledPath = string.Empty;
+				focusedResourceName = string.Empty;
 				focusedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -638,7 +636,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 					if (!WinCESettings.UsePngLibrary)
@@ -649,7 +647,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -659,7 +657,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + fullpathname + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -687,13 +685,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxUncheckedFocused
 		{
-			get { return disabledPath; }
+			get { return focusedResourceName; }
 			set
 			{
 				// focusedPath holds the ImageFileUncheckedFocused name. Setting the resource
 				// source clears it.
 				focusedPath = string.Empty;
-				disabledPath = value;
+				focusedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetFocusedIcon() != null)
@@ -708,25 +706,25 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(disabledPath).ToLower();
+						string ext = Path.GetExtension(focusedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + disabledPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							string msg = "The file '" + focusedResourceName + "' is not a png.";
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetFocusedIcon(DrawableImage.FromResource(ourAssembly, disabledPath));
+							SetFocusedIcon(DrawableImage.FromResource(ourAssembly, focusedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + disabledPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						string msg = "The file '" + focusedResourceName + "' is not a valid Bitmap image format or does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -737,7 +735,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxUncheckedFocused()
 		{
-			return disabledPath != null && !string.Empty.Equals(disabledPath);
+			return focusedResourceName != null && !string.Empty.Equals(focusedResourceName);
 		}
 
 		public void LoadImageResxUncheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName)
@@ -747,9 +745,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxUncheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes focusedIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref focusedIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 		#endregion //Image Unchecked
@@ -766,9 +763,9 @@ namespace EvreRex.TransparentControls
 			get { return pressedPath; }
 			set
 			{
-				// alternatePath holds the ImageResxChecked name. Setting the file source clears
+				// pressedResourceName holds the ImageResxChecked name. Setting the file source clears
 				// it.
-				alternatePath = string.Empty;
+				pressedResourceName = string.Empty;
 				pressedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -789,7 +786,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -801,7 +798,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -811,7 +808,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + pressedPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -840,13 +837,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxChecked
 		{
-			get { return alternatePath; }
+			get { return pressedResourceName; }
 			set
 			{
 				// pressedPath holds the ImageFileChecked name. Setting the resource source clears
 				// it, so GetChecked(string) falls back to the unchecked path.
 				pressedPath = string.Empty;
-				alternatePath = value;
+				pressedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetPressedIcon() != null)
@@ -861,25 +858,25 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(alternatePath).ToLower();
+						string ext = Path.GetExtension(pressedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + alternatePath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							string msg = "The file '" + pressedResourceName + "' is not a png.";
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetPressedIcon(DrawableImage.FromResource(ourAssembly, alternatePath));
+							SetPressedIcon(DrawableImage.FromResource(ourAssembly, pressedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + alternatePath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						string msg = "The file '" + pressedResourceName + "' is not a valid Bitmap image format or does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -890,7 +887,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxChecked()
 		{
-			return alternatePath != null && !string.Empty.Equals(alternatePath);
+			return pressedResourceName != null && !string.Empty.Equals(pressedResourceName);
 		}
 		
 		public void LoadImageResxCheckedFromAssembly(Assembly anAssembly, string aResourceName)
@@ -900,9 +897,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxCheckedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes pressedIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref pressedIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -917,9 +913,9 @@ namespace EvreRex.TransparentControls
 			get { return focusedPressedPath; }
 			set
 			{
-				// iconPathBackup holds the ImageResxCheckedFocused name. Setting the file source
+				// focusedPressedResourceName holds the ImageResxCheckedFocused name. Setting the file source
 				// clears it.
-				iconPathBackup = string.Empty;
+				focusedPressedResourceName = string.Empty;
 				focusedPressedPath = value;
 				if (value == null || value.Length == 0)
 				{
@@ -940,7 +936,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -952,7 +948,7 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
@@ -962,7 +958,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string msg = "The file '" + focusedPressedPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
@@ -991,12 +987,12 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageResxCheckedFocused
 		{
-			get { return iconPathBackup; }
+			get { return focusedPressedResourceName; }
 			set
 			{
 				// focusedPressedPath holds the file name. Setting the resource source clears it.
 				focusedPressedPath = string.Empty;
-				iconPathBackup = value;
+				focusedPressedResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetFocusedPressedIcon() != null)
@@ -1011,25 +1007,25 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(iconPathBackup).ToLower();
+						string ext = Path.GetExtension(focusedPressedResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + iconPathBackup + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							string msg = "The file '" + focusedPressedResourceName + "' is not a png.";
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetFocusedPressedIcon(DrawableImage.FromResource(ourAssembly, iconPathBackup));
+							SetFocusedPressedIcon(DrawableImage.FromResource(ourAssembly, focusedPressedResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + iconPathBackup + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						string msg = "The file '" + focusedPressedResourceName + "' is not a valid Bitmap image format or does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -1039,7 +1035,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxCheckedFocused()
 		{
-			return iconPathBackup != null && !string.Empty.Equals(iconPathBackup);
+			return focusedPressedResourceName != null && !string.Empty.Equals(focusedPressedResourceName);
 		}
 		
 		public void LoadImageResxCheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName)
@@ -1049,9 +1045,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxCheckedFocusedFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes focusedPressedIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref focusedPressedIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref focusedPressedIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -1066,172 +1061,19 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public string ImageFileCheckedDisabled
 		{
-			get { return disabledPressedAltPath; }
-			set
-			{
-				// focusedAltPath holds the ImageResxCheckedDisabled name. Setting the file source
-				// clears it.
-				focusedAltPath = string.Empty;
-				disabledPressedAltPath = value;
-				if (value == null || value.Length == 0)
-				{
-					if (GetAltIcon() != null)
-					{
-						GetAltIcon().Dispose();
-						SetAltIcon(null);
-					}
-					return;
-				}
-                //required during serialization, no designmode control there.  A design mode listener would be better.
-                if (disabledPressedAltPath != null && IsDesignMode == false)
-                {
-					// Same path rule as ImageFileUnchecked: the name is relative to the executing
-					// assembly's directory.
-					string s = GetAppPath();
-					string fullpathname = s + "\\" + value;
-					if (!File.Exists(fullpathname))
-					{
-						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
-						return;
-					}
-
-					if (!WinCESettings.UsePngLibrary)
-					{
-						try
-						{
-							string ext = Path.GetExtension(fullpathname).ToLower();
-							if (ext != ".png")
-							{
-								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
-							}
-							else
-							{
-								SetAltIcon(DrawableImage.FromFile(fullpathname));
-							}
-						}
-						catch (Exception)
-						{
-							string msg = "The file '" + disabledPressedAltPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
-						}
-					}
-					else
-					{
-						// With the PNG library, the checked-disabled size goes into disabledSize.
-						// GetDisabledChecked(string) reads it back from there.
-						disabledSize = TButtonBase.GetImageSize(fullpathname);
-					}
-				}
-			}
-		}
-		/// <summary>
-		/// Returns TRUE if the ImageFileCheckedDisabled property has been changed from the default.
-		/// </summary>
-		protected virtual bool ShouldSerializeImageFileCheckedDisabled()
-		{
-			return disabledPressedAltPath != null && !string.Empty.Equals(disabledPressedAltPath);
-		}
-
-		/// <summary>
-		/// Setting and/or Getting the Image/Media Data: Transparent, can have alpha too. in Resx format. 
-		/// It can be either file (FileName) or Resx resource file name.
-		/// The string must represent the filename on deployed device, not folder name. 
-		/// The designer will load it into designer and deployment will save it to the device.
-		/// Using this option dynamically will not deploy to device and may not work.
-		/// </summary>
-		public string ImageResxCheckedDisabled
-		{
-			get { return focusedAltPath; }
-			set
-			{
-				// disabledPressedAltPath holds the file name. Setting the resource source clears
-				// it.
-				disabledPressedAltPath = string.Empty;
-				focusedAltPath = value;
-				if (value == null || value.Length == 0)
-				{
-					if (GetAltIcon() != null)
-					{
-						GetAltIcon().Dispose();
-						SetAltIcon(null);
-					}
-					return;
-				}
-				// It must be during serialization - following line will return ...
-				if (!IsDesignMode && value != null)
-				{
-					try
-					{
-						string ext = Path.GetExtension(focusedAltPath).ToLower();
-						if (ext != ".png")
-						{
-							string msg = "The file '" + focusedAltPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
-						}
-						else
-						{
-							// The calling assembly supplies the resource, as in the other Resx
-							// setters.
-							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetAltIcon(DrawableImage.FromResource(ourAssembly, focusedAltPath));
-						}
-					}
-
-					catch (Exception)
-					{
-						string msg = "The file '" + focusedAltPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
-					}
-				}
-			}
-		}
-		/// <summary>
-		/// Returns TRUE if the ImageResxCheckedDisabled property has been changed from the default.
-		/// </summary>
-		protected virtual bool ShouldSerializeImageResxCheckedDisabled()
-		{
-			return focusedAltPath != null && !string.Empty.Equals(focusedAltPath);
-		}
-		
-		public void LoadImageResxCheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName)
-		{
-			LoadImageResxCheckedDisabledFromAssembly(anAssembly, aResourceName, true);
-		}
-		
-		public void LoadImageResxCheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
-		{
-			string logMsg = "Control: ";
-			// Writes altIcon, the checked-disabled icon, directly and leaves the stored names
-			// untouched.
-			TButtonBase.LoadIconLayer(ref altIcon, anAssembly, aResourceName, logMsg);
-			if (aRepaintRequired) RefreshControl(true);
-		}
-		#endregion //Image Checked Disabled
-
-		#region Image Unchecked Disabled
-		/// <summary>
-		/// Setting and/or Getting the Image/Media Data: Transparent, can have alpha too. It can be either file (FileName).
-		/// The string must represent the filename on deployed device, not folder name.
-		/// The designer will load it into designer and deployment will save it to the device.
-		/// Using this option dynamically will not deploy to device and may not work.
-		/// </summary>
-		public string ImageFileUncheckedDisabled
-		{
 			get { return disabledPressedPath; }
 			set
 			{
-				// activeAltPath holds the ImageResxUncheckedDisabled name. Setting the file source
+				// disabledPressedResourceName holds the ImageResxCheckedDisabled name. Setting the file source
 				// clears it.
-				activeAltPath = string.Empty;
+				disabledPressedResourceName = string.Empty;
 				disabledPressedPath = value;
 				if (value == null || value.Length == 0)
 				{
-					if (GetDisabledIcon() != null)
+					if (GetAltIcon() != null)
 					{
-						GetDisabledIcon().Dispose();
-						SetDisabledIcon(null);
+						GetAltIcon().Dispose();
+						SetAltIcon(null);
 					}
 					return;
 				}
@@ -1245,7 +1087,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathname))
 					{
 						string msg = "The file '" + fullpathname + "' does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						ErrorReporter.Report(new ArgumentException(msg));
 						return;
 					}
 
@@ -1257,33 +1099,32 @@ namespace EvreRex.TransparentControls
 							if (ext != ".png")
 							{
 								string msg = "The file '" + fullpathname + "' is not a png.";
-								ErrorReporter.ReportError(new ArgumentException(msg));
+								ErrorReporter.Report(new ArgumentException(msg));
 							}
 							else
 							{
-								SetDisabledIcon(DrawableImage.FromFile(fullpathname));
+								SetAltIcon(DrawableImage.FromFile(fullpathname));
 							}
 						}
 						catch (Exception)
 						{
 							string msg = "The file '" + disabledPressedPath + "' is not a valid Bitmap image format or does not exist.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 					}
 					else
 					{
-						// With the PNG library, only disabledPressedSize is recorded for the
-						// unchecked-disabled path.
+						// With the PNG library, the checked-disabled size goes into disabledPressedSize.
+						// GetDisabledChecked(string) reads it back from there.
 						disabledPressedSize = TButtonBase.GetImageSize(fullpathname);
 					}
 				}
 			}
 		}
-
 		/// <summary>
-		/// Returns TRUE if the ImageFileUncheckedDisabled property has been changed from the default.
+		/// Returns TRUE if the ImageFileCheckedDisabled property has been changed from the default.
 		/// </summary>
-		protected virtual bool ShouldSerializeImageFileUncheckedDisabled()
+		protected virtual bool ShouldSerializeImageFileCheckedDisabled()
 		{
 			return disabledPressedPath != null && !string.Empty.Equals(disabledPressedPath);
 		}
@@ -1295,14 +1136,167 @@ namespace EvreRex.TransparentControls
 		/// The designer will load it into designer and deployment will save it to the device.
 		/// Using this option dynamically will not deploy to device and may not work.
 		/// </summary>
-		public string ImageResxUncheckedDisabled
+		public string ImageResxCheckedDisabled
 		{
-			get { return activeAltPath; }
+			get { return disabledPressedResourceName; }
 			set
 			{
-				// disabledPressedPath holds the file name. Setting the resource source clears it.
+				// disabledPressedPath holds the file name. Setting the resource source clears
+				// it.
 				disabledPressedPath = string.Empty;
-				activeAltPath = value;
+				disabledPressedResourceName = value;
+				if (value == null || value.Length == 0)
+				{
+					if (GetAltIcon() != null)
+					{
+						GetAltIcon().Dispose();
+						SetAltIcon(null);
+					}
+					return;
+				}
+				// It must be during serialization - following line will return ...
+				if (!IsDesignMode && value != null)
+				{
+					try
+					{
+						string ext = Path.GetExtension(disabledPressedResourceName).ToLower();
+						if (ext != ".png")
+						{
+							string msg = "The file '" + disabledPressedResourceName + "' is not a png.";
+							ErrorReporter.Report(new ArgumentException(msg));
+						}
+						else
+						{
+							// The calling assembly supplies the resource, as in the other Resx
+							// setters.
+							Assembly ourAssembly = Assembly.GetCallingAssembly();
+							SetAltIcon(DrawableImage.FromResource(ourAssembly, disabledPressedResourceName));
+						}
+					}
+
+					catch (Exception)
+					{
+						string msg = "The file '" + disabledPressedResourceName + "' is not a valid Bitmap image format or does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// Returns TRUE if the ImageResxCheckedDisabled property has been changed from the default.
+		/// </summary>
+		protected virtual bool ShouldSerializeImageResxCheckedDisabled()
+		{
+			return disabledPressedResourceName != null && !string.Empty.Equals(disabledPressedResourceName);
+		}
+		
+		public void LoadImageResxCheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName)
+		{
+			LoadImageResxCheckedDisabledFromAssembly(anAssembly, aResourceName, true);
+		}
+		
+		public void LoadImageResxCheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
+		{
+			// Writes altIcon, the checked-disabled icon, directly and leaves the stored names
+			// untouched.
+			TButtonBase.LoadIconLayer(ref altIcon, anAssembly, aResourceName, "Control: ");
+			if (aRepaintRequired) RefreshControl(true);
+		}
+		#endregion //Image Checked Disabled
+
+		#region Image Unchecked Disabled
+		/// <summary>
+		/// Setting and/or Getting the Image/Media Data: Transparent, can have alpha too. It can be either file (FileName).
+		/// The string must represent the filename on deployed device, not folder name.
+		/// The designer will load it into designer and deployment will save it to the device.
+		/// Using this option dynamically will not deploy to device and may not work.
+		/// </summary>
+		public string ImageFileUncheckedDisabled
+		{
+			get { return disabledPath; }
+			set
+			{
+				// disabledResourceName holds the ImageResxUncheckedDisabled name. Setting the file source
+				// clears it.
+				disabledResourceName = string.Empty;
+				disabledPath = value;
+				if (value == null || value.Length == 0)
+				{
+					if (GetDisabledIcon() != null)
+					{
+						GetDisabledIcon().Dispose();
+						SetDisabledIcon(null);
+					}
+					return;
+				}
+                //required during serialization, no designmode control there.  A design mode listener would be better.
+                if (disabledPath != null && IsDesignMode == false)
+                {
+					// Same path rule as ImageFileUnchecked: the name is relative to the executing
+					// assembly's directory.
+					string s = GetAppPath();
+					string fullpathname = s + "\\" + value;
+					if (!File.Exists(fullpathname))
+					{
+						string msg = "The file '" + fullpathname + "' does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
+						return;
+					}
+
+					if (!WinCESettings.UsePngLibrary)
+					{
+						try
+						{
+							string ext = Path.GetExtension(fullpathname).ToLower();
+							if (ext != ".png")
+							{
+								string msg = "The file '" + fullpathname + "' is not a png.";
+								ErrorReporter.Report(new ArgumentException(msg));
+							}
+							else
+							{
+								SetDisabledIcon(DrawableImage.FromFile(fullpathname));
+							}
+						}
+						catch (Exception)
+						{
+							string msg = "The file '" + disabledPath + "' is not a valid Bitmap image format or does not exist.";
+							ErrorReporter.Report(new ArgumentException(msg));
+						}
+					}
+					else
+					{
+						// With the PNG library, only disabledSize is recorded for the
+						// unchecked-disabled path.
+						disabledSize = TButtonBase.GetImageSize(fullpathname);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns TRUE if the ImageFileUncheckedDisabled property has been changed from the default.
+		/// </summary>
+		protected virtual bool ShouldSerializeImageFileUncheckedDisabled()
+		{
+			return disabledPath != null && !string.Empty.Equals(disabledPath);
+		}
+
+		/// <summary>
+		/// Setting and/or Getting the Image/Media Data: Transparent, can have alpha too. in Resx format. 
+		/// It can be either file (FileName) or Resx resource file name.
+		/// The string must represent the filename on deployed device, not folder name. 
+		/// The designer will load it into designer and deployment will save it to the device.
+		/// Using this option dynamically will not deploy to device and may not work.
+		/// </summary>
+		public string ImageResxUncheckedDisabled
+		{
+			get { return disabledResourceName; }
+			set
+			{
+				// disabledPath holds the file name. Setting the resource source clears it.
+				disabledPath = string.Empty;
+				disabledResourceName = value;
 				if (value == null || value.Length == 0)
 				{
 					if (GetDisabledIcon() != null)
@@ -1317,25 +1311,25 @@ namespace EvreRex.TransparentControls
 				{
 					try
 					{
-						string ext = Path.GetExtension(activeAltPath).ToLower();
+						string ext = Path.GetExtension(disabledResourceName).ToLower();
 						if (ext != ".png")
 						{
-							string msg = "The file '" + activeAltPath + "' is not a png.";
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							string msg = "The file '" + disabledResourceName + "' is not a png.";
+							ErrorReporter.Report(new ArgumentException(msg));
 						}
 						else
 						{
 							// The calling assembly supplies the resource, as in the other Resx
 							// setters.
 							Assembly ourAssembly = Assembly.GetCallingAssembly();
-							SetDisabledIcon(DrawableImage.FromResource(ourAssembly, activeAltPath));
+							SetDisabledIcon(DrawableImage.FromResource(ourAssembly, disabledResourceName));
 						}
 					}
 
 					catch (Exception)
 					{
-						string msg = "The file '" + activeAltPath + "' is not a valid Bitmap image format or does not exist.";
-						ErrorReporter.ReportError(new ArgumentException(msg));
+						string msg = "The file '" + disabledResourceName + "' is not a valid Bitmap image format or does not exist.";
+						ErrorReporter.Report(new ArgumentException(msg));
 					}
 				}
 			}
@@ -1346,7 +1340,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		protected virtual bool ShouldSerializeImageResxUncheckedDisabled()
 		{
-			return activeAltPath != null && !string.Empty.Equals(activeAltPath);
+			return disabledResourceName != null && !string.Empty.Equals(disabledResourceName);
 		}
 		
 		public void LoadImageResxUncheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName)
@@ -1356,9 +1350,8 @@ namespace EvreRex.TransparentControls
 		
 		public void LoadImageResxUncheckedDisabledFromAssembly(Assembly anAssembly, string aResourceName, bool aRepaintRequired)
 		{
-			string logMsg = "Control: ";
 			// Writes disabledIcon directly and leaves the stored names untouched.
-			TButtonBase.LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, logMsg);
+			TButtonBase.LoadIconLayer(ref disabledIcon, anAssembly, aResourceName, "Control: ");
 			if (aRepaintRequired) RefreshControl(true);
 		}
 
@@ -1385,7 +1378,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1408,7 +1401,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1430,7 +1423,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1453,7 +1446,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e)
 				{
 							string msg = "The Control: " + Name + ", Error: " + e.Message;
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1476,7 +1469,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e) 
 				{
 							string msg = "The Control: " + Name + ", Error: " + e.Message;
-							ErrorReporter.ReportError(new ArgumentException(msg));
+							ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1499,7 +1492,7 @@ namespace EvreRex.TransparentControls
 				catch (Exception e) 
 				{
 					string msg = "The Control: " + Name + ", Error: " + e.Message;
-					ErrorReporter.ReportError(new ArgumentException(msg));
+					ErrorReporter.Report(new ArgumentException(msg));
 				}
 			}
 		}
@@ -1725,13 +1718,13 @@ namespace EvreRex.TransparentControls
 				// actually changes raises its own CheckStateChanged.
 				for(int i= 0; i< Parent.Controls.Count; i++){
 					if(Parent.Controls[i] is TRadioButton){
-						TRadioButton rb1 = Parent.Controls[i] as TRadioButton;
+						TRadioButton radio = Parent.Controls[i] as TRadioButton;
 						// Compared by reference, so another instance in an equal state is still
 						// treated as a sibling and cleared.
-						if(object.ReferenceEquals(this, rb1)){
+						if(object.ReferenceEquals(this, radio)){
 						 		Checked = true;
 						}else{
-							rb1.Checked = false;
+							radio.Checked = false;
 						}
 					}
 				}
@@ -1927,10 +1920,10 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		private void GetDisabledUnchecked(ref string currentimage, out Size currentimagerectsize)
 		{
-			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
+			if(disabledPath != null && disabledPath != string.Empty)
 			{
-				currentimage =  disabledPressedPath;
-				currentimagerectsize = disabledPressedSize;
+				currentimage =  disabledPath;
+				currentimagerectsize = disabledSize;
 			}
 			// else fall trough
 			else
@@ -1941,12 +1934,12 @@ namespace EvreRex.TransparentControls
 		
 		private void GetDisabledChecked(ref string currentimage, out Size currentimagerectsize)
 		{
-			if(disabledPressedAltPath != null && disabledPressedAltPath != string.Empty)
+			if(disabledPressedPath != null && disabledPressedPath != string.Empty)
 			{
-				currentimage =  disabledPressedAltPath;
-				// The checked-disabled path pairs with disabledSize, the size that
+				currentimage =  disabledPressedPath;
+				// The checked-disabled path pairs with disabledPressedSize, the size that
 				// ImageFileCheckedDisabled records.
-				currentimagerectsize = disabledSize;
+				currentimagerectsize = disabledPressedSize;
 			}
 			// else fall trough
 			else
@@ -2058,11 +2051,11 @@ namespace EvreRex.TransparentControls
 		/// Loads an embedded resource image into a static image cache.
 		/// </summary>
 		/// <returns>True for success</returns>
-		private static bool SetStaticResx(ref DrawableImage aCgResource, ref string fileName, string resourceName)
+		private static bool SetStaticResx(ref DrawableImage aStaticSurface, ref string aStaticResx, string aNewStaticResx)
 		{
     		// Returns false as reported by the helper. The Resx setters that call this ignore the
     		// result.
-    		return TImageButton.SetStaticImageFromAssembly(StaticAssemblyForResources, ref aCgResource, ref fileName, resourceName);
+    		return TImageButton.SetStaticImageFromAssembly(StaticAssemblyForResources, ref aStaticSurface, ref aStaticResx, aNewStaticResx);
 		}
     }
 }

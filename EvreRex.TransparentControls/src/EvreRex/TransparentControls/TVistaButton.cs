@@ -23,7 +23,7 @@ namespace EvreRex.TransparentControls
 		private Bitmap _btnPressedStateImage;
 		private Bitmap _btnDisabledStateImage;
 		private Bitmap _btnFocusedStateImage;
-		private BackgroundPainter _gp;
+		private BackgroundPainter _painter;
 		private bool _isFocused;
 		private Size _imageIconSize;
 
@@ -53,7 +53,7 @@ namespace EvreRex.TransparentControls
 			TextAlignHorizontal = StringAlignment.Center;
 			Text = AssemblyHelper.NameOf(this);
 
-			_gp = new BackgroundPainter();
+			_painter = new BackgroundPainter();
 			_CreateDefaultColors();
 		}
 
@@ -114,8 +114,8 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public Boolean PreventFocus
 		{
-			get{return isLocked;}
-			set{isLocked = value;}
+			get{return preventFocus;}
+			set{preventFocus = value;}
 		}
 
 		#endregion
@@ -171,13 +171,13 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public int VibratePeriod
 		{
-			get { return vibrateStrength; }
-			set { vibrateStrength = value; }
+			get { return vibratePeriod; }
+			set { vibratePeriod = value; }
 		}
 
 		protected virtual Boolean ShouldSerializeVibratePeriod()
 		{
-			return (vibrateStrength != 0);
+			return (vibratePeriod != 0);
 		}
 
 
@@ -204,8 +204,8 @@ namespace EvreRex.TransparentControls
 
 					if (!String.Empty.Equals(soundResourceName))
 					{
-						Assembly ass = Assembly.GetCallingAssembly();
-						String fullFilename = DrawableImage.GetFullResourceName(ass, soundResourceName);
+						Assembly assembly = Assembly.GetCallingAssembly();
+						String fullFilename = DrawableImage.GetResourceName(assembly, soundResourceName);
 						soundStream = Assembly.GetCallingAssembly().GetManifestResourceStream(fullFilename);
 					}
 				}
@@ -309,7 +309,7 @@ namespace EvreRex.TransparentControls
 
 		public void ResetOpacity()
 		{
-			_opacity = Byte.Parse("100");
+			_opacity = 100;
 		}
 
 
@@ -442,7 +442,7 @@ namespace EvreRex.TransparentControls
 
 		public void ResetBorderColorPressed()
 		{
-			_borderColorWhenPressed = Color.FromArgb(28, 81, 157);
+			_borderColorWhenPressed = _borderColorPressed;
 		}
 
 		private Color _borderColorWhenDisabled = Color.DimGray;
@@ -637,7 +637,7 @@ namespace EvreRex.TransparentControls
 			get{return iconFileName;}
 			set
 			{
-				activePath = String.Empty;
+				iconResourceName = String.Empty;
 				iconFileName = value;
 
 				if (String.IsNullOrEmpty(value)) 
@@ -659,7 +659,7 @@ namespace EvreRex.TransparentControls
 					if (!File.Exists(fullpathToIcon))
 					{
 						string message = "Заданный файл " + fullpathToIcon + " не существует!";
-						ErrorReporter.Handle(new ArgumentException(message));
+						ErrorReporter.Report(new ArgumentException(message));
 						return;
 					}
 
@@ -670,7 +670,7 @@ namespace EvreRex.TransparentControls
 							if (Path.GetExtension(fullpathToIcon).ToLower() != ".png")
 							{
 								string message = "Нужно указать файл формата png, а не " + fullpathToIcon + "!";
-								ErrorReporter.Handle(new ArgumentException(message));
+								ErrorReporter.Report(new ArgumentException(message));
 							}
 							else
 							{
@@ -680,7 +680,7 @@ namespace EvreRex.TransparentControls
 						catch (Exception)
 						{
 							string message = "Заданный файл " + fullpathToIcon + " имеет не верный формат изображения!";
-							ErrorReporter.Handle(new ArgumentException(message));
+							ErrorReporter.Report(new ArgumentException(message));
 							return;
 						}
 					}
@@ -707,11 +707,11 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public virtual String ImageResxIcon
 		{
-			get{return activePath;}
+			get{return iconResourceName;}
 			set
 			{
 				iconFileName = String.Empty;
-				activePath = value;
+				iconResourceName = value;
 
 				if (String.IsNullOrEmpty(value)) 
 				{
@@ -724,27 +724,27 @@ namespace EvreRex.TransparentControls
 				}
 
 				if ((!IsDesignMode) &&
-					(activePath != null) &&
+					(iconResourceName != null) &&
 					(!WinCESettings.UsePngLibrary))
 				{
 					try
 					{
-						if (Path.GetExtension(activePath).ToLower() != ".png")
+						if (Path.GetExtension(iconResourceName).ToLower() != ".png")
 						{
-							string message = "Нужно указать файл формата png, а не " + activePath + "!";
-							ErrorReporter.Handle(new ArgumentException(message));
+							string message = "Нужно указать файл формата png, а не " + iconResourceName + "!";
+							ErrorReporter.Report(new ArgumentException(message));
 						}
 						else
 						{
-							Assembly ass = Assembly.GetCallingAssembly();
-							SetOverlayIcon(DrawableImage.FromResource(ass, activePath));
+							Assembly assembly = Assembly.GetCallingAssembly();
+							SetOverlayIcon(DrawableImage.FromResource(assembly, iconResourceName));
 							_imageIconSize = new Size(GetOverlayIcon().GetImage().Width, GetOverlayIcon().GetImage().Height);
 						}
 					}
 					catch (Exception)
 					{
-						string message = "Заданный файл " + activePath + " имеет не верный формат изображения, или не существует!";
-						ErrorReporter.Handle(new ArgumentException(message));
+						string message = "Заданный файл " + iconResourceName + " имеет не верный формат изображения, или не существует!";
+						ErrorReporter.Report(new ArgumentException(message));
 					}
 				}
 			}
@@ -752,7 +752,7 @@ namespace EvreRex.TransparentControls
 
 		protected virtual Boolean ShouldSerializeImageResxIcon()
 		{
-			return ((activePath != null) && (!String.Empty.Equals(activePath)));
+			return ((iconResourceName != null) && (!String.Empty.Equals(iconResourceName)));
 		}
 
 
@@ -764,8 +764,7 @@ namespace EvreRex.TransparentControls
 		/// <param name="aRepaintRequired">Необходима ли перерисовка элемента управления</param>
 		public void LoadImageResxIconFromAssembly(Assembly anAssembly, String aResourceName, Boolean aRepaintRequired)
 		{
-			String result = "_imageResxIcon";
-			LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, result);
+			LoadIconLayer(ref overlayIcon, anAssembly, aResourceName, "_imageResxIcon");
 
 			if (aRepaintRequired)
 				RefreshControl(true);
@@ -780,14 +779,14 @@ namespace EvreRex.TransparentControls
 			{
 				try
 				{
-					SetOverlayIcon(DrawableImage.FromByteArray(aData));
+					SetOverlayIcon(DrawableImage.FromBytes(aData));
 				}
 				catch (Exception exc)
 				{
 					string message = "Неправильный формат данных в качестве иконки в элементе управления " + Name + 
 										". Внутренняя ошибка: " + exc.Message;
 					
-					ErrorReporter.Handle(new ArgumentException(message));
+					ErrorReporter.Report(new ArgumentException(message));
 				}
 			}
 		}
@@ -811,7 +810,7 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public virtual Bitmap ImageDesignerIcon
 		{
-			get { return focusedFallbackImage; }
+			get { return iconFallbackImage; }
 			set 
 			{
 				if (value != null) 
@@ -831,15 +830,15 @@ namespace EvreRex.TransparentControls
 		/// </summary>
 		public virtual Bitmap ImageDesignerOnlyIcon
 		{
-			get { return focusedFallbackImage; }
+			get { return iconFallbackImage; }
 			set
 			{
-				if (focusedFallbackImage != null && focusedFallbackImage != value)
+				if (iconFallbackImage != null && iconFallbackImage != value)
 				{
-					focusedFallbackImage.Dispose();
-					focusedFallbackImage = null;
+					iconFallbackImage.Dispose();
+					iconFallbackImage = null;
 				}
-				focusedFallbackImage = value;
+				iconFallbackImage = value;
 
 				// This (if) is here to force re-drawing when VS sets an icon, 
 				// otherwise it wouldn't be displayed until user forces re-draw
@@ -850,7 +849,7 @@ namespace EvreRex.TransparentControls
 
 		protected virtual Boolean ShouldSerializeImageDesignerOnlyIcon()
 		{
-			return (focusedFallbackImage != null);
+			return (iconFallbackImage != null);
 		}
 
 		/// <summary>
@@ -1101,8 +1100,8 @@ namespace EvreRex.TransparentControls
 			// released only on disposal and never from the finalizer.
 			if (aDisposing)  // if I'm Being Called from Dispose, then release the managed and unmanaged resources
 			{
-				if (_gp != null)
-					_gp.Dispose();
+				if (_painter != null)
+					_painter.Dispose();
 
 				// Unsubscribing assumes all four gradients are non-null, as the constructor sets
 				// them, unless a setter has replaced one with null.
@@ -1222,10 +1221,9 @@ namespace EvreRex.TransparentControls
 				{
 					if (_gradientBackgroundFocused != null)
 					{
-						Color c1 = _gradientBackgroundFocused.Color1;
 						// If the focused gradient has both Color1 and Color4 empty, the normal
 						// gradient is used instead.
-						if (c1.Equals(Color.Empty) && (_gradientBackgroundFocused.Color4.Equals(Color.Empty)))
+						if (_gradientBackgroundFocused.Color1.Equals(Color.Empty) && (_gradientBackgroundFocused.Color4.Equals(Color.Empty)))
 							gradientColor = _gradientBackground;
 						else
 							gradientColor = _gradientBackgroundFocused;
@@ -1283,28 +1281,28 @@ namespace EvreRex.TransparentControls
 		/// <summary>
 		/// Paints control
 		/// </summary>
-		internal override void DrawBackground(Graphics e, Point pos)
+		internal override void DrawBackground(Graphics graph, Point pos)
 		{
 			isReady = false;
 			Rectangle rect = new Rectangle(pos.X, pos.Y, Bounds.Width, Bounds.Height);
 
 			InkColor gradientBackground = _gradientBackground;
-			Color backColor = _borderColor;
+			Color borderColor = _borderColor;
 			if (!Enabled)
 			{
 				gradientBackground = _gradientBackgroundDisabled;
-				backColor = _borderColorWhenDisabled;
+				borderColor = _borderColorWhenDisabled;
 			}
 			else if (isArmed && isHighlighted)
 			{
 				gradientBackground = _gradientBackgroundPressed;
-				backColor = _borderColorWhenPressed;
+				borderColor = _borderColorWhenPressed;
 			}
 
-			DrawButton4Bound(e, rect, gradientBackground, backColor);
-			DrawIconDesktop(e, pos);
+			DrawButton4Bound(graph, rect, gradientBackground, borderColor);
+			DrawIconDesktop(graph, pos);
 
-			DrawLabel(e, pos);
+			DrawLabel(graph, pos);
 		}
 
 		private void DrawButton4Bound(Graphics graph, Rectangle rect, InkColor gradientColor, Color borderColor)
@@ -1350,9 +1348,9 @@ namespace EvreRex.TransparentControls
 		{
 			if (System.Environment.OSVersion.Platform == PlatformID.WinCE)
 			{
-				_gp.SetDrawMode(PaintMode.OnPaintEvent);
+				_painter.SetDrawMode(PaintMode.OnPaintEvent);
 			}
-			_gp.DrawButton4Bound(graph, rect, _radius, gradientColor, borderColor, _borderWidth);
+			_painter.DrawButton4Bound(graph, rect, _radius, gradientColor, borderColor, _borderWidth);
 		}
 		#endregion
 	}///End of class TVistaButton
